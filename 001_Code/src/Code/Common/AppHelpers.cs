@@ -1,0 +1,4 @@
+internal static class AppHelpers
+{
+    public static int resumeBranchIndex = 0;
+}

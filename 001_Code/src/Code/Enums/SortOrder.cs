@@ -1,0 +1,9 @@
+namespace ResumeManagerApp.Code.Enums
+{
+    public enum SortOrder
+    {
+        NotDefined,
+        Esc,
+        Desc
+    }
+}

@@ -1,0 +1,8 @@
+namespace ResumeManagerApp.Code.Enums
+{
+    public enum SwitchState
+    {
+        On,
+        Off
+    }
+}

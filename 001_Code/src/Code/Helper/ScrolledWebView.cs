@@ -1,0 +1,8 @@
+namespace ResumeManagerApp.Code.Helper;
+
+public class ScrolledWebView : WebView
+{
+    public ScrolledWebView()
+    {
+    }
+}

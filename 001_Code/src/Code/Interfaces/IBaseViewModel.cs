@@ -1,0 +1,7 @@
+namespace ResumeManagerApp.Code.Interfaces
+{
+    public interface IBaseViewModel
+    {
+        void OnPropertyChanged(string name);
+    }
+}

@@ -1,0 +1,6 @@
+namespace ResumeManagerApp.Code.Views;
+
+public partial class AddResumeWizardPage : ContentPage
+{
+    private delegate void ActionResume(int frame);
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.InteropServices;
+
+namespace UnitTestProject
+{
+    public class UnitTestAddApplications
+    {
+        public static string GetCompany()
+        {
+
+            List<string> list = new(11);
+            CollectionsMarshal.SetCount(list, 11);
+            var itemData = CollectionsMarshal.AsSpan(list);
+            int count = 0;
+            itemData[count++] = "spectrumK";
+            itemData[count++] = "codecentric AG";
+            itemData[count++] = "Dotzilla GmbH & Co. KG";
+            itemData[count++] = "costdata GmbH";
+            itemData[count++] = "Avocis";
+            itemData[count++] = "menovo";
+            itemData[count++] = "JH Software";
+            itemData[count++] = "Diktio";
+            itemData[count++] = "Mediatys";
+            itemData[count++] = "cundus";
+            itemData[count++] = "VentureONE";
+
+            Random rnd = new();
+            return list[rnd.Next(10)];
+        }
+
+        public static string GetEMail()
+        {
+            Guid myGuid = Guid.NewGuid();
+            string myGuidString = myGuid.ToString().Replace("-", string.Empty);
+
+            string mail = myGuidString[..8] + "@";
+            ReadOnlySpan<char> mailServer = myGuidString.AsSpan(9, 14);
+            string mailServerTLD = "." + "ghsg";
+
+            return mail + mailServer.ToString() + mailServerTLD;
+        }
+
+
+        public static string GetAppTitles()
+        {
+            string appCulture = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
+            string title = string.Empty;
+
+            List<string> appTitle = new() {
+                "Programmer",
+                "Developer",
+                "Senior Developer",
+                "Software Tester",
+                "Web Developer"
+            };
+
+            switch (appCulture)
+            {
+                case "de":
+                    title = "Bewerbung als ";
+                    break;
+                case "en":
+                    title = "Application as ";
+                    break;
+                case "it":
+                    title = "Applicatione como ";
+                    break;
+            }
+            Random rnd = new();
+
+            return  title += appTitle[rnd.Next(4)];
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Fenlemex.Api.Platforms.Android
+{
+	public class PlatformClass1
+	{
+		public PlatformClass1()
+		{
+		}
+	}
+}
