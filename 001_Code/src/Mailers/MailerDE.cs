@@ -174,7 +174,7 @@ namespace ResumeManagerApp.Code.Mailers
             {
                 try
                 {
-                    if (rd.StateId != (int)ApplicationState.SuccessfulApplicationPerformed)
+                    if (rd.StateId != (int)DB.DBEnums.EnumResumeState.izabran)
                     {
                         for (int i = 0; i < 3; i++)
                             vacancyCheckMail += cr;

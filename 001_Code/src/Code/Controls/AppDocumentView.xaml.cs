@@ -108,8 +108,8 @@ public partial class AppDocumentView : ContentView
         if (Document is not null)
         {
             alert.WithTwoButtons(
-                CancelCommand: new Command(() => alert.Popup.IsOpen = false),
-                NoCommand: new Command(() =>
+                declineCommand: new Command(() => alert.Popup.IsOpen = false),
+                acceptCommand: new Command(() =>
                 {
                     alert.Popup.IsOpen = false;
 

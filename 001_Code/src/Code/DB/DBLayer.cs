@@ -172,7 +172,7 @@ namespace ResumeManagerApp.Code.DB
             };
 
             using var sqliteCon = new SqliteConnection(connectionStringBuilder.ConnectionString);
-            string selectQuery = @"SELECT * FROM view_resumes_cp WHERE IsDeleted = 0";
+            string selectQuery = @"SELECT COUNT(*) FROM view_resumes_cp WHERE IsDeleted = 0";
             sqliteCon.Open();
             SqliteCommand command = new(selectQuery, sqliteCon);
             int exists = Convert.ToInt32(command.ExecuteScalar());
@@ -198,7 +198,7 @@ namespace ResumeManagerApp.Code.DB
                 };
                 using var sqliteCon = new SqliteConnection(connectionStringBuilder.ConnectionString);
                 string zipCode1 = string.IsNullOrEmpty(firm.PostalCode) ? "1" : firm.PostalCode;
-                string selectQuery = "SELECT ID FROM tbl_firms WHERE Name like '%' || @name || '%' AND PostalCode = @postalCode";
+                string selectQuery = "SELECT ID FROM tbl_firms WHERE Name like '%' || @name || '%' AND PostalCode1 = @postalCode";
                 sqliteCon.Open();
                 SqliteCommand command = new(selectQuery, sqliteCon);
                 command.Parameters.AddWithValue("@name", firm.Name ?? string.Empty);
@@ -248,7 +248,7 @@ namespace ResumeManagerApp.Code.DB
                 if (cpId > 0)
                 {
                     contactPerson.Id = cpId;
-                    command = new SqliteCommand("SELECT COUNT(*) as Q FROM tbl_resumes WHERE Firm_Id = " +
+                    command = new SqliteCommand("SELECT COUNT(*) as Q FROM tbl_resumes WHERE CP_Id = " +
                                                 cpId, sqliteCon);
                     count = command.ExecuteScalar();
                 }

@@ -428,7 +428,7 @@ namespace ResumeManagerApp.Code.DB
                 // Error
             }
 
-            return resumeDetailsList;
+            return [.. resumeDetailsList.OrderByDescending(r => DateTime.TryParse(r.DateResume, out DateTime dateResume) ? dateResume : DateTime.MinValue)];
         }
 
         public static ObservableCollection<ResumeDetails> SelectResumes(DateTime date, bool entireYear = false)
@@ -437,7 +437,7 @@ namespace ResumeManagerApp.Code.DB
 
             string culture = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
             string dateSeparatror = CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator;
-            string filterDate = entireYear ? dateSeparatror + date.Year.ToString() : date.Month.ToString() + dateSeparatror + date.Year.ToString();
+            string filterDate = date.Year.ToString();
 
             SqliteConnection connection;
             connection = null;
@@ -462,6 +462,11 @@ namespace ResumeManagerApp.Code.DB
 
                     while (query.Read())
                     {
+                        if (!DateTime.TryParse(Convert.ToString(query["DateResume"]), out DateTime dateResume) || dateResume.Year != date.Year || (!entireYear && dateResume.Month != date.Month))
+                        {
+                            continue;
+                        }
+
                         string? salary = null;
 
                         if (query["Salary"] != DBNull.Value)
@@ -522,7 +527,7 @@ namespace ResumeManagerApp.Code.DB
                 // Error
             }
 
-            return resumeDetailsList;
+            return [.. resumeDetailsList.OrderByDescending(r => DateTime.TryParse(r.DateResume, out DateTime dateResume) ? dateResume : DateTime.MinValue)];
         }
 
         private static bool SelectResumeRemainderSent(ref ResumeDetails resumeDetails)
@@ -532,7 +537,7 @@ namespace ResumeManagerApp.Code.DB
             try
             {
                 // Reminder am Jobangebote Senden?
-                if (Convert.ToBoolean(App.UserSetting.ResumeTermOn))
+                if (Convert.ToBoolean(App.UserSetting.CheckJobOfferOn))
                 {
                     if (resumeDetails.StateId == 11) // 11 - Gesendet
                     {
@@ -991,8 +996,6 @@ namespace ResumeManagerApp.Code.DB
                         {
                             array[1] = year;
                         }
-
-                        break;
                     }
 
                     connection.Close();
@@ -1197,7 +1200,7 @@ namespace ResumeManagerApp.Code.DB
                         }
                         catch (Exception)
                         {
-                            break;
+                            continue;
                         }
 
                         if (rejectDate <= DateTime.Now && Convert.ToInt32(query["State_Id"]) == 11 && Convert.ToBoolean(App.UserSetting.ResumeTermOn))

@@ -188,7 +188,8 @@ namespace ResumeManagerApp.Code.DB
                         "Url = @url , " +
                         "Salary = @salary , " +
                         "DateStart = @dateStart , " +
-                        "Comment = @comment " +
+                        "Comment = @comment , " +
+                        "State_Id = @stateId " +
                         $"WHERE Id = {resume.Id}";
 
                     using SqliteConnection conn = new SqliteConnection(connectionStringBuilder.ConnectionString);
@@ -207,6 +208,7 @@ namespace ResumeManagerApp.Code.DB
                     command.Parameters.AddWithValue("@salary", Common.Functions.RepairNumber(resume.Salary) ?? (object)DBNull.Value.ToString());
                     command.Parameters.AddWithValue("@dateStart", resume.DateStart ?? (object)DBNull.Value.ToString());
                     command.Parameters.AddWithValue("@comment", resume.Comment ?? (object)DBNull.Value.ToString());
+                    command.Parameters.AddWithValue("@stateId", resume.StateId);
 
                     _ = command.ExecuteNonQuery();
                     conn.Close();
@@ -388,7 +390,7 @@ namespace ResumeManagerApp.Code.DB
                 {
                     if (item.StateId == 11 /*State -> Waiting for response*/)
                     {
-                        if ((DateTime.Now - Convert.ToDateTime(item.DateResume)).Days <= value - 1)
+                        if ((DateTime.Now - Convert.ToDateTime(item.DateResume)).Days >= value)
                         {
                             DBUpdate<object>.UpdateResumeState(item.ID, stateId);
                         }

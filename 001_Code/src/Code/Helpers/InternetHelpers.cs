@@ -25,10 +25,10 @@ namespace ResumeManagerApp.Code.Helpers
 					default:
 						message = "Internet access is not available.";
 						break;
-					case NetworkAccess.InternetSharing:
+					case NetworkAccess.ConstrainedInternet:
 						message = "Internet sharing is available.";
 						break;
-					case NetworkAccess.LocalNetwork:
+					case NetworkAccess.Local:
 						message = "No internet access available, but a local network is available.";
 						break;
 				}

@@ -75,7 +75,7 @@ internal class MailerIT : Interfaces.IMailer
         }
 
         letterText += "il " +
-            Convert.ToDateTime(string.Format(new CultureInfo("it"), "{0:d}", rd.DateResume)).ToString() +
+            Convert.ToDateTime(string.Format(new CultureInfo("it"), "{0:d}", rd.DateResume)).ToShortDateString() +
             " ho trovato la Sua offerta di lavoro sotto " + rd.Site + "." + nl + nl;
 
         if (string.IsNullOrEmpty(newCoverLetter))
@@ -159,7 +159,7 @@ internal class MailerIT : Interfaces.IMailer
         {
             try
             {
-                if (rd.StateId != (int)Enums.ResumeStates.Rejection)
+                if (rd.StateId != (int)DB.DBEnums.EnumResumeState.nisam_primljen)
                 {
                     for (int i = 0; i < 3; i++)
                         vcText += nl;
@@ -189,8 +189,10 @@ internal class MailerIT : Interfaces.IMailer
 
                     if (!string.IsNullOrEmpty(rd.ReferenceNumber))
                     {
-                        vcText += "(numero di riferimento: " + rd.ReferenceNumber + ")." + nl;
+                        vcText += "(numero di riferimento: " + rd.ReferenceNumber + ")";
                     }
+
+                    vcText = vcText.TrimEnd() + "." + nl;
 
                     vcText += "Vorrei informarmi sullo stato attuale della mia domanda." + nl + nl;
 

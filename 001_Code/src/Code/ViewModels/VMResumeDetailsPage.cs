@@ -2,10 +2,6 @@ using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Core;
 using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Models;
-using ResumeManagerApp.Code.Search;
-using ResumeManagerApp.Code.UserControls;
-using ResumeManagerApp.Code.UserControls.Popups;
-using ResumeManagerApp.Code.Utils;
 using ResumeManagerApp.Code.Views;
 using System.Windows.Input;
 

@@ -20,10 +20,10 @@ namespace ResumeManagerApp.Code.ViewModels
         public VMResumesPage() {
             Resumes = Convert.ToInt32(App.UserSetting.StartView) switch
             {
-                (int)StartView.AllResumes => DBSelect<object>.SelectResumes(),
-                (int)StartView.LastYearResumes => DBSelect<object>.SelectResumes().Where(r => Convert.ToDateTime(r.DateResume) <= DateTime.Now && Convert.ToDateTime(r.DateResume) > DateTime.Now.Date.AddYears(-1)),
-                (int)StartView.ResumesOnlyOpened => DBSelect<object>.SelectResumes().Where(r => r.StateId == (int)DBEnums.EnumResumeState.posjet_instituciji),
-                (int)StartView.ResumesOnlyRejected => DBSelect<object>.SelectResumes().Where(r => r.StateId == (int)DBEnums.EnumResumeState.nisam_primljen),
+                (int)SettingsStartView.All => DBSelect<object>.SelectResumes(),
+                (int)SettingsStartView.LastYear => DBSelect<object>.SelectResumes().Where(r => Convert.ToDateTime(r.DateResume) <= DateTime.Now && Convert.ToDateTime(r.DateResume) > DateTime.Now.Date.AddYears(-1)),
+                (int)SettingsStartView.Opened => DBSelect<object>.SelectResumes().Where(r => r.StateId == (int)DBEnums.EnumResumeState.posjet_instituciji),
+                (int)SettingsStartView.Refused => DBSelect<object>.SelectResumes().Where(r => r.StateId == (int)DBEnums.EnumResumeState.nisam_primljen),
                 _ => DBSelect<object>.SelectResumes(),
             };
         }
@@ -49,9 +49,9 @@ namespace ResumeManagerApp.Code.ViewModels
         }    
         public void SortResumesByDateDesc(bool isDesc = true) {
             if (isDesc)
-                Resumes = Resumes.OrderByDescending(r => r.DateResume);
+                Resumes = Resumes.OrderByDescending(r => Convert.ToDateTime(r.DateResume));
             else
-                Resumes = Resumes.OrderBy(r => r.DateResume);
+                Resumes = Resumes.OrderBy(r => Convert.ToDateTime(r.DateResume));
         }
         public void SortResumesByCompanyDesc(bool isDesc = true) {
             if (isDesc)

@@ -2,5 +2,4 @@ namespace ResumeManagerApp.Code.Views;
 
 public partial class AddResumeWizardPage : ContentPage
 {
-    private delegate void ActionResume(int frame);
 }

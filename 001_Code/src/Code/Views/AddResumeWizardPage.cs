@@ -54,7 +54,7 @@ public partial class AddResumeWizardPage : ContentPage
 
         TbForwards.Command = ForwardsCommand;
 
-        PickerStartTerm.ItemsSource = VMAddResumeWizardPage.StartTerms;
+        PickerStartTerm.ItemsSource = VMAddResumeWizardPage.StartTerms.ToList()/*UITEMP*/;
         PickerStartTerm.SelectedIndex = 0;
 
         PickerSalutation.ItemsSource = Functions.GetSalutations();
@@ -184,19 +184,19 @@ public partial class AddResumeWizardPage : ContentPage
         var alert = new Alert();
         alert.WithTwoButtons
         (
-             noCommand: new Command(() =>
+             declineCommand: new Command(() =>
              {
                  alert.Popup.IsOpen = false;
              }),
-             yesCommand: new Command(() =>
+             acceptCommand: new Command(() =>
              {
                  alert.Popup.IsOpen = false;
                  Application.Current.MainPage = new AppShell { IsVisible = true };
              }),
-             caption: AppResource.AddResumeWizardAlertCaption3,
+             title: AppResource.AddResumeWizardAlertCaption3,
              message: AppResource.AddResumeWizardAlertMessage3,
-             capNo: AppResource.AddResumeWizardContinue,
-             capYes: AppResource.AddResumeWizardDiscard
+             buttonDeclineText: AppResource.AddResumeWizardContinue,
+             buttonAcceptText: AppResource.AddResumeWizardDiscard
         );
     }
 
@@ -225,10 +225,10 @@ public partial class AddResumeWizardPage : ContentPage
             {
                 alert.WithOneButton
                 (
-                    caption: AppResource.AddResumeWizardAlertCaption1,
+                    title: AppResource.AddResumeWizardAlertCaption1,
                     message: AppResource.AddResumeWizardAlertMessage1,
-                    capOK: "OK",
-                    okButtonCommand: new Command(() =>
+                    buttonDeclineText: "OK",
+                    declineCommand: new Command(() =>
                     {
                         alert.Popup.IsOpen = false;
                     })
@@ -240,12 +240,12 @@ public partial class AddResumeWizardPage : ContentPage
                 BtnSave.IsEnabled = false;
                 alert.WithTwoButtons
                 (
-                    noCommand: new Command(() =>
+                    declineCommand: new Command(() =>
                     {
                         alert.Popup.IsOpen = false;
                         Application.Current.MainPage = new AppShell { IsVisible = true };
                     }),
-                    yesCommand: new Command(async () =>
+                    acceptCommand: new Command(async () =>
                     {
                         alert.Popup.IsOpen = false;
 
@@ -264,10 +264,10 @@ public partial class AddResumeWizardPage : ContentPage
                         await Navigation.PushAsync(new CoverLetterPage(ViewModel.Resume, attList));
                     }),
 
-                    caption: AppResource.AddResumeWizardAlertCaption2,
+                    title: AppResource.AddResumeWizardAlertCaption2,
                     message: AppResource.AddResumeWizardAlertMessage2,
-                    capNo: AppResource.AddResumeWizardNo,
-                    capYes: AppResource.AddResumeWizardYes
+                    buttonDeclineText: AppResource.AddResumeWizardNo,
+                    buttonAcceptText: AppResource.AddResumeWizardYes
                 );
             }
         }

@@ -1,5 +1,4 @@
 using ResumeManagerApp.Code.Models;
-using ResumeManagerApp.Code.Services;
 using ResumeManagerApp.Code.ViewModels;
 
 namespace ResumeManagerApp.Code.Views;

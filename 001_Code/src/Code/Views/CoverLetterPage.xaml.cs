@@ -1,4 +1,3 @@
-using Android.Content.PM;
 using ResumeManagerApp.Code.Models;
 using ResumeManagerApp.Code.ViewModels;
 using ResumeManagerApp.Code.Pdf;

@@ -1,7 +1,6 @@
 using ResumeManagerApp.Code.Common;
 using ResumeManagerApp.Code.Models;
 using ResumeManagerApp.Code.Resx;
-using ResumeManagerApp.Code.Serializers;
 using Fenlemex.Api.Code;
 
 namespace ResumeManagerApp.Code.Views;

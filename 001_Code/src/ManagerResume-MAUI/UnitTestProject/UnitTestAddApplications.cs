@@ -27,7 +27,7 @@ namespace UnitTestProject
             itemData[count++] = "VentureONE";
 
             Random rnd = new();
-            return list[rnd.Next(10)];
+            return list[rnd.Next(list.Count)];
         }
 
         public static string GetEMail()
@@ -70,7 +70,7 @@ namespace UnitTestProject
             }
             Random rnd = new();
 
-            return  title += appTitle[rnd.Next(4)];
+            return  title += appTitle[rnd.Next(appTitle.Count)];
         }
     }
 }

@@ -162,9 +162,9 @@ namespace ResumeManagerApp.Code.Mailers
                         header += ("el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateResume)).ToShortDateString() + " solicité la posición '" + rd.ResumeTitle + "' ");
                         if (!string.IsNullOrEmpty(rd.ReferenceNumber))
                         {
-                            header += ("(Número de referencia: " + rd.ReferenceNumber + ").");
-                            header += NewLine;
+                            header += ("(Número de referencia: " + rd.ReferenceNumber + ")");
                         }
+                        header = header.TrimEnd() + "." + NewLine;
                         header += ("Me gustaría preguntar sobre el estado actual de mi solicitud." + NewLine + NewLine);
                         header += ("Muchas gracias." + NewLine + NewLine);
                         header += ("Saludos cordiales" + NewLine);

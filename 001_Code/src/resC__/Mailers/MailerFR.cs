@@ -57,7 +57,7 @@ namespace ResumeManagerApp.Code.Mailers
                     header += ("Chers mesdames et messieurs," + NewLine + NewLine);
                     break;
                 case "Monsieur":
-                    header += ("Cher Monsieur, " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    header += ("Cher Monsieur " + rd.ContactPersonLastName + "," + NewLine + NewLine);
                     break;
                 case "Madame":
                     header += ("Chère Madame " + rd.ContactPersonLastName + "," + NewLine + NewLine);
@@ -150,7 +150,7 @@ namespace ResumeManagerApp.Code.Mailers
                                 header += ("Chers mesdames et messieurs," + NewLine + NewLine);
                                 break;
                             case "Monsieur":
-                                header += ("Cher Monsieur, " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                                header += ("Cher Monsieur " + rd.ContactPersonLastName + "," + NewLine + NewLine);
                                 break;
                             case "Madame":
                                 header += ("Chère Madame " + rd.ContactPersonLastName + "," + NewLine + NewLine);
@@ -161,9 +161,9 @@ namespace ResumeManagerApp.Code.Mailers
                         header += ("le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateResume)).ToShortDateString() + " j'ai postulé pour le poste '" + rd.ResumeTitle + "' ");
                         if (!string.IsNullOrEmpty(rd.ReferenceNumber))
                         {
-                            header += ("(Numéro de réference: " + rd.ReferenceNumber + ").");
-                            header += NewLine;
+                            header += ("(Numéro de réference: " + rd.ReferenceNumber + ")");
                         }
+                        header = header.TrimEnd() + "." + NewLine;
                         header += ("Je souhaite me renseigner sur l'état actuel de ma candidature." + NewLine + NewLine);
                         header += ("Merci beaucoup." + NewLine + NewLine);
                         header += ("Bien à vous" + NewLine);
@@ -202,7 +202,7 @@ namespace ResumeManagerApp.Code.Mailers
                     header += ("Chers mesdames et messieurs," + NewLine + NewLine);
                     break;
                 case "Monsieur":
-                    header += ("Cher Monsieur, " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    header += ("Cher Monsieur " + rd.ContactPersonLastName + "," + NewLine + NewLine);
                     break;
                 case "Madame":
                     header += ("Chère Madame " + rd.ContactPersonLastName + "," + NewLine + NewLine);

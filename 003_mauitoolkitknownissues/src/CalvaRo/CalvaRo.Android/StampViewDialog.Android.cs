@@ -2,10 +2,9 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
-using Microsoft.Maui.Platform;
 using Syncfusion.Maui.ListView;
 using Syncfusion.Maui.TabView;
-using Syncfusion.Pdf.Drawing;
+using ItemTappedEventArgs = Syncfusion.Maui.ListView.ItemTappedEventArgs;
 
 namespace Syncfusion.Maui.PdfViewer
 {

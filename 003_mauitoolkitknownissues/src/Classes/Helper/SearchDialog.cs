@@ -1,5 +1,4 @@
 using Microsoft.Maui.Accessibility;
-using Syncfusion.Maui.Core.Carousel;
 using Syncfusion.Maui.Core.Internals;
 using Microsoft.Maui.Controls.Shapes;
 using Syncfusion.Maui.Buttons;
@@ -605,7 +604,7 @@ namespace Syncfusion.Maui.PdfViewer
             TextSearchOptions searchOptions = TextSearchOptions.None;      
 
             if (IsMatchCase)
-                searchOptions = TextSearchOptions.MatchCase;
+                searchOptions = TextSearchOptions.CaseSensitive;
                         
             if (SearchHelper != null)
             {

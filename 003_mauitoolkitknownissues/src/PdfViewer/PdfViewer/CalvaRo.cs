@@ -5,7 +5,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
-using Syncfusion.Maui.Core.Annotations;
 using Syncfusion.Maui.Themes;
 
 namespace Syncfusion.Maui.PdfViewer
@@ -269,7 +268,7 @@ namespace Syncfusion.Maui.PdfViewer
         private void WirePanZoomListernerOnTouch()
         {
 #if WINDOWS || MACCATALYST
-            var nativePlatformView = SinglePageViewContainer?.Handle;
+            var nativePlatformView = SinglePageViewContainer?.Handler;
             if (nativePlatformView != null)
             {
                 var viewHandler = nativePlatformView as ViewHandler;

@@ -63,7 +63,7 @@ namespace ResumeManagerApp.Code.Models
         }
         public string DateStart
         {
-            get => dateStart.Replace("00:00:00", string.Empty).Trim();
+            get => dateStart?.Replace("00:00:00", string.Empty).Trim();
             set
             {
                 dateStart = value;

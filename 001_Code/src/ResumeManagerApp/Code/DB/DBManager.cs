@@ -135,8 +135,8 @@ public class DBManager
                     tbl_resumes.DateResume, tbl_resumes.DateStart, 
                     tbl_resumes.IsDeleted 
                 FROM tbl_contact_persons 
-                INNER JOIN tbl_firms ON tbl_contact_persons.Id = tbl_firms.CP_Id 
-                INNER JOIN tbl_resumes ON tbl_firms.Id = tbl_resumes.Firm_Id;
+                INNER JOIN tbl_resumes ON tbl_contact_persons.Id = tbl_resumes.CP_Id 
+                INNER JOIN tbl_firms ON tbl_firms.Id = tbl_resumes.Firm_Id;
                 """;
 
             string sqlDropTable = "DROP VIEW view_resumes_cp";

@@ -9,6 +9,7 @@ using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Interfaces;
 using ResumeManagerApp.Code.Models;
 using ResumeManagerApp.Code.Resx;
+using Cell = DocumentFormat.OpenXml.Spreadsheet.Cell;
 
 namespace ResumeManagerApp.Code.ViewModels;
 
@@ -213,7 +214,7 @@ public class VMResumesExportPage : BaseViewModel
                 case "tbl_resumes.DateResume":
                     resumeRow.Append(new Cell
                     {
-                        DataType = CellValues.Date,
+                        DataType = CellValues.String,
                         CellValue = new CellValue(resumeDetails.DateResume)
                     });
                     break;

@@ -149,7 +149,7 @@ public class ResumeDetails : Code.ViewModels.BaseViewModel
         {
             salutation = value;
             OnPropertyChanged(nameof(Salutation));
-            if (salutation.Length < 8)
+            if (salutation != Resx.AppResource.ChangeResumeSelect)
             {
                 ContactPersonFullName = GetContactPersonFullName(this);
                 if (IsUpdate)
@@ -519,7 +519,7 @@ public class ResumeDetails : Code.ViewModels.BaseViewModel
 
         set
         {
-            dateStart = value.Replace("00:00:00", string.Empty).Trim();
+            dateStart = value?.Replace("00:00:00", string.Empty).Trim();
             OnPropertyChanged(nameof(DateStart));
         }
     }
@@ -538,7 +538,7 @@ public class ResumeDetails : Code.ViewModels.BaseViewModel
 
         set
         {
-            dateResume = value.Replace("00:00:00", string.Empty).Trim();
+            dateResume = value?.Replace("00:00:00", string.Empty).Trim();
             OnPropertyChanged(nameof(DateResume));
         }
     }
@@ -632,7 +632,7 @@ public class ResumeDetails : Code.ViewModels.BaseViewModel
                              + Environment.NewLine + resume.PostCode8 + Environment.NewLine + resume.Country;
             }
         }
-        else if (System.Globalization.CultureInfo.CurrentCulture.Name.Equals("fr"))
+        else if (langTwoLetter.Equals("fr"))
         {
             strAddress = resume.HouseNumber + " " + resume.Street + Environment.NewLine + resume.PostalCode + " " + resume.City + Environment.NewLine + resume.Country;
         }

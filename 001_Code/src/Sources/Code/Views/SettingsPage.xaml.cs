@@ -25,11 +25,6 @@ public partial class SettingsPage : ContentPage
 	private Entry TxtAppTitle;
 	private Picker PickerStartViews;
 
-	public SettingsPage()
-	{
-		InitializeComponent();
-	}
-
 	// Switch events and record changes
 	protected override void OnAppearing()
 	{
@@ -38,113 +33,9 @@ public partial class SettingsPage : ContentPage
 		ViewModel.Retrieve();
 	}
 
-	private void SwitchCalculateRouteOn_PropertyChanged(object sender, PropertyChangedEventArgs e)
-	{
-		ViewModel.ChangeNavigationButton(ViewModel.AppSettings.CalculateRouteOn, ViewModel.AppSettings.CheckJobOfferOn);
-
-		Preferences.Default.Set(GlobalSettings.PrefKeysBool[0], ViewModel.AppSettings.CalculateRouteOn);
-	}
-
-	private void SwitchCheckJobOfferOn_PropertyChanged(object sender, PropertyChangedEventArgs e)
-	{
-		ViewModel.ChangeNavigationButton(ViewModel.AppSettings.CalculateRouteOn, ViewModel.AppSettings.CheckJobOfferOn);
-
-		Preferences.Default.Set(GlobalSettings.PrefKeysBool[1], ViewModel.AppSettings.CheckJobOfferOn);
-	}
-
 	private void SwitchInterstitialOn_PropertyChanged(object sender, PropertyChangedEventArgs e)
 	{
 		Preferences.Default.Set(GlobalSettings.PrefKeysBool[2], ViewModel.AppSettings.InterstitialOn);
-	}
-
-	private void SwitchResumeTermOn_PropertyChanged(object sender, PropertyChangedEventArgs e)
-	{
-		Preferences.Default.Set(GlobalSettings.PrefKeysBool[5], ViewModel.AppSettings.ResumeTermOn);
-	}
-
-	// Entry events and record changes
-	private void Entry_Focused(object? sender, FocusEventArgs e)
-	{
-		// Siehe auch: https://stackoverflow.com/questions/22640006/xamarin-forms-scrollview-to-make-entry-visible-when-clicked
-
-		if (sender.GetType() == typeof(Entry))
-		{
-			if (e.VisualElement != null)
-			{
-				((Entry)sender).CursorPosition = ((Entry)sender).Text.Length;
-			}
-		}
-	}
-
-	private void Entry_Unfocused(object? sender, FocusEventArgs e)
-	{
-		// To hide the keyboard
-		Dispatcher.Dispatch(TxtFirstName.Unfocus);
-	}
-
-	private void EntryCheckJobOfferTerm_Unfocused(object? sender, FocusEventArgs e)
-	{
-		if (sender is not null)
-		{
-			// Check whether there is any text and whether a decimal point is included. When losing the focus, the point is converted to a comma
-			if (((Entry)sender).Text?.Length > 0)
-			{
-				string tmpStr = ((Entry)sender).Text;
-
-				if (tmpStr.Contains('.'))
-				{
-					((Entry)sender).Text = tmpStr.Replace(".", ",");
-				}
-			}
-		}
-	}
-
-	private void EntryResumeTerm_Unfocused(object? sender, FocusEventArgs e)
-	{
-		if (sender is not null)
-		{
-			// Check whether there is any text and whether a decimal point is included. When losing the focus, the point is converted to a comma
-			if (((Entry)sender).Text?.Length > 0)
-			{
-				string tmpStr = ((Entry)sender).Text;
-
-				if (tmpStr.Contains('.'))
-				{
-					((Entry)sender).Text = tmpStr.Replace(".", ",");
-				}
-			}
-		}
-	}
-
-	private void TxtHouseNumber_TextChanged(object? sender, TextChangedEventArgs e)
-	{
-		if (sender is not null && e.NewTextValue?.Length > 0)
-		{
-			((Entry)sender).Text = e.NewTextValue.ToUpper(CultureInfo.InvariantCulture);
-		}
-		else
-		{
-			((Entry)sender).Text = string.Empty;
-		}
-	}
-
-	// Picker events and record changes
-	private void PickerBenchmark_SelectedIndexChanged(object? sender, EventArgs e)
-	{
-		if (sender is not null)
-		{
-			ViewModel.BenchmarkIndex = ((Picker)sender).SelectedIndex;
-			Preferences.Default.Set(GlobalSettings.PrefKeysRecord[4], ViewModel.BenchmarkIndex);
-		}
-	}
-
-	private void PickerStartViews_SelectedIndexChanged(object? sender, EventArgs e)
-	{
-		if (sender is not null)
-		{
-			ViewModel.StartViewIndex = ((Picker)sender).SelectedIndex;
-			Preferences.Default.Set(GlobalSettings.PrefKeysRecord[12], ViewModel.StartViewIndex);
-		}
 	}
 
 	// Page layout

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using ResumeManagerApp.Code.Models;
 using ResumeManagerApp.Code.ViewModels;
-using ResumeManagerApp.Code.Views.Popups;
 using View = Microsoft.Maui.Controls.View;
 
 namespace ResumeManagerApp.Code.Views;
@@ -243,71 +242,5 @@ public partial class ResumeDetailsPage : ContentPage
         if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out var value))
             return value as Style;
         return null;
-    }
-
-    /// <summary>
-    /// Отправляет письмо.
-    /// </summary>
-    /// <param name="sender">Ссылка на объект.</param>
-    /// <param name="e">Аргумент события.</param>
-    private async void BtnSend_Clicked(object? sender, EventArgs e)
-    {
-        if (this.ViewModel.IsSendVisible == false)
-            return;
-        var popup = new SendEmailPopup(
-                    this.ViewModel.Resume.Attachments, this.ViewModel.Resume,
-                    this.ViewModel.UrlPlaceholder,
-                    this.ViewModel.StateCode, this.ViewModel.IsShowCopyToFeedback,
-                    this.ViewModel.FirmPlaceholder, this.ViewModel.ButtonSendEnable);
-        await popup.ShowPopupAsync(this.Mediator);
-    }
-    /// <summary>
-    /// Открывает карту с навигатором.
-    /// </summary>
-    /// <param name="sender">Ссылка на объект.</param>
-    /// <param name="e">Аргумент события.</param>
-    private async void BtnCalculateRoute_Clicked(object? sender, EventArgs e)
-    {
-        if (this.ViewModel.IsCalcRouteVisible == false)
-            return;
-        if (DeviceInfo.Platform == DevicePlatform.Android || DeviceInfo.Platform == DevicePlatform.iOS)
-        {
-            string? location1 = this.ViewModel.Resume.Place?.Trim();
-            if (string.IsNullOrEmpty(location1))
-            {
-                var popUp1 = new Popups.MessagePopup(Resx.AppResource.MessageAddressMissing, this.Mediator);
-                await popUp1.ShowPopupAsync();
-                return;
-            }
-            var popup = new Popups.LocationChoisePopup(this.ViewModel.Resume.Title,
-                this.ViewModel.Resume.Place, DeviceInfo.Platform, this.LocationUrl1);
-            await popup.ShowPopupAsync();
-        }
-        else
-            Helpers.Description.NavigationHelper.BuildLoc(this.ViewModel.Resume.Title,
-                this.ViewModel.Resume.Place?.Trim() ?? "");
-
-    }
-
-    private void TapOfferUrl_Tapped(object? sender, TappedEventArgs e)
-    {
-        if (string.IsNullOrEmpty(this.ViewModel.Resume.UrlOfferOnJobExchange) && string.IsNullOrEmpty(this.ViewModel.Resume.UrlDiscussion))
-            return;
-        else if (!string.IsNullOrEmpty(this.ViewModel.Resume.UrlOfferOnJobExchange))
-            ExcangeRuParser.GoToOfferUrl(this.ViewModel.Resume.UrlOfferOnJobExchange);
-        else if (!string.IsNullOrEmpty(this.ViewModel.Resume.UrlDiscussion))
-            ExcangeRuParser.GoToOfferUrl(this.ViewModel.Resume.UrlDiscussion);
-    }
-
-    private void TapCompany_Tapped(object? sender, TappedEventArgs e)
-    {
-        if (this.ViewModel.Resume.JobExchange == JobExchanges.JobSearch)
-        {
-            ExcangeRuParser.GoToFirmJobSearch(
-                this.ViewModel.Resume.FirmId,
-                this.ViewModel.Resume.FirmName);
-        }
-        else
-            Services.NavigationHelper.OpenBrowser(this.ViewModel.Resume.Company);
     }
 }

@@ -538,7 +538,7 @@ namespace Syncfusion.Maui.PdfViewer
                                 {
                                     if (this.pdfViewer?.AnnotationMode is AnnotationMode.FreeText)
                                     {
-                                        if ((this.pdfViewer?.ColorPalette != null) && this.pdfViewer.ColorPalette.IsVisible)
+                                        if ((this.pdfViewer?.FreeTextColorPalette != null) && this.pdfViewer.FreeTextColorPalette.IsVisible)
                                         {
                                             this.pdfViewer.AnnotationSettings.FreeText.Color = this.pdfViewer.AnnotationSettings.FreeText.Color.WithAlpha(opacityValue);
                                         }

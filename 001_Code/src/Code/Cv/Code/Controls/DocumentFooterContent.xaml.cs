@@ -1,8 +1,5 @@
-using CommunityToolkit.Maui.Core.Primitives;
-using Java.Lang;
 using Microsoft.Maui.Controls;
 using Newtonsoft.Json;
-using ResumeManagerApp.Code.Cv.Code.Extensions;
 using ResumeManagerApp.Code.Cv.Code.Models;
 using ResumeManagerApp.Code.Cv.Resx;
 using Syncfusion.Maui.Core.Internals;

@@ -67,7 +67,7 @@ public partial class EditPersonalDataEntryPopUp : Mopups.Pages.PopupPage
 
         pdView.Children.RemoveAt(n);
 
-        DataAccess.Json.SaveData(pdView, DataAccess.Json.CV.PersonalData);
+        Code.DataAccess.Json.SaveData(pdView, Code.DataAccess.Json.CV.PersonalData);
         Mopups.Services.MopupService.Instance.PopAllAsync(true);
     }
 
@@ -94,7 +94,7 @@ public partial class EditPersonalDataEntryPopUp : Mopups.Pages.PopupPage
         (sv.Children[0] as Label).FormattedText.Spans[0].Text = entryEntryName.Text;
         (sv.Children[1] as Label).Text = entryEntryValueName.Text;
 
-        DataAccess.Json.SaveData(pdView, DataAccess.Json.CV.PersonalData);
+        Code.DataAccess.Json.SaveData(pdView, Code.DataAccess.Json.CV.PersonalData);
         DataPage.RestorePesonalData();
         Mopups.Services.MopupService.Instance.PopAllAsync(true);
     }

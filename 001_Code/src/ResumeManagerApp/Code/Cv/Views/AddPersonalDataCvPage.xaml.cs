@@ -101,7 +101,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 			TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
 			tapGestureRecognizer.Tapped += async (o, e) =>
 			{
-                 await MopupService.Instance.PushAsync(popUpPage: new Views.PopUps.EditPersonalDataEntryPopUp(key, value, this), animate: true);
+                 await MopupService.Instance.PushAsync(page: new Views.PopUps.EditPersonalDataEntryPopUp(key, value, this), animate: true);
             };
 
 			stackLayout.Children.Add(new Label 
@@ -139,7 +139,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 			TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
 			tapGestureRecognizer.Tapped += async (o, e) =>
 			{
-                await MopupService.Instance.PushAsync(popUpPage: new EditCVBranchPopUpPage(branchName, this), animate: true);
+                await MopupService.Instance.PushAsync(page: new EditCVBranchPopUpPage(branchName, this), animate: true);
             };
 
 			Label label = new Label
@@ -191,7 +191,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 					formattedString.Spans.Add(new HyperlinkSpan(cVData.Date, false));
 					tapGestureRecognizer.Tapped += async (o, e) =>
 					{
-						await MopupService.Instance.PushAsync(popUpPage: new EditCVBranchEntryPopUpPage(this, cVData.Name, cVData.Date, cVData.Text, cVData.SubText1, cVData.SubText2), animate: true);
+						await MopupService.Instance.PushAsync(page: new EditCVBranchEntryPopUpPage(this, cVData.Name, cVData.Date, cVData.Text, cVData.SubText1, cVData.SubText2), animate: true);
                     };
 
 					grid.Add(new Label 
@@ -276,7 +276,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 
 					tapGestureRecognizer.Tapped += async (o, e) =>
 					{
-						await MopupService.Instance.PushAsync(popUpPage: new EditCVBranchEntryPopUpPage(this, cVData.Name, cVData.Text), animate: true);
+						await MopupService.Instance.PushAsync(page: new EditCVBranchEntryPopUpPage(this, cVData.Name, cVData.Text), animate: true);
                     };
 
 					if (!string.IsNullOrEmpty(cVData.Name))
@@ -344,7 +344,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 
 					btnAddEntry.Clicked += async (o, s) =>
 					{
-						await MopupService.Instance.PushAsync(popUpPage: new Views.PopUps.AddPersonalDataEntryPopUp(this), animate: true);
+						await MopupService.Instance.PushAsync(page: new Views.PopUps.AddPersonalDataEntryPopUp(this), animate: true);
 					};
 
 					stackContent.Children.Add(btnAddEntry);
@@ -493,7 +493,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 
 			btnAddEntry.Clicked += async (o, s) =>
 			{
-				await MopupService.Instance.PushAsync(popUpPage: new Views.PopUps.AddPersonalDataEntryPopUp(this), animate: true);
+				await MopupService.Instance.PushAsync(page: new Views.PopUps.AddPersonalDataEntryPopUp(this), animate: true);
 			};
 
 			stackContent.Children.Add(btnAddEntry);
@@ -519,7 +519,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 
 			btnAddBranch.Clicked += async (o, s) =>
 			{
-				await MopupService.Instance.PushAsync(popUpPage: new Views.PopUps.AddCVBranchPopUp(this), animate: true);
+				await MopupService.Instance.PushAsync(page: new Views.PopUps.AddCVBranchPopUp(this), animate: true);
 			};
 
 			horizontalStackLayout.Children.Add(btnAddBranch);
@@ -539,7 +539,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 
 			btnAddEntry.Clicked += async (o, s) =>
 			{
-				await MopupService.Instance.PushAsync(popUpPage: new AddCVBranchEntryPopUpPage(this, false), animate: true);
+				await MopupService.Instance.PushAsync(page: new AddCVBranchEntryPopUpPage(this, false), animate: true);
 			};
 
 			horizontalStackLayout.Children.Add(btnAddEntry);
@@ -683,16 +683,16 @@ namespace ResumeManagerApp.Code.Cv.Views
 		private void TbItemDeleteCV_Clicked(object sender, EventArgs e)
         {
             Alert alert = new();
-			alert.WithTwoButtons(abortCommand: new Command(() =>
+			alert.WithTwoButtons(declineCommand: new Command(() =>
 			{
                 alert.Popup.IsOpen = false;
-            }), exitCommand: new Command(() =>
+            }), acceptCommand: new Command(() =>
 			{
                 alert.Popup.IsOpen = false;
 
                 DeleteCV();
                 Json.DeleteCVFiles();
-			}), title: AppResourceCv.CVEditorMessageDeleteCVTitle, message: AppResourceCv.CVEditorMessageDeleteCVMessage, textCancel: AppResourceCv.AddCVBranchEntryNo, textAccept: AppResourceCv.AddCVBranchEntryYes);
+			}), title: AppResourceCv.CVEditorMessageDeleteCVTitle, message: AppResourceCv.CVEditorMessageDeleteCVMessage, buttonDeclineText: AppResourceCv.AddCVBranchEntryNo, buttonAcceptText: AppResourceCv.AddCVBranchEntryYes);
         }
 
 		/// <summary>

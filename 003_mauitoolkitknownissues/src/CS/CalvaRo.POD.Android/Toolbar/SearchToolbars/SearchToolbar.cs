@@ -455,6 +455,7 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     DispatcherUtils.Dispatch(this.ScrollableToolbar, () =>
                     {
+                        HideBusyIndicator();
                         this.pdfViewer.ShowToast(CalvaRoResources.GetLocalizedString("NoMatchesWereFoundToastMessage"), Microsoft.Maui.Controls.LayoutOptions.End);
                     });
                 }

@@ -1,7 +1,6 @@
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Layouts;
 using System;
 using System.Collections.Generic;

@@ -304,7 +304,7 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                         this.lineCounter++;
                         this.Graphics.DrawString(applicationData.BranchName.Name, Font14, BranchColorBrush, new RectangleF(10, PageDrawPosition + (this.spacing * (this.lineCounter - 1)), PdfPage.Size.Width, PdfPage.Size.Height));
                         this.lineCounter++;
-                        this.Graphics.DrawLine(PdfPens.Black, 10, PageDrawPosition + 2 + (this.spacing * (this.lineCounter - 1)), PdfPage.Size.Width, PageDrawPosition + (this.spacing * (this.lineCounter - 1)));
+                        this.Graphics.DrawLine(PdfPens.Black, 10, PageDrawPosition + 2 + (this.spacing * (this.lineCounter - 1)), PdfPage.Size.Width, PageDrawPosition + 2 + (this.spacing * (this.lineCounter - 1)));
                     }
 
                     if (!string.IsNullOrEmpty(applicationData.Date))

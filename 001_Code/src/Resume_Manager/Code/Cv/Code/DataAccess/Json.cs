@@ -40,8 +40,12 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                 {
                     using (StreamReader sr = new StreamReader(fileStream))
                     {
-                        var cvData = JsonConvert.DeserializeObject<List<CVData>>(sr.ReadToEnd()).Where(d => d.BranchName.Name != null).ToList();
-                        var lastBranch = new List<CVData>().ElementAt(branchIndex - 1).BranchName.Name;
+                        List<List<CVData>> branches = GetBranches(JsonConvert.DeserializeObject<List<CVData>>(sr.ReadToEnd()));
+                        if (branchIndex > 1 && branchIndex <= branches.Count)
+                        {
+                            (branches[branchIndex - 2], branches[branchIndex - 1]) = (branches[branchIndex - 1], branches[branchIndex - 2]);
+                            SaveCvData([.. branches.SelectMany(b => b)]);
+                        }
                     }
                 }
             }
@@ -59,13 +63,36 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                 {
                     using (StreamReader sr = new StreamReader(fileStream))
                     {
-                        List<CVData> cVData = JsonConvert.DeserializeObject<List<CVData>>(sr.ReadToEnd());
-                        CVData branch = cVData[branchIndex];
-                        cVData.Insert(branchIndex + 1, branch);
-                        SaveCvData(cVData);
+                        List<List<CVData>> branches = GetBranches(JsonConvert.DeserializeObject<List<CVData>>(sr.ReadToEnd()));
+                        if (branchIndex >= 1 && branchIndex < branches.Count)
+                        {
+                            (branches[branchIndex - 1], branches[branchIndex]) = (branches[branchIndex], branches[branchIndex - 1]);
+                            SaveCvData([.. branches.SelectMany(b => b)]);
+                        }
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Splits the CV lines into branches: each a header line (with a branch name) and the entries below it
+        /// </summary>
+        /// <param name="cvData">CV lines</param>
+        /// <returns>The branches in their order</returns>
+        private static List<List<CVData>> GetBranches(List<CVData> cvData)
+        {
+            List<List<CVData>> branches = [];
+            foreach (CVData data in cvData)
+            {
+                if (!string.IsNullOrEmpty(data.BranchName?.Name) || branches.Count == 0)
+                {
+                    branches.Add([]);
+                }
+
+                branches[^1].Add(data);
+            }
+
+            return branches;
         }
 
         public static void DeleteCVFiles()

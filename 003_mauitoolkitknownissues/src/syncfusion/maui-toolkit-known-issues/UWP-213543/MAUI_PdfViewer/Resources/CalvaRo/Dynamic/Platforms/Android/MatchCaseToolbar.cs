@@ -79,7 +79,7 @@ namespace Syncfusion.Maui.PdfViewer
                 VerticalOptions = LayoutOptions.Center,
                 Margin = new Thickness(8, 8, 4, 8),
             };
-            checkBox.SetBinding(Buttons.SfCheckBox.IsCheckedProperty, nameof(SearchToolbarViewMobile.IsMatchCase), BindingMode.TwoWay);
+            checkBox.SetBinding(Buttons.SfCheckBox.IsCheckedProperty, nameof(SearchToolbar.IsMatchCase), BindingMode.TwoWay);
 
             var label = new Label
             {

@@ -1,0 +1,772 @@
+// Stand-in for .NET MAUI Shell: Microsoft.Maui.Controls.Shell, BaseShellItem, ShellGroupItem, ShellItem, FlyoutItem, TabBar,
+// ShellSection, Tab, ShellContent, MenuShellItem, Routing, ShellNavigationState, BackButtonBehavior, IQueryAttributable and
+// the navigation events: flyout items, one page stack, GoToAsync with routes and query parameters.
+using System.Collections;
+using System.Collections.ObjectModel;
+using System.Net;
+using System.Reflection;
+using System.Windows.Input;
+using Microsoft.Maui.Graphics;
+
+namespace Microsoft.Maui.Controls;
+
+/// <summary>A page or view model that takes navigation query parameters.</summary>
+public interface IQueryAttributable
+{
+    /// <summary>Receives the parameters (values from the URI are not URL-decoded).</summary>
+    void ApplyQueryAttributes(IDictionary<string, object> query);
+}
+
+/// <summary>What the navigation bar's back button does on a page.</summary>
+public class BackButtonBehavior : BindableObject
+{
+    /// <summary>Backs <see cref="Command"/>.</summary>
+    public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(BackButtonBehavior), null);
+    /// <summary>Backs <see cref="CommandParameter"/>.</summary>
+    public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(BackButtonBehavior), null);
+    /// <summary>Backs <see cref="IconOverride"/>.</summary>
+    public static readonly BindableProperty IconOverrideProperty = BindableProperty.Create(nameof(IconOverride), typeof(ImageSource), typeof(BackButtonBehavior), null);
+    /// <summary>Backs <see cref="IsEnabled"/>.</summary>
+    public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(BackButtonBehavior), true);
+    /// <summary>Backs <see cref="IsVisible"/>.</summary>
+    public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(BackButtonBehavior), true);
+    /// <summary>Backs <see cref="TextOverride"/>.</summary>
+    public static readonly BindableProperty TextOverrideProperty = BindableProperty.Create(nameof(TextOverride), typeof(string), typeof(BackButtonBehavior), null);
+
+    /// <summary>The command run instead of going back.</summary>
+    public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
+    /// <summary>The parameter of <see cref="Command"/>.</summary>
+    public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
+    /// <summary>The icon shown instead of the arrow.</summary>
+    public ImageSource IconOverride { get => (ImageSource)GetValue(IconOverrideProperty); set => SetValue(IconOverrideProperty, value); }
+    /// <summary>Whether the button works.</summary>
+    public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
+    /// <summary>Whether the button is shown.</summary>
+    public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
+    /// <summary>The text shown instead of the arrow.</summary>
+    public string TextOverride { get => (string)GetValue(TextOverrideProperty); set => SetValue(TextOverrideProperty, value); }
+}
+
+/// <summary>The routes that GoToAsync can push, and the route of shell elements.</summary>
+public static class Routing
+{
+    static readonly Dictionary<string, Type> routes = [];
+    static int generated;
+
+    /// <summary>The route of a shell element.</summary>
+    public static readonly BindableProperty RouteProperty = BindableProperty.CreateAttached("Route", typeof(string), typeof(Routing), null,
+        defaultValueCreator: b => $"D_FAULT_{b.GetType().Name}{Interlocked.Increment(ref generated)}");
+
+    /// <summary>Registers a page type under <paramref name="route"/>; a route can name only one type.</summary>
+    public static void RegisterRoute(string route, Type type)
+    {
+        ArgumentException.ThrowIfNullOrWhiteSpace(route);
+        ArgumentNullException.ThrowIfNull(type);
+        route = route.Trim('/');
+        if (routes.TryGetValue(route, out var existing) && existing != type)
+            throw new ArgumentException($"Duplicated Route: \"{route}\"");
+        routes[route] = type;
+    }
+
+    /// <summary>Removes a registered route.</summary>
+    public static void UnRegisterRoute(string route) => routes.Remove(route.Trim('/'));
+
+    /// <summary>The route of <paramref name="obj"/>.</summary>
+    public static string GetRoute(BindableObject obj) => (string)obj.GetValue(RouteProperty);
+
+    /// <summary>Sets the route of <paramref name="obj"/>.</summary>
+    public static void SetRoute(BindableObject obj, string value) => obj.SetValue(RouteProperty, value);
+
+    /// <summary>The registered routes.</summary>
+    internal static IReadOnlyDictionary<string, Type> Routes => routes;
+
+    /// <summary>Whether <paramref name="route"/> was made up by the stand-in (the element has no route of its own).</summary>
+    internal static bool IsImplicit(string route) => route.StartsWith("D_FAULT_", StringComparison.Ordinal);
+}
+
+/// <summary>A navigation target: "//Route", "Route", "..", "Route?key=value".</summary>
+public class ShellNavigationState
+{
+    /// <summary>Creates an empty state.</summary>
+    public ShellNavigationState()
+    {
+    }
+
+    /// <summary>Creates a state for <paramref name="location"/>.</summary>
+    public ShellNavigationState(string location) => Location = new(location, UriKind.RelativeOrAbsolute);
+
+    /// <summary>Creates a state for <paramref name="location"/>.</summary>
+    public ShellNavigationState(Uri location) => Location = location;
+
+    /// <summary>The location.</summary>
+    public Uri Location { get; set; }
+
+    /// <summary>A state from a string.</summary>
+    public static implicit operator ShellNavigationState(string value) => new(value);
+
+    /// <summary>A state from a URI.</summary>
+    public static implicit operator ShellNavigationState(Uri uri) => new(uri);
+
+    /// <inheritdoc/>
+    public override string ToString() => Location?.OriginalString;
+}
+
+/// <summary>How a navigation came about.</summary>
+public enum ShellNavigationSource
+{
+    /// <summary>Unknown.</summary>
+    Unknown,
+    /// <summary>A page was pushed.</summary>
+    Push,
+    /// <summary>A page was popped.</summary>
+    Pop,
+    /// <summary>Popped to the root.</summary>
+    PopToRoot,
+    /// <summary>A page was inserted.</summary>
+    Insert,
+    /// <summary>A page was removed.</summary>
+    Remove,
+    /// <summary>Another flyout item or tab was chosen.</summary>
+    ShellItemChanged,
+    /// <summary>Another section was chosen.</summary>
+    ShellSectionChanged,
+    /// <summary>Another content was chosen.</summary>
+    ShellContentChanged,
+}
+
+/// <summary>A navigation that happened.</summary>
+public class ShellNavigatedEventArgs : EventArgs
+{
+    /// <summary>Creates the arguments.</summary>
+    public ShellNavigatedEventArgs(ShellNavigationState previous, ShellNavigationState current, ShellNavigationSource source)
+    {
+        Previous = previous;
+        Current = current;
+        Source = source;
+    }
+
+    /// <summary>Where the shell was.</summary>
+    public ShellNavigationState Previous { get; }
+    /// <summary>Where it is.</summary>
+    public ShellNavigationState Current { get; }
+    /// <summary>How it came about.</summary>
+    public ShellNavigationSource Source { get; }
+}
+
+/// <summary>The base of shell elements: title, icon, route, visibility.</summary>
+public class BaseShellItem : NavigableElement
+{
+    /// <summary>Backs <see cref="Title"/>.</summary>
+    public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(BaseShellItem), null);
+    /// <summary>Backs <see cref="Icon"/>.</summary>
+    public static readonly BindableProperty IconProperty = BindableProperty.Create(nameof(Icon), typeof(ImageSource), typeof(BaseShellItem), null);
+    /// <summary>Backs <see cref="FlyoutIcon"/>.</summary>
+    public static readonly BindableProperty FlyoutIconProperty = BindableProperty.Create(nameof(FlyoutIcon), typeof(ImageSource), typeof(BaseShellItem), null);
+    /// <summary>Backs <see cref="IsVisible"/>.</summary>
+    public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(BaseShellItem), true);
+    /// <summary>Backs <see cref="IsEnabled"/>.</summary>
+    public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(BaseShellItem), true);
+    /// <summary>Backs <see cref="IsChecked"/>.</summary>
+    public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(BaseShellItem), false);
+
+    /// <summary>The title.</summary>
+    public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
+    /// <summary>The icon.</summary>
+    public ImageSource Icon { get => (ImageSource)GetValue(IconProperty); set => SetValue(IconProperty, value); }
+    /// <summary>The icon in the flyout.</summary>
+    public ImageSource FlyoutIcon { get => (ImageSource)GetValue(FlyoutIconProperty); set => SetValue(FlyoutIconProperty, value); }
+    /// <summary>Whether the element is shown in the flyout.</summary>
+    public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
+    /// <summary>Whether the element can be chosen.</summary>
+    public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
+    /// <summary>Whether the element is the current one.</summary>
+    public bool IsChecked => (bool)GetValue(IsCheckedProperty);
+
+    /// <summary>The route.</summary>
+    public string Route { get => Routing.GetRoute(this); set => Routing.SetRoute(this, value); }
+
+    internal void SetChecked(bool value) => SetValue(IsCheckedProperty, value);
+}
+
+/// <summary>A shell element with children.</summary>
+public class ShellGroupItem : BaseShellItem
+{
+    /// <summary>How the children show in the flyout.</summary>
+    public FlyoutDisplayOptions FlyoutDisplayOptions { get; set; }
+}
+
+/// <summary>How a shell element shows in the flyout.</summary>
+public enum FlyoutDisplayOptions
+{
+    /// <summary>As one entry.</summary>
+    AsSingleItem,
+    /// <summary>Each child as an entry.</summary>
+    AsMultipleItems,
+}
+
+/// <summary>How the flyout is shown.</summary>
+public enum FlyoutBehavior
+{
+    /// <summary>No flyout.</summary>
+    Disabled,
+    /// <summary>Opened by the hamburger button.</summary>
+    Flyout,
+    /// <summary>Always open.</summary>
+    Locked,
+}
+
+/// <summary>A list of shell elements that takes the implicit conversions MAUI's XAML uses
+/// (a ShellContent added where a ShellSection or ShellItem is expected is wrapped).</summary>
+public sealed class ShellElementCollection<T> : ObservableCollection<T>, IList where T : Element
+{
+    readonly Func<object, T> wrap;
+
+    internal ShellElementCollection(Element owner, Func<object, T> wrap)
+    {
+        this.wrap = wrap;
+        CollectionChanged += (s, e) =>
+        {
+            foreach (var item in e.OldItems?.OfType<Element>() ?? [])
+                owner.RemoveLogicalChild(item);
+            foreach (var item in e.NewItems?.OfType<Element>() ?? [])
+                owner.AddLogicalChild(item);
+        };
+    }
+
+    int IList.Add(object value)
+    {
+        Add(value as T ?? wrap(value) ?? throw new ArgumentException($"{value?.GetType().Name} cannot be added to {typeof(T).Name} items."));
+        return Count - 1;
+    }
+}
+
+/// <summary>A flyout entry or tab bar: a group of sections.</summary>
+[ContentProperty(nameof(Items))]
+public class ShellItem : ShellGroupItem
+{
+    ShellSection currentItem;
+
+    /// <summary>Creates an item.</summary>
+    public ShellItem() => Items = new ShellElementCollection<ShellSection>(this, ShellSection.Wrap);
+
+    /// <summary>The sections.</summary>
+    public IList<ShellSection> Items { get; }
+
+    /// <summary>The section shown.</summary>
+    public ShellSection CurrentItem
+    {
+        get => currentItem ?? Items.FirstOrDefault(s => s.IsVisible);
+        set => currentItem = value;
+    }
+
+    /// <summary>An item holding one section.</summary>
+    public static implicit operator ShellItem(ShellSection shellSection)
+    {
+        ShellItem item = new();
+        item.Items.Add(shellSection);
+        item.Route = shellSection.Route;
+        return item;
+    }
+
+    /// <summary>An item holding one content.</summary>
+    public static implicit operator ShellItem(ShellContent shellContent) => (ShellSection)shellContent;
+
+    /// <summary>An item showing one page.</summary>
+    public static implicit operator ShellItem(TemplatedPage page) => (ShellSection)(ShellContent)page;
+
+    /// <summary>An item that is a menu entry.</summary>
+    public static implicit operator ShellItem(MenuItem menuItem) => new MenuShellItem(menuItem);
+
+    internal static ShellItem Wrap(object value) => value switch
+    {
+        ShellSection s => s,
+        ShellContent c => c,
+        TemplatedPage p => p,
+        MenuItem m => m,
+        _ => null,
+    };
+}
+
+/// <summary>A shell item shown in the flyout.</summary>
+public class FlyoutItem : ShellItem
+{
+}
+
+/// <summary>A shell item shown as a tab bar.</summary>
+public class TabBar : ShellItem
+{
+}
+
+/// <summary>A menu item in the flyout.</summary>
+public sealed class MenuShellItem : ShellItem
+{
+    internal MenuShellItem(MenuItem menuItem)
+    {
+        MenuItem = menuItem;
+        Title = menuItem.Text;
+        AddLogicalChild(menuItem);
+    }
+
+    /// <summary>The menu item.</summary>
+    public MenuItem MenuItem { get; }
+}
+
+/// <summary>A group of contents (tabs at the top).</summary>
+[ContentProperty(nameof(Items))]
+public class ShellSection : ShellGroupItem
+{
+    ShellContent currentItem;
+
+    /// <summary>Creates a section.</summary>
+    public ShellSection() => Items = new ShellElementCollection<ShellContent>(this, v => v is TemplatedPage p ? p : null);
+
+    /// <summary>The contents.</summary>
+    public IList<ShellContent> Items { get; }
+
+    /// <summary>The content shown.</summary>
+    public ShellContent CurrentItem
+    {
+        get => currentItem ?? Items.FirstOrDefault(c => c.IsVisible);
+        set => currentItem = value;
+    }
+
+    /// <summary>A section holding one content.</summary>
+    public static implicit operator ShellSection(ShellContent shellContent)
+    {
+        ShellSection section = new();
+        section.Items.Add(shellContent);
+        section.Route = shellContent.Route;
+        section.SetBinding(TitleProperty, new Binding(nameof(Title), BindingMode.OneWay, source: shellContent));
+        section.SetBinding(IconProperty, new Binding(nameof(Icon), BindingMode.OneWay, source: shellContent));
+        return section;
+    }
+
+    /// <summary>A section showing one page.</summary>
+    public static implicit operator ShellSection(TemplatedPage page) => (ShellContent)page;
+
+    internal static ShellSection Wrap(object value) => value switch
+    {
+        ShellContent c => c,
+        TemplatedPage p => p,
+        _ => null,
+    };
+}
+
+/// <summary>A section shown as a tab.</summary>
+public class Tab : ShellSection
+{
+}
+
+/// <summary>A page of the shell: given directly or made from <see cref="ContentTemplate"/> when first shown.</summary>
+[ContentProperty(nameof(Content))]
+public class ShellContent : BaseShellItem
+{
+    /// <summary>Backs <see cref="Content"/>.</summary>
+    public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(object), typeof(ShellContent), null,
+        propertyChanged: (b, o, n) =>
+        {
+            var self = (ShellContent)b;
+            self.RemoveLogicalChild(o as Element);
+            self.AddLogicalChild(n as Element);
+        });
+
+    /// <summary>Backs <see cref="ContentTemplate"/>.</summary>
+    public static readonly BindableProperty ContentTemplateProperty = BindableProperty.Create(nameof(ContentTemplate), typeof(DataTemplate), typeof(ShellContent), null);
+
+    /// <summary>The page, once made.</summary>
+    public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
+
+    /// <summary>The template that makes the page.</summary>
+    public DataTemplate ContentTemplate { get => (DataTemplate)GetValue(ContentTemplateProperty); set => SetValue(ContentTemplateProperty, value); }
+
+    /// <summary>A content showing <paramref name="page"/>.</summary>
+    public static implicit operator ShellContent(TemplatedPage page)
+    {
+        ShellContent content = new() { Content = page, Title = page.Title };
+        if (Routing.GetRoute(page) is { } route && !Routing.IsImplicit(route))
+            content.Route = route;
+        return content;
+    }
+
+    /// <summary>The page: <see cref="Content"/>, else one made from <see cref="ContentTemplate"/> and kept.</summary>
+    internal Page GetOrCreateContent()
+    {
+        if (Content is Page page)
+            return page;
+        if (ContentTemplate?.CreateContent() is Page made)
+        {
+            Content = made;
+            return made;
+        }
+        return null;
+    }
+}
+
+/// <summary>A page with a control template (the base of ContentPage in MAUI).</summary>
+public class TemplatedPage : Page
+{
+}
+
+/// <summary>The app's frame: flyout items, one page stack per shell, and URI navigation.</summary>
+[ContentProperty(nameof(Items))]
+public class Shell : Page
+{
+    /// <summary>Backs the attached NavBarIsVisible.</summary>
+    public static readonly BindableProperty NavBarIsVisibleProperty = BindableProperty.CreateAttached("NavBarIsVisible", typeof(bool), typeof(Shell), true);
+    /// <summary>Backs the attached NavBarHasShadow.</summary>
+    public static readonly BindableProperty NavBarHasShadowProperty = BindableProperty.CreateAttached("NavBarHasShadow", typeof(bool), typeof(Shell), false);
+    /// <summary>Backs the attached TabBarIsVisible.</summary>
+    public static readonly BindableProperty TabBarIsVisibleProperty = BindableProperty.CreateAttached("TabBarIsVisible", typeof(bool), typeof(Shell), true);
+    /// <summary>Backs the attached TitleView.</summary>
+    public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(Shell), null,
+        propertyChanged: (b, o, n) =>
+        {
+            if (b is Element owner)
+            {
+                owner.RemoveLogicalChild(o as Element);
+                owner.AddLogicalChild(n as Element);
+            }
+        });
+    /// <summary>Backs the attached BackButtonBehavior.</summary>
+    public static readonly BindableProperty BackButtonBehaviorProperty = BindableProperty.CreateAttached("BackButtonBehavior", typeof(BackButtonBehavior), typeof(Shell), null,
+        propertyChanged: (b, o, n) =>
+        {
+            if (n is BindableObject behavior)
+                SetInheritedBindingContext(behavior, b.BindingContext);
+        });
+    /// <summary>Backs the attached FlyoutBehavior.</summary>
+    public static readonly BindableProperty FlyoutBehaviorProperty = BindableProperty.CreateAttached("FlyoutBehavior", typeof(FlyoutBehavior), typeof(Shell), FlyoutBehavior.Flyout);
+    /// <summary>Backs the attached BackgroundColor.</summary>
+    public static readonly new BindableProperty BackgroundColorProperty = BindableProperty.CreateAttached("BackgroundColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs the attached ForegroundColor.</summary>
+    public static readonly BindableProperty ForegroundColorProperty = BindableProperty.CreateAttached("ForegroundColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs the attached TitleColor.</summary>
+    public static readonly BindableProperty TitleColorProperty = BindableProperty.CreateAttached("TitleColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs the attached DisabledColor.</summary>
+    public static readonly BindableProperty DisabledColorProperty = BindableProperty.CreateAttached("DisabledColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs the attached UnselectedColor.</summary>
+    public static readonly BindableProperty UnselectedColorProperty = BindableProperty.CreateAttached("UnselectedColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs the attached TabBarBackgroundColor.</summary>
+    public static readonly BindableProperty TabBarBackgroundColorProperty = BindableProperty.CreateAttached("TabBarBackgroundColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs the attached TabBarForegroundColor.</summary>
+    public static readonly BindableProperty TabBarForegroundColorProperty = BindableProperty.CreateAttached("TabBarForegroundColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs the attached TabBarUnselectedColor.</summary>
+    public static readonly BindableProperty TabBarUnselectedColorProperty = BindableProperty.CreateAttached("TabBarUnselectedColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs the attached TabBarTitleColor.</summary>
+    public static readonly BindableProperty TabBarTitleColorProperty = BindableProperty.CreateAttached("TabBarTitleColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs the attached TabBarDisabledColor.</summary>
+    public static readonly BindableProperty TabBarDisabledColorProperty = BindableProperty.CreateAttached("TabBarDisabledColor", typeof(Color), typeof(Shell), null);
+    /// <summary>Backs <see cref="FlyoutHeader"/>.</summary>
+    public static readonly BindableProperty FlyoutHeaderProperty = BindableProperty.Create(nameof(FlyoutHeader), typeof(object), typeof(Shell), null);
+    /// <summary>Backs <see cref="FlyoutHeaderTemplate"/>.</summary>
+    public static readonly BindableProperty FlyoutHeaderTemplateProperty = BindableProperty.Create(nameof(FlyoutHeaderTemplate), typeof(DataTemplate), typeof(Shell), null);
+    /// <summary>Backs <see cref="FlyoutFooter"/>.</summary>
+    public static readonly BindableProperty FlyoutFooterProperty = BindableProperty.Create(nameof(FlyoutFooter), typeof(object), typeof(Shell), null);
+    /// <summary>Backs <see cref="FlyoutFooterTemplate"/>.</summary>
+    public static readonly BindableProperty FlyoutFooterTemplateProperty = BindableProperty.Create(nameof(FlyoutFooterTemplate), typeof(DataTemplate), typeof(Shell), null);
+    /// <summary>Backs <see cref="FlyoutIsPresented"/>.</summary>
+    public static readonly BindableProperty FlyoutIsPresentedProperty = BindableProperty.Create(nameof(FlyoutIsPresented), typeof(bool), typeof(Shell), false, BindingMode.TwoWay);
+
+    readonly PageStack stack;
+    ShellItem currentItem;
+    ShellContent currentContent;
+
+    /// <summary>Creates the shell.</summary>
+    public Shell()
+    {
+        Items = new ShellElementCollection<ShellItem>(this, ShellItem.Wrap);
+        stack = new(this) { IsActive = false };
+        stack.Changed += (s, e) => OnPropertyChanged(nameof(CurrentPage));
+        SetValue(NavigationProperty, stack);
+    }
+
+    /// <summary>The shell shown by the application, or null.</summary>
+    public static Shell Current => Application.Current?.MainPage as Shell;
+
+    /// <summary>The flyout items and tab bars.</summary>
+    public IList<ShellItem> Items { get; }
+
+    /// <summary>The item shown.</summary>
+    public ShellItem CurrentItem
+    {
+        get => currentItem ?? Items.FirstOrDefault(i => i.IsVisible && i is not MenuShellItem);
+        set => ShowContent(value?.CurrentItem?.CurrentItem, ShellNavigationSource.ShellItemChanged);
+    }
+
+    /// <summary>The page shown: the top of the stack (made from the current item on first use).</summary>
+    public Page CurrentPage
+    {
+        get
+        {
+            EnsurePage();
+            return stack.Top;
+        }
+    }
+
+    /// <summary>Where the shell is: "//route/route...".</summary>
+    public ShellNavigationState CurrentState => new("//" + string.Join("/", StateRoutes()));
+
+    /// <summary>The view at the top of the flyout.</summary>
+    public object FlyoutHeader { get => GetValue(FlyoutHeaderProperty); set => SetValue(FlyoutHeaderProperty, value); }
+    /// <summary>The template of the flyout header.</summary>
+    public DataTemplate FlyoutHeaderTemplate { get => (DataTemplate)GetValue(FlyoutHeaderTemplateProperty); set => SetValue(FlyoutHeaderTemplateProperty, value); }
+    /// <summary>The view at the bottom of the flyout.</summary>
+    public object FlyoutFooter { get => GetValue(FlyoutFooterProperty); set => SetValue(FlyoutFooterProperty, value); }
+    /// <summary>The template of the flyout footer.</summary>
+    public DataTemplate FlyoutFooterTemplate { get => (DataTemplate)GetValue(FlyoutFooterTemplateProperty); set => SetValue(FlyoutFooterTemplateProperty, value); }
+    /// <summary>Whether the flyout is open.</summary>
+    public bool FlyoutIsPresented { get => (bool)GetValue(FlyoutIsPresentedProperty); set => SetValue(FlyoutIsPresentedProperty, value); }
+    /// <summary>How the flyout is shown.</summary>
+    public FlyoutBehavior FlyoutBehavior { get => (FlyoutBehavior)GetValue(FlyoutBehaviorProperty); set => SetValue(FlyoutBehaviorProperty, value); }
+
+    /// <summary>Raised after a navigation.</summary>
+    public event EventHandler<ShellNavigatedEventArgs> Navigated;
+
+    /// <summary>Navigates to <paramref name="state"/>.</summary>
+    public Task GoToAsync(ShellNavigationState state) => GoToAsync(state, true, null);
+
+    /// <summary>Navigates to <paramref name="state"/>.</summary>
+    public Task GoToAsync(ShellNavigationState state, bool animate) => GoToAsync(state, animate, null);
+
+    /// <summary>Navigates to <paramref name="state"/> handing <paramref name="parameters"/> to the page shown.</summary>
+    public Task GoToAsync(ShellNavigationState state, IDictionary<string, object> parameters) => GoToAsync(state, true, parameters);
+
+    /// <summary>Navigates: "//route" shows a flyout item (its stack reset), "route" pushes a registered route (or shows the
+    /// shell element of that route), ".." pops; "?key=value" parameters and <paramref name="parameters"/> go to the page shown
+    /// (IQueryAttributable, [QueryProperty]).</summary>
+    public Task GoToAsync(ShellNavigationState state, bool animate, IDictionary<string, object> parameters)
+    {
+        ArgumentNullException.ThrowIfNull(state?.Location);
+        var previous = CurrentState;
+        var text = state.Location.OriginalString;
+        Dictionary<string, object> query = [];
+        var mark = text.IndexOf('?');
+        if (mark >= 0)
+        {
+            foreach (var pair in text[(mark + 1)..].Split('&', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var eq = pair.IndexOf('=');
+                query[eq < 0 ? pair : pair[..eq]] = eq < 0 ? "" : pair[(eq + 1)..];
+            }
+            text = text[..mark];
+        }
+        foreach (var (key, value) in parameters ?? new Dictionary<string, object>())
+            query[key] = value;
+        var absolute = text.StartsWith("//", StringComparison.Ordinal);
+        var segments = text.Split('/', StringSplitOptions.RemoveEmptyEntries);
+        var source = ShellNavigationSource.Push;
+        var i = 0;
+        if (absolute)
+        {
+            if (segments.Length == 0)
+                throw new ArgumentException($"unable to figure out route for: {text}", nameof(state));
+            var content = FindContent(segments[0]) ?? throw new ArgumentException($"unable to figure out route for: {text}", nameof(state));
+            ShowContent(content, ShellNavigationSource.ShellItemChanged);
+            source = ShellNavigationSource.ShellItemChanged;
+            i = 1;
+        }
+        EnsurePage();
+        for (; i < segments.Length; i++)
+        {
+            var segment = segments[i];
+            if (segment == "..")
+            {
+                stack.PopAsync();
+                source = ShellNavigationSource.Pop;
+            }
+            else if (Routing.Routes.TryGetValue(segment, out var type))
+            {
+                var page = (Page)Activator.CreateInstance(type);
+                Routing.SetRoute(page, segment);
+                stack.PushAsync(page);
+                source = ShellNavigationSource.Push;
+            }
+            else if (!absolute && i == 0 && FindContent(segment) is { } content)
+            {
+                ShowContent(content, ShellNavigationSource.ShellItemChanged);
+                source = ShellNavigationSource.ShellItemChanged;
+            }
+            else
+                throw new ArgumentException($"Global routes currently cannot be the only page on the stack, so absolute routing to global routes is not supported. For now, just navigate to: {segment}", nameof(state));
+        }
+        if (query.Count > 0 && stack.Top is { } top)
+            ApplyQueryAttributes(top, query);
+        Navigated?.Invoke(this, new(previous, CurrentState, source));
+        return Task.CompletedTask;
+    }
+
+    /// <summary>Whether the nav bar is shown on <paramref name="obj"/>.</summary>
+    public static bool GetNavBarIsVisible(BindableObject obj) => (bool)obj.GetValue(NavBarIsVisibleProperty);
+    /// <summary>Shows or hides the nav bar on <paramref name="obj"/>.</summary>
+    public static void SetNavBarIsVisible(BindableObject obj, bool value) => obj.SetValue(NavBarIsVisibleProperty, value);
+    /// <summary>Whether the tab bar is shown on <paramref name="obj"/>.</summary>
+    public static bool GetTabBarIsVisible(BindableObject obj) => (bool)obj.GetValue(TabBarIsVisibleProperty);
+    /// <summary>Shows or hides the tab bar on <paramref name="obj"/>.</summary>
+    public static void SetTabBarIsVisible(BindableObject obj, bool value) => obj.SetValue(TabBarIsVisibleProperty, value);
+    /// <summary>The view shown as the title of <paramref name="obj"/>.</summary>
+    public static View GetTitleView(BindableObject obj) => (View)obj.GetValue(TitleViewProperty);
+    /// <summary>Sets the view shown as the title of <paramref name="obj"/>.</summary>
+    public static void SetTitleView(BindableObject obj, View value) => obj.SetValue(TitleViewProperty, value);
+    /// <summary>The back button behavior of <paramref name="obj"/>.</summary>
+    public static BackButtonBehavior GetBackButtonBehavior(BindableObject obj) => (BackButtonBehavior)obj.GetValue(BackButtonBehaviorProperty);
+    /// <summary>Sets the back button behavior of <paramref name="obj"/>.</summary>
+    public static void SetBackButtonBehavior(BindableObject obj, BackButtonBehavior behavior) => obj.SetValue(BackButtonBehaviorProperty, behavior);
+    /// <summary>The flyout behavior of <paramref name="obj"/>.</summary>
+    public static FlyoutBehavior GetFlyoutBehavior(BindableObject obj) => (FlyoutBehavior)obj.GetValue(FlyoutBehaviorProperty);
+    /// <summary>Sets the flyout behavior of <paramref name="obj"/>.</summary>
+    public static void SetFlyoutBehavior(BindableObject obj, FlyoutBehavior value) => obj.SetValue(FlyoutBehaviorProperty, value);
+    /// <summary>The shell background colour set on <paramref name="obj"/>.</summary>
+    public static Color GetBackgroundColor(BindableObject obj) => (Color)obj.GetValue(BackgroundColorProperty);
+    /// <summary>Sets the shell background colour on <paramref name="obj"/>.</summary>
+    public static void SetBackgroundColor(BindableObject obj, Color value) => obj.SetValue(BackgroundColorProperty, value);
+    /// <summary>The shell foreground colour set on <paramref name="obj"/>.</summary>
+    public static Color GetForegroundColor(BindableObject obj) => (Color)obj.GetValue(ForegroundColorProperty);
+    /// <summary>Sets the shell foreground colour on <paramref name="obj"/>.</summary>
+    public static void SetForegroundColor(BindableObject obj, Color value) => obj.SetValue(ForegroundColorProperty, value);
+    /// <summary>The title colour set on <paramref name="obj"/>.</summary>
+    public static Color GetTitleColor(BindableObject obj) => (Color)obj.GetValue(TitleColorProperty);
+    /// <summary>Sets the title colour on <paramref name="obj"/>.</summary>
+    public static void SetTitleColor(BindableObject obj, Color value) => obj.SetValue(TitleColorProperty, value);
+    /// <summary>The disabled colour set on <paramref name="obj"/>.</summary>
+    public static Color GetDisabledColor(BindableObject obj) => (Color)obj.GetValue(DisabledColorProperty);
+    /// <summary>Sets the disabled colour on <paramref name="obj"/>.</summary>
+    public static void SetDisabledColor(BindableObject obj, Color value) => obj.SetValue(DisabledColorProperty, value);
+    /// <summary>The unselected colour set on <paramref name="obj"/>.</summary>
+    public static Color GetUnselectedColor(BindableObject obj) => (Color)obj.GetValue(UnselectedColorProperty);
+    /// <summary>Sets the unselected colour on <paramref name="obj"/>.</summary>
+    public static void SetUnselectedColor(BindableObject obj, Color value) => obj.SetValue(UnselectedColorProperty, value);
+    /// <summary>The tab bar background colour set on <paramref name="obj"/>.</summary>
+    public static Color GetTabBarBackgroundColor(BindableObject obj) => (Color)obj.GetValue(TabBarBackgroundColorProperty);
+    /// <summary>Sets the tab bar background colour on <paramref name="obj"/>.</summary>
+    public static void SetTabBarBackgroundColor(BindableObject obj, Color value) => obj.SetValue(TabBarBackgroundColorProperty, value);
+    /// <summary>The tab bar foreground colour set on <paramref name="obj"/>.</summary>
+    public static Color GetTabBarForegroundColor(BindableObject obj) => (Color)obj.GetValue(TabBarForegroundColorProperty);
+    /// <summary>Sets the tab bar foreground colour on <paramref name="obj"/>.</summary>
+    public static void SetTabBarForegroundColor(BindableObject obj, Color value) => obj.SetValue(TabBarForegroundColorProperty, value);
+    /// <summary>The tab bar unselected colour set on <paramref name="obj"/>.</summary>
+    public static Color GetTabBarUnselectedColor(BindableObject obj) => (Color)obj.GetValue(TabBarUnselectedColorProperty);
+    /// <summary>Sets the tab bar unselected colour on <paramref name="obj"/>.</summary>
+    public static void SetTabBarUnselectedColor(BindableObject obj, Color value) => obj.SetValue(TabBarUnselectedColorProperty, value);
+    /// <summary>The tab bar title colour set on <paramref name="obj"/>.</summary>
+    public static Color GetTabBarTitleColor(BindableObject obj) => (Color)obj.GetValue(TabBarTitleColorProperty);
+    /// <summary>Sets the tab bar title colour on <paramref name="obj"/>.</summary>
+    public static void SetTabBarTitleColor(BindableObject obj, Color value) => obj.SetValue(TabBarTitleColorProperty, value);
+
+    /// <summary>Shows the current page when the shell is shown.</summary>
+    protected override void OnAppearing()
+    {
+        base.OnAppearing();
+        stack.IsActive = true;
+        EnsurePage();
+        stack.Top?.SendAppearing();
+    }
+
+    /// <summary>Leaves the current page when the shell is left.</summary>
+    protected override void OnDisappearing()
+    {
+        stack.IsActive = false;
+        stack.Top?.SendDisappearing();
+        base.OnDisappearing();
+    }
+
+    /// <summary>The back button: the shown page may handle it; else the stack is popped.</summary>
+    protected override bool OnBackButtonPressed()
+    {
+        if (stack.Top is { } page && page.SendBackButtonPressed())
+            return true;
+        if (stack.ModalStack.Count > 0)
+        {
+            stack.PopModalAsync();
+            return true;
+        }
+        if (stack.NavigationStack.Count > 1)
+        {
+            stack.PopAsync();
+            return true;
+        }
+        return false;
+    }
+
+    /// <inheritdoc/>
+    protected override void OnChildAdded(Element child)
+    {
+        base.OnChildAdded(child);
+        if (child is ShellItem)
+            OnPropertyChanged(nameof(CurrentItem));
+    }
+
+    void EnsurePage()
+    {
+        if (stack.NavigationStack.Count == 0 && CurrentItem?.CurrentItem?.CurrentItem is { } content)
+            ShowContent(content, ShellNavigationSource.ShellItemChanged);
+    }
+
+    void ShowContent(ShellContent content, ShellNavigationSource source)
+    {
+        if (content == null)
+            return;
+        var section = content.Parent as ShellSection;
+        var item = section?.Parent as ShellItem;
+        if (currentContent != null && !ReferenceEquals(currentContent, content))
+            currentContent.SetChecked(false);
+        currentItem?.SetChecked(false);
+        currentContent = content;
+        currentItem = item;
+        if (section != null)
+            section.CurrentItem = content;
+        if (item != null)
+        {
+            item.CurrentItem = section;
+            item.SetChecked(true);
+        }
+        content.SetChecked(true);
+        stack.Reset(content.GetOrCreateContent());
+        OnPropertyChanged(nameof(CurrentItem));
+    }
+
+    ShellContent FindContent(string route)
+    {
+        foreach (var item in Items)
+        {
+            foreach (var section in item.Items)
+            {
+                foreach (var content in section.Items)
+                {
+                    if (item.Route == route || section.Route == route || content.Route == route)
+                        return content;
+                }
+            }
+        }
+        return null;
+    }
+
+    IEnumerable<string> StateRoutes()
+    {
+        if (currentContent == null)
+            yield break;
+        yield return currentContent.Route;
+        foreach (var page in stack.NavigationStack.Skip(1))
+            yield return Routing.GetRoute(page);
+    }
+
+    static void ApplyQueryAttributes(object content, IDictionary<string, object> query)
+    {
+        if (content is IQueryAttributable attributable)
+            attributable.ApplyQueryAttributes(query);
+        if (content is BindableObject { BindingContext: { } context } && !ReferenceEquals(context, content))
+            ApplyQueryAttributes(context, query);
+        var type = content.GetType();
+        foreach (var attribute in type.GetCustomAttributes<QueryPropertyAttribute>(true))
+        {
+            if (!query.TryGetValue(attribute.QueryId, out var value))
+                continue;
+            var property = type.GetRuntimeProperty(attribute.Name);
+            if (property is not { CanWrite: true } || property.SetMethod?.IsPublic != true)
+                continue;
+            if (property.PropertyType == typeof(string))
+                property.SetValue(content, value == null ? null : WebUtility.UrlDecode(value.ToString()));
+            else
+                property.SetValue(content, Convert.ChangeType(value, property.PropertyType));
+        }
+    }
+}

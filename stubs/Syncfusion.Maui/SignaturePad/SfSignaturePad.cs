@@ -1,0 +1,126 @@
+// Stand-in for Syncfusion.Maui.SignaturePad.SfSignaturePad: a pad that keeps the strokes drawn on it (the host or a
+// test draws them) and saves them as a PNG image.
+using System.ComponentModel;
+using System.IO.Compression;
+using System.Buffers.Binary;
+using Syncfusion.Maui.Core;
+
+namespace Syncfusion.Maui.SignaturePad;
+
+/// <summary>A pad to sign on.</summary>
+public class SfSignaturePad : SfView
+{
+    readonly List<Point[]> strokes = [];
+
+    /// <summary>The colour of the strokes.</summary>
+    public Color StrokeColor { get; set; } = Colors.Black;
+
+    /// <summary>The thinnest a stroke gets.</summary>
+    public double MinimumStrokeThickness { get; set; } = 0.5;
+
+    /// <summary>The thickest a stroke gets.</summary>
+    public double MaximumStrokeThickness { get; set; } = 6;
+
+    /// <summary>Raised when a stroke starts; setting Cancel drops the stroke.</summary>
+    public event EventHandler<CancelEventArgs> DrawStarted;
+
+    /// <summary>Raised when a stroke is finished.</summary>
+    public event EventHandler<EventArgs> DrawCompleted;
+
+    /// <summary>Draws one stroke through <paramref name="points"/> (the finger on the pad): raises
+    /// <see cref="DrawStarted"/>, keeps the stroke unless cancelled, and raises <see cref="DrawCompleted"/>.</summary>
+    public void Draw(params Point[] points)
+    {
+        var start = new CancelEventArgs();
+        DrawStarted?.Invoke(this, start);
+        if (start.Cancel || points.Length == 0)
+            return;
+        strokes.Add(points);
+        DrawCompleted?.Invoke(this, EventArgs.Empty);
+    }
+
+    /// <summary>Removes every stroke.</summary>
+    public void Clear() => strokes.Clear();
+
+    /// <summary>The pad's strokes as an image of the pad's size.</summary>
+    public Task<Stream> GetStreamAsync(ImageFileFormat format)
+    {
+        var width = (int)Math.Max(1, WidthRequest > 0 ? WidthRequest : 255);
+        var height = (int)Math.Max(1, HeightRequest > 0 ? HeightRequest : 130);
+        var pixels = new byte[width * height * 4];
+        var radius = (MinimumStrokeThickness + MaximumStrokeThickness) / 4;
+        StrokeColor.ToRgba(out var r, out var g, out var b, out var a);
+        foreach (var stroke in strokes)
+        {
+            for (var i = 0; i < stroke.Length; i++)
+            {
+                var from = stroke[Math.Max(0, i - 1)];
+                var to = stroke[i];
+                var steps = (int)Math.Ceiling(Math.Max(1, from.Distance(to)));
+                for (var s = 0; s <= steps; s++)
+                    Dot(pixels, width, height, from.X + (to.X - from.X) * s / steps, from.Y + (to.Y - from.Y) * s / steps, radius, [r, g, b, a]);
+            }
+        }
+        return Task.FromResult<Stream>(new MemoryStream(Png(pixels, width, height)));
+    }
+
+    static void Dot(byte[] pixels, int width, int height, double x, double y, double radius, byte[] rgba)
+    {
+        for (var py = (int)(y - radius); py <= (int)(y + radius); py++)
+        {
+            for (var px = (int)(x - radius); px <= (int)(x + radius); px++)
+            {
+                if (px < 0 || py < 0 || px >= width || py >= height || (px - x) * (px - x) + (py - y) * (py - y) > radius * radius + 0.5)
+                    continue;
+                rgba.CopyTo(pixels, (py * width + px) * 4);
+            }
+        }
+    }
+
+    static byte[] Png(byte[] rgba, int width, int height)
+    {
+        var raw = new MemoryStream();
+        for (var y = 0; y < height; y++)
+        {
+            raw.WriteByte(0);
+            raw.Write(rgba, y * width * 4, width * 4);
+        }
+        var compressed = new MemoryStream();
+        using (var zlib = new ZLibStream(compressed, CompressionLevel.Optimal, true))
+            raw.WriteTo(zlib);
+        var header = new byte[13];
+        BinaryPrimitives.WriteInt32BigEndian(header, width);
+        BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
+        header[8] = 8;
+        header[9] = 6;
+        var png = new MemoryStream();
+        png.Write([137, 80, 78, 71, 13, 10, 26, 10]);
+        Chunk(png, "IHDR", header);
+        Chunk(png, "IDAT", compressed.ToArray());
+        Chunk(png, "IEND", []);
+        return png.ToArray();
+    }
+
+    static void Chunk(Stream png, string type, byte[] data)
+    {
+        var buffer = new byte[4];
+        BinaryPrimitives.WriteInt32BigEndian(buffer, data.Length);
+        png.Write(buffer);
+        var body = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+        png.Write(body);
+        BinaryPrimitives.WriteUInt32BigEndian(buffer, Crc32(body));
+        png.Write(buffer);
+    }
+
+    static uint Crc32(byte[] data)
+    {
+        var crc = 0xFFFFFFFFu;
+        foreach (var b in data)
+        {
+            crc ^= b;
+            for (var k = 0; k < 8; k++)
+                crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1;
+        }
+        return ~crc;
+    }
+}

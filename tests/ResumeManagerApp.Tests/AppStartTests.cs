@@ -1,0 +1,67 @@
+using MauiHost;
+using ResumeManagerApp.Code.DB;
+using ResumeManagerApp.Code.Views;
+
+namespace ResumeManagerApp.Tests;
+
+/// <summary>The app on a phone of its own: started as MAUI starts it (MauiProgram, the application, its window) on an empty
+/// data folder, and played with the host's typed commands.</summary>
+internal sealed class TestPhone : IDisposable
+{
+    readonly StringWriter output = new();
+    readonly Host host;
+
+    /// <summary>Starts the app on a new, empty data folder.</summary>
+    public TestPhone()
+    {
+        string root = Path.Combine(TestSetup.DataRoot, "phone-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(root, ".local", "share"));
+        Directory.CreateDirectory(Path.Combine(root, "Documents"));
+        Environment.SetEnvironmentVariable("HOME", root);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, ".local", "share"));
+        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+
+        var context = new HostSynchronizationContext();
+        SynchronizationContext.SetSynchronizationContext(context);
+        host = new Host(context, output);
+        Assert.True(host.Start(MauiProgram.CreateMauiApp), output.ToString());
+    }
+
+    /// <summary>The page the shell shows.</summary>
+    public Page CurrentPage => Shell.Current.CurrentPage;
+
+    /// <summary>Runs typed commands (show, go, tap, type, pick ...); fails on the first error the host prints.</summary>
+    public void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            int start = output.GetStringBuilder().Length;
+            host.Run(command);
+            string printed = output.ToString()[start..];
+            Assert.False(printed.Contains("error:"), printed);
+        }
+    }
+
+    /// <summary>Points the data folders back at the tests' scratch folder.</summary>
+    public void Dispose()
+    {
+        SynchronizationContext.SetSynchronizationContext(null);
+        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+        Environment.SetEnvironmentVariable("HOME", TestSetup.DataRoot);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(TestSetup.DataRoot, ".local", "share"));
+    }
+}
+
+/// <summary>The app's start.</summary>
+public class AppStartTests
+{
+    [Fact]
+    public void StartOnAnEmptyDataFolderCreatesTheDatabaseAndShowsTheApplications()
+    {
+        using var phone = new TestPhone();
+
+        Assert.True(File.Exists(DBLayer.DataBaseDirectory));
+        Assert.IsType<AppShell>(Application.Current.MainPage);
+        Assert.IsType<ResumesPage>(phone.CurrentPage);
+    }
+}

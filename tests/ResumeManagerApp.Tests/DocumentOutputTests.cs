@@ -1,0 +1,136 @@
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Spreadsheet;
+using ResumeManagerApp.Code.Common;
+using ResumeManagerApp.Code.Cv.Code.DataAccess;
+using ResumeManagerApp.Code.Cv.Code.Models;
+using ResumeManagerApp.Code.DB;
+using ResumeManagerApp.Code.Models;
+using ResumeManagerApp.Code.Pdf;
+using ResumeManagerApp.Code.ViewModels;
+using Cell = DocumentFormat.OpenXml.Spreadsheet.Cell;
+using Colors = Microsoft.Maui.Graphics.Colors;
+
+namespace ResumeManagerApp.Tests;
+
+/// <summary>What the app writes out: the cover letter and CV as PDF, the applications as Excel file, the CV data.</summary>
+public class DocumentOutputTests
+{
+    static string PdfText(string path)
+    {
+        using var pdf = UglyToad.PdfPig.PdfDocument.Open(path);
+        return string.Join("\n", pdf.GetPages().SelectMany(p => p.GetWords()
+            .GroupBy(w => Math.Round(w.BoundingBox.Bottom))
+            .OrderByDescending(line => line.Key)
+            .Select(line => string.Join(" ", line.OrderBy(w => w.BoundingBox.Left).Select(w => w.Text)))));
+    }
+
+    [Fact]
+    public void CoverLetterPdfHoldsTheLetter()
+    {
+        LogicTestData.FirstStart();
+        LogicTestData.SaveUser();
+        ResumeDetails application = LogicTestData.Application("Muster GmbH", "Berlin");
+        application.DateResume = DateTime.Now.ToShortDateString();
+        VMCoverLetterPage page = new(application, []);
+        page.CoverLetterBody = "Mit großem Interesse habe ich Ihre Anzeige gelesen.";
+
+        new PdfCreatorCL().GenerateCoverLetterBody(page.CoverLetterHeader + page.CoverLetterBody + page.CoverLetterFooter, out string fileName);
+
+        Assert.Equal("Anschreiben.pdf", fileName);
+        string text = PdfText(Path.Combine(Functions.GetDocsDirectory(), fileName));
+        Assert.Contains("Max Mustermann", text);
+        Assert.Contains("Hamburg, " + DateTime.Now.ToShortDateString(), text);
+        Assert.Contains("Bewerbung als Entwickler", text);
+        Assert.Contains("Sehr geehrte Frau Müller,", text);
+        Assert.Contains("Mit großem Interesse habe ich Ihre Anzeige gelesen.", text);
+        Assert.Contains("Anlagen", text);
+    }
+
+    [Fact]
+    public void CvPdfHoldsPersonalDataAndBranches()
+    {
+        LogicTestData.FirstStart();
+        Json.DeleteCVFiles();
+        Json.SavePersonalData([new PersonalData { Name = "Name", Text = "Max Mustermann" }, new PersonalData { Name = "Anschrift", Text = "Lindenweg 7" + Environment.NewLine + "20095 Hamburg" }]);
+        Json.SaveCvData(
+        [
+            new CVData { BranchName = { Name = "Berufserfahrung", IsDate = true } },
+            new CVData { Date = "2020 - 2026", Name = "Entwickler", Text = "Muster GmbH, Berlin", SubText1 = "C# und .NET MAUI" },
+        ]);
+
+        PdfCreator creator = new(Colors.Blue, "cv_background_blank.png");
+        creator.GeneratePersonalDetails();
+        creator.GenerateCVData();
+        creator.AddDocumentFooter(null, "Hamburg, 10.12.2026");
+        creator.SavePdfFile();
+
+        string text = PdfText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Lebenslauf.pdf"));
+        Assert.Contains("LEBENSLAUF", text);
+        Assert.Contains("Max Mustermann", text);
+        Assert.Contains("20095 Hamburg", text);
+        Assert.Contains("Berufserfahrung", text);
+        Assert.Contains("2020 - 2026", text);
+        Assert.Contains("- C# und .NET MAUI", text);
+        Assert.Contains("Hamburg, 10.12.2026", text);
+    }
+
+    [Fact]
+    public void CvBranchMovesWithItsEntries()
+    {
+        LogicTestData.FirstStart();
+        Json.SaveCvData(
+        [
+            new CVData { BranchName = { Name = "Berufserfahrung" } },
+            new CVData { Name = "Entwickler", Text = "Muster GmbH" },
+            new CVData { BranchName = { Name = "Ausbildung" } },
+            new CVData { Name = "Studium", Text = "Informatik" },
+            new CVData { Name = "Abitur", Text = "Gymnasium" },
+        ]);
+
+        Json.MoveBranchDown(1);
+        Assert.Equal(new[] { "Ausbildung", "Studium", "Abitur", "Berufserfahrung", "Entwickler" }, Json.GetCVDataContent().Select(d => d.BranchName.Name ?? d.Name));
+
+        Json.MoveBranchUp(2);
+        Assert.Equal(new[] { "Berufserfahrung", "Entwickler", "Ausbildung", "Studium", "Abitur" }, Json.GetCVDataContent().Select(d => d.BranchName.Name ?? d.Name));
+        Assert.Equal(new[] { "Berufserfahrung", "Ausbildung" }, Json.GetCVBranches().Select(b => b.Name));
+    }
+
+    [Fact]
+    public void CvEditorSettingsAreSavedAndRead()
+    {
+        LogicTestData.FirstStart();
+        File.Delete(Json.FileUserSetings);
+        Assert.Equal("cv_background_blank.png", Json.GetUserSettings().BackgroundFile);
+
+        Json.SaveUserSettings(new UserSettings { City = "Hamburg", IsSignatureAdded = true, BranchTextColor = Colors.Green, BackgroundFile = "cv_background2.png" });
+
+        UserSettings settings = Json.GetUserSettings();
+        Assert.Equal(("Hamburg", true, "cv_background2.png"), (settings.City, settings.IsSignatureAdded, settings.BackgroundFile));
+        Assert.Equal(Colors.Green, settings.BranchTextColor);
+    }
+
+    [Fact]
+    public void ExcelExportHoldsTheChosenColumnsOfTheYearsApplications()
+    {
+        LogicTestData.FirstStart();
+        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 1, 15), "Alpha AG", "Berlin");
+        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 2, 20), "Beta GmbH", "München", 9);
+        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year - 1, 5, 1), "Gamma KG", "Köln");
+        Assert.Equal(new[] { DateTime.Now.Year - 1, DateTime.Now.Year }, DBSelect<object>.SelectMinYearResumes());
+
+        VMResumesExportPage page = new(DateTime.Now.Year)
+        {
+            DBColumns = ["tbl_firms.Name", "tbl_firms.City", "tbl_resumes.State_Id"]
+        };
+        Assert.True(page.ExportDataToExcel());
+
+        using SpreadsheetDocument excel = SpreadsheetDocument.Open(page.Path, false);
+        string[][] rows = [.. excel.WorkbookPart!.WorksheetParts.Single().Worksheet.Descendants<Row>()
+            .Select(r => r.Elements<Cell>().Select(c => c.CellValue!.Text).ToArray())];
+        Assert.Equal($"Bewerbungen_{DateTime.Now.Year}", excel.WorkbookPart.Workbook.Descendants<Sheet>().Single().Name!.Value);
+        Assert.Equal(new[] { "Company", "City", "Application status" }, rows[0]);
+        Assert.Equal(3, rows.Length);
+        Assert.Contains(rows, r => r.SequenceEqual(["Beta GmbH", "München", "Absage"]));
+        Assert.Contains(rows, r => r.SequenceEqual(["Alpha AG", "Berlin", "Gesendet"]));
+    }
+}

@@ -1,0 +1,204 @@
+using System.Reflection;
+using Syncfusion.Maui.Buttons;
+using Syncfusion.Maui.Core;
+using Syncfusion.Maui.Core.Internals;
+using Syncfusion.Maui.PdfViewer;
+using Syncfusion.Maui.Sliders;
+using UglyToad.PdfPig.Content;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Fonts.Standard14Fonts;
+using UglyToad.PdfPig.Writer;
+
+namespace ResumeManagerApp.Tests;
+
+/// <summary>The PDF viewer's toolbars, palettes and dialogs, driven by taps on their items.</summary>
+public class PdfToolbarTests
+{
+    /// <summary>A viewer with its toolbars, showing a three-page document.</summary>
+    static CalvaRo OpenViewer(bool isDesktop)
+    {
+        // No synchronization context: the viewer's dispatcher runs its work at once, as the host's pump would.
+        SynchronizationContext.SetSynchronizationContext(null);
+        var builder = new PdfDocumentBuilder();
+        var font = builder.AddStandard14Font(Standard14Font.Helvetica);
+        foreach (var text in new[] { "Dear Sir, beta test", "Beta version", "A BETA release" })
+            builder.AddPage(PageSize.A4).AddText(text, 12, new PdfPoint(50, 700), font);
+        var viewer = new CalvaRo();
+        viewer.InitializeToolbars(isDesktop);
+        viewer.DocumentSource = new MemoryStream(builder.Build());
+        return viewer;
+    }
+
+    static Toolbar Toolbar(CalvaRo viewer, string name) => viewer.Toolbars.GetByName(name) ?? throw new InvalidOperationException(name);
+
+    static View Item(Toolbar toolbar, string name)
+    {
+        var bar = toolbar.ScrollableToolbar;
+        return bar.LeadingItems.Concat(bar.Items).Concat(bar.TrailingItems).Single(i => i.Name == name).View;
+    }
+
+    /// <summary>Taps a view as a finger does: its tap gesture.</summary>
+    static void Tap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+
+    static void Tap(Toolbar toolbar, string item) => Tap(Item(toolbar, item));
+
+    static void Enter(Entry entry, string text)
+    {
+        entry.Text = text;
+        entry.SendCompleted();
+    }
+
+    [Fact]
+    public void PageEntryGoesToThePageAndAnOutOfRangePageShowsTheErrorDialog()
+    {
+        var viewer = OpenViewer(isDesktop: true);
+        var pageEntry = (Entry)((SfTextInputLayout)Item(Toolbar(viewer, "PrimaryToolbar"), "Page number entry")).Content;
+
+        Enter(pageEntry, "3");
+        Assert.Equal(3, viewer.PageNumber);
+
+        Enter(pageEntry, "9");
+        Assert.Equal(3, viewer.PageNumber);
+        Assert.Equal("3", pageEntry.Text);
+        var dialog = viewer.Children.OfType<MessageDialog>().Single();
+        Assert.True(dialog.IsVisible);
+        Assert.Equal("Invalid page number", dialog.Description);
+    }
+
+    [Fact]
+    public void PageSettingsMenuSwitchesThePageLayoutMode()
+    {
+        var viewer = OpenViewer(isDesktop: false);
+
+        Tap(Toolbar(viewer, "TopToolbar"), "PageSettings");
+        Tap(Toolbar(viewer, "PageSettingsToolbar"), "PageByPage");
+        Assert.Equal(PageLayoutMode.Single, viewer.PageLayoutMode);
+        Assert.False(viewer.PageSettingsLayoutViewMobile!.IsVisible);
+
+        Tap(Toolbar(viewer, "TopToolbar"), "PageSettings");
+        Tap(Toolbar(viewer, "PageSettingsToolbar"), "ContinuousPage");
+        Assert.Equal(PageLayoutMode.Continuous, viewer.PageLayoutMode);
+    }
+
+    [Fact]
+    public void SearchToolbarFindsMatchesGoesThroughThemAndHonoursMatchCase()
+    {
+        var viewer = OpenViewer(isDesktop: false);
+        Tap(Toolbar(viewer, "TopToolbar"), "Search");
+        var search = Toolbar(viewer, "SearchToolbar");
+        var entry = (Entry)Item(search, "SearchEntry");
+
+        Enter(entry, "beta");
+        Assert.True(Item(search, "NextSearch").IsVisible);
+        Assert.Equal(1, viewer.PageNumber);
+        Tap(search, "NextSearch");
+        Assert.Equal(2, viewer.PageNumber);
+        Tap(search, "NextSearch");
+        Assert.Equal(3, viewer.PageNumber);
+        Tap(search, "PreviousSearch");
+        Assert.Equal(2, viewer.PageNumber);
+
+        Tap(search, "MoreOption");
+        ((Layout)viewer.MatchCaseToolbarLayoutMobile!.Content).Children.OfType<SfCheckBox>().Single().IsChecked = true;
+        Assert.Equal(1, viewer.PageNumber);
+        Tap(search, "NextSearch");
+        Assert.Equal(1, viewer.PageNumber);
+    }
+
+    [Fact]
+    public void SearchToolbarStopsTheBusyIndicatorWhenNothingMatches()
+    {
+        var viewer = OpenViewer(isDesktop: false);
+        Tap(Toolbar(viewer, "TopToolbar"), "Search");
+        var search = Toolbar(viewer, "SearchToolbar");
+
+        Enter((Entry)Item(search, "SearchEntry"), "gamma");
+
+        var busyIndicator = (ActivityIndicator)Item(search, "SearchBusyIndicator");
+        Assert.False(busyIndicator.IsRunning);
+        Assert.False(busyIndicator.IsVisible);
+    }
+
+    [Fact]
+    public void SearchDialogFindsMatchesGoesThroughThemAndHonoursMatchCase()
+    {
+        var viewer = OpenViewer(isDesktop: true);
+        Tap(Toolbar(viewer, "PrimaryToolbar"), "Search");
+        var dialog = viewer.SearchDialog!;
+        Assert.True(dialog.IsVisible);
+
+        Enter(dialog.TextEntry, "beta");
+        Assert.Equal("1 / 3", dialog.SearchCount.Text);
+        dialog.GoToNextMatchCommand.Execute(null);
+        Assert.Equal("2 / 3", dialog.SearchCount.Text);
+        Assert.Equal(2, viewer.PageNumber);
+        dialog.GoToPreviousMatchCommand.Execute(null);
+        Assert.Equal(1, viewer.PageNumber);
+
+        Descendants(dialog).OfType<SfCheckBox>().Single().IsChecked = true;
+        Assert.True(dialog.IsMatchCase);
+        Assert.Equal("1 / 1", dialog.SearchCount.Text);
+    }
+
+    [Fact]
+    public void FreeTextToolSetsItsColourOpacityTextSizeAndThicknessThroughThePaletteAndTheSlider()
+    {
+        var viewer = OpenViewer(isDesktop: false);
+        Tap(Toolbar(viewer, "BottomToolbar"), "FreeText");
+        Assert.Equal(AnnotationMode.FreeText, viewer.AnnotationMode);
+        var editToolbar = viewer.FreeTextEditToolbarViewMobile!;
+        Assert.True(editToolbar.ScrollableToolbar.IsVisible);
+        Assert.False(viewer.BottomToolbarViewMobile!.ScrollableToolbar.IsVisible);
+        var settings = viewer.AnnotationSettings.FreeText;
+
+        Tap(editToolbar, "Color");
+        var palette = viewer.FreeTextColorPalette!;
+        Assert.True(palette.IsVisible);
+        Tap(Descendants(palette).OfType<Frame>().First(f => f.BackgroundColor.Equals(Color.FromArgb("#1108FF"))));
+        Assert.Equal(Color.FromArgb("#1108FF"), settings.Color);
+        Assert.False(palette.IsVisible);
+
+        Tap(editToolbar, "Color");
+        Descendants(palette).OfType<SfSlider>().Single().Value = 0.5;
+        Assert.Equal(Color.FromArgb("#1108FF").WithAlpha(0.5f), settings.Color);
+
+        Tap(editToolbar, "TextSize");
+        var slider = Descendants(viewer.SliderToolbarViewMobile!.FixedToolbarView).OfType<SfSlider>().Single();
+        Assert.Equal(settings.FontSize, slider.Value);
+        Slide(slider, 14);
+        Assert.Equal(14f, settings.FontSize);
+
+        Tap(editToolbar, "Thickness");
+        Assert.Equal(settings.BorderWidth, slider.Value);
+        Slide(slider, 5);
+        Assert.Equal(5f, settings.BorderWidth);
+    }
+
+    [Fact]
+    public void StampDialogPicksAStandardStamp()
+    {
+        var viewer = OpenViewer(isDesktop: false);
+        Tap(Toolbar(viewer, "BottomToolbar"), "Stamp");
+        var stampDialog = viewer.StampViewDialogMobile!;
+        Assert.True(stampDialog.IsVisible);
+        Assert.Equal(AnnotationMode.Stamp, viewer.AnnotationMode);
+
+        Tap(Descendants(stampDialog.StandardStampListView!).OfType<View>()
+            .First(v => v.GestureRecognizers.Count > 0 && (v.BindingContext as StandardStamps)?.LabelText == "APPROVED"));
+
+        Assert.Equal(StampType.Approved, stampDialog.StampType);
+        Assert.False(stampDialog.IsVisible);
+    }
+
+    static IEnumerable<Element> Descendants(Element element) =>
+        element.LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
+
+    /// <summary>Slides <paramref name="slider"/> to <paramref name="value"/> and lifts the finger; the stand-in slider has no
+    /// finger, so its ValueChangeEnd is raised here.</summary>
+    static void Slide(SfSlider slider, double value)
+    {
+        slider.Value = value;
+        var valueChangeEnd = (EventHandler<EventArgs>?)typeof(SfSlider).GetField(nameof(SfSlider.ValueChangeEnd), BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(slider);
+        valueChangeEnd?.Invoke(slider, EventArgs.Empty);
+    }
+}

@@ -1,0 +1,79 @@
+using ResumeManagerApp.Code.Common;
+using ResumeManagerApp.Code.DB;
+using ResumeManagerApp.Code.Models;
+using ResumeManagerApp.Code.Views;
+
+namespace ResumeManagerApp.Tests;
+
+/// <summary>Jobs done on the screens, through their own handlers and bindings, as a finger does them.</summary>
+public class ScreenTests
+{
+    [Fact]
+    public void WizardSavesTheApplicationOfItsThreeSteps()
+    {
+        using var phone = new TestPhone();
+
+        phone.Run("back", "tap TbAddResume",
+            "type TxtResumeTitle Developer", "tap TbForwards",
+            "type TxtFirmName Acme GmbH", "type TxtEmail hr@acme.de", "tap TbForwards",
+            "tap BtnSave");
+
+        ResumeDetails saved = Assert.Single(DBSelect<object>.SelectResumes());
+        Assert.Equal(("Acme GmbH", "Developer", "hr@acme.de"), (saved.FirmName, saved.ResumeTitle, saved.EMail));
+    }
+
+    [Fact]
+    public void WizardKeepsTheFirmStepWhileTheEMailIsInvalid()
+    {
+        using var phone = new TestPhone();
+
+        phone.Run("back", "tap TbAddResume",
+            "type TxtResumeTitle Developer", "tap TbForwards",
+            "type TxtFirmName Acme GmbH", "type TxtEmail acme", "tap TbForwards");
+
+        var page = Assert.IsType<AddResumeWizardPage>(phone.CurrentPage);
+        Assert.True(page.FindByName<VisualElement>("FrameFirmInfos").IsVisible);
+        Assert.False(page.FindByName<VisualElement>("FrameCheckResume").IsVisible);
+        Assert.Equal(Colors.Red, page.FindByName<Label>("LblEmail").TextColor);
+    }
+
+    [Fact]
+    public void ChangeResumePageSavesTheStateAndAFieldAtOnce()
+    {
+        using var phone = new TestPhone();
+        int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
+        var page = new ChangeResumePage(id);
+        Shell.Current.Navigation.PushAsync(page);
+
+        page.FindByName<Picker>("PickerState").SelectedItem = page.ViewModel.States.First(s => s.Id == 9);
+        phone.Run("type TxtEmail jobs@acme.de");
+
+        ResumeDetails saved = DBSelect<int>.SelectResume(id);
+        Assert.Equal((9, "jobs@acme.de"), (saved.StateId, saved.EMail));
+    }
+
+    [Fact]
+    public void JobAgentIsAddedAndDeleted()
+    {
+        using var phone = new TestPhone();
+
+        phone.Run("back", "go JobAgentsPage", "tap ToolBarItemAdd",
+            "type TxtUrl www.stepstone.de", "tap BtnOK", "tap BtnNext",
+            "type EntryDescription Developer jobs", "tap BtnSave");
+        JobAgent added = Assert.Single(JobAgentRepository.GetJobAgents());
+        Assert.Equal(("Developer jobs", "www.stepstone.de"), (added.Description, added.JobsExchange.Name));
+
+        phone.Run("pick ListViewJobAgents Developer jobs", "tap BtnDelete", "tap " + Code.Resx.AppResource.JobExchangesPageAlertYes);
+        Assert.Empty(JobAgentRepository.GetJobAgents());
+    }
+
+    [Fact]
+    public void SettingsPageSavesTheDefaultSubjectLine()
+    {
+        using var phone = new TestPhone();
+
+        phone.Run("back", "go SettingsPage", $"type \"{Code.Resx.AppResource.AddResumeSubjectPlaceholder}\" Application as developer");
+
+        Assert.Equal("Application as developer", DBSelect<object>.SelectUser().DefaultAppTitle);
+    }
+}

@@ -1,0 +1,181 @@
+using ResumeManagerApp.Code.DB;
+using ResumeManagerApp.Code.Models;
+using ResumeManagerApp.Code.ViewModels;
+
+namespace ResumeManagerApp.Tests;
+
+/// <summary>The view models: statistics, search, the weekly message, the cover letter page, the wizard and the firms list.</summary>
+public class ViewModelTests
+{
+    static readonly int Year = DateTime.Now.Year;
+
+    [Fact]
+    public void StatisticsCountSentApplicationsPerCityAndPerMonth()
+    {
+        LogicTestData.FirstStart();
+        LogicTestData.SaveSentOn(new DateTime(Year, 3, 2), "Alpha AG", "Berlin");
+        LogicTestData.SaveSentOn(new DateTime(Year, 3, 20), "Beta GmbH", "Berlin", 9);
+        LogicTestData.SaveSentOn(new DateTime(Year, 5, 5), "Gamma KG", "Hamburg", 12);
+        LogicTestData.SaveSentOn(new DateTime(Year, 5, 6), "Delta SE", "Hamburg", 10);
+        LogicTestData.SaveSentOn(new DateTime(Year - 1, 3, 1), "Epsilon AG", "Köln");
+
+        VMStatisticsTabbedPage statistics = new(Year);
+
+        Assert.Equal(new[] { ("Berlin", 2), ("Hamburg", 1), ("Köln", 0) }, statistics.GetResumesPerCity().Select(a => (a.ResumeChartKind, a.Amount)));
+        Assert.Equal(3, statistics.ResumesCount);
+        List<ResumesAmount> perMonth = statistics.GetResumesPerMonth();
+        Assert.Equal(12, perMonth.Count);
+        Assert.Equal(("März", 2), (perMonth[2].ResumeChartKind, perMonth[2].Amount));
+        Assert.Equal(("Mai", 1), (perMonth[4].ResumeChartKind, perMonth[4].Amount));
+        Assert.Equal(3, perMonth.Sum(m => m.Amount));
+    }
+
+    [Fact]
+    public void SearchFindsTheApplicationsOfAMonthOrYearAndEndState()
+    {
+        LogicTestData.FirstStart();
+        LogicTestData.SaveSentOn(new DateTime(Year, 1, 10), "Januar AG", "Berlin");
+        LogicTestData.SaveSentOn(new DateTime(Year, 11, 5), "November AG", "Berlin", 9);
+        LogicTestData.SaveSentOn(new DateTime(Year, 11, 1), "Allerheiligen AG", "Berlin", 12);
+        LogicTestData.SaveSentOn(new DateTime(Year - 1, 11, 5), "Vorjahr AG", "Berlin", 9);
+
+        Assert.Equal(new[] { "Januar AG" }, new VMResumesPage(new DateTime(Year, 1, 1), false, 0).Resumes.Select(r => r.FirmName));
+        Assert.Equal(new[] { "November AG", "Allerheiligen AG" }, new VMResumesPage(new DateTime(Year, 11, 1), false, 0).Resumes.Select(r => r.FirmName));
+        Assert.Equal(new[] { "November AG" }, new VMResumesPage(new DateTime(Year, 1, 1), true, 9).Resumes.Select(r => r.FirmName));
+        Assert.Equal(3, new VMResumesPage(new DateTime(Year, 1, 1), true, 0).Resumes.Count());
+        Assert.Equal(new[] { "November AG" }, new VMResumesPage("Nov").Resumes.Select(r => r.FirmName));
+
+        VMResumesSearchPage search = new();
+        Assert.Contains((Year - 1).ToString(), search.Years);
+        Assert.Equal(new[] { "-----", "Anstellung", "Absage", "Keine Antwort" }, search.States);
+        Assert.Equal(DateTime.Now.Month + 1, search.Months.Count);
+    }
+
+    [Fact]
+    public void StartViewAndSortingFollowTheSettings()
+    {
+        LogicTestData.FirstStart();
+        LogicTestData.SaveSentOn(new DateTime(Year - 1, 12, 10), "Dezember AG", "Berlin", 9);
+        LogicTestData.SaveSentOn(DateTime.Now.AddDays(-3), "Offen AG", "Berlin");
+        LogicTestData.SaveSentOn(DateTime.Now.AddYears(-2), "Alt AG", "Berlin", 9);
+
+        Assert.Equal(new[] { "Offen AG", "Dezember AG", "Alt AG" }, new VMResumesPage().Resumes.Select(r => r.FirmName));
+
+        DBUpdate<object>.UpdateUserSettings("StartView", "4");
+        VMResumesPage rejected = new();
+        Assert.Equal(new[] { "Dezember AG", "Alt AG" }, rejected.Resumes.Select(r => r.FirmName));
+        rejected.SortResumesByDateDesc(false);
+        Assert.Equal(new[] { "Alt AG", "Dezember AG" }, rejected.Resumes.Select(r => r.FirmName));
+
+        DBUpdate<object>.UpdateUserSettings("StartView", "3");
+        Assert.Equal(new[] { "Offen AG" }, new VMResumesPage().Resumes.Select(r => r.FirmName));
+    }
+
+    [Fact]
+    public void WeeklyMessageCountsUnsentApplicationsOnSundaysOnly()
+    {
+        LogicTestData.FirstStart();
+        LogicTestData.SaveUser();
+        LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
+        LogicTestData.Save(LogicTestData.Application("Beispiel AG", "Berlin"));
+
+        string message = VMResumesPage.CreateMessage();
+
+        if (DateTime.Now.DayOfWeek == DayOfWeek.Sunday)
+        {
+            Assert.StartsWith("Max," + Environment.NewLine + "2 Bewerbung(en) noch nicht gesendet.", message);
+            Assert.Equal(DateTime.Now.Date, DBSelect<object>.SelectPopUpMessageDate());
+            Assert.Equal(string.Empty, VMResumesPage.CreateMessage());
+        }
+        else
+        {
+            Assert.Equal(string.Empty, message);
+            Assert.NotEqual(DateTime.Now.Date, DBSelect<object>.SelectPopUpMessageDate());
+        }
+    }
+
+    [Fact]
+    public void CoverLetterPageSavesLoadsAndSendsTheLetter()
+    {
+        LogicTestData.FirstStart();
+        LogicTestData.SaveUser();
+        int id = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
+        foreach (string old in Directory.GetFiles(VMCoverLetterPage.CoverLettersDirectory))
+        {
+            File.Delete(old);
+        }
+
+        string attachment = Path.Combine(FileSystem.Current.AppDataDirectory, "Lebenslauf.pdf");
+        File.WriteAllText(attachment, "%PDF");
+        VMCoverLetterPage page = new(DBSelect<int>.SelectResume(id)!, [new EmailAttachment(attachment)]);
+        Assert.Contains("Sehr geehrte Frau Müller,", page.CoverLetterHeader);
+        Assert.Contains("IHRE ANSCHREIBEN", page.Placeholder);
+        Assert.EndsWith("Max Mustermann" + Environment.NewLine, page.CoverLetterFooter);
+
+        page.LoadLastFile();
+        Assert.False(page.IsPickerVisible);
+        VMCoverLetterPage.SaveFile("Entwickler", "Ich entwickle gern.").Wait();
+        page.LoadLastFile();
+        Assert.Equal(("Ich entwickle gern.", 0), (page.CoverLetterBody, page.SelectedIndex));
+
+        TextWriter console = Console.Out;
+        using StringWriter output = new();
+        Console.SetOut(output);
+        try
+        {
+            page.SendResume().Wait();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.Contains("[Email] To: hr@muster.de", output.ToString());
+        Assert.Contains("[Email] Attachment: " + attachment, output.ToString());
+        Assert.Contains("Ich entwickle gern.", output.ToString());
+        Assert.Equal(11, DBSelect<int>.SelectResume(id)!.StateId);
+
+        page.DeleteFile("Entwickler").Wait();
+        Assert.False(page.IsPickerVisible);
+        Assert.Empty(Directory.GetFiles(VMCoverLetterPage.CoverLettersDirectory));
+    }
+
+    [Fact]
+    public void WizardOffersTheSalariesOfTheChosenRange()
+    {
+        LogicTestData.FirstStart();
+        DBUpdate<object>.UpdateUserSettings("SalaryBenchmark", "3");
+        VMAddResumeWizardPage wizard = new();
+        Assert.Equal(3, wizard.BenchmarkIndex);
+
+        wizard.GetSalaries(wizard.SalariesBenchmark[wizard.BenchmarkIndex]);
+
+        Assert.Equal(12, wizard.Salaries.Count);
+        Assert.Equal(new[] { "40.000 €", "50.000 €" }, new[] { wizard.Salaries[1], wizard.Salaries[^1] });
+        wizard.GetSalaries(wizard.SalariesBenchmark[0]);
+        Assert.Single(wizard.Salaries);
+
+        ResumeDetails details = wizard.Resume;
+        details.FirmName = "Muster GmbH";
+        details.Salary = "45.000 €";
+        int id = DBInsert<object>.InsertResumeDetails(ref details);
+        Assert.Equal("45.000 €", DBSelect<int>.SelectResume(id)!.Salary);
+        Assert.Equal(6, new VMChangeResumePage(id).SalaryIndex);
+    }
+
+    [Fact]
+    public void FirmsListCountsTheApplicationsOfEachFirm()
+    {
+        LogicTestData.FirstStart();
+        LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
+        LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin", "Schmidt"));
+        int other = LogicTestData.Save(LogicTestData.Application("Beispiel AG", "Köln"));
+        DBUpdate<object>.UpdateFirmComment(DBSelect<int>.SelectResume(other)!.FirmId, "Nettes Team");
+
+        List<FirmsAmount> firms = new VMFirmsListPage().FirmsList;
+
+        Assert.Equal(new[] { ("Beispiel AG", "1", "Nettes Team"), ("Muster GmbH", "2", "") }, firms.Select(f => (f.FirmName, f.Amount, f.FirmComment)));
+        Assert.Equal(2, firms[1].FirmApplications.Count);
+        Assert.All(firms[1].FirmApplications, a => Assert.Equal("Nicht gesendet", a.AppStatus));
+    }
+}
