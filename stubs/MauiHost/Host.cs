@@ -406,7 +406,7 @@ public sealed class Host : IDisposable
             return;
         }
         var alert = PageAlert.Current ?? throw new HostException("no alert is open");
-        var choice = alert.Kind == PageAlertKind.Prompt ? text : alert.Choices.FirstOrDefault(c => string.Equals(c, text, StringComparison.OrdinalIgnoreCase)) ?? text;
+        var choice = alert.Choices.FirstOrDefault(c => string.Equals(c, text, StringComparison.OrdinalIgnoreCase)) ?? text;
         alert.Answer(choice);
     }
 
@@ -414,7 +414,7 @@ public sealed class Host : IDisposable
     {
         if (PageAlert.Current is { } alert)
         {
-            alert.Answer(alert.Kind == PageAlertKind.Prompt ? alert.Cancel : alert.Cancel ?? alert.Accept);
+            alert.Answer(alert.Cancel ?? alert.Accept);
             return;
         }
         if (Syncfusion.Maui.Popup.SfPopup.OpenPopups.LastOrDefault() is { } popup)
@@ -439,7 +439,7 @@ public sealed class Host : IDisposable
     }
 
     /// <summary>The visible element of the screen named <paramref name="name"/> (x:Name), else the one whose text,
-    /// placeholder or title is <paramref name="name"/>, else the first after the element showing <paramref name="name"/>
+    /// placeholder, title or image is <paramref name="name"/>, else the first after the element showing <paramref name="name"/>
     /// (a field after its label), else the one showing it in part; among those <paramref name="fits"/> (or their ancestors).</summary>
     Element Find(string name, Func<Element, bool> fits)
     {
@@ -480,9 +480,9 @@ public sealed class Host : IDisposable
 
     static IEnumerable<string> OwnTexts(Element element)
     {
-        foreach (var property in new[] { "Text", "Placeholder", "Title", "Hint" })
+        foreach (var property in new[] { "Text", "Placeholder", "Title", "Hint", "Source", "IconImageSource" })
         {
-            if (element.GetType().GetProperty(property)?.GetValue(element) is string { Length: > 0 } text)
+            if (element.GetType().GetProperty(property)?.GetValue(element) is { } value && value is string or ImageSource && Format(value) is { Length: > 0 } text)
                 yield return text;
         }
     }

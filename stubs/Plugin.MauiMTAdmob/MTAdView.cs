@@ -10,6 +10,9 @@ namespace Plugin.MauiMTAdmob.Extra
 
         /// <summary>The full width, with a height that suits the device.</summary>
         AnchoredAdaptive,
+
+        /// <summary>The standard size, as the statistics page names it.</summary>
+        Standart,
     }
 }
 

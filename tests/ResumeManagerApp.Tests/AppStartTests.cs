@@ -1,3 +1,4 @@
+using System.Globalization;
 using MauiHost;
 using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Views;
@@ -10,6 +11,8 @@ internal sealed class TestPhone : IDisposable
 {
     readonly StringWriter output = new();
     readonly Host host;
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
+    readonly CultureInfo uiCulture = CultureInfo.CurrentUICulture;
 
     /// <summary>Starts the app on a new, empty data folder.</summary>
     public TestPhone()
@@ -20,6 +23,10 @@ internal sealed class TestPhone : IDisposable
         Environment.SetEnvironmentVariable("HOME", root);
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, ".local", "share"));
         Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+
+        // what App's static fields read when a new process starts the app
+        App.UserSetting = DBSelect<object>.SelectUserSettings();
+        App.User = DBSelect<object>.SelectUser();
 
         var context = new HostSynchronizationContext();
         SynchronizationContext.SetSynchronizationContext(context);
@@ -42,9 +49,14 @@ internal sealed class TestPhone : IDisposable
         }
     }
 
-    /// <summary>Points the data folders back at the tests' scratch folder.</summary>
+    /// <summary>Ends the app: no application, the device language of before, the data folders back at the tests' scratch folder.</summary>
     public void Dispose()
     {
+        Application.Current = null;
+        Code.Resx.AppResource.Culture = null;
+        Code.Cv.Resx.AppResourceCv.Culture = null;
+        CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentUICulture = uiCulture;
         SynchronizationContext.SetSynchronizationContext(null);
         Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
         Environment.SetEnvironmentVariable("HOME", TestSetup.DataRoot);

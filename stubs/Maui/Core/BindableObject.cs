@@ -230,9 +230,9 @@ public abstract class BindableObject : INotifyPropertyChanged
         property.PropertyChanging?.Invoke(this, old, value);
         slot.Effective = value;
         slot.HasEffective = true;
-        property.PropertyChanged?.Invoke(this, old, value);
-        OnPropertyChanged(property.PropertyName);
         slot.Binding?.TargetChanged();
+        OnPropertyChanged(property.PropertyName);
+        property.PropertyChanged?.Invoke(this, old, value);
     }
 }
 

@@ -23,7 +23,7 @@ public abstract class BindingBase
     /// <summary>The direction values go; Default takes the property's.</summary>
     public BindingMode Mode { get; set; }
 
-    /// <summary>A composite format applied to the value when the target is a string.</summary>
+    /// <summary>A composite format applied to the value when the target property holds a string.</summary>
     public string StringFormat { get; set; }
 
     /// <summary>The value used when the path cannot be read.</summary>
@@ -121,7 +121,7 @@ sealed class BindingExpression
                 value = binding.Converter.Convert(value, property.ReturnType, binding.ConverterParameter, CultureInfo.CurrentUICulture);
             if (value == null && binding.TargetNullValue != null)
                 value = binding.TargetNullValue;
-            if (binding.StringFormat != null && value != null && value != BindableProperty.UnsetValue)
+            if (binding.StringFormat != null && value != null && value != BindableProperty.UnsetValue && property.ReturnType.IsAssignableFrom(typeof(string)))
                 value = string.Format(CultureInfo.CurrentCulture, binding.StringFormat, value);
             if (value == BindableProperty.UnsetValue)
                 value = binding.HasFallbackValue ? binding.FallbackValue : property.DefaultValue;

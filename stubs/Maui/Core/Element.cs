@@ -19,6 +19,8 @@ namespace Microsoft.Maui
     /// <summary>A view of the element tree.</summary>
     public interface IView : IElement
     {
+        /// <summary>The id that UI automation finds the view by.</summary>
+        string AutomationId { get; }
     }
 
     /// <summary>Ties an element to its platform view.</summary>

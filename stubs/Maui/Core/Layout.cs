@@ -13,9 +13,6 @@ public abstract class Layout : View, IList<IView>
     /// <summary>Backs <see cref="IsClippedToBounds"/>.</summary>
     public static readonly BindableProperty IsClippedToBoundsProperty = BindableProperty.Create(nameof(IsClippedToBounds), typeof(bool), typeof(Layout), false);
 
-    /// <summary>Backs <see cref="CascadeInputTransparent"/>.</summary>
-    public static readonly BindableProperty CascadeInputTransparentProperty = BindableProperty.Create(nameof(CascadeInputTransparent), typeof(bool), typeof(Layout), true);
-
     readonly List<IView> children = [];
 
     /// <summary>The child views.</summary>
@@ -26,9 +23,6 @@ public abstract class Layout : View, IList<IView>
 
     /// <summary>Whether children are clipped to the layout's bounds.</summary>
     public bool IsClippedToBounds { get => (bool)GetValue(IsClippedToBoundsProperty); set => SetValue(IsClippedToBoundsProperty, value); }
-
-    /// <summary>Whether InputTransparent also applies to the children.</summary>
-    public bool CascadeInputTransparent { get => (bool)GetValue(CascadeInputTransparentProperty); set => SetValue(CascadeInputTransparentProperty, value); }
 
     /// <summary>The number of children.</summary>
     public int Count => children.Count;

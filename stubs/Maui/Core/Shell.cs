@@ -1,6 +1,6 @@
 // Stand-in for .NET MAUI Shell: Microsoft.Maui.Controls.Shell, BaseShellItem, ShellGroupItem, ShellItem, FlyoutItem, TabBar,
-// ShellSection, Tab, ShellContent, MenuShellItem, Routing, ShellNavigationState, BackButtonBehavior, IQueryAttributable and
-// the navigation events: flyout items, one page stack, GoToAsync with routes and query parameters.
+// ShellSection, ShellContent, Routing, ShellNavigationState, BackButtonBehavior and IQueryAttributable: flyout items,
+// one page stack, GoToAsync with routes and query parameters.
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Net;
@@ -24,27 +24,19 @@ public class BackButtonBehavior : BindableObject
     public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(BackButtonBehavior), null);
     /// <summary>Backs <see cref="CommandParameter"/>.</summary>
     public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(BackButtonBehavior), null);
-    /// <summary>Backs <see cref="IconOverride"/>.</summary>
-    public static readonly BindableProperty IconOverrideProperty = BindableProperty.Create(nameof(IconOverride), typeof(ImageSource), typeof(BackButtonBehavior), null);
     /// <summary>Backs <see cref="IsEnabled"/>.</summary>
     public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(BackButtonBehavior), true);
     /// <summary>Backs <see cref="IsVisible"/>.</summary>
     public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(BackButtonBehavior), true);
-    /// <summary>Backs <see cref="TextOverride"/>.</summary>
-    public static readonly BindableProperty TextOverrideProperty = BindableProperty.Create(nameof(TextOverride), typeof(string), typeof(BackButtonBehavior), null);
 
     /// <summary>The command run instead of going back.</summary>
     public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
     /// <summary>The parameter of <see cref="Command"/>.</summary>
     public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
-    /// <summary>The icon shown instead of the arrow.</summary>
-    public ImageSource IconOverride { get => (ImageSource)GetValue(IconOverrideProperty); set => SetValue(IconOverrideProperty, value); }
     /// <summary>Whether the button works.</summary>
     public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
     /// <summary>Whether the button is shown.</summary>
     public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
-    /// <summary>The text shown instead of the arrow.</summary>
-    public string TextOverride { get => (string)GetValue(TextOverrideProperty); set => SetValue(TextOverrideProperty, value); }
 }
 
 /// <summary>The routes that GoToAsync can push, and the route of shell elements.</summary>
@@ -67,9 +59,6 @@ public static class Routing
             throw new ArgumentException($"Duplicated Route: \"{route}\"");
         routes[route] = type;
     }
-
-    /// <summary>Removes a registered route.</summary>
-    public static void UnRegisterRoute(string route) => routes.Remove(route.Trim('/'));
 
     /// <summary>The route of <paramref name="obj"/>.</summary>
     public static string GetRoute(BindableObject obj) => (string)obj.GetValue(RouteProperty);
@@ -111,48 +100,6 @@ public class ShellNavigationState
     public override string ToString() => Location?.OriginalString;
 }
 
-/// <summary>How a navigation came about.</summary>
-public enum ShellNavigationSource
-{
-    /// <summary>Unknown.</summary>
-    Unknown,
-    /// <summary>A page was pushed.</summary>
-    Push,
-    /// <summary>A page was popped.</summary>
-    Pop,
-    /// <summary>Popped to the root.</summary>
-    PopToRoot,
-    /// <summary>A page was inserted.</summary>
-    Insert,
-    /// <summary>A page was removed.</summary>
-    Remove,
-    /// <summary>Another flyout item or tab was chosen.</summary>
-    ShellItemChanged,
-    /// <summary>Another section was chosen.</summary>
-    ShellSectionChanged,
-    /// <summary>Another content was chosen.</summary>
-    ShellContentChanged,
-}
-
-/// <summary>A navigation that happened.</summary>
-public class ShellNavigatedEventArgs : EventArgs
-{
-    /// <summary>Creates the arguments.</summary>
-    public ShellNavigatedEventArgs(ShellNavigationState previous, ShellNavigationState current, ShellNavigationSource source)
-    {
-        Previous = previous;
-        Current = current;
-        Source = source;
-    }
-
-    /// <summary>Where the shell was.</summary>
-    public ShellNavigationState Previous { get; }
-    /// <summary>Where it is.</summary>
-    public ShellNavigationState Current { get; }
-    /// <summary>How it came about.</summary>
-    public ShellNavigationSource Source { get; }
-}
-
 /// <summary>The base of shell elements: title, icon, route, visibility.</summary>
 public class BaseShellItem : NavigableElement
 {
@@ -160,59 +107,27 @@ public class BaseShellItem : NavigableElement
     public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(BaseShellItem), null);
     /// <summary>Backs <see cref="Icon"/>.</summary>
     public static readonly BindableProperty IconProperty = BindableProperty.Create(nameof(Icon), typeof(ImageSource), typeof(BaseShellItem), null);
-    /// <summary>Backs <see cref="FlyoutIcon"/>.</summary>
-    public static readonly BindableProperty FlyoutIconProperty = BindableProperty.Create(nameof(FlyoutIcon), typeof(ImageSource), typeof(BaseShellItem), null);
     /// <summary>Backs <see cref="IsVisible"/>.</summary>
     public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(BaseShellItem), true);
     /// <summary>Backs <see cref="IsEnabled"/>.</summary>
     public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(BaseShellItem), true);
-    /// <summary>Backs <see cref="IsChecked"/>.</summary>
-    public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(BaseShellItem), false);
 
     /// <summary>The title.</summary>
     public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
     /// <summary>The icon.</summary>
     public ImageSource Icon { get => (ImageSource)GetValue(IconProperty); set => SetValue(IconProperty, value); }
-    /// <summary>The icon in the flyout.</summary>
-    public ImageSource FlyoutIcon { get => (ImageSource)GetValue(FlyoutIconProperty); set => SetValue(FlyoutIconProperty, value); }
     /// <summary>Whether the element is shown in the flyout.</summary>
     public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
     /// <summary>Whether the element can be chosen.</summary>
     public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
-    /// <summary>Whether the element is the current one.</summary>
-    public bool IsChecked => (bool)GetValue(IsCheckedProperty);
 
     /// <summary>The route.</summary>
     public string Route { get => Routing.GetRoute(this); set => Routing.SetRoute(this, value); }
-
-    internal void SetChecked(bool value) => SetValue(IsCheckedProperty, value);
 }
 
 /// <summary>A shell element with children.</summary>
 public class ShellGroupItem : BaseShellItem
 {
-    /// <summary>How the children show in the flyout.</summary>
-    public FlyoutDisplayOptions FlyoutDisplayOptions { get; set; }
-}
-
-/// <summary>How a shell element shows in the flyout.</summary>
-public enum FlyoutDisplayOptions
-{
-    /// <summary>As one entry.</summary>
-    AsSingleItem,
-    /// <summary>Each child as an entry.</summary>
-    AsMultipleItems,
-}
-
-/// <summary>How the flyout is shown.</summary>
-public enum FlyoutBehavior
-{
-    /// <summary>No flyout.</summary>
-    Disabled,
-    /// <summary>Opened by the hamburger button.</summary>
-    Flyout,
-    /// <summary>Always open.</summary>
-    Locked,
 }
 
 /// <summary>A list of shell elements that takes the implicit conversions MAUI's XAML uses
@@ -274,15 +189,11 @@ public class ShellItem : ShellGroupItem
     /// <summary>An item showing one page.</summary>
     public static implicit operator ShellItem(TemplatedPage page) => (ShellSection)(ShellContent)page;
 
-    /// <summary>An item that is a menu entry.</summary>
-    public static implicit operator ShellItem(MenuItem menuItem) => new MenuShellItem(menuItem);
-
     internal static ShellItem Wrap(object value) => value switch
     {
         ShellSection s => s,
         ShellContent c => c,
         TemplatedPage p => p,
-        MenuItem m => m,
         _ => null,
     };
 }
@@ -295,20 +206,6 @@ public class FlyoutItem : ShellItem
 /// <summary>A shell item shown as a tab bar.</summary>
 public class TabBar : ShellItem
 {
-}
-
-/// <summary>A menu item in the flyout.</summary>
-public sealed class MenuShellItem : ShellItem
-{
-    internal MenuShellItem(MenuItem menuItem)
-    {
-        MenuItem = menuItem;
-        Title = menuItem.Text;
-        AddLogicalChild(menuItem);
-    }
-
-    /// <summary>The menu item.</summary>
-    public MenuItem MenuItem { get; }
 }
 
 /// <summary>A group of contents (tabs at the top).</summary>
@@ -350,11 +247,6 @@ public class ShellSection : ShellGroupItem
         TemplatedPage p => p,
         _ => null,
     };
-}
-
-/// <summary>A section shown as a tab.</summary>
-public class Tab : ShellSection
-{
 }
 
 /// <summary>A page of the shell: given directly or made from <see cref="ContentTemplate"/> when first shown.</summary>
@@ -413,10 +305,6 @@ public class Shell : Page
 {
     /// <summary>Backs the attached NavBarIsVisible.</summary>
     public static readonly BindableProperty NavBarIsVisibleProperty = BindableProperty.CreateAttached("NavBarIsVisible", typeof(bool), typeof(Shell), true);
-    /// <summary>Backs the attached NavBarHasShadow.</summary>
-    public static readonly BindableProperty NavBarHasShadowProperty = BindableProperty.CreateAttached("NavBarHasShadow", typeof(bool), typeof(Shell), false);
-    /// <summary>Backs the attached TabBarIsVisible.</summary>
-    public static readonly BindableProperty TabBarIsVisibleProperty = BindableProperty.CreateAttached("TabBarIsVisible", typeof(bool), typeof(Shell), true);
     /// <summary>Backs the attached TitleView.</summary>
     public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(Shell), null,
         propertyChanged: (b, o, n) =>
@@ -434,8 +322,6 @@ public class Shell : Page
             if (n is BindableObject behavior)
                 SetInheritedBindingContext(behavior, b.BindingContext);
         });
-    /// <summary>Backs the attached FlyoutBehavior.</summary>
-    public static readonly BindableProperty FlyoutBehaviorProperty = BindableProperty.CreateAttached("FlyoutBehavior", typeof(FlyoutBehavior), typeof(Shell), FlyoutBehavior.Flyout);
     /// <summary>Backs the attached BackgroundColor.</summary>
     public static readonly new BindableProperty BackgroundColorProperty = BindableProperty.CreateAttached("BackgroundColor", typeof(Color), typeof(Shell), null);
     /// <summary>Backs the attached ForegroundColor.</summary>
@@ -454,18 +340,8 @@ public class Shell : Page
     public static readonly BindableProperty TabBarUnselectedColorProperty = BindableProperty.CreateAttached("TabBarUnselectedColor", typeof(Color), typeof(Shell), null);
     /// <summary>Backs the attached TabBarTitleColor.</summary>
     public static readonly BindableProperty TabBarTitleColorProperty = BindableProperty.CreateAttached("TabBarTitleColor", typeof(Color), typeof(Shell), null);
-    /// <summary>Backs the attached TabBarDisabledColor.</summary>
-    public static readonly BindableProperty TabBarDisabledColorProperty = BindableProperty.CreateAttached("TabBarDisabledColor", typeof(Color), typeof(Shell), null);
-    /// <summary>Backs <see cref="FlyoutHeader"/>.</summary>
-    public static readonly BindableProperty FlyoutHeaderProperty = BindableProperty.Create(nameof(FlyoutHeader), typeof(object), typeof(Shell), null);
-    /// <summary>Backs <see cref="FlyoutHeaderTemplate"/>.</summary>
-    public static readonly BindableProperty FlyoutHeaderTemplateProperty = BindableProperty.Create(nameof(FlyoutHeaderTemplate), typeof(DataTemplate), typeof(Shell), null);
-    /// <summary>Backs <see cref="FlyoutFooter"/>.</summary>
-    public static readonly BindableProperty FlyoutFooterProperty = BindableProperty.Create(nameof(FlyoutFooter), typeof(object), typeof(Shell), null);
     /// <summary>Backs <see cref="FlyoutFooterTemplate"/>.</summary>
     public static readonly BindableProperty FlyoutFooterTemplateProperty = BindableProperty.Create(nameof(FlyoutFooterTemplate), typeof(DataTemplate), typeof(Shell), null);
-    /// <summary>Backs <see cref="FlyoutIsPresented"/>.</summary>
-    public static readonly BindableProperty FlyoutIsPresentedProperty = BindableProperty.Create(nameof(FlyoutIsPresented), typeof(bool), typeof(Shell), false, BindingMode.TwoWay);
 
     readonly PageStack stack;
     ShellItem currentItem;
@@ -489,8 +365,8 @@ public class Shell : Page
     /// <summary>The item shown.</summary>
     public ShellItem CurrentItem
     {
-        get => currentItem ?? Items.FirstOrDefault(i => i.IsVisible && i is not MenuShellItem);
-        set => ShowContent(value?.CurrentItem?.CurrentItem, ShellNavigationSource.ShellItemChanged);
+        get => currentItem ?? Items.FirstOrDefault(i => i.IsVisible);
+        set => ShowContent(value?.CurrentItem?.CurrentItem);
     }
 
     /// <summary>The page shown: the top of the stack (made from the current item on first use).</summary>
@@ -506,21 +382,8 @@ public class Shell : Page
     /// <summary>Where the shell is: "//route/route...".</summary>
     public ShellNavigationState CurrentState => new("//" + string.Join("/", StateRoutes()));
 
-    /// <summary>The view at the top of the flyout.</summary>
-    public object FlyoutHeader { get => GetValue(FlyoutHeaderProperty); set => SetValue(FlyoutHeaderProperty, value); }
-    /// <summary>The template of the flyout header.</summary>
-    public DataTemplate FlyoutHeaderTemplate { get => (DataTemplate)GetValue(FlyoutHeaderTemplateProperty); set => SetValue(FlyoutHeaderTemplateProperty, value); }
-    /// <summary>The view at the bottom of the flyout.</summary>
-    public object FlyoutFooter { get => GetValue(FlyoutFooterProperty); set => SetValue(FlyoutFooterProperty, value); }
     /// <summary>The template of the flyout footer.</summary>
     public DataTemplate FlyoutFooterTemplate { get => (DataTemplate)GetValue(FlyoutFooterTemplateProperty); set => SetValue(FlyoutFooterTemplateProperty, value); }
-    /// <summary>Whether the flyout is open.</summary>
-    public bool FlyoutIsPresented { get => (bool)GetValue(FlyoutIsPresentedProperty); set => SetValue(FlyoutIsPresentedProperty, value); }
-    /// <summary>How the flyout is shown.</summary>
-    public FlyoutBehavior FlyoutBehavior { get => (FlyoutBehavior)GetValue(FlyoutBehaviorProperty); set => SetValue(FlyoutBehaviorProperty, value); }
-
-    /// <summary>Raised after a navigation.</summary>
-    public event EventHandler<ShellNavigatedEventArgs> Navigated;
 
     /// <summary>Navigates to <paramref name="state"/>.</summary>
     public Task GoToAsync(ShellNavigationState state) => GoToAsync(state, true, null);
@@ -537,7 +400,6 @@ public class Shell : Page
     public Task GoToAsync(ShellNavigationState state, bool animate, IDictionary<string, object> parameters)
     {
         ArgumentNullException.ThrowIfNull(state?.Location);
-        var previous = CurrentState;
         var text = state.Location.OriginalString;
         Dictionary<string, object> query = [];
         var mark = text.IndexOf('?');
@@ -554,15 +416,13 @@ public class Shell : Page
             query[key] = value;
         var absolute = text.StartsWith("//", StringComparison.Ordinal);
         var segments = text.Split('/', StringSplitOptions.RemoveEmptyEntries);
-        var source = ShellNavigationSource.Push;
         var i = 0;
         if (absolute)
         {
             if (segments.Length == 0)
                 throw new ArgumentException($"unable to figure out route for: {text}", nameof(state));
             var content = FindContent(segments[0]) ?? throw new ArgumentException($"unable to figure out route for: {text}", nameof(state));
-            ShowContent(content, ShellNavigationSource.ShellItemChanged);
-            source = ShellNavigationSource.ShellItemChanged;
+            ShowContent(content);
             i = 1;
         }
         EnsurePage();
@@ -572,26 +432,22 @@ public class Shell : Page
             if (segment == "..")
             {
                 stack.PopAsync();
-                source = ShellNavigationSource.Pop;
             }
             else if (Routing.Routes.TryGetValue(segment, out var type))
             {
                 var page = (Page)Activator.CreateInstance(type);
                 Routing.SetRoute(page, segment);
                 stack.PushAsync(page);
-                source = ShellNavigationSource.Push;
             }
             else if (!absolute && i == 0 && FindContent(segment) is { } content)
             {
-                ShowContent(content, ShellNavigationSource.ShellItemChanged);
-                source = ShellNavigationSource.ShellItemChanged;
+                ShowContent(content);
             }
             else
                 throw new ArgumentException($"Global routes currently cannot be the only page on the stack, so absolute routing to global routes is not supported. For now, just navigate to: {segment}", nameof(state));
         }
         if (query.Count > 0 && stack.Top is { } top)
             ApplyQueryAttributes(top, query);
-        Navigated?.Invoke(this, new(previous, CurrentState, source));
         return Task.CompletedTask;
     }
 
@@ -599,10 +455,6 @@ public class Shell : Page
     public static bool GetNavBarIsVisible(BindableObject obj) => (bool)obj.GetValue(NavBarIsVisibleProperty);
     /// <summary>Shows or hides the nav bar on <paramref name="obj"/>.</summary>
     public static void SetNavBarIsVisible(BindableObject obj, bool value) => obj.SetValue(NavBarIsVisibleProperty, value);
-    /// <summary>Whether the tab bar is shown on <paramref name="obj"/>.</summary>
-    public static bool GetTabBarIsVisible(BindableObject obj) => (bool)obj.GetValue(TabBarIsVisibleProperty);
-    /// <summary>Shows or hides the tab bar on <paramref name="obj"/>.</summary>
-    public static void SetTabBarIsVisible(BindableObject obj, bool value) => obj.SetValue(TabBarIsVisibleProperty, value);
     /// <summary>The view shown as the title of <paramref name="obj"/>.</summary>
     public static View GetTitleView(BindableObject obj) => (View)obj.GetValue(TitleViewProperty);
     /// <summary>Sets the view shown as the title of <paramref name="obj"/>.</summary>
@@ -611,10 +463,6 @@ public class Shell : Page
     public static BackButtonBehavior GetBackButtonBehavior(BindableObject obj) => (BackButtonBehavior)obj.GetValue(BackButtonBehaviorProperty);
     /// <summary>Sets the back button behavior of <paramref name="obj"/>.</summary>
     public static void SetBackButtonBehavior(BindableObject obj, BackButtonBehavior behavior) => obj.SetValue(BackButtonBehaviorProperty, behavior);
-    /// <summary>The flyout behavior of <paramref name="obj"/>.</summary>
-    public static FlyoutBehavior GetFlyoutBehavior(BindableObject obj) => (FlyoutBehavior)obj.GetValue(FlyoutBehaviorProperty);
-    /// <summary>Sets the flyout behavior of <paramref name="obj"/>.</summary>
-    public static void SetFlyoutBehavior(BindableObject obj, FlyoutBehavior value) => obj.SetValue(FlyoutBehaviorProperty, value);
     /// <summary>The shell background colour set on <paramref name="obj"/>.</summary>
     public static Color GetBackgroundColor(BindableObject obj) => (Color)obj.GetValue(BackgroundColorProperty);
     /// <summary>Sets the shell background colour on <paramref name="obj"/>.</summary>
@@ -698,29 +546,23 @@ public class Shell : Page
     void EnsurePage()
     {
         if (stack.NavigationStack.Count == 0 && CurrentItem?.CurrentItem?.CurrentItem is { } content)
-            ShowContent(content, ShellNavigationSource.ShellItemChanged);
+            ShowContent(content);
     }
 
-    void ShowContent(ShellContent content, ShellNavigationSource source)
+    void ShowContent(ShellContent content)
     {
         if (content == null)
             return;
+        var page = content.GetOrCreateContent();
         var section = content.Parent as ShellSection;
         var item = section?.Parent as ShellItem;
-        if (currentContent != null && !ReferenceEquals(currentContent, content))
-            currentContent.SetChecked(false);
-        currentItem?.SetChecked(false);
         currentContent = content;
         currentItem = item;
         if (section != null)
             section.CurrentItem = content;
         if (item != null)
-        {
             item.CurrentItem = section;
-            item.SetChecked(true);
-        }
-        content.SetChecked(true);
-        stack.Reset(content.GetOrCreateContent());
+        stack.Reset(page);
         OnPropertyChanged(nameof(CurrentItem));
     }
 

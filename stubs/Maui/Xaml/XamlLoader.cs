@@ -479,7 +479,7 @@ sealed class XamlLoader
             throw new XamlParseException($"x:Static needs Type.Member: {text}", element);
         var type = ResolveTypeName(text[..dot], element);
         var memberName = text[(dot + 1)..];
-        const BindingFlags flags = BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+        const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy;
         if (type.GetField(memberName, flags) is { } field)
             return field.GetValue(null);
         if (type.GetProperty(memberName, flags) is { } property)

@@ -27,7 +27,7 @@ namespace ResumeManagerApp.Code.ViewModels
         /// <summary>
         /// Start terms: immediately (index 0) or from a date
         /// </summary>
-        public static IList<string> StartTerms => [AppResource.AddResumeWizardPickerStartTerm1, AppResource.AddResumeWizardPickerStartTerm2];
+        public static List<string> StartTerms => [AppResource.AddResumeWizardPickerStartTerm1, AppResource.AddResumeWizardPickerStartTerm2];
 
         /// <summary>
         /// The application being added

@@ -1,6 +1,7 @@
 using ResumeManagerApp.Code.Models;
 using ResumeManagerApp.Code.Resx;
 using ResumeManagerApp.Code.Common;
+using ResumeManagerApp.Code.DB;
 
 
 namespace ResumeManagerApp.Code.ViewModels
@@ -19,6 +20,17 @@ namespace ResumeManagerApp.Code.ViewModels
             SalariesBenchmark = Functions.GetResumeRanges();
             BenchmarkIndex = Convert.ToInt32(App.UserSetting.SalaryBenchmark);
             StartViews = [AppResource.SettingsStartViewAll, AppResource.SettingsStartViewLastYear, AppResource.SettingsStartViewOpened, AppResource.SettingsStartViewRejected];
+        }
+
+        /// <summary>
+        /// Reads the user's data and settings again, each time the settings page appears
+        /// </summary>
+        public void Retrieve()
+        {
+            AppUser = App.User = DBSelect<object>.SelectUser();
+            AppSettings = App.UserSetting = DBSelect<object>.SelectUserSettings();
+            OnPropertyChanged(nameof(AppUser));
+            OnPropertyChanged(nameof(AppSettings));
         }
 
         public ResumeDetails ResumeDetailsProp { get; set; }

@@ -54,7 +54,7 @@ public partial class AddResumeWizardPage : ContentPage
 
         TbForwards.Command = ForwardsCommand;
 
-        PickerStartTerm.ItemsSource = VMAddResumeWizardPage.StartTerms.ToList()/*UITEMP*/;
+        PickerStartTerm.ItemsSource = VMAddResumeWizardPage.StartTerms;
         PickerStartTerm.SelectedIndex = 0;
 
         PickerSalutation.ItemsSource = Functions.GetSalutations();

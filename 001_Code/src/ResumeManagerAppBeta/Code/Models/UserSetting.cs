@@ -9,6 +9,7 @@ public class UserSetting : Code.ViewModels.BaseViewModel
     private string resumeTermOn;
     private string salaryBenchmark;
     private string startView;
+    private bool interstitialOn;
 
     public string CheckJobOfferTerm
     {
@@ -105,6 +106,23 @@ public class UserSetting : Code.ViewModels.BaseViewModel
         {
             startView = value;
             OnPropertyChanged(nameof(StartView));
+        }
+    }
+
+    /// <summary>
+    /// Whether interstitial ads may show (kept in Preferences, not in the database)
+    /// </summary>
+    public bool InterstitialOn
+    {
+        get
+        {
+            return interstitialOn;
+        }
+
+        set
+        {
+            interstitialOn = value;
+            OnPropertyChanged(nameof(InterstitialOn));
         }
     }
 }
