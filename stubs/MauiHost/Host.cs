@@ -512,7 +512,7 @@ public sealed class Host : IDisposable
     static void Call(Element element, string name) =>
         element.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes)!.Invoke(element, null);
 
-    static string NameOf(Element element) => NameScope.NameOf(element) ?? element.StyleId;
+    static string NameOf(Element element) => NameScope.NameOf(element) ?? element.StyleId ?? element.AutomationId;
 
     static string Named(Element element, string text)
     {
@@ -548,7 +548,8 @@ public sealed class Host : IDisposable
     {
         while (ex is TargetInvocationException { InnerException: { } inner })
             ex = inner;
-        return ex is HostException ? ex.Message : $"{ex.GetType().Name}: {ex.Message}";
+        return ex is HostException ? ex.Message
+            : $"{ex.GetType().Name}: {ex.Message}{(ex.TargetSite is { DeclaringType: { } type } site ? $" (in {type.Name}.{site.Name})" : "")}";
     }
 
     sealed class HostException(string message) : Exception(message);

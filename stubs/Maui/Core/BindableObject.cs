@@ -220,7 +220,7 @@ public abstract class BindableObject : INotifyPropertyChanged
         {
             value = property.DefaultValueCreator != null ? property.DefaultValueCreator(this) : property.DefaultValue;
         }
-        if (Equals(old, value))
+        if (property == BindingContextProperty ? ReferenceEquals(old, value) : Equals(old, value))
         {
             slot.Effective = value;
             slot.HasEffective = true;

@@ -106,9 +106,12 @@ public class Page : VisualElement
     {
     }
 
-    /// <summary>Handles the back button; the default pops the page when it can.</summary>
+    /// <summary>Handles the back button; the default pops the page when it can, except in a Shell, which pops it itself.</summary>
     protected virtual bool OnBackButtonPressed()
     {
+        for (var parent = Parent; parent is not null; parent = parent.Parent)
+            if (parent is Shell)
+                return false;
         var navigation = Navigation;
         if (navigation?.ModalStack.Count > 0 && ReferenceEquals(navigation.ModalStack[^1], this))
         {

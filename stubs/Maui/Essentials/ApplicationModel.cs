@@ -59,7 +59,7 @@ public static class AppInfo
 
     sealed class AppInfoImplementation : IAppInfo
     {
-        static Assembly App => Assembly.GetEntryAssembly() ?? typeof(AppInfo).Assembly;
+        static Assembly App => Microsoft.Maui.Controls.Application.Current?.GetType().Assembly ?? Assembly.GetEntryAssembly() ?? typeof(AppInfo).Assembly;
 
         public string Name =>
             App.GetCustomAttribute<AssemblyTitleAttribute>()?.Title ?? App.GetName().Name ?? string.Empty;
