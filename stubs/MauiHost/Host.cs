@@ -207,7 +207,7 @@ public sealed class Host : IDisposable
         var text = Get("Text");
         if (string.IsNullOrEmpty(text) && type.GetProperty("FormattedText")?.GetValue(element) is { } formatted)
             text = string.Concat(((IEnumerable)formatted.GetType().GetProperty("Spans")!.GetValue(formatted)!).Cast<object>().Select(s => s.GetType().GetProperty("Text")?.GetValue(s)));
-        if (!string.IsNullOrEmpty(text))
+        if (!string.IsNullOrEmpty(text) && !text.All(c => char.GetUnicodeCategory(c) == UnicodeCategory.PrivateUse))
             parts.Add($"\"{text}\"");
         else if (Get("Placeholder") is { Length: > 0 } placeholder)
             parts.Add($"(empty; placeholder \"{placeholder}\")");
