@@ -147,7 +147,7 @@ namespace ResumeManagerApp.Code.ViewModels
                 .OrderByDescending(f => f.LastWriteTimeUtc)
                 .Select(f => Path.GetFileNameWithoutExtension(f.Name))];
 
-            if (Files.Count > 0)
+            if (Files.Count > 0 && string.IsNullOrEmpty(CoverLetterBody))
             {
                 CoverLetterBody = File.ReadAllText(Path.Combine(CoverLettersDirectory, Files[0] + ".txt"));
                 SelectedIndex = 0;

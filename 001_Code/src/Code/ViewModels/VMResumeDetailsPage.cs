@@ -38,7 +38,7 @@ public class VMResumeDetailsPage:BaseViewModel
         }
     }
     public string UrlPlaceholder { get; set; }
-    public static bool IsCalcRouteVisible
+    public bool IsCalcRouteVisible
     {
         get { return Convert.ToBoolean(App.UserSetting.CalculateRouteOn); }
     }

@@ -34,6 +34,7 @@ namespace ResumeManagerApp.Code.ViewModels
             {
                Months = Functions.GetMonths();              
                Months.Insert(0, AppResource.ResumesSearchPicker1Item);
+               Months = [.. Months];
             }
             else
             {

@@ -46,13 +46,14 @@ public partial class ResumesExportPage : ContentPage
     private void AddYears()
     {
         int[] yearList = DBSelect<object>.SelectMinYearResumes();
+        ViewModel = new VMResumesExportPage(DateTime.Now.Year);
         if (yearList[0] == 0 && yearList[1] == 0) { return; }
 
         if (yearList[0] > 0 && yearList[1] > 0)
         {
             PickerYear.Items.Add($"{yearList[0]}");
             PickerYear.Items.Add($"{yearList[1]}");
-            PickerYear.SelectedIndex = 0;
+            PickerYear.SelectedIndex = 1;
             PickerYear.IsEnabled = true;
             ViewModel = new VMResumesExportPage(yearList[1]);
         }
@@ -337,7 +338,7 @@ public partial class ResumesExportPage : ContentPage
     private void PickerYear_SelectedIndexChanged(object sender, EventArgs e)
     {
         int year = Convert.ToInt32((sender as Picker).SelectedItem);
-        ViewModel = new VMResumesExportPage(year);
+        ViewModel = new VMResumesExportPage(year) { DBColumns = ViewModel.DBColumns };
     }
 
     #region Eventhandler

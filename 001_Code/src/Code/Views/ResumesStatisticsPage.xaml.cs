@@ -32,6 +32,8 @@ public partial class ResumesStatisticsPage : ContentPage
 					ChartSeries.ItemsSource = ViewModel.GetResumesPerMonth();
 					break;
 			}
+			LblTotal.Text = $"{AppResource.ResumesPerCityTotal}: {ViewModel.ResumesCount}";
+			LblMessage.IsVisible = ViewModel.ResumesCount == 0;
 		}
 	}
 }

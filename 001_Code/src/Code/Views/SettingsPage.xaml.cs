@@ -47,23 +47,34 @@ public partial class SettingsPage : ContentPage
         {
             DB.DBLayer.SaveUserData(ViewModel.AppUser);
         }
+
+        // To hide the keyboard
+        Dispatcher.Dispatch(TxtFirstName.Unfocus);
     }
 
     private void EntryCheckJobOfferTerm_Unfocused(object sender, FocusEventArgs e)
     {
         IsEntryFocused = false;
-        string value = (sender as Entry).Text;
+        var entry = sender as Entry;
+        entry.Text = entry.Text?.Replace(".", ",");
+        string value = entry.Text;
 
         if (Common.Functions.IsNumeric(value) && !value.Equals(EntryOld) && !IsEntryFocused)
         {
             UpdateSetting("CheckJobOfferTerm", value);
+        }
+        else if (!Common.Functions.IsNumeric(value))
+        {
+            entry.Text = EntryOld;
         }
     }
 
     private void EntryResumeTerm_Unfocused(object sender, FocusEventArgs e)
     {
         IsEntryFocused = false;
-        string value = (sender as Entry).Text;
+        var entry = sender as Entry;
+        entry.Text = entry.Text?.Replace(".", ",");
+        string value = entry.Text;
         if (string.IsNullOrEmpty(value))
         {
             value = "0";
@@ -73,6 +84,10 @@ public partial class SettingsPage : ContentPage
         {
             UpdateSetting("ResumeTerm", value);
             DB.DBUpdate<object>.UpdateResumeStateRejectAll(Convert.ToInt32(value), 9);
+        }
+        else if (!Common.Functions.IsNumeric(value))
+        {
+            entry.Text = EntryOld;
         }
     }
 
@@ -155,6 +170,8 @@ public partial class SettingsPage : ContentPage
                 ViewModel.AppUser.HouseNumber = string.Empty;
                 return;
             }
+
+            (sender as Entry).Text = e.NewTextValue.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

@@ -33,6 +33,7 @@ public partial class PdfViewerPage : ContentPage, IQueryAttributable
 		base.OnDisappearing();
         PdfViewer?.UnloadDocument();
 		PdfViewer?.Handler?.DisconnectHandler();
+        this.DocumentStream?.Dispose();
     }
 
 	protected override bool OnBackButtonPressed()

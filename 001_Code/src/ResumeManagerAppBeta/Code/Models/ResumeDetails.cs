@@ -521,6 +521,10 @@ public class ResumeDetails : Code.ViewModels.BaseViewModel
         {
             dateStart = value?.Replace("00:00:00", string.Empty).Trim();
             OnPropertyChanged(nameof(DateStart));
+            if (IsUpdate)
+            {
+                DBUpdate<object>.UpdateResumeDetails(this);
+            }
         }
     }
 
