@@ -56,12 +56,14 @@ public class DatabaseTests
         page.SelectedState = page.States.Single(s => s.Id == 12);
         page.Resume.Salutation = "Monsieur";
         page.Resume.City = "Lyon";
+        page.Resume.DateStart = "01/03/2027";
 
         ResumeDetails saved = DBSelect<int>.SelectResume(id)!;
         Assert.Equal(12, saved.StateId);
         Assert.Equal("Emploi", saved.ResumeState);
         Assert.Equal("Monsieur", saved.Salutation);
         Assert.Equal("Lyon", saved.City);
+        Assert.Equal("01/03/2027", saved.DateStart);
     }
 
     [Fact]

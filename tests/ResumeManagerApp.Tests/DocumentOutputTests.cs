@@ -58,7 +58,7 @@ public class DocumentOutputTests
             new CVData { Date = "2020 - 2026", Name = "Entwickler", Text = "Muster GmbH, Berlin", SubText1 = "C# und .NET MAUI" },
         ]);
 
-        PdfCreator creator = new(Colors.Blue, "cv_background_blank.png");
+        PdfCreator creator = new(Colors.Blue, "cv_background1.png");
         creator.GeneratePersonalDetails();
         creator.GenerateCVData();
         creator.AddDocumentFooter(null, "Hamburg, 10.12.2026");
@@ -132,5 +132,23 @@ public class DocumentOutputTests
         Assert.Equal(3, rows.Length);
         Assert.Contains(rows, r => r.SequenceEqual(["Beta GmbH", "München", "Absage"]));
         Assert.Contains(rows, r => r.SequenceEqual(["Alpha AG", "Berlin", "Gesendet"]));
+    }
+
+    [Fact]
+    public void ExportPageExportsTheShownYearWithTheChosenColumns()
+    {
+        using var phone = new TestPhone();
+        int year = DateTime.Now.Year;
+        LogicTestData.SaveSentOn(new DateTime(year, 1, 15), "Alpha AG", "Berlin");
+        LogicTestData.SaveSentOn(new DateTime(year - 1, 5, 1), "Gamma KG", "Köln");
+
+        phone.Run("back", "go ResumesExportPage");
+        var page = Assert.IsType<Code.Views.ResumesExportPage>(phone.CurrentPage);
+        Assert.Equal(($"{year}", year), (page.FindByName<Picker>("PickerYear").SelectedItem, page.ViewModel.Year));
+
+        phone.Run($"pick PickerColumns {Code.Resx.AppResource.ResumeExportStrCompany}", $"pick PickerYear {year - 1}", "tap BtnExport");
+
+        using SpreadsheetDocument excel = SpreadsheetDocument.Open(page.ViewModel.Path, false);
+        Assert.Equal(new[] { "Company", "Gamma KG" }, excel.WorkbookPart!.WorksheetParts.Single().Worksheet.Descendants<Cell>().Select(c => c.CellValue!.Text));
     }
 }

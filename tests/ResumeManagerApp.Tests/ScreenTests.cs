@@ -76,4 +76,42 @@ public class ScreenTests
 
         Assert.Equal("Application as developer", DBSelect<object>.SelectUser().DefaultAppTitle);
     }
+
+    [Fact]
+    public void SearchPageFindsTheChosenMonthOfLastYear()
+    {
+        using var phone = new TestPhone();
+        int lastYear = DateTime.Now.Year - 1;
+        LogicTestData.SaveSentOn(new DateTime(lastYear, 1, 10), "Januar AG", "Berlin");
+        LogicTestData.SaveSentOn(new DateTime(lastYear, 12, 5), "Dezember AG", "Berlin");
+
+        phone.Run("back", "go ResumesSearchPage", $"pick PickerYear {lastYear}", $"pick PickerMonth {Functions.GetMonths()[0]}", "tap BtnSearchDate");
+
+        Assert.Equal(new[] { "Januar AG" }, Assert.IsType<ResumesPage>(phone.CurrentPage).ViewModel.Resumes.Select(r => r.FirmName));
+    }
+
+    [Fact]
+    public void StatisticsPageShowsTheTotalOfTheYear()
+    {
+        using var phone = new TestPhone();
+        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 1, 2), "Alpha AG", "Berlin");
+        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 1, 3), "Beta GmbH", "Hamburg");
+
+        phone.Run("back", "go ResumesStatisticsPage");
+
+        var page = Assert.IsType<ResumesStatisticsPage>(phone.CurrentPage);
+        Assert.Equal($"{Code.Resx.AppResource.ResumesPerCityTotal}: 2", page.FindByName<Label>("LblTotal").Text);
+        Assert.False(page.FindByName<Label>("LblMessage").IsVisible);
+    }
+
+    [Fact]
+    public void SettingsPageGivesBackTheTermWhenTheNewOneIsNoWholeNumber()
+    {
+        using var phone = new TestPhone();
+        string term = $"\"{Code.Resx.AppResource.SettingsLblCheckStatus}\"";
+
+        phone.Run("back", "go SettingsPage", $"check {term} on", "go ResumesPage", "go SettingsPage", $"type {term} 1.5");
+
+        Assert.Equal("14", App.UserSetting.CheckJobOfferTerm);
+    }
 }

@@ -134,6 +134,9 @@ public class ViewModelTests
         Assert.Contains("[Email] Attachment: " + attachment, output.ToString());
         Assert.Contains("Ich entwickle gern.", output.ToString());
         Assert.Equal(11, DBSelect<int>.SelectResume(id)!.StateId);
+        page.CoverLetterBody = "Getippt.";
+        page.LoadLastFile();
+        Assert.Equal("Getippt.", page.CoverLetterBody);
 
         page.DeleteFile("Entwickler").Wait();
         Assert.False(page.IsPickerVisible);
