@@ -25,7 +25,7 @@ public class MailerTests
         return rd;
     }
 
-    static string Captured(Action action)
+    internal static string Captured(Action action)
     {
         TextWriter console = Console.Out;
         using StringWriter output = new();

@@ -142,11 +142,18 @@ namespace Syncfusion.Maui.PdfViewer
             pageNavigationErrorMessage.CloseRequested += PageNavigationErrorMessageDialog_CloseRequested;
         }
 
-        void PasswordDialog_OnSubmitted(object? sender, EventArgs e) => CloseDialog(passwordDialog);
+        /// <summary>
+        /// Opens the protected document with the password typed; a wrong one is refused in the dialog.
+        /// </summary>
+        void PasswordDialog_OnSubmitted(object? sender, EventArgs e) => passwordDialog!.HasError = m_documentManager?.VerifyPassword(passwordDialog.Password) == false;
 
         void PasswordDialog_CloseRequested(object? sender, EventArgs e) => CloseDialog(passwordDialog);
 
-        void OnPasswordVerified(object? sender, EventArgs e) => CloseDialog(passwordDialog);
+        void OnPasswordVerified(object? sender, EventArgs e)
+        {
+            CloseDialog(passwordDialog);
+            ShowDocument();
+        }
 
         /// <summary>
         /// Closes the combo box's item list.

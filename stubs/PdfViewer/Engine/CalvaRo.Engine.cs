@@ -2,6 +2,7 @@
 // 003_mauitoolkitknownissues holds): document loading, page navigation, zoom and page layout. The document is opened
 // with PdfPig (page count, page sizes, page text); pages are not drawn.
 using System.Windows.Input;
+using UglyToad.PdfPig.Exceptions;
 
 namespace Syncfusion.Maui.PdfViewer
 {
@@ -181,7 +182,7 @@ namespace Syncfusion.Maui.PdfViewer
         }
 
         /// <summary>
-        /// Opens the document given as <see cref="DocumentSource"/> and shows its first page.
+        /// Opens the document given as <see cref="DocumentSource"/> and shows its first page; a protected one asks for its password first.
         /// </summary>
         void LoadDocument(object? source)
         {
@@ -193,13 +194,28 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 m_documentManager!.Load(stream);
             }
+            catch (PdfDocumentEncryptedException)
+            {
+                if (passwordDialog == null)
+                    CreatePasswordDialog();
+                ShowDialog(passwordDialog);
+                return;
+            }
             catch (Exception exception) when (exception is not OutOfMemoryException)
             {
                 m_documentManager.Unload();
                 ShowMessageDialog(CalvaRoResources.GetLocalizedString("Error") ?? "Error", exception.Message);
                 return;
             }
-            DocumentView!.LoadPages(m_documentManager.PageCount);
+            ShowDocument();
+        }
+
+        /// <summary>
+        /// Shows the first page of the document just opened.
+        /// </summary>
+        void ShowDocument()
+        {
+            DocumentView!.LoadPages(m_documentManager!.PageCount);
             DocumentView.AssignTextSearchManager(m_textSearchManager!);
             SetTextInfoManager();
             SetValue(PageCountPropertyKey, m_documentManager.PageCount);

@@ -133,7 +133,8 @@ namespace Syncfusion.Maui.PdfViewer
     /// </summary>
     internal class PasswordDialog : ViewerDialog
     {
-        readonly Entry passwordEntry = new() { IsPassword = true };
+        readonly Entry passwordEntry = new() { IsPassword = true, Placeholder = "Password" };
+        readonly Label errorLabel = new() { Text = "Invalid password", TextColor = Color.FromArgb("#B3261E"), IsVisible = false };
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PasswordDialog"/> class.
@@ -142,6 +143,7 @@ namespace Syncfusion.Maui.PdfViewer
             : base("Password protected")
         {
             Body.Children.Add(passwordEntry);
+            Body.Children.Add(errorLabel);
             AddButton("Cancel", RequestClose);
             AddButton("Open", () => PasswordSubmitted?.Invoke(this, EventArgs.Empty));
         }
@@ -152,6 +154,12 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets or sets the dialog's colours.</summary>
         internal PasswordDialogThemeSettings? PasswordDialogSettings { get; set; }
 
+        /// <summary>Gets the password typed.</summary>
+        internal string? Password => passwordEntry.Text;
+
+        /// <summary>Gets or sets whether the dialog says that the password typed is wrong.</summary>
+        internal bool HasError { get => errorLabel.IsVisible; set => errorLabel.IsVisible = value; }
+
         /// <summary>
         /// Gives the buttons the colours of <see cref="PasswordDialogSettings"/>.
         /// </summary>
@@ -159,18 +167,29 @@ namespace Syncfusion.Maui.PdfViewer
     }
 
     /// <summary>
-    /// Asks whether to open a link.
+    /// Asks whether to open a link; its open button hands the address to the <see cref="Launcher"/>.
     /// </summary>
     internal class HyperlinkDialog : ViewerDialog
     {
+        readonly Label uriLabel = new();
+
         /// <summary>
         /// Initializes a new instance of the <see cref="HyperlinkDialog"/> class.
         /// </summary>
         internal HyperlinkDialog()
             : base("Open link")
         {
+            Body.Children.Add(uriLabel);
             AddButton("Cancel", RequestClose);
+            AddButton("Open", () =>
+            {
+                Launcher.OpenAsync(uriLabel.Text);
+                RequestClose();
+            });
         }
+
+        /// <summary>Gets or sets the address of the link.</summary>
+        internal string? Uri { get => uriLabel.Text; set => uriLabel.Text = value; }
 
         /// <summary>Gets or sets the dialog's colours.</summary>
         internal HyperlinkThemeSettings? HyperlinkSettings { get; set; }
@@ -259,10 +278,24 @@ namespace Syncfusion.Maui.PdfViewer
     /// </summary>
     internal class ComboBoxFormField
     {
+        /// <summary>Gets or sets the field's name.</summary>
+        internal string? Name { get; set; }
+
+        /// <summary>Gets or sets the number of the page that shows the field, from 1.</summary>
+        internal int PageNumber { get; set; }
+
+        /// <summary>Gets or sets where the field is on its page, in points from the page's top left.</summary>
+        internal Rect Bounds { get; set; }
+
+        /// <summary>Gets or sets the items to choose from.</summary>
+        internal List<string> Items { get; set; } = [];
+
+        /// <summary>Gets or sets the field's value: the item chosen.</summary>
+        internal string? SelectedItem { get; set; }
     }
 
     /// <summary>
-    /// The item list of a combo box form field.
+    /// The item list of a combo box form field; the item tapped becomes the field's value.
     /// </summary>
     internal class ComboBoxFormFieldListDialog : ViewerDialog
     {
@@ -272,9 +305,16 @@ namespace Syncfusion.Maui.PdfViewer
         /// <param name="comboBoxFormField">The combo box.</param>
         /// <param name="height">The height of the viewer, which the list does not exceed.</param>
         internal ComboBoxFormFieldListDialog(ComboBoxFormField comboBoxFormField, double height)
-            : base(string.Empty)
+            : base(comboBoxFormField.Name ?? string.Empty)
         {
             MaximumHeightRequest = height;
+            var itemList = new Microsoft.Maui.Controls.ListView { ItemsSource = comboBoxFormField.Items, SelectedItem = comboBoxFormField.SelectedItem };
+            itemList.ItemTapped += (sender, e) =>
+            {
+                comboBoxFormField.SelectedItem = (string)e.Item;
+                RequestClose();
+            };
+            Body.Children.Add(itemList);
             AddButton("Close", RequestClose);
         }
     }

@@ -1,6 +1,10 @@
 // Stand-in for the PDF viewer's missing document engine (Syncfusion.Maui.PdfViewer's internal document, viewport and text
-// info managers). The document is opened with PdfPig: page count, page sizes and page text; pages are not drawn.
+// info managers). The document is opened with PdfPig (with its password, if it has one): page count, page sizes, page
+// text, links and combo box fields; pages are not drawn.
 using UglyToad.PdfPig;
+using UglyToad.PdfPig.AcroForms.Fields;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Exceptions;
 
 namespace Syncfusion.Maui.PdfViewer
 {
@@ -11,6 +15,7 @@ namespace Syncfusion.Maui.PdfViewer
     {
         readonly List<Size> pageSizes = [];
         readonly List<string> pageTexts = [];
+        byte[]? protectedDocument;
 
         /// <summary>Raised when the password of a protected document is accepted.</summary>
         internal event EventHandler? PasswordVerified;
@@ -18,21 +23,52 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets the number of pages of the open document; 0 when none is open.</summary>
         internal int PageCount => pageSizes.Count;
 
+        /// <summary>Gets the web links of the pages: page number, bounds in points from the page's top left, and address.</summary>
+        internal List<(int PageNumber, Rect Bounds, string Uri)> Links { get; } = [];
+
+        /// <summary>Gets the document's combo box fields.</summary>
+        internal List<ComboBoxFormField> ComboBoxFields { get; } = [];
+
         /// <summary>
-        /// Opens a document: reads the size and the words of every page.
+        /// Opens a document: reads the size, the words and the links of every page, and the combo box fields.
         /// </summary>
         /// <param name="stream">The PDF; it is read from its current position and left open.</param>
+        /// <exception cref="PdfDocumentEncryptedException">The document needs a password; <see cref="VerifyPassword"/> opens it.</exception>
         internal void Load(Stream stream)
         {
             Unload();
             using var copy = new MemoryStream();
             stream.CopyTo(copy);
-            using var document = PdfDocument.Open(copy.ToArray());
-            foreach (var page in document.GetPages())
+            var pdf = copy.ToArray();
+            try
             {
-                pageSizes.Add(new Size(page.Width, page.Height));
-                pageTexts.Add(string.Join(" ", page.GetWords().Select(word => word.Text)));
+                Open(pdf, new());
             }
+            catch (PdfDocumentEncryptedException)
+            {
+                protectedDocument = pdf;
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Opens the document that waits for its password, and raises <see cref="PasswordVerified"/> when the password is right.
+        /// </summary>
+        /// <param name="password">The password typed.</param>
+        /// <returns>false when the password is wrong.</returns>
+        internal bool VerifyPassword(string? password)
+        {
+            try
+            {
+                Open(protectedDocument!, new() { Password = password });
+            }
+            catch (PdfDocumentEncryptedException)
+            {
+                return false;
+            }
+            protectedDocument = null;
+            PasswordVerified?.Invoke(this, EventArgs.Empty);
+            return true;
         }
 
         /// <summary>
@@ -42,6 +78,9 @@ namespace Syncfusion.Maui.PdfViewer
         {
             pageSizes.Clear();
             pageTexts.Clear();
+            Links.Clear();
+            ComboBoxFields.Clear();
+            protectedDocument = null;
         }
 
         /// <summary>
@@ -67,6 +106,36 @@ namespace Syncfusion.Maui.PdfViewer
         /// Gets the size of all pages one below the other, at zoom factor 1.
         /// </summary>
         internal Size GetDocumentSize() => new(pageSizes.Count == 0 ? 0 : pageSizes.Max(size => size.Width), pageSizes.Sum(size => size.Height));
+
+        /// <summary>
+        /// Reads the size, the words and the links of every page, and the combo box fields.
+        /// </summary>
+        /// <param name="pdf">The PDF file's bytes.</param>
+        /// <param name="options">How PdfPig opens it: with the password, if one is needed.</param>
+        void Open(byte[] pdf, ParsingOptions options)
+        {
+            using var document = PdfDocument.Open(pdf, options);
+            foreach (var page in document.GetPages())
+            {
+                pageSizes.Add(new Size(page.Width, page.Height));
+                pageTexts.Add(string.Join(" ", page.GetWords().Select(word => word.Text)));
+                Links.AddRange(page.GetHyperlinks().Where(link => link.Uri != null).Select(link => (page.Number, ToTopLeft(link.Bounds, page.Height), link.Uri)));
+            }
+            if (document.TryGetForm(out var form))
+                ComboBoxFields.AddRange(form.Fields.OfType<AcroComboBoxField>().Where(field => field is { PageNumber: not null, Bounds: not null }).Select(field => new ComboBoxFormField
+                {
+                    Name = field.Information.PartialName,
+                    PageNumber = field.PageNumber!.Value,
+                    Bounds = ToTopLeft(field.Bounds!.Value, pageSizes[field.PageNumber.Value - 1].Height),
+                    Items = [.. field.Options.Select(option => option.Name)],
+                    SelectedItem = field.SelectedOptions.FirstOrDefault(),
+                }));
+        }
+
+        /// <summary>
+        /// Turns a PDF rectangle (from the page's bottom left) into one from the page's top left.
+        /// </summary>
+        static Rect ToTopLeft(PdfRectangle rectangle, double pageHeight) => new(rectangle.Left, pageHeight - rectangle.Top, rectangle.Width, rectangle.Height);
     }
 
     /// <summary>

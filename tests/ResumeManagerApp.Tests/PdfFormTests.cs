@@ -1,0 +1,83 @@
+using System.Text;
+using PdfSharpCore.Drawing;
+using Syncfusion.Maui.PdfViewer;
+
+namespace ResumeManagerApp.Tests;
+
+/// <summary>The PDF viewer on the app's viewer page: a protected document's password, a link and a combo box field.</summary>
+public class PdfFormTests
+{
+    /// <summary>Shows a PDF on the app's viewer page, as the app opens a file, and runs the commands that follow.</summary>
+    static CalvaRo Show(TestPhone phone, byte[] pdf, params string[] commands)
+    {
+        string path = Path.Combine(TestSetup.DataRoot, Guid.NewGuid().ToString("N") + ".pdf");
+        File.WriteAllBytes(path, pdf);
+        phone.Run(["back", $"go PdfViewerPage?filePath={path}", .. commands]);
+        return phone.CurrentPage.FindByName<CalvaRo>("PdfViewer");
+    }
+
+    /// <summary>A two-page PDF written by PdfSharpCore, with a web link on page 1, protected by a password if one is given.</summary>
+    static byte[] PdfSharpCorePdf(string userPassword = null)
+    {
+        var document = new PdfSharpCore.Pdf.PdfDocument();
+        document.AddPage().AddWebLink(new PdfSharpCore.Pdf.PdfRectangle(new XRect(50, 700, 200, 20)), "https://jobs.example.com/developer");
+        document.AddPage();
+        if (userPassword != null)
+            document.SecuritySettings.UserPassword = userPassword;
+        using var pdf = new MemoryStream();
+        document.Save(pdf, false);
+        return pdf.ToArray();
+    }
+
+    [Fact]
+    public void APasswordProtectedPdfOpensWithItsPasswordAndAWrongOneIsRefusedInTheDialog()
+    {
+        using var phone = new TestPhone();
+
+        var viewer = Show(phone, PdfSharpCorePdf(userPassword: "secret"), "type Password wrong", "tap Open");
+        var dialog = Assert.Single(viewer.Children.OfType<PasswordDialog>());
+        Assert.True(dialog.IsOpen && dialog.HasError);
+        Assert.Equal(0, viewer.PageCount);
+
+        phone.Run("type Password secret", "tap Open");
+        Assert.False(dialog.IsOpen);
+        Assert.Equal((2, 1), (viewer.PageCount, viewer.PageNumber));
+    }
+
+    [Fact]
+    public void ATapOnALinkOpensTheHyperlinkDialogWhoseOpenButtonHandsTheAddressToTheLauncher()
+    {
+        using var phone = new TestPhone();
+        var viewer = Show(phone, PdfSharpCorePdf());
+
+        // the link's rectangle runs from 700 to 720 points above the foot of the 842-point page
+        Assert.True(viewer.TapLinkOrFormField(1, new Point(100, 130)));
+        string printed = MailerTests.Captured(() => phone.Run("tap Open"));
+
+        Assert.Contains("[Launcher] open https://jobs.example.com/developer", printed);
+        Assert.Empty(viewer.Children.OfType<HyperlinkDialog>());
+    }
+
+    [Fact]
+    public void ATapOnAComboBoxFieldOpensItsListAndTheItemChosenBecomesItsValue()
+    {
+        using var phone = new TestPhone();
+        var pdf = Encoding.ASCII.GetBytes("""
+            %PDF-1.4
+            1 0 obj << /Type /Catalog /Pages 2 0 R /AcroForm << /Fields [4 0 R] >> >> endobj
+            2 0 obj << /Type /Pages /Kids [3 0 R] /Count 1 >> endobj
+            3 0 obj << /Type /Page /Parent 2 0 R /MediaBox [0 0 300 200] /Annots [4 0 R] >> endobj
+            4 0 obj << /Type /Annot /Subtype /Widget /P 3 0 R /Rect [50 150 150 170] /FT /Ch /Ff 131072 /T (Country) /Opt [(Germany) (Italy) (Spain)] /V (Germany) >> endobj
+            trailer << /Size 5 /Root 1 0 R >>
+            %%EOF
+            """);
+        var viewer = Show(phone, pdf);
+
+        // the field runs from 150 to 170 points above the foot of the 200-point page
+        Assert.True(viewer.TapLinkOrFormField(1, new Point(60, 40)));
+        phone.Run("pick Country Italy");
+
+        Assert.Equal("Italy", viewer.m_documentManager!.ComboBoxFields.Single().SelectedItem);
+        Assert.Empty(viewer.Children.OfType<ComboBoxFormFieldListDialog>());
+    }
+}
