@@ -1,5 +1,5 @@
 // Stand-in for the phone's screen and finger: prints the page shown (or the top popup or alert) and carries out the
-// typed commands show, menu, go, tap, type, pick, check, date, file, answer, back and quit on the app's elements.
+// typed commands show, menu, go, tap, press, draw, slide, type, pick, check, date, file, answer, back and quit on the app's elements.
 using System.Collections;
 using System.Globalization;
 using System.Reflection;
@@ -7,6 +7,8 @@ using System.Text.RegularExpressions;
 using System.Windows.Input;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Hosting;
+using Syncfusion.Maui.Core.Internals;
+using Syncfusion.Maui.Sliders;
 
 namespace MauiHost;
 
@@ -82,6 +84,15 @@ public sealed class Host : IDisposable
                 case "tap":
                     Tap(rest);
                     break;
+                case "press":
+                    Touch(rest, TimeSpan.FromSeconds(1));
+                    break;
+                case "draw":
+                    Touch(rest, TimeSpan.Zero);
+                    break;
+                case "slide":
+                    Slide(rest);
+                    break;
                 case "type":
                     TypeText(rest);
                     break;
@@ -104,7 +115,7 @@ public sealed class Host : IDisposable
                     Back();
                     break;
                 default:
-                    throw new HostException($"unknown command \"{command}\" (show, menu, go, tap, type, pick, check, date, file, answer, back, quit)");
+                    throw new HostException($"unknown command \"{command}\" (show, menu, go, tap, press, draw, slide, type, pick, check, date, file, answer, back, quit)");
             }
         }
         catch (Exception ex)
@@ -320,6 +331,11 @@ public sealed class Host : IDisposable
 
     void Tap(string what)
     {
+        if (SplitPoints(what).Points.Length > 0)
+        {
+            Touch(what, TimeSpan.Zero);
+            return;
+        }
         var target = Find(Unquote(what), e => e is MenuItem || HasMethod(e, "SendClicked") || TapRecognizer(e) != null);
         if (target is MenuItem menuItem)
             menuItem.SendClicked();
@@ -329,6 +345,30 @@ public sealed class Host : IDisposable
             SendTapped(recognizer, target);
         else
             throw new HostException($"{target.GetType().Name} cannot be tapped");
+    }
+
+    /// <summary>Touches the element named in "NAME X,Y ..." (or its nearest ancestor that listens to touches): pressed at the
+    /// first point, held for <paramref name="hold"/> while the app runs, moved through the middle points, released at the last.</summary>
+    void Touch(string rest, TimeSpan hold)
+    {
+        var (name, points) = SplitPoints(rest);
+        if (points.Length == 0)
+            throw new HostException("NAME X,Y ... (points in the element's coordinates)");
+        var listener = (ITouchListener)Find(name, e => e is ITouchListener);
+        listener.OnTouch(new(0, PointerActions.Pressed, points[0]));
+        if (hold > TimeSpan.Zero)
+            context.Pump(hold, hold);
+        foreach (var point in points[1..^1])
+            listener.OnTouch(new(0, PointerActions.Moved, point));
+        listener.OnTouch(new(0, PointerActions.Released, points[^1]));
+    }
+
+    void Slide(string rest)
+    {
+        var (name, text) = Split(rest);
+        if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var value))
+            throw new HostException("slide NAME VALUE");
+        ((SfSlider)Find(name, e => e is SfSlider)).Drag(value);
     }
 
     void TypeText(string rest)
@@ -542,6 +582,14 @@ public sealed class Host : IDisposable
             return (text[1..end], Unquote(text[(end + 1)..].Trim()));
         var space = text.IndexOf(' ');
         return space < 0 ? (text, "") : (text[..space], Unquote(text[(space + 1)..].Trim()));
+    }
+
+    /// <summary>Splits "NAME X,Y X,Y ..." into NAME (may be "quoted") and its trailing points (none when it ends in none).</summary>
+    static (string Name, Point[] Points) SplitPoints(string text)
+    {
+        var match = Regex.Match(text, @"^(.*?)((?:\s+-?\d+(?:\.\d+)?,-?\d+(?:\.\d+)?)*)$");
+        return (Unquote(match.Groups[1].Value.Trim()), [.. match.Groups[2].Value.Split(' ', StringSplitOptions.RemoveEmptyEntries)
+            .Select(p => p.Split(',')).Select(xy => new Point(double.Parse(xy[0], CultureInfo.InvariantCulture), double.Parse(xy[1], CultureInfo.InvariantCulture)))]);
     }
 
     static string Describe(Exception ex)

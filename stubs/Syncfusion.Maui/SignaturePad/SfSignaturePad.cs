@@ -1,16 +1,18 @@
-// Stand-in for Syncfusion.Maui.SignaturePad.SfSignaturePad: a pad that keeps the strokes drawn on it (the host or a
-// test draws them) and saves them as a PNG image.
+// Stand-in for Syncfusion.Maui.SignaturePad.SfSignaturePad: a pad that keeps the strokes a finger draws on it (its
+// touches) and saves them as a PNG image.
 using System.ComponentModel;
 using System.IO.Compression;
 using System.Buffers.Binary;
 using Syncfusion.Maui.Core;
+using Syncfusion.Maui.Core.Internals;
 
 namespace Syncfusion.Maui.SignaturePad;
 
 /// <summary>A pad to sign on.</summary>
-public class SfSignaturePad : SfView
+public class SfSignaturePad : SfView, ITouchListener
 {
-    readonly List<Point[]> strokes = [];
+    readonly List<List<Point>> strokes = [];
+    List<Point> stroke;
 
     /// <summary>The colour of the strokes.</summary>
     public Color StrokeColor { get; set; } = Colors.Black;
@@ -27,16 +29,24 @@ public class SfSignaturePad : SfView
     /// <summary>Raised when a stroke is finished.</summary>
     public event EventHandler<EventArgs> DrawCompleted;
 
-    /// <summary>Draws one stroke through <paramref name="points"/> (the finger on the pad): raises
-    /// <see cref="DrawStarted"/>, keeps the stroke unless cancelled, and raises <see cref="DrawCompleted"/>.</summary>
-    public void Draw(params Point[] points)
+    /// <summary>A finger on the pad: a press starts a stroke (<see cref="DrawStarted"/>; kept unless cancelled), a move
+    /// adds to it, a release ends it (<see cref="DrawCompleted"/>).</summary>
+    public void OnTouch(PointerEventArgs e)
     {
-        var start = new CancelEventArgs();
-        DrawStarted?.Invoke(this, start);
-        if (start.Cancel || points.Length == 0)
-            return;
-        strokes.Add(points);
-        DrawCompleted?.Invoke(this, EventArgs.Empty);
+        if (e.Action == PointerActions.Pressed)
+        {
+            var start = new CancelEventArgs();
+            DrawStarted?.Invoke(this, start);
+            stroke = start.Cancel ? null : [];
+            if (stroke != null)
+                strokes.Add(stroke);
+        }
+        stroke?.Add(e.TouchPoint);
+        if (e.Action == PointerActions.Released && stroke != null)
+        {
+            stroke = null;
+            DrawCompleted?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     /// <summary>Removes every stroke.</summary>
@@ -52,7 +62,7 @@ public class SfSignaturePad : SfView
         StrokeColor.ToRgba(out var r, out var g, out var b, out var a);
         foreach (var stroke in strokes)
         {
-            for (var i = 0; i < stroke.Length; i++)
+            for (var i = 0; i < stroke.Count; i++)
             {
                 var from = stroke[Math.Max(0, i - 1)];
                 var to = stroke[i];
