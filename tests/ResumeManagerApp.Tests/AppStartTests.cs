@@ -1,5 +1,7 @@
 using System.Globalization;
+using System.Reflection;
 using MauiHost;
+using Mopups.Services;
 using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Views;
 
@@ -14,25 +16,37 @@ internal sealed class TestPhone : IDisposable
     readonly CultureInfo culture = CultureInfo.CurrentCulture;
     readonly CultureInfo uiCulture = CultureInfo.CurrentUICulture;
 
-    /// <summary>Starts the app on a new, empty data folder.</summary>
-    public TestPhone()
+    /// <summary>Starts the app in a new process, as it were: on a new, empty data folder or again on the one of an earlier
+    /// start, with the device language given, if any.</summary>
+    public TestPhone(string language = null, string dataFolder = null)
     {
-        string root = Path.Combine(TestSetup.DataRoot, "phone-" + Guid.NewGuid().ToString("N"));
+        if (language != null)
+        {
+            LogicTestData.SetCulture(language);
+        }
+
+        string root = DataFolder = dataFolder ?? Path.Combine(TestSetup.DataRoot, "phone-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(root, ".local", "share"));
         Directory.CreateDirectory(Path.Combine(root, "Documents"));
         Environment.SetEnvironmentVariable("HOME", root);
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, ".local", "share"));
         Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
 
-        // what App's static fields read when a new process starts the app
+        // App's and ResumesPage's static fields as a new process has them, and no popup open
         App.UserSetting = DBSelect<object>.SelectUserSettings();
         App.User = DBSelect<object>.SelectUser();
+        App.firstAppStartViewDisplayed = false;
+        typeof(ResumesPage).GetField("ratingAsked", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, false);
+        MopupService.Instance.PopAllAsync();
 
         var context = new HostSynchronizationContext();
         SynchronizationContext.SetSynchronizationContext(context);
         host = new Host(context, output);
         Assert.True(host.Start(MauiProgram.CreateMauiApp), output.ToString());
     }
+
+    /// <summary>The folder that holds the app's data on this phone.</summary>
+    public string DataFolder { get; }
 
     /// <summary>The page the shell shows.</summary>
     public Page CurrentPage => Shell.Current.CurrentPage;

@@ -5,7 +5,7 @@ using ResumeManagerApp.Code.ViewModels;
 
 namespace ResumeManagerApp.Tests;
 
-/// <summary>The app's database: first start, applications, their status timeline and documents, settings, job agents.</summary>
+/// <summary>The app's database: first start, applications, their status timeline and documents, settings, job exchanges, test data.</summary>
 public class DatabaseTests
 {
     [Fact]
@@ -44,24 +44,6 @@ public class DatabaseTests
         Assert.Single(DBSelect<object>.SelectFirms());
         Assert.Equal("Müller", one.ContactPersonLastName);
         Assert.Equal("Schmidt", two.ContactPersonLastName);
-    }
-
-    [Fact]
-    public void ChangesThroughTheChangePageAreSaved()
-    {
-        LogicTestData.FirstStart("fr-FR");
-        int id = LogicTestData.Save(LogicTestData.Application("Société Dupont", "Paris", "Dupont", "Madame"));
-
-        VMChangeResumePage page = new(id);
-        page.SelectedState = page.States.Single(s => s.Id == 12);
-        page.Resume.Salutation = "Monsieur";
-        page.Resume.City = "Lyon";
-
-        ResumeDetails saved = DBSelect<int>.SelectResume(id)!;
-        Assert.Equal(12, saved.StateId);
-        Assert.Equal("Emploi", saved.ResumeState);
-        Assert.Equal("Monsieur", saved.Salutation);
-        Assert.Equal("Lyon", saved.City);
     }
 
     [Fact]
@@ -171,20 +153,18 @@ public class DatabaseTests
     }
 
     [Fact]
-    public void JobAgentsAreAddedAndDeletedInTheirFile()
+    public void TestDataGeneratorSavesApplicationsWithGeneratedFirmsAndTitles()
     {
         LogicTestData.FirstStart();
-        JobAgentRepository repository = new();
 
-        repository.AddJobAgent(new JobAgent { Id = 1, Url = "https://www.stepstone.de/jobs/c-sharp", Description = "C# Berlin" });
-        repository.AddJobAgent(new JobAgent { Id = 2, Url = "https://www.indeed.de/q-tester", Description = "Tester", JobsExchange = { Name = "indeed.de" } });
+        DBLayer.AddApplications();
 
-        Assert.Equal(new[] { "C# Berlin", "Tester" }, JobAgentRepository.GetJobAgents().Select(j => j.Description));
-        Assert.Contains("indeed.de", File.ReadAllText(JobAgentRepository.PathJobAgents));
-
-        new JobAgentRepository().DeleteJobAgent(1);
-        JobAgent left = Assert.Single(JobAgentRepository.GetJobAgents());
-        Assert.Equal(("indeed.de", "https://www.indeed.de/q-tester"), (left.JobsExchange.Name, left.Url));
+        var saved = DBSelect<object>.SelectResumes();
+        Assert.Equal(2, saved.Count);
+        Assert.All(saved, r => Assert.Matches(@"^Bewerbung als \w", r.ResumeTitle));
+        Assert.All(saved, r => Assert.False(string.IsNullOrEmpty(r.FirmName)));
+        Assert.All(saved, r => Assert.EndsWith(".ghsg", r.EMail));
+        Assert.Equal(DateTime.Now.AddDays(-94).ToShortDateString(), saved.Min(r => DateTime.Parse(r.DateResume)).ToShortDateString());
     }
 
     [Fact]

@@ -19,14 +19,20 @@ public class PdfToolbarTests
     {
         // No synchronization context: the viewer's dispatcher runs its work at once, as the host's pump would.
         SynchronizationContext.SetSynchronizationContext(null);
-        var builder = new PdfDocumentBuilder();
-        var font = builder.AddStandard14Font(Standard14Font.Helvetica);
-        foreach (var text in new[] { "Dear Sir, beta test", "Beta version", "A BETA release" })
-            builder.AddPage(PageSize.A4).AddText(text, 12, new PdfPoint(50, 700), font);
         var viewer = new CalvaRo();
         viewer.InitializeToolbars(isDesktop);
-        viewer.DocumentSource = new MemoryStream(builder.Build());
+        viewer.DocumentSource = new MemoryStream(Pdf("Dear Sir, beta test", "Beta version", "A BETA release"));
         return viewer;
+    }
+
+    /// <summary>A PDF with one line of text on each page.</summary>
+    static byte[] Pdf(params string[] pageTexts)
+    {
+        var builder = new PdfDocumentBuilder();
+        var font = builder.AddStandard14Font(Standard14Font.Helvetica);
+        foreach (var text in pageTexts)
+            builder.AddPage(PageSize.A4).AddText(text, 12, new PdfPoint(50, 700), font);
+        return builder.Build();
     }
 
     static Toolbar Toolbar(CalvaRo viewer, string name) => viewer.Toolbars.GetByName(name) ?? throw new InvalidOperationException(name);
@@ -56,28 +62,44 @@ public class PdfToolbarTests
 
         Enter(pageEntry, "3");
         Assert.Equal(3, viewer.PageNumber);
+        Tap(Toolbar(viewer, "PrimaryToolbar"), "Previous page");
+        Assert.Equal(2, viewer.PageNumber);
 
         Enter(pageEntry, "9");
-        Assert.Equal(3, viewer.PageNumber);
-        Assert.Equal("3", pageEntry.Text);
+        Assert.Equal(2, viewer.PageNumber);
+        Assert.Equal("2", pageEntry.Text);
         var dialog = viewer.Children.OfType<MessageDialog>().Single();
         Assert.True(dialog.IsVisible);
         Assert.Equal("Invalid page number", dialog.Description);
+        Descendants(dialog).OfType<Button>().Single(b => b.Text == "OK").SendClicked();
+        Assert.DoesNotContain(dialog, viewer.Children);
     }
 
     [Fact]
-    public void PageSettingsMenuSwitchesThePageLayoutMode()
+    public void PageSettingsMenuSwitchesThePageLayoutModeKeepingThePage()
     {
         var viewer = OpenViewer(isDesktop: false);
+        viewer.GoToPage(2);
 
         Tap(Toolbar(viewer, "TopToolbar"), "PageSettings");
         Tap(Toolbar(viewer, "PageSettingsToolbar"), "PageByPage");
         Assert.Equal(PageLayoutMode.Single, viewer.PageLayoutMode);
         Assert.False(viewer.PageSettingsLayoutViewMobile!.IsVisible);
+        Assert.Contains(viewer.SinglePageViewContainer, viewer.ScrollViewGridMobile!.Children);
+        Assert.DoesNotContain(viewer.ScrollView, viewer.ScrollViewGridMobile.Children);
+        viewer.GoToPage(3);
+        Assert.Equal(3, viewer.SinglePageViewContainer!.Pages[1]!.PresentedContent!.PageNumber);
 
         Tap(Toolbar(viewer, "TopToolbar"), "PageSettings");
         Tap(Toolbar(viewer, "PageSettingsToolbar"), "ContinuousPage");
         Assert.Equal(PageLayoutMode.Continuous, viewer.PageLayoutMode);
+        Assert.Contains(viewer.ScrollView, viewer.ScrollViewGridMobile.Children);
+        Assert.Equal(3, viewer.PageNumber);
+
+        Tap(Toolbar(viewer, "TopToolbar"), "PageSettings");
+        Tap(Toolbar(viewer, "PageSettingsToolbar"), "PageByPage");
+        viewer.DocumentSource = new MemoryStream(Pdf("another", "document"));
+        Assert.Equal(1, viewer.SinglePageViewContainer.Pages[1]!.PresentedContent!.PageNumber);
     }
 
     [Fact]
@@ -134,6 +156,9 @@ public class PdfToolbarTests
         Assert.Equal(2, viewer.PageNumber);
         dialog.GoToPreviousMatchCommand.Execute(null);
         Assert.Equal(1, viewer.PageNumber);
+        dialog.GoToPreviousMatchCommand.Execute(null);
+        Assert.Equal("3 / 3", dialog.SearchCount.Text);
+        Assert.Equal(3, viewer.PageNumber);
 
         Descendants(dialog).OfType<SfCheckBox>().Single().IsChecked = true;
         Assert.True(dialog.IsMatchCase);

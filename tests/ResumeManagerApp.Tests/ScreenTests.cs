@@ -40,16 +40,17 @@ public class ScreenTests
     [Fact]
     public void ChangeResumePageSavesTheStateAndAFieldAtOnce()
     {
-        using var phone = new TestPhone();
+        using var phone = new TestPhone("de-DE");
         int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
         var page = new ChangeResumePage(id);
+        phone.Run("back");
         Shell.Current.Navigation.PushAsync(page);
 
         page.FindByName<Picker>("PickerState").SelectedItem = page.ViewModel.States.First(s => s.Id == 9);
         phone.Run("type TxtEmail jobs@acme.de");
 
         ResumeDetails saved = DBSelect<int>.SelectResume(id);
-        Assert.Equal((9, "jobs@acme.de"), (saved.StateId, saved.EMail));
+        Assert.Equal((9, "Absage", "jobs@acme.de"), (saved.StateId, saved.ResumeState, saved.EMail));
     }
 
     [Fact]
@@ -59,12 +60,15 @@ public class ScreenTests
 
         phone.Run("back", "go JobAgentsPage", "tap ToolBarItemAdd",
             "type TxtUrl www.stepstone.de", "tap BtnOK", "tap BtnNext",
-            "type EntryDescription Developer jobs", "tap BtnSave");
-        JobAgent added = Assert.Single(JobAgentRepository.GetJobAgents());
-        Assert.Equal(("Developer jobs", "www.stepstone.de"), (added.Description, added.JobsExchange.Name));
+            "type EntryDescription Developer jobs", "tap BtnSave",
+            "tap ToolBarItemAdd", "type TxtUrl www.indeed.de", "tap BtnOK", "tap BtnNext",
+            "type EntryDescription Tester", "tap BtnSave");
+        Assert.Equal([("Developer jobs", "www.stepstone.de"), ("Tester", "www.indeed.de")],
+            JobAgentRepository.GetJobAgents().Select(a => (a.Description, a.JobsExchange.Name)));
 
         phone.Run("pick ListViewJobAgents Developer jobs", "tap BtnDelete", "tap " + Code.Resx.AppResource.JobExchangesPageAlertYes);
-        Assert.Empty(JobAgentRepository.GetJobAgents());
+        JobAgent left = Assert.Single(JobAgentRepository.GetJobAgents());
+        Assert.Equal(("Tester", "www.indeed.de"), (left.Description, left.JobsExchange.Name));
     }
 
     [Fact]
@@ -75,5 +79,18 @@ public class ScreenTests
         phone.Run("back", "go SettingsPage", $"type \"{Code.Resx.AppResource.AddResumeSubjectPlaceholder}\" Application as developer");
 
         Assert.Equal("Application as developer", DBSelect<object>.SelectUser().DefaultAppTitle);
+    }
+
+    [Theory]
+    [InlineData("de-DE", "<html lang=\"de\">")]
+    [InlineData("fr-FR", "<html lang=\"en\">")]
+    public void HelpPageShowsTheHelpOfTheDevicesLanguageElseEnglish(string language, string helpFile)
+    {
+        using var phone = new TestPhone(language);
+
+        phone.Run("back", "go HelpPage");
+
+        var page = Assert.IsType<HelpPage>(phone.CurrentPage);
+        Assert.Contains(helpFile, ((HtmlWebViewSource)((WebView)page.Content).Source).Html);
     }
 }

@@ -4,7 +4,7 @@ using ResumeManagerApp.Code.ViewModels;
 
 namespace ResumeManagerApp.Tests;
 
-/// <summary>The view models: statistics, search, the weekly message, the cover letter page, the wizard and the firms list.</summary>
+/// <summary>The view models: statistics, search, the cover letter page, the wizard and the firms list.</summary>
 public class ViewModelTests
 {
     static readonly int Year = DateTime.Now.Year;
@@ -69,29 +69,6 @@ public class ViewModelTests
 
         DBUpdate<object>.UpdateUserSettings("StartView", "3");
         Assert.Equal(new[] { "Offen AG" }, new VMResumesPage().Resumes.Select(r => r.FirmName));
-    }
-
-    [Fact]
-    public void WeeklyMessageCountsUnsentApplicationsOnSundaysOnly()
-    {
-        LogicTestData.FirstStart();
-        LogicTestData.SaveUser();
-        LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
-        LogicTestData.Save(LogicTestData.Application("Beispiel AG", "Berlin"));
-
-        string message = VMResumesPage.CreateMessage();
-
-        if (DateTime.Now.DayOfWeek == DayOfWeek.Sunday)
-        {
-            Assert.StartsWith("Max," + Environment.NewLine + "2 Bewerbung(en) noch nicht gesendet.", message);
-            Assert.Equal(DateTime.Now.Date, DBSelect<object>.SelectPopUpMessageDate());
-            Assert.Equal(string.Empty, VMResumesPage.CreateMessage());
-        }
-        else
-        {
-            Assert.Equal(string.Empty, message);
-            Assert.NotEqual(DateTime.Now.Date, DBSelect<object>.SelectPopUpMessageDate());
-        }
     }
 
     [Fact]

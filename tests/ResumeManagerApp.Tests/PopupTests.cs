@@ -1,0 +1,68 @@
+using Mopups.Services;
+using ResumeManagerApp.Code.Resx;
+using ResumeManagerApp.Code.Views.PopUps;
+
+namespace ResumeManagerApp.Tests;
+
+/// <summary>The popups the list of applications opens when it appears: each when its rule says, and not otherwise.</summary>
+public class PopupTests
+{
+    static IReadOnlyList<Mopups.Pages.PopupPage> Popups => MopupService.Instance.PopupStack;
+
+    [Fact]
+    public void FirstStartPopupShowsOnTheFirstStartOnly()
+    {
+        string dataFolder;
+        using (var phone = new TestPhone("de-DE"))
+        {
+            Assert.IsType<DisplayFirstAppStartPopUpPage>(Assert.Single(Popups));
+            phone.Run("tap BtnGoAhead", "tap BtnGoAhead", "tap BtnOK");
+            Assert.Empty(Popups);
+            dataFolder = phone.DataFolder;
+        }
+
+        using var again = new TestPhone("de-DE", dataFolder);
+        Assert.Empty(Popups);
+    }
+
+    [Fact]
+    public void WeeklyMessageCountsUnsentApplicationsOnSundaysOnceADay()
+    {
+        using var phone = new TestPhone("de-DE");
+        LogicTestData.SaveUser();
+        LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
+        LogicTestData.Save(LogicTestData.Application("Beispiel AG", "Berlin"));
+
+        phone.Run("back", "go SettingsPage", "go ResumesPage");
+
+        if (DateTime.Now.DayOfWeek == DayOfWeek.Sunday)
+        {
+            var popup = Assert.IsType<DisplayWeeklyStatisticsPopUpPage>(Assert.Single(Popups));
+            Assert.StartsWith("Max," + Environment.NewLine + "2 Bewerbung(en) noch nicht gesendet.", popup.Message);
+            phone.Run("tap BtnOK", "go SettingsPage", "go ResumesPage");
+        }
+
+        Assert.Empty(Popups);
+    }
+
+    [Fact]
+    public void RatingPopupShowsOnceAnApplicationIsOlderThanTheReviewDaysUntilRated()
+    {
+        string dataFolder;
+        using (var phone = new TestPhone("de-DE"))
+        {
+            LogicTestData.SaveSentOn(DateTime.Now.AddDays(-29), "Neu AG", "Berlin");
+            phone.Run("back", "go SettingsPage", "go ResumesPage");
+            Assert.Empty(Popups);
+
+            LogicTestData.SaveSentOn(DateTime.Now.AddDays(-31), "Alt AG", "Berlin");
+            phone.Run("go SettingsPage", "go ResumesPage");
+            Assert.IsType<AppRatingPopUpPage>(Assert.Single(Popups));
+            phone.Run($"tap \"{AppResource.AppReviewButton1}\"", "back");
+            dataFolder = phone.DataFolder;
+        }
+
+        using var again = new TestPhone("de-DE", dataFolder);
+        Assert.Empty(Popups);
+    }
+}

@@ -1,0 +1,103 @@
+using ResumeManagerApp.Code.DB;
+using ResumeManagerApp.Code.Resx;
+using ResumeManagerApp.Code.ViewModels;
+using ResumeManagerApp.Code.Views;
+using Syncfusion.Maui.Popup;
+
+namespace ResumeManagerApp.Tests;
+
+/// <summary>An application's details, opened from the list: the firm's address, the firm search, the route, sending; and the
+/// Alert (002) as the cover letter page asks with it.</summary>
+public class ResumeDetailsPageTests
+{
+    static IEnumerable<T> Descendants<T>(IVisualTreeElement element)
+    {
+        foreach (var child in element.GetVisualChildren())
+        {
+            if (child is T match)
+                yield return match;
+            foreach (var deeper in Descendants<T>(child))
+                yield return deeper;
+        }
+    }
+
+    /// <summary>What <paramref name="action"/> prints, i.e. what would leave the phone.</summary>
+    static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        using StringWriter output = new();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        return output.ToString();
+    }
+
+    [Fact]
+    public void DetailsShowTheFirmsAddressAndOpenTheFirmSearchAndTheRouteFromTheUser()
+    {
+        using var phone = new TestPhone("de-DE");
+        LogicTestData.SaveUser();
+        DBUpdate<object>.UpdateUserSettings("CalculateRouteOn", "True");
+        LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
+
+        string opened = Printed(() => phone.Run("back", "go SettingsPage", "go ResumesPage", "pick ListViewResumes Acme", "tap \"Acme GmbH\"", "tap web_destination.svg"));
+
+        var page = Assert.IsType<ResumeDetailsPage>(phone.CurrentPage);
+        Assert.Contains(Descendants<Label>(page), l => l.Text == string.Join(Environment.NewLine, "Hauptstraße 5", "10115 Berlin", "Deutschland"));
+        Assert.Contains("[Browser] open https://www.google.com/search?q=Acme GmbH", opened);
+        Assert.Contains("[Browser] open https://www.google.de/maps/dir/Lindenweg,+7,+20095,+Hamburg/Hauptstraße,+5,+10115,+Berlin/", opened);
+    }
+
+    [Fact]
+    public void SendIsRefusedWhileTheUsersAddressIsIncomplete()
+    {
+        using var phone = new TestPhone("de-DE");
+        LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
+
+        phone.Run("back", "go SettingsPage", "go ResumesPage", "pick ListViewResumes Acme", "tap email_address_editor.svg");
+
+        Assert.Contains(Descendants<Label>(SfPopup.OpenPopups[^1]), l => l.Text == AppResource.ResumeDetailsAlertMessage);
+        Assert.IsType<ResumeDetailsPage>(phone.CurrentPage);
+
+        phone.Run("tap OK");
+        LogicTestData.SaveUser();
+        phone.Run("tap email_address_editor.svg");
+        Assert.Empty(SfPopup.OpenPopups);
+        Assert.IsType<CoverLetterPage>(phone.CurrentPage);
+    }
+
+    [Fact]
+    public void ASavedCoverLetterIsDeletedOnlyWhenTheAlertIsAnsweredYes()
+    {
+        using var phone = new TestPhone("de-DE");
+        int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
+        VMCoverLetterPage.SaveFile("Entwickler", "Ich entwickle gern.").Wait();
+        string file = Path.Combine(VMCoverLetterPage.CoverLettersDirectory, "Entwickler.txt");
+        phone.Run("back");
+        Shell.Current.Navigation.PushAsync(new CoverLetterPage(DBSelect<int>.SelectResume(id), []));
+
+        phone.Run("tap BtnDeleteCL");
+        SfPopup alert = SfPopup.OpenPopups[^1];
+        Assert.True(alert.PopupStyle.HasShadow);
+        Assert.Equal(16, alert.PopupStyle.CornerRadius.TopLeft);
+        Assert.Contains(Descendants<Label>(alert), l => l.Text == AppResource.CoverLetterPageDeleteCaption && l.FontSize == 24);
+        Assert.Contains(Descendants<Label>(alert), l => l.Text == AppResource.CoverLetterPageDeleteMessage && l.FontSize == 14);
+        Assert.Contains(Descendants<Button>(alert), b => b.Text == AppResource.JobOfferAlertYes && Color.FromArgb("#6750A4").Equals(b.BackgroundColor));
+        Assert.Contains(Descendants<Button>(alert), b => b.Text == AppResource.JobOfferAlertNo && Colors.White.Equals(b.BackgroundColor));
+
+        phone.Run($"tap \"{AppResource.JobOfferAlertNo}\"");
+        Assert.DoesNotContain(alert, SfPopup.OpenPopups);
+        Assert.True(File.Exists(file));
+
+        phone.Run("tap BtnDeleteCL", $"tap \"{AppResource.JobOfferAlertYes}\"");
+        Assert.Empty(SfPopup.OpenPopups);
+        Assert.False(File.Exists(file));
+    }
+}
