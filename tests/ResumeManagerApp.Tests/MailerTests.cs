@@ -25,7 +25,8 @@ public class MailerTests
         return rd;
     }
 
-    static string Captured(Action action)
+    /// <summary>What <paramref name="action"/> prints, i.e. what would leave the phone.</summary>
+    internal static string Captured(Action action)
     {
         TextWriter console = Console.Out;
         using StringWriter output = new();

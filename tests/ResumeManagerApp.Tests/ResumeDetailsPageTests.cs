@@ -21,24 +21,6 @@ public class ResumeDetailsPageTests
         }
     }
 
-    /// <summary>What <paramref name="action"/> prints, i.e. what would leave the phone.</summary>
-    static string Printed(Action action)
-    {
-        TextWriter console = Console.Out;
-        using StringWriter output = new();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-
-        return output.ToString();
-    }
-
     [Fact]
     public void DetailsShowTheFirmsAddressAndOpenTheFirmSearchAndTheRouteFromTheUser()
     {
@@ -47,7 +29,7 @@ public class ResumeDetailsPageTests
         DBUpdate<object>.UpdateUserSettings("CalculateRouteOn", "True");
         LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
 
-        string opened = Printed(() => phone.Run("back", "go SettingsPage", "go ResumesPage", "pick ListViewResumes Acme", "tap \"Acme GmbH\"", "tap web_destination.svg"));
+        string opened = MailerTests.Captured(() => phone.Run("back", "go SettingsPage", "go ResumesPage", "pick ListViewResumes Acme", "tap \"Acme GmbH\"", "tap web_destination.svg"));
 
         var page = Assert.IsType<ResumeDetailsPage>(phone.CurrentPage);
         Assert.Contains(Descendants<Label>(page), l => l.Text == string.Join(Environment.NewLine, "Hauptstraße 5", "10115 Berlin", "Deutschland"));
