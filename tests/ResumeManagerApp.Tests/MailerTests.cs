@@ -25,6 +25,7 @@ public class MailerTests
         return rd;
     }
 
+    /// <summary>What <paramref name="action"/> prints, i.e. what would leave the phone.</summary>
     internal static string Captured(Action action)
     {
         TextWriter console = Console.Out;
