@@ -1,6 +1,9 @@
 // Stand-in for the annotation model of the PDF viewer's missing engine (Syncfusion.Maui.PdfViewer's Annotation classes,
 // AnnotationSettings and AnnotationModalViewAppearingEventArgs): the annotations and the tool settings hold the colour,
-// fill, opacity, thickness and font size the toolbars, palettes and slider read and change. Nothing is drawn.
+// fill, opacity, thickness and font size the toolbars, palettes and slider read and change, and the annotations of the
+// open document with the tool that adds them. Nothing is drawn.
+using System.Reflection;
+
 namespace Syncfusion.Maui.PdfViewer
 {
     /// <summary>
@@ -28,6 +31,37 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         /// <param name="bounds">The bounds, in page units.</param>
         internal void SetBounds(RectF bounds) => Bounds = bounds;
+
+        /// <summary>Gets the annotation's kind as the host shows it, such as "Square" or "Highlight".</summary>
+        internal virtual string Kind => GetType().Name.Replace(nameof(Annotation), string.Empty);
+
+        /// <summary>Gets the colour the annotation is drawn in; null for those that have none of their own.</summary>
+        internal virtual Color? ShownColor => null;
+
+        /// <summary>Gets the text the annotation holds or marks; empty for those that hold none.</summary>
+        internal virtual string ShownText => string.Empty;
+
+        /// <summary>
+        /// Gets a copy of the annotation's values.
+        /// </summary>
+        internal Annotation Clone() => (Annotation)MemberwiseClone();
+
+        /// <summary>
+        /// Takes the values of <paramref name="source"/>, a copy of this annotation.
+        /// </summary>
+        internal void CopyFrom(Annotation source)
+        {
+            foreach (var property in Properties())
+                property.SetValue(this, property.GetValue(source));
+        }
+
+        /// <summary>
+        /// Gets whether the annotation has the values of <paramref name="other"/>, a copy of it.
+        /// </summary>
+        internal bool HasValuesOf(Annotation other) => Properties().All(property => Equals(property.GetValue(this), property.GetValue(other)));
+
+        IEnumerable<PropertyInfo> Properties() =>
+            GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(property => property.CanWrite);
     }
 
     /// <summary>
@@ -40,6 +74,9 @@ namespace Syncfusion.Maui.PdfViewer
 
         /// <summary>Gets or sets the stroke thickness.</summary>
         public float BorderWidth { get; set; } = 1f;
+
+        /// <inheritdoc/>
+        internal override Color? ShownColor => Color;
     }
 
     /// <summary>A rectangle annotation.</summary>
@@ -52,11 +89,29 @@ namespace Syncfusion.Maui.PdfViewer
     {
     }
 
+    /// <summary>An open polyline annotation.</summary>
+    public class PolylineAnnotation : ShapeAnnotation
+    {
+    }
+
+    /// <summary>A straight line annotation, from its bounds' top left to their bottom right.</summary>
+    public class LineAnnotation : ShapeAnnotation
+    {
+    }
+
+    /// <summary>A line annotation with an arrow head at its end.</summary>
+    public class ArrowAnnotation : LineAnnotation
+    {
+    }
+
     /// <summary>A free-hand ink annotation.</summary>
     public class InkAnnotation : Annotation
     {
         /// <summary>Gets or sets the stroke thickness.</summary>
         public float BorderWidth { get; set; } = 2f;
+
+        /// <summary>Gets or sets the points of the stroke, in page units.</summary>
+        internal List<Point> Points { get; set; } = [];
     }
 
     /// <summary>A free text box annotation.</summary>
@@ -79,31 +134,58 @@ namespace Syncfusion.Maui.PdfViewer
 
         /// <summary>Gets or sets whether the box was just added and its text is still being written.</summary>
         internal bool IsNewlyAdded { get; set; }
+
+        /// <inheritdoc/>
+        internal override Color? ShownColor => Color;
+
+        /// <inheritdoc/>
+        internal override string ShownText => Text;
+    }
+
+    /// <summary>An annotation that marks text of the page (highlight, underline, strike-out, squiggly).</summary>
+    public abstract class TextMarkupAnnotation : Annotation
+    {
+        /// <summary>Gets or sets the text marked.</summary>
+        internal string MarkedText { get; set; } = string.Empty;
+
+        /// <inheritdoc/>
+        internal override string ShownText => MarkedText;
     }
 
     /// <summary>A text highlight annotation.</summary>
-    public class HighlightAnnotation : Annotation
+    public class HighlightAnnotation : TextMarkupAnnotation
     {
     }
 
     /// <summary>A text underline annotation.</summary>
-    public class UnderlineAnnotation : Annotation
+    public class UnderlineAnnotation : TextMarkupAnnotation
     {
     }
 
     /// <summary>A text strike-out annotation.</summary>
-    public class StrikeOutAnnotation : Annotation
+    public class StrikeOutAnnotation : TextMarkupAnnotation
     {
     }
 
     /// <summary>A squiggly text underline annotation.</summary>
-    public class SquigglyAnnotation : Annotation
+    public class SquigglyAnnotation : TextMarkupAnnotation
     {
     }
 
-    /// <summary>A stamp annotation.</summary>
+    /// <summary>A stamp annotation: a standard or custom stamp, or a hand-written signature.</summary>
     public class StampAnnotation : Annotation
     {
+        /// <summary>Gets or sets the stamp's label; empty for a signature.</summary>
+        internal string Label { get; set; } = string.Empty;
+
+        /// <summary>Gets or sets whether the stamp is a hand-written signature.</summary>
+        internal bool IsSignature { get; set; }
+
+        /// <inheritdoc/>
+        internal override string Kind => IsSignature ? AnnotationMode.Signature.ToString() : base.Kind;
+
+        /// <inheritdoc/>
+        internal override string ShownText => Label;
     }
 
     /// <summary>A sticky note annotation.</summary>
@@ -111,6 +193,15 @@ namespace Syncfusion.Maui.PdfViewer
     {
         /// <summary>Gets or sets the note's text.</summary>
         public string Text { get; set; } = string.Empty;
+
+        /// <summary>Gets or sets the note's colour.</summary>
+        public Color Color { get; set; } = Colors.Yellow;
+
+        /// <inheritdoc/>
+        internal override Color? ShownColor => Color;
+
+        /// <inheritdoc/>
+        internal override string ShownText => Text;
     }
 
     /// <summary>
@@ -273,7 +364,22 @@ namespace Syncfusion.Maui.PdfViewer
     }
 
     /// <summary>
-    /// The viewer's annotation layer: which tool is active and in which page layout.
+    /// Data of the events raised for an annotation (added, selected).
+    /// </summary>
+    public class AnnotationEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="AnnotationEventArgs"/> class.
+        /// </summary>
+        /// <param name="annotation">The annotation.</param>
+        internal AnnotationEventArgs(Annotation annotation) => Annotation = annotation;
+
+        /// <summary>Gets the annotation.</summary>
+        public Annotation Annotation { get; }
+    }
+
+    /// <summary>
+    /// The viewer's annotation layer: the annotations of the open document, which tool is active and in which page layout.
     /// </summary>
     internal class AnnotationsLoader
     {
@@ -284,6 +390,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         /// <param name="settings">The tools' settings.</param>
         internal AnnotationsLoader(AnnotationSettings settings) => this.settings = settings;
+
+        /// <summary>Gets the annotations of the open document, in the order they were added.</summary>
+        internal List<Annotation> Annotations { get; } = [];
 
         /// <summary>Gets or sets the active tool.</summary>
         internal AnnotationMode AnnotationMode { get; set; }

@@ -7,7 +7,11 @@ namespace Syncfusion.Maui.PdfViewer
     {
         /// <summary>Identifies the <see cref="AnnotationMode"/> bindable property.</summary>
         public static readonly BindableProperty AnnotationModeProperty = BindableProperty.Create(nameof(AnnotationMode), typeof(AnnotationMode), typeof(CalvaRo), AnnotationMode.None,
-            propertyChanged: (bindable, oldValue, newValue) => ((CalvaRo)bindable).OnAnnotationModeChanged((AnnotationMode)newValue));
+            propertyChanged: (bindable, oldValue, newValue) =>
+            {
+                ((CalvaRo)bindable).OnAnnotationModeChanged((AnnotationMode)newValue);
+                ((CalvaRo)bindable).MarkSelectedText();
+            });
 
         AnnotationsLoader? loader;
         InkEraserView? eraserPointer;
@@ -76,13 +80,20 @@ namespace Syncfusion.Maui.PdfViewer
         internal FreeTextColorPalette? FreeTextColorPalette { get; set; }
 
         /// <summary>
-        /// Deselects an annotation, if it is the selected one.
+        /// Deselects an annotation, if it is the selected one; without a tool, the bottom toolbar comes back in place of the
+        /// annotation's editing toolbar.
         /// </summary>
         /// <param name="annotation">The annotation.</param>
         public void DeselectAnnotation(Annotation? annotation)
         {
-            if (annotation != null && annotation == SelectedAnnotation)
-                SelectedAnnotation = null;
+            if (annotation == null || annotation != SelectedAnnotation)
+                return;
+            RecordSelectedChanges();
+            SelectedAnnotation = null;
+            selectedValues = null;
+            if (AnnotationMode == AnnotationMode.None)
+                RenderToolbarView(BottomToolbarViewMobile, true);
+            RefreshPages();
         }
 
         /// <summary>

@@ -48,11 +48,11 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Identifies the <see cref="IsOutlineViewVisible"/> bindable property.</summary>
         public static readonly BindableProperty IsOutlineViewVisibleProperty = BindableProperty.Create(nameof(IsOutlineViewVisible), typeof(bool), typeof(CalvaRo), false);
 
-        /// <summary>Identifies the <see cref="VerticalOffset"/> bindable property.</summary>
-        public static readonly BindableProperty VerticalOffsetProperty = BindableProperty.Create(nameof(VerticalOffset), typeof(double), typeof(CalvaRo), 0d);
+        /// <summary>Identifies the VerticalOffset bindable property: the vertical scroll offset of the continuous layout.</summary>
+        public static readonly BindableProperty VerticalOffsetProperty = BindableProperty.Create("VerticalOffset", typeof(double), typeof(CalvaRo), 0d);
 
-        /// <summary>Identifies the <see cref="HorizontalOffset"/> bindable property.</summary>
-        public static readonly BindableProperty HorizontalOffsetProperty = BindableProperty.Create(nameof(HorizontalOffset), typeof(double), typeof(CalvaRo), 0d);
+        /// <summary>Identifies the HorizontalOffset bindable property: the horizontal scroll offset of the continuous layout.</summary>
+        public static readonly BindableProperty HorizontalOffsetProperty = BindableProperty.Create("HorizontalOffset", typeof(double), typeof(CalvaRo), 0d);
 
         internal DocumentManager? m_documentManager;
         internal ViewportManager? m_viewportManager;
@@ -92,12 +92,6 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets or sets whether the document's outline (bookmarks) is shown.</summary>
         public bool IsOutlineViewVisible { get => (bool)GetValue(IsOutlineViewVisibleProperty); set => SetValue(IsOutlineViewVisibleProperty, value); }
 
-        /// <summary>Gets the vertical scroll offset of the continuous layout.</summary>
-        public double VerticalOffset => (double)GetValue(VerticalOffsetProperty);
-
-        /// <summary>Gets the horizontal scroll offset of the continuous layout.</summary>
-        public double HorizontalOffset => (double)GetValue(HorizontalOffsetProperty);
-
         /// <summary>Gets the command that shows the first page.</summary>
         public ICommand GoToFirstPageCommand => goToFirstPageCommand ??= new(() => GoToPage(1), () => PageNumber > 1);
 
@@ -110,11 +104,11 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets the command that shows the last page.</summary>
         public ICommand GoToLastPageCommand => goToLastPageCommand ??= new(() => GoToPage(PageCount), () => PageNumber < PageCount);
 
-        /// <summary>Gets the command that undoes the last annotation change; this stand-in records no changes, so it never can.</summary>
-        public ICommand UndoCommand => undoCommand ??= new(() => { }, () => false);
+        /// <summary>Gets the command that undoes the last annotation change.</summary>
+        public ICommand UndoCommand => undoCommand ??= new(Undo, () => undoStack.Count > 0 || HasSelectedChanges());
 
-        /// <summary>Gets the command that redoes the last undone annotation change; this stand-in records no changes, so it never can.</summary>
-        public ICommand RedoCommand => redoCommand ??= new(() => { }, () => false);
+        /// <summary>Gets the command that redoes the last undone annotation change.</summary>
+        public ICommand RedoCommand => redoCommand ??= new(Redo, () => redoStack.Count > 0);
 
         /// <summary>Gets or sets whether the zoom factor is being set by <see cref="AdjustZoomForZoomMode"/>.</summary>
         internal bool IsZoomModeChanging { get; set; }
@@ -159,6 +153,10 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         public void UnloadDocument()
         {
+            DeselectAnnotation(SelectedAnnotation);
+            loader?.Annotations.Clear();
+            undoStack.Clear();
+            redoStack.Clear();
             m_textSearchManager?.Clear();
             m_textInfoManager?.ClearSelectionInfo();
             m_documentManager?.Unload();

@@ -280,7 +280,7 @@ namespace Syncfusion.Maui.PdfViewer
     }
 
     /// <summary>
-    /// The signature pad.
+    /// The signature pad: its Create button keeps what was signed as the signature that a tap on a page places.
     /// </summary>
     internal class SignatureDialog : ViewerDialog
     {
@@ -294,6 +294,12 @@ namespace Syncfusion.Maui.PdfViewer
             Body.Children.Add(signaturePad);
             AddButton("Clear", signaturePad.Clear);
             AddButton("Close", RequestClose);
+            AddButton("Create", () =>
+            {
+                var signature = signaturePad.GetStreamAsync(Syncfusion.Maui.Core.ImageFileFormat.Png).Result;
+                SignatureHelper.CurrentSignatureItem = new Image { Source = ImageSource.FromStream(() => signature) };
+                RequestClose();
+            });
         }
     }
 

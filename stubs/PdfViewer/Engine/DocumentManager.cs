@@ -1,16 +1,18 @@
 // Stand-in for the PDF viewer's missing document engine (Syncfusion.Maui.PdfViewer's internal document, viewport and text
-// info managers). The document is opened with PdfPig: page count, page sizes and page text; pages are not drawn.
+// info managers). The document is opened with PdfPig: page count, page sizes and the words of each page; pages are not
+// drawn.
 using UglyToad.PdfPig;
 
 namespace Syncfusion.Maui.PdfViewer
 {
     /// <summary>
-    /// Opens a document and keeps what the viewer needs of it: the size and the text of each page.
+    /// Opens a document and keeps what the viewer needs of it: the size, the text and the words of each page.
     /// </summary>
     internal class DocumentManager
     {
         readonly List<Size> pageSizes = [];
         readonly List<string> pageTexts = [];
+        readonly List<(string Text, RectF Bounds)[]> pageWords = [];
 
         /// <summary>Raised when the password of a protected document is accepted.</summary>
         internal event EventHandler? PasswordVerified;
@@ -31,7 +33,9 @@ namespace Syncfusion.Maui.PdfViewer
             foreach (var page in document.GetPages())
             {
                 pageSizes.Add(new Size(page.Width, page.Height));
-                pageTexts.Add(string.Join(" ", page.GetWords().Select(word => word.Text)));
+                pageWords.Add([.. page.GetWords().Select(word => (word.Text,
+                    new RectF((float)word.BoundingBox.Left, (float)(page.Height - word.BoundingBox.Top), (float)word.BoundingBox.Width, (float)word.BoundingBox.Height)))]);
+                pageTexts.Add(string.Join(" ", pageWords[^1].Select(word => word.Text)));
             }
         }
 
@@ -42,6 +46,7 @@ namespace Syncfusion.Maui.PdfViewer
         {
             pageSizes.Clear();
             pageTexts.Clear();
+            pageWords.Clear();
         }
 
         /// <summary>
@@ -56,6 +61,26 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         /// <param name="pageNumber">The page number, from 1.</param>
         internal string GetPageText(int pageNumber) => pageTexts[pageNumber - 1];
+
+        /// <summary>
+        /// Gets the words of a page with their bounds, in points from the page's top left.
+        /// </summary>
+        /// <param name="pageNumber">The page number, from 1.</param>
+        internal (string Text, RectF Bounds)[] GetPageWords(int pageNumber) => pageWords[pageNumber - 1];
+
+        /// <summary>
+        /// Gets the word of a page's text (<see cref="GetPageText"/>) that holds the character at <paramref name="index"/>.
+        /// </summary>
+        /// <param name="pageNumber">The page number, from 1.</param>
+        /// <param name="index">The character's index in the page's text.</param>
+        internal (string Text, RectF Bounds) GetWordAt(int pageNumber, int index)
+        {
+            var words = pageWords[pageNumber - 1];
+            var word = 0;
+            for (var start = words[0].Text.Length + 1; start <= index; start += words[word].Text.Length + 1)
+                word++;
+            return words[word];
+        }
 
         /// <summary>
         /// Gets the offset of a page's top edge in the continuous layout, at zoom factor 1.
@@ -145,9 +170,31 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets the selected text; empty when nothing is selected.</summary>
         internal string SelectedText { get; private set; } = string.Empty;
 
+        /// <summary>Gets the page of the selected text; 0 when nothing is selected.</summary>
+        internal int SelectedPageNumber { get; private set; }
+
+        /// <summary>Gets the bounds of the selected text on its page, in points from the page's top left.</summary>
+        internal RectF SelectedBounds { get; private set; }
+
+        /// <summary>
+        /// Selects words of a page.
+        /// </summary>
+        /// <param name="pageNumber">The page number, from 1.</param>
+        /// <param name="words">The words, in their order on the page.</param>
+        internal void Select(int pageNumber, IReadOnlyList<(string Text, RectF Bounds)> words)
+        {
+            SelectedText = string.Join(" ", words.Select(word => word.Text));
+            SelectedPageNumber = pageNumber;
+            SelectedBounds = words.Skip(1).Aggregate(words[0].Bounds, (bounds, word) => bounds.Union(word.Bounds));
+        }
+
         /// <summary>
         /// Forgets the selection.
         /// </summary>
-        internal void ClearSelectionInfo() => SelectedText = string.Empty;
+        internal void ClearSelectionInfo()
+        {
+            SelectedText = string.Empty;
+            SelectedPageNumber = 0;
+        }
     }
 }

@@ -22,6 +22,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets the index of the current match, from 0; -1 when there is none.</summary>
         public int CurrentMatchIndex { get; private set; } = -1;
 
+        /// <summary>Gets the current match: its page and the index of its first character in the page's text; null when there is none.</summary>
+        internal (int PageNumber, int Index)? CurrentMatch => CurrentMatchIndex < 0 ? null : matches[CurrentMatchIndex];
+
         /// <summary>
         /// Makes the next match current (after the last comes the first) and shows its page.
         /// </summary>

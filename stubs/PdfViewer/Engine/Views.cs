@@ -1,6 +1,9 @@
 // Stand-in for the views of the PDF viewer's missing renderer (Syncfusion.Maui.PdfViewer's internal scroll view, document
-// view, page views, single page container and scroll head). They hold the layout state the viewer sets; pages are not
-// drawn: a page view holds its page number and the number of search matches it would highlight.
+// view, page views, annotation views, single page container and scroll head). They hold the layout state the viewer sets;
+// pages are not drawn: a page view holds its page number, the number of search matches it would highlight and a view for
+// each annotation, and hands the finger's touches to the viewer.
+using Syncfusion.Maui.Core.Internals;
+
 namespace Syncfusion.Maui.PdfViewer
 {
     /// <summary>
@@ -73,25 +76,44 @@ namespace Syncfusion.Maui.PdfViewer
     }
 
     /// <summary>
-    /// A page.
+    /// A page: it takes the finger's touches (points at zoom factor 1 are the page's points from its top left) and holds a
+    /// view for each of its annotations.
     /// </summary>
-    internal class PdfPageView : ContentView
+    internal class PdfPageView : ContentView, ITouchListener
     {
+        const long LongPressMilliseconds = 500;
+        readonly CalvaRo pdfViewer;
+        readonly Grid annotationLayer = new();
+        readonly List<Point> touchPoints = [];
+        long pressedAt;
+        int pageNumber;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="PdfPageView"/> class.
         /// </summary>
-        internal PdfPageView()
+        /// <param name="pdfViewer">The viewer.</param>
+        internal PdfPageView(CalvaRo pdfViewer)
         {
+            this.pdfViewer = pdfViewer;
             var tap = new TapGestureRecognizer();
             tap.Tapped += (sender, e) => Tapped?.Invoke(this, e);
             GestureRecognizers.Add(tap);
+            Content = annotationLayer;
         }
 
         /// <summary>Raised when the page is tapped.</summary>
         internal event EventHandler<TappedEventArgs>? Tapped;
 
-        /// <summary>Gets or sets the page number, from 1.</summary>
-        internal int PageNumber { get; set; }
+        /// <summary>Gets or sets the page number, from 1; the view is named after it ("Page1").</summary>
+        internal int PageNumber
+        {
+            get => pageNumber;
+            set
+            {
+                pageNumber = value;
+                AutomationId = "Page" + value;
+            }
+        }
 
         /// <summary>Gets or sets the search the page highlights the matches of.</summary>
         internal TextSearchManager? TextSearchManager { get; set; }
@@ -99,15 +121,111 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets the number of search matches highlighted on the page.</summary>
         internal int MatchCount { get; private set; }
 
+        /// <summary>Gets what the page shows besides its annotations: the search's current match and the selected text, with
+        /// where they lie.</summary>
+        public string Text
+        {
+            get
+            {
+                var text = $"page {PageNumber}, {MatchCount} match(es)";
+                if (TextSearchManager?.SearchResults?.CurrentMatch is { } match && match.PageNumber == PageNumber && pdfViewer.m_documentManager is { } document)
+                    text += $"; current match in {Describe(document.GetWordAt(PageNumber, match.Index))}";
+                if (pdfViewer.m_textInfoManager is { SelectedPageNumber: var page } selection && page == PageNumber)
+                    text += $"; selected {Describe((selection.SelectedText, selection.SelectedBounds))}";
+                return text;
+            }
+        }
+
         /// <summary>
-        /// Renders the page's content again: its search matches.
+        /// Renders the page's content again: its search matches and its annotations.
         /// </summary>
-        internal void InvokeContentRendered() => MatchCount = TextSearchManager?.SearchResults?.GetMatchCount(PageNumber) ?? 0;
+        internal void InvokeContentRendered()
+        {
+            MatchCount = TextSearchManager?.SearchResults?.GetMatchCount(PageNumber) ?? 0;
+            annotationLayer.Children.Clear();
+            foreach (var annotation in pdfViewer.PageAnnotations(PageNumber))
+            {
+                var number = annotationLayer.Children.OfType<AnnotationView>().Count(view => view.Annotation.Kind == annotation.Kind) + 1;
+                annotationLayer.Children.Add(new AnnotationView(pdfViewer, annotation, annotation.Kind + number));
+            }
+        }
 
         /// <summary>
         /// Drops the rendered content.
         /// </summary>
         internal void Unload() => MatchCount = 0;
+
+        /// <summary>
+        /// Takes a touch: a press and a release at about the same point is a tap, or a long press when held for half a
+        /// second or more; a press, moves and a release elsewhere is a stroke.
+        /// </summary>
+        /// <param name="e">The touch, at a point of this view.</param>
+        public void OnTouch(PointerEventArgs e)
+        {
+            if (e.Action == PointerActions.Pressed)
+            {
+                touchPoints.Clear();
+                pressedAt = Environment.TickCount64;
+            }
+            touchPoints.Add(new(e.TouchPoint.X / pdfViewer.ZoomFactor, e.TouchPoint.Y / pdfViewer.ZoomFactor));
+            if (e.Action != PointerActions.Released || touchPoints.Count == 0)
+                return;
+            if (touchPoints.Any(point => point.Distance(touchPoints[0]) > CalvaRo.TouchSlop))
+                pdfViewer.OnPageStroke(PageNumber, [.. touchPoints]);
+            else if (Environment.TickCount64 - pressedAt >= LongPressMilliseconds)
+                pdfViewer.OnPageLongPress(PageNumber, touchPoints[0]);
+            else
+                pdfViewer.OnPageTap(PageNumber, touchPoints[0]);
+            touchPoints.Clear();
+        }
+
+        /// <summary>
+        /// Tells where <paramref name="bounds"/> lie on the page: "X,Y (WIDTH x HEIGHT)", in points from the top left.
+        /// </summary>
+        internal static string Where(RectF bounds) => $"{bounds.X:0},{bounds.Y:0} ({bounds.Width:0} x {bounds.Height:0})";
+
+        static string Describe((string Text, RectF Bounds) word) => $"\"{word.Text}\" at {Where(word.Bounds)}";
+    }
+
+    /// <summary>
+    /// An annotation on its page: named after its kind and number on the page ("Square1"), and telling its kind, colour and
+    /// text. A tap on it is a tap at its centre.
+    /// </summary>
+    internal class AnnotationView : ContentView
+    {
+        readonly CalvaRo pdfViewer;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="AnnotationView"/> class.
+        /// </summary>
+        /// <param name="pdfViewer">The viewer.</param>
+        /// <param name="annotation">The annotation.</param>
+        /// <param name="name">The view's name.</param>
+        internal AnnotationView(CalvaRo pdfViewer, Annotation annotation, string name)
+        {
+            this.pdfViewer = pdfViewer;
+            Annotation = annotation;
+            AutomationId = name;
+            HorizontalOptions = LayoutOptions.Start;
+            VerticalOptions = LayoutOptions.Start;
+            TranslationX = annotation.Bounds.X;
+            TranslationY = annotation.Bounds.Y;
+            WidthRequest = annotation.Bounds.Width;
+            HeightRequest = annotation.Bounds.Height;
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += (sender, e) => pdfViewer.OnPageTap(annotation.PageNumber, new(annotation.Bounds.Center.X, annotation.Bounds.Center.Y));
+            GestureRecognizers.Add(tap);
+        }
+
+        /// <summary>Gets the annotation.</summary>
+        internal Annotation Annotation { get; }
+
+        /// <summary>Gets what the annotation shows: its kind, colour and text, where it lies, and whether it is selected.</summary>
+        public string Text =>
+            Annotation.Kind + (Annotation.ShownColor is { } color ? " " + color.ToArgbHex(true) : string.Empty)
+            + (Annotation.ShownText.Length > 0 ? $" \"{Annotation.ShownText}\"" : string.Empty)
+            + " at " + PdfPageView.Where(Annotation.Bounds)
+            + (pdfViewer.SelectedAnnotation == Annotation ? ", selected" : string.Empty);
     }
 
     /// <summary>
@@ -134,7 +252,7 @@ namespace Syncfusion.Maui.PdfViewer
         {
             Children.Clear();
             for (var page = 1; page <= pageCount; page++)
-                Children.Add(new PdfPageView { PageNumber = page, TextSearchManager = textSearchManager });
+                Children.Add(new PdfPageView(pdfViewer) { PageNumber = page, TextSearchManager = textSearchManager });
         }
 
         /// <summary>
@@ -243,7 +361,7 @@ namespace Syncfusion.Maui.PdfViewer
             MaxZoomFactor = maxZoomFactor;
             for (var i = 0; i < Pages.Length; i++)
             {
-                Pages[i] = new SinglePageScrollView { ViewportWidth = width, ViewportHeight = height, Content = new PdfPageView() };
+                Pages[i] = new SinglePageScrollView { ViewportWidth = width, ViewportHeight = height, Content = new PdfPageView(pdfViewer) };
                 Children.Add(Pages[i]);
             }
         }

@@ -5,8 +5,9 @@ using Syncfusion.Maui.Core.Internals;
 namespace Syncfusion.Maui.PdfViewer
 {
     /// <summary>
-    /// A toolbar of named icon items whose taps choose an annotation tool or open the palettes and the slider that set
-    /// the tool's colour, opacity, thickness and text size.
+    /// A toolbar of named icon items whose taps choose an annotation tool, open the palettes and the slider that set
+    /// the colour, opacity, thickness and text size of the selected annotation or else of the tool, or delete the selected
+    /// annotation.
     /// </summary>
     internal class AnnotationToolbarView : Toolbar
     {
@@ -17,6 +18,7 @@ namespace Syncfusion.Maui.PdfViewer
             ["Thickness"] = "\ue749",
             ["Opacity"] = "\ue74a",
             ["TextSize"] = "\ue74b",
+            ["Delete"] = "\ue70f",
         };
 
         /// <summary>
@@ -29,7 +31,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         /// <param name="pdfViewer">The viewer.</param>
         /// <param name="name">The toolbar's name.</param>
-        /// <param name="itemNames">The items: Back, an <see cref="AnnotationMode"/> name, Color, Thickness, Opacity or TextSize.</param>
+        /// <param name="itemNames">The items: Back, an <see cref="AnnotationMode"/> name, Color, Thickness, Opacity, TextSize or Delete.</param>
         internal AnnotationToolbarView(CalvaRo pdfViewer, string name, params string[] itemNames)
         {
             this.pdfViewer = pdfViewer;
@@ -58,12 +60,19 @@ namespace Syncfusion.Maui.PdfViewer
             if (name == "Back")
             {
                 HideOverlays();
+                pdfViewer.DeselectAnnotation(pdfViewer.SelectedAnnotation);
                 pdfViewer.AnnotationMode = AnnotationMode.None;
                 pdfViewer.RenderToolbarView(pdfViewer.BottomToolbarViewMobile, true);
             }
+            else if (name == "Delete")
+            {
+                HideOverlays();
+                if (pdfViewer.SelectedAnnotation != null)
+                    pdfViewer.RemoveAnnotation(pdfViewer.SelectedAnnotation);
+            }
             else if (Enum.TryParse(name, out AnnotationMode mode))
             {
-                CreateEditToolbar(mode);
+                CreateEditToolbar(pdfViewer, mode);
                 pdfViewer.AnnotationMode = mode;
             }
             else if (name == "Color")
@@ -74,56 +83,68 @@ namespace Syncfusion.Maui.PdfViewer
                 ShowSlider(slider => slider.IsTextSizeToolbarVisible = true);
             else if (name == "Opacity")
             {
-                if (pdfViewer.AnnotationMode is AnnotationMode.Ink or AnnotationMode.Line or AnnotationMode.Arrow or AnnotationMode.Polyline)
+                if (EditedMode is AnnotationMode.Ink or AnnotationMode.Line or AnnotationMode.Arrow or AnnotationMode.Polyline)
                     ShowSlider(slider => slider.IsStrokeOpacityToolbarVisible = true);
                 else
                     ShowSlider(slider => slider.IsFillOpacityToolbarVisible = true);
             }
         }
 
+        /// <summary>Gets the kind of annotation the toolbar edits: the selected annotation's, or else the tool's.</summary>
+        AnnotationMode EditedMode => pdfViewer.SelectedAnnotation is { } selected ? Enum.Parse<AnnotationMode>(selected.Kind) : pdfViewer.AnnotationMode;
+
         /// <summary>
-        /// Creates, once, the editing toolbar of a shape or text markup tool, which the viewer shows when the tool is chosen.
+        /// Creates, once, the editing toolbar of a tool, which the viewer shows when the tool is chosen or an annotation of
+        /// its kind is selected.
         /// </summary>
+        /// <param name="pdfViewer">The viewer.</param>
         /// <param name="mode">The tool.</param>
-        void CreateEditToolbar(AnnotationMode mode)
+        /// <returns>The toolbar; null for a tool that has none.</returns>
+        internal static Toolbar? CreateEditToolbar(CalvaRo pdfViewer, AnnotationMode mode)
         {
-            string[] shapeItems = ["Back", "Color", "Thickness"];
-            string[] lineItems = ["Back", "Color", "Thickness", "Opacity"];
-            string[] markupItems = ["Back", "Opacity"];
-            Toolbar? Create(Toolbar? toolbar, string[] items)
+            string[] shapeItems = ["Back", "Color", "Thickness", "Delete"];
+            string[] lineItems = ["Back", "Color", "Thickness", "Opacity", "Delete"];
+            string[] markupItems = ["Back", "Opacity", "Delete"];
+            Toolbar Create(Toolbar? toolbar, Func<Toolbar> create)
             {
                 if (toolbar != null)
                     return toolbar;
-                toolbar = new AnnotationToolbarView(pdfViewer, mode + "EditToolbar", items);
+                toolbar = create();
                 pdfViewer.Toolbars.Add(toolbar);
                 return toolbar;
             }
+            Toolbar Edit(string[] items) => new AnnotationToolbarView(pdfViewer, mode + "EditToolbar", items);
 
-            switch (mode)
+            return mode switch
             {
-                case AnnotationMode.Square: pdfViewer.RectangleEditToolbarViewMobile = Create(pdfViewer.RectangleEditToolbarViewMobile, shapeItems); break;
-                case AnnotationMode.Circle: pdfViewer.CircleEditToolbarViewMobile = Create(pdfViewer.CircleEditToolbarViewMobile, shapeItems); break;
-                case AnnotationMode.Polygon: pdfViewer.PolygonEditToolbarViewMobile = Create(pdfViewer.PolygonEditToolbarViewMobile, shapeItems); break;
-                case AnnotationMode.Line: pdfViewer.LineEditToolbarViewMobile = Create(pdfViewer.LineEditToolbarViewMobile, lineItems); break;
-                case AnnotationMode.Arrow: pdfViewer.ArrowEditToolbarViewMobile = Create(pdfViewer.ArrowEditToolbarViewMobile, lineItems); break;
-                case AnnotationMode.Polyline: pdfViewer.PolylineEditToolbarViewMobile = Create(pdfViewer.PolylineEditToolbarViewMobile, lineItems); break;
-                case AnnotationMode.Highlight: pdfViewer.HighlightEditToolbarViewMobile = Create(pdfViewer.HighlightEditToolbarViewMobile, markupItems); break;
-                case AnnotationMode.Underline: pdfViewer.UnderlineEditToolbarViewMobile = Create(pdfViewer.UnderlineEditToolbarViewMobile, markupItems); break;
-                case AnnotationMode.StrikeOut: pdfViewer.StrikeOutEditToolbarViewMobile = Create(pdfViewer.StrikeOutEditToolbarViewMobile, markupItems); break;
-                case AnnotationMode.Squiggly: pdfViewer.SquigglyEditToolbarViewMobile = Create(pdfViewer.SquigglyEditToolbarViewMobile, markupItems); break;
-            }
+                AnnotationMode.Square => pdfViewer.RectangleEditToolbarViewMobile = Create(pdfViewer.RectangleEditToolbarViewMobile, () => Edit(shapeItems)),
+                AnnotationMode.Circle => pdfViewer.CircleEditToolbarViewMobile = Create(pdfViewer.CircleEditToolbarViewMobile, () => Edit(shapeItems)),
+                AnnotationMode.Polygon => pdfViewer.PolygonEditToolbarViewMobile = Create(pdfViewer.PolygonEditToolbarViewMobile, () => Edit(shapeItems)),
+                AnnotationMode.Line => pdfViewer.LineEditToolbarViewMobile = Create(pdfViewer.LineEditToolbarViewMobile, () => Edit(lineItems)),
+                AnnotationMode.Arrow => pdfViewer.ArrowEditToolbarViewMobile = Create(pdfViewer.ArrowEditToolbarViewMobile, () => Edit(lineItems)),
+                AnnotationMode.Polyline => pdfViewer.PolylineEditToolbarViewMobile = Create(pdfViewer.PolylineEditToolbarViewMobile, () => Edit(lineItems)),
+                AnnotationMode.Highlight => pdfViewer.HighlightEditToolbarViewMobile = Create(pdfViewer.HighlightEditToolbarViewMobile, () => Edit(markupItems)),
+                AnnotationMode.Underline => pdfViewer.UnderlineEditToolbarViewMobile = Create(pdfViewer.UnderlineEditToolbarViewMobile, () => Edit(markupItems)),
+                AnnotationMode.StrikeOut => pdfViewer.StrikeOutEditToolbarViewMobile = Create(pdfViewer.StrikeOutEditToolbarViewMobile, () => Edit(markupItems)),
+                AnnotationMode.Squiggly => pdfViewer.SquigglyEditToolbarViewMobile = Create(pdfViewer.SquigglyEditToolbarViewMobile, () => Edit(markupItems)),
+                AnnotationMode.FreeText => pdfViewer.FreeTextEditToolbarViewMobile = Create(pdfViewer.FreeTextEditToolbarViewMobile, () => new FreeTextSecondaryAnnotationToolbarView(pdfViewer)),
+                AnnotationMode.Ink => pdfViewer.InkEditToolbarViewMobile = Create(pdfViewer.InkEditToolbarViewMobile, () => new InkSecondaryAnnotationToolbarView(pdfViewer)),
+                AnnotationMode.StickyNote => pdfViewer.StickyNoteEditToolbarViewMobile = Create(pdfViewer.StickyNoteEditToolbarViewMobile, () => new StickyNoteSecondaryAnnotationToolbarView(pdfViewer)),
+                AnnotationMode.Stamp or AnnotationMode.Signature => pdfViewer.StampEditToolbarViewMobile = Create(pdfViewer.StampEditToolbarViewMobile, () => new StampSecondaryAnnotationToolbarView(pdfViewer)),
+                _ => null,
+            };
         }
 
         /// <summary>
-        /// Shows or hides the palette of the current tool: stroke and fill for rectangles, circles and polygons, text,
+        /// Shows or hides the palette of the selected annotation or else of the current tool: stroke and fill for rectangles, circles and polygons, text,
         /// border and fill for free text, the plain colour palette for the others.
         /// </summary>
         void ShowColorPalette()
         {
             View palette;
-            if (pdfViewer.AnnotationMode is AnnotationMode.Square or AnnotationMode.Circle or AnnotationMode.Polygon)
+            if (EditedMode is AnnotationMode.Square or AnnotationMode.Circle or AnnotationMode.Polygon)
                 palette = pdfViewer.StrokeAndFillColorPalette ??= new StrokeAndFillColorPalette(pdfViewer) { IsVisible = false };
-            else if (pdfViewer.AnnotationMode == AnnotationMode.FreeText)
+            else if (EditedMode == AnnotationMode.FreeText)
                 palette = pdfViewer.FreeTextColorPalette ??= new FreeTextColorPalette(pdfViewer) { IsVisible = false };
             else
                 palette = (View)(pdfViewer.ColorPalette ??= new ColorPalette(pdfViewer) { IsVisible = false });
@@ -191,13 +212,13 @@ namespace Syncfusion.Maui.PdfViewer
     /// The mobile editing toolbar of the free text tool.
     /// </summary>
     internal class FreeTextSecondaryAnnotationToolbarView(CalvaRo pdfViewer)
-        : AnnotationToolbarView(pdfViewer, "FreeTextEditToolbar", "Back", "Color", "TextSize", "Thickness");
+        : AnnotationToolbarView(pdfViewer, "FreeTextEditToolbar", "Back", "Color", "TextSize", "Thickness", "Delete");
 
     /// <summary>
     /// The mobile editing toolbar of the ink tool.
     /// </summary>
     internal class InkSecondaryAnnotationToolbarView(CalvaRo pdfViewer)
-        : AnnotationToolbarView(pdfViewer, "InkEditToolbar", "Back", "Thickness", "Opacity");
+        : AnnotationToolbarView(pdfViewer, "InkEditToolbar", "Back", "Thickness", "Opacity", "Delete");
 
     /// <summary>
     /// The mobile editing toolbar of the ink eraser.
@@ -209,13 +230,13 @@ namespace Syncfusion.Maui.PdfViewer
     /// The mobile editing toolbar of the stamp tool.
     /// </summary>
     internal class StampSecondaryAnnotationToolbarView(CalvaRo pdfViewer)
-        : AnnotationToolbarView(pdfViewer, "StampEditToolbar", "Back", "Opacity");
+        : AnnotationToolbarView(pdfViewer, "StampEditToolbar", "Back", "Opacity", "Delete");
 
     /// <summary>
     /// The mobile editing toolbar of the sticky note tool.
     /// </summary>
     internal class StickyNoteSecondaryAnnotationToolbarView(CalvaRo pdfViewer)
-        : AnnotationToolbarView(pdfViewer, "StickyNoteEditToolbar", "Back", "Color", "Opacity");
+        : AnnotationToolbarView(pdfViewer, "StickyNoteEditToolbar", "Back", "Color", "Opacity", "Delete");
 
     /// <summary>
     /// The mobile top toolbar: search, the page layout menu and the outline and print menu.
@@ -404,6 +425,8 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (pdfViewer.SelectedAnnotation is ShapeAnnotation shape)
                 shape.Color = color.WithAlpha(shape.Color.Alpha);
+            else if (pdfViewer.SelectedAnnotation is StickyNoteAnnotation stickyNote)
+                stickyNote.Color = color.WithAlpha(stickyNote.Color.Alpha);
             else if (pdfViewer.SelectedAnnotation == null)
             {
                 var settings = pdfViewer.AnnotationSettings;
