@@ -79,7 +79,7 @@ public sealed class Host : IDisposable
                     Menu();
                     break;
                 case "go":
-                    Go(rest);
+                    Go(Unquote(rest));
                     break;
                 case "tap":
                     Tap(rest);
@@ -216,9 +216,11 @@ public sealed class Host : IDisposable
             ? Format(p.GetValue(element)) : null;
         List<string> parts = [];
         var text = Get("Text");
+        if (string.IsNullOrEmpty(text) && type.GetProperty("Header")?.GetValue(element) is string header)
+            text = header;
         if (string.IsNullOrEmpty(text) && type.GetProperty("FormattedText")?.GetValue(element) is { } formatted)
             text = string.Concat(((IEnumerable)formatted.GetType().GetProperty("Spans")!.GetValue(formatted)!).Cast<object>().Select(s => s.GetType().GetProperty("Text")?.GetValue(s)));
-        if (!string.IsNullOrEmpty(text) && !text.All(c => char.GetUnicodeCategory(c) == UnicodeCategory.PrivateUse))
+        if (IsText(text))
             parts.Add($"\"{text}\"");
         else if (Get("Placeholder") is { Length: > 0 } placeholder)
             parts.Add($"(empty; placeholder \"{placeholder}\")");
@@ -241,6 +243,12 @@ public sealed class Host : IDisposable
             parts.Add($"[{source}]");
         if (element is BaseShellItem shellItem && shellItem.Title is { Length: > 0 } title)
             parts.Add($"\"{title}\"");
+        if (Colour(element) is { } colour)
+            parts.Add(colour);
+        if (element is WebView { Source: UrlWebViewSource { Url: { } url } })
+            parts.Add($"[{url}]");
+        else if (element is WebView { Source: HtmlWebViewSource { Html: { } html } })
+            parts.Add($"HTML \"{System.Net.WebUtility.HtmlDecode(Regex.Match(html, "<title>(.*?)</title>", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value)}\"");
         if (element is VisualElement { IsEnabled: false })
             parts.Add("(disabled)");
         return parts.Count == 0 ? null : string.Join(" ", parts);
@@ -336,13 +344,13 @@ public sealed class Host : IDisposable
             Touch(what, TimeSpan.Zero);
             return;
         }
-        var target = Find(Unquote(what), e => e is MenuItem || HasMethod(e, "SendClicked") || TapRecognizer(e) != null);
+        var target = Find(Unquote(what), e => e is MenuItem || HasMethod(e, "SendClicked") || TapRecognizers(e).Any());
         if (target is MenuItem menuItem)
             menuItem.SendClicked();
         else if (HasMethod(target, "SendClicked"))
             Call(target, "SendClicked");
-        else if (TapRecognizer(target) is { } recognizer)
-            SendTapped(recognizer, target);
+        else if (TapRecognizers(target).Any())
+            SendTapped(target);
         else
             throw new HostException($"{target.GetType().Name} cannot be tapped");
     }
@@ -404,11 +412,11 @@ public sealed class Host : IDisposable
         var rowTap = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == "NotifyRowTapped" && m.GetParameters() is [{ ParameterType.Name: "Int32" }, ..]);
         var row = Rows(target).FirstOrDefault(r => ReferenceEquals(r.BindingContext, item));
-        var rowTapper = row == null ? null : new[] { row }.Concat(Ancestors(row).TakeWhile(e => !ReferenceEquals(e, target))).FirstOrDefault(e => TapRecognizer(e) != null);
+        var rowTapper = row == null ? null : new[] { row }.Concat(Ancestors(row).TakeWhile(e => !ReferenceEquals(e, target))).FirstOrDefault(e => TapRecognizers(e).Any());
         if (rowTap != null)
             rowTap.Invoke(target, [.. rowTap.GetParameters().Select((p, i) => i == 0 ? index : p.HasDefaultValue ? p.DefaultValue : null)]);
         else if (rowTapper != null)
-            SendTapped(TapRecognizer(rowTapper), rowTapper);
+            SendTapped(rowTapper);
         else if (target.GetType().GetProperty("SelectedItem") is { CanWrite: true } selected)
             selected.SetValue(target, item);
         else
@@ -520,11 +528,13 @@ public sealed class Host : IDisposable
 
     static IEnumerable<string> OwnTexts(Element element)
     {
-        foreach (var property in new[] { "Text", "Placeholder", "Title", "Hint", "Source", "IconImageSource" })
+        foreach (var property in new[] { "Text", "Placeholder", "Title", "Hint", "Source", "IconImageSource", "Header" })
         {
             if (element.GetType().GetProperty(property)?.GetValue(element) is { } value && value is string or ImageSource && Format(value) is { Length: > 0 } text)
                 yield return text;
         }
+        if (Colour(element) is { } colour)
+            yield return colour;
     }
 
     static IEnumerable<Element> Ancestors(Element element)
@@ -533,18 +543,31 @@ public sealed class Host : IDisposable
             yield return e;
     }
 
-    /// <summary>The tap gesture recognizer of a view or span, or null.</summary>
-    static object TapRecognizer(Element element) =>
-        (element.GetType().GetProperty("GestureRecognizers")?.GetValue(element) as IEnumerable)?.Cast<object>()
-            .FirstOrDefault(g => g.GetType().Name == "TapGestureRecognizer");
+    /// <summary>The tap gesture recognizers of a view or span.</summary>
+    static IEnumerable<object> TapRecognizers(Element element) =>
+        ((element.GetType().GetProperty("GestureRecognizers")?.GetValue(element) as IEnumerable)?.Cast<object>() ?? [])
+            .Where(g => g.GetType().Name == "TapGestureRecognizer");
 
-    static void SendTapped(object recognizer, Element element)
+    /// <summary>Taps <paramref name="element"/>: each of its tap gesture recognizers fires, as on a phone.</summary>
+    static void SendTapped(Element element)
     {
-        var method = recognizer.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m.Name == "SendTapped")
-            ?? throw new HostException("the tap gesture cannot be sent");
-        var parameters = method.GetParameters();
-        method.Invoke(recognizer, [.. parameters.Select((p, i) => i == 0 && p.ParameterType.IsInstanceOfType(element) ? element : p.HasDefaultValue ? p.DefaultValue : null)]);
+        foreach (var recognizer in TapRecognizers(element).ToList())
+        {
+            var method = recognizer.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m.Name == "SendTapped")
+                ?? throw new HostException("the tap gesture cannot be sent");
+            var parameters = method.GetParameters();
+            method.Invoke(recognizer, [.. parameters.Select((p, i) => i == 0 && p.ParameterType.IsInstanceOfType(element) ? element : p.HasDefaultValue ? p.DefaultValue : null)]);
+        }
     }
+
+    /// <summary>The colour an unnamed tappable view without text (or with an icon glyph only) shows, e.g. "#FF0000" for a
+    /// palette's colour cell; else null.</summary>
+    static string Colour(Element element) =>
+        NameOf(element) == null && (TapRecognizers(element).Any() || HasMethod(element, "SendClicked")) && element is VisualElement { BackgroundColor: { } colour }
+            && !IsText(element.GetType().GetProperty("Text")?.GetValue(element) as string) ? colour.ToArgbHex() : null;
+
+    /// <summary>Whether <paramref name="text"/> is readable text, not empty or icon glyphs (private use characters) only.</summary>
+    static bool IsText(string text) => !string.IsNullOrEmpty(text) && !text.All(c => char.GetUnicodeCategory(c) == UnicodeCategory.PrivateUse);
 
     static bool HasMethod(Element element, string name) =>
         element.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes) != null;

@@ -48,15 +48,19 @@ public abstract class PdfFont
     internal abstract XFont Font { get; }
 }
 
-/// <summary>One of the PDF standard fonts (drawn with the machine's font that PdfSharpCore resolves for it).</summary>
+/// <summary>One of the PDF standard fonts, drawn with an installed sans face in its own regular, bold and italic styles
+/// (this machine has no Helvetica: PdfSharpCore would take the first font it finds, DejaVu Serif Bold, for every style).</summary>
 public class PdfStandardFont : PdfFont
 {
+    /// <summary>The installed sans face (fonts-dejavu-core) that stands for the standard font families.</summary>
+    const string SansFace = "DejaVu Sans";
+
     /// <summary>Makes a font of a family, size and style.</summary>
     public PdfStandardFont(PdfFontFamily fontFamily, float size, PdfFontStyle style)
     {
         XFontStyle xStyle = (style.HasFlag(PdfFontStyle.Bold) ? XFontStyle.Bold : XFontStyle.Regular)
             | (style.HasFlag(PdfFontStyle.Italic) ? XFontStyle.Italic : XFontStyle.Regular);
-        Font = new XFont(fontFamily.ToString(), size, xStyle, new XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode));
+        Font = new XFont(SansFace, size, xStyle, new XPdfFontOptions(PdfSharpCore.Pdf.PdfFontEncoding.Unicode));
     }
 
     internal override XFont Font { get; }

@@ -106,9 +106,12 @@ public class Page : VisualElement
     {
     }
 
-    /// <summary>Handles the back button; the default pops the page when it can, except in a Shell, which pops it itself.</summary>
+    /// <summary>Handles the back button; the default pops the page when it can, except in a Shell, which pops it itself, and
+    /// outside the element tree (a page already removed), where it pops nothing.</summary>
     protected virtual bool OnBackButtonPressed()
     {
+        if (Parent is null)
+            return false;
         for (var parent = Parent; parent is not null; parent = parent.Parent)
             if (parent is Shell)
                 return false;

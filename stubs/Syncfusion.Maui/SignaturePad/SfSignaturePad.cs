@@ -1,8 +1,6 @@
 // Stand-in for Syncfusion.Maui.SignaturePad.SfSignaturePad: a pad that keeps the strokes a finger draws on it (its
-// touches) and saves them as a PNG image.
+// touches) and saves them as a PNG image (written as a view's capture is).
 using System.ComponentModel;
-using System.IO.Compression;
-using System.Buffers.Binary;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 
@@ -71,7 +69,7 @@ public class SfSignaturePad : SfView, ITouchListener
                     Dot(pixels, width, height, from.X + (to.X - from.X) * s / steps, from.Y + (to.Y - from.Y) * s / steps, radius, [r, g, b, a]);
             }
         }
-        return Task.FromResult<Stream>(new MemoryStream(Png(pixels, width, height)));
+        return new Microsoft.Maui.Media.ScreenshotResult(width, height, pixels).OpenReadAsync();
     }
 
     static void Dot(byte[] pixels, int width, int height, double x, double y, double radius, byte[] rgba)
@@ -85,52 +83,5 @@ public class SfSignaturePad : SfView, ITouchListener
                 rgba.CopyTo(pixels, (py * width + px) * 4);
             }
         }
-    }
-
-    static byte[] Png(byte[] rgba, int width, int height)
-    {
-        var raw = new MemoryStream();
-        for (var y = 0; y < height; y++)
-        {
-            raw.WriteByte(0);
-            raw.Write(rgba, y * width * 4, width * 4);
-        }
-        var compressed = new MemoryStream();
-        using (var zlib = new ZLibStream(compressed, CompressionLevel.Optimal, true))
-            raw.WriteTo(zlib);
-        var header = new byte[13];
-        BinaryPrimitives.WriteInt32BigEndian(header, width);
-        BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
-        header[8] = 8;
-        header[9] = 6;
-        var png = new MemoryStream();
-        png.Write([137, 80, 78, 71, 13, 10, 26, 10]);
-        Chunk(png, "IHDR", header);
-        Chunk(png, "IDAT", compressed.ToArray());
-        Chunk(png, "IEND", []);
-        return png.ToArray();
-    }
-
-    static void Chunk(Stream png, string type, byte[] data)
-    {
-        var buffer = new byte[4];
-        BinaryPrimitives.WriteInt32BigEndian(buffer, data.Length);
-        png.Write(buffer);
-        var body = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-        png.Write(body);
-        BinaryPrimitives.WriteUInt32BigEndian(buffer, Crc32(body));
-        png.Write(buffer);
-    }
-
-    static uint Crc32(byte[] data)
-    {
-        var crc = 0xFFFFFFFFu;
-        foreach (var b in data)
-        {
-            crc ^= b;
-            for (var k = 0; k < 8; k++)
-                crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1;
-        }
-        return ~crc;
     }
 }
