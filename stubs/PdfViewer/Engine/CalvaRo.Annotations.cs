@@ -9,8 +9,11 @@ namespace Syncfusion.Maui.PdfViewer
         public static readonly BindableProperty AnnotationModeProperty = BindableProperty.Create(nameof(AnnotationMode), typeof(AnnotationMode), typeof(CalvaRo), AnnotationMode.None,
             propertyChanged: (bindable, oldValue, newValue) =>
             {
-                ((CalvaRo)bindable).OnAnnotationModeChanged((AnnotationMode)newValue);
-                ((CalvaRo)bindable).MarkSelectedText();
+                var pdfViewer = (CalvaRo)bindable;
+                pdfViewer.OnAnnotationModeChanged((AnnotationMode)newValue);
+                if ((AnnotationMode)newValue == AnnotationMode.None)
+                    pdfViewer.RenderToolbarView(pdfViewer.BottomToolbarViewMobile, true);
+                pdfViewer.MarkSelectedText();
             });
 
         AnnotationsLoader? loader;

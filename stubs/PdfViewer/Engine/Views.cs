@@ -222,7 +222,7 @@ namespace Syncfusion.Maui.PdfViewer
 
         /// <summary>Gets what the annotation shows: its kind, colour and text, where it lies, and whether it is selected.</summary>
         public string Text =>
-            Annotation.Kind + (Annotation.ShownColor is { } color ? " " + color.ToArgbHex(true) : string.Empty)
+            Annotation.Kind + (Annotation.ShownColor is { } color ? " " + color.ToArgbHex(color.Alpha < 1) : string.Empty)
             + (Annotation.ShownText.Length > 0 ? $" \"{Annotation.ShownText}\"" : string.Empty)
             + " at " + PdfPageView.Where(Annotation.Bounds)
             + (pdfViewer.SelectedAnnotation == Annotation ? ", selected" : string.Empty);
