@@ -67,7 +67,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// A stroke on a page (or a tap, a stroke of one point) adds an annotation of the current tool: a shape spanning the
         /// stroke (or of a standard size around the tap), ink along it, a free text box or sticky note whose dialog opens,
-        /// a stamp, the signature made; text markup marks the words it spans; the eraser removes the ink it crosses.
+        /// a stamp (the standard one picked, or the custom one picked or just made), the signature made; text markup marks the words it spans; the eraser removes the ink it crosses.
         /// </summary>
         /// <param name="pageNumber">The page number, from 1.</param>
         /// <param name="points">The points, in points from the page's top left.</param>
@@ -108,9 +108,10 @@ namespace Syncfusion.Maui.PdfViewer
             }
             else if (AnnotationMode == AnnotationMode.Stamp)
             {
-                var stamp = StampViewDialogMobile is { CustomStamp: true, CustomStampData: { } customStamp } ? customStamp
+                var stamp = StampViewDialogMobile is { CustomStamp: true } stampDialog ? stampDialog.CustomStampData ?? CreatedCustomStamp
                     : StampViewDialogMobile?.StampsData?.StandardStampItems.First(item => item.GetStampType(item.LabelText!) == StampViewDialogMobile.StampType);
-                AddAnnotation(new StampAnnotation { Label = stamp?.LabelText ?? string.Empty, Opacity = settings.Stamp.Opacity }, pageNumber, Bounds(stamp?.BorderWidth ?? 150, stamp?.BorderHeight ?? 36));
+                AddAnnotation(new StampAnnotation { Label = stamp?.LabelText ?? string.Empty, Opacity = settings.Stamp.Opacity }, pageNumber,
+                    Bounds(stamp?.BorderWidth > 0 ? stamp.BorderWidth.Value : 150, stamp?.BorderHeight ?? 36));
                 AnnotationMode = AnnotationMode.None;
             }
             else if (AnnotationMode switch

@@ -1,0 +1,108 @@
+using Syncfusion.Maui.PdfViewer;
+using UglyToad.PdfPig.Content;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Fonts.Standard14Fonts;
+using UglyToad.PdfPig.Writer;
+
+namespace ResumeManagerApp.Tests;
+
+/// <summary>Annotations on the PDF viewer's pages, made with a finger through the viewer's toolbars, palettes and dialogs
+/// on the app's PdfViewerPage. Page 1 reads "Dear Sir, beta test"; its word "beta" lies at 101,133 (23 x 9 points).</summary>
+public class PdfAnnotationTests
+{
+    /// <summary>Opens the app's viewer on a two-page letter; returns the viewer.</summary>
+    static CalvaRo OpenViewer(TestPhone phone)
+    {
+        var builder = new PdfDocumentBuilder();
+        var font = builder.AddStandard14Font(Standard14Font.Helvetica);
+        foreach (var text in new[] { "Dear Sir, beta test", "Beta version" })
+            builder.AddPage(PageSize.A4).AddText(text, 12, new PdfPoint(50, 700), font);
+        var path = Path.Combine(TestSetup.DataRoot, $"letter-{Guid.NewGuid():N}.pdf");
+        File.WriteAllBytes(path, builder.Build());
+        phone.Run("back", "go PdfViewerPage?filePath=" + path);
+        return phone.CurrentPage.FindByName<CalvaRo>("PdfViewer");
+    }
+
+    static List<Annotation> Page1(CalvaRo viewer) => [.. viewer.PageAnnotations(1)];
+
+    [Fact]
+    public void ShapesInkStampsAndTheSignatureAreAddedWithTheToolSettingsAndTheEraserRemovesTheInkItCrosses()
+    {
+        using var phone = new TestPhone();
+        var viewer = OpenViewer(phone);
+        viewer.AnnotationSettings.Circle.BorderWidth = 3;
+
+        phone.Run("tap Shape", "tap Circle", "draw Page1 100,100 100,100", "tap Back", "tap Shape", "tap Arrow", "draw Page1 100,300 150,320 200,350", "tap Back",
+            "tap Ink", "draw Page1 50,400 80,420 120,400", "tap Back",
+            "tap Stamp", "tap DRAFT", "draw Page1 300,700 300,700",
+            "tap Stamp", "tap \"Custom Stamps\"", "tap #6750A4", "type \"Stamp text\" Checked", "tap Create", "draw Page1 300,750 300,750",
+            "tap Signature", "draw Signature 10,10 50,40 90,10", "tap Create", "draw Page1 300,600 300,600");
+
+        var (circle, arrow, ink) = (Page1(viewer)[0], Page1(viewer)[1], Page1(viewer)[2]);
+        Assert.Equal((new RectF(50, 50, 100, 100), 3f), (circle.Bounds, Assert.IsType<CircleAnnotation>(circle).BorderWidth));
+        Assert.Equal(new RectF(100, 300, 100, 50), Assert.IsType<ArrowAnnotation>(arrow).Bounds);
+        Assert.Equal(3, Assert.IsType<InkAnnotation>(ink).Points.Count);
+        Assert.Equal([("DRAFT", false), ("CHECKED", false), ("", true)], Page1(viewer).OfType<StampAnnotation>().Select(stamp => (stamp.Label, stamp.IsSignature)));
+        Assert.Equal(AnnotationMode.None, viewer.AnnotationMode);
+
+        phone.Run("tap Eraser", "draw Page1 80,380 80,440");
+        Assert.DoesNotContain(ink, Page1(viewer));
+        Assert.Equal(5, Page1(viewer).Count);
+    }
+
+    [Fact]
+    public void FreeTextAndStickyNoteKeepTheTextTypedInTheirDialogs()
+    {
+        using var phone = new TestPhone();
+        var viewer = OpenViewer(phone);
+
+        phone.Run("tap FreeText", "draw Page1 300,500 300,500", "type \"Free text\" Hello there", "tap OK",
+            "tap StickyNote", "draw Page1 500,100 500,100", "type Note Call back on Monday", "tap Save");
+
+        var freeText = Assert.IsType<FreeTextAnnotation>(Page1(viewer)[0]);
+        Assert.Equal(("Hello there", viewer.AnnotationSettings.FreeText.FontSize), (freeText.Text, freeText.FontSize));
+        Assert.Equal("Call back on Monday", Assert.IsType<StickyNoteAnnotation>(Page1(viewer)[1]).Text);
+        Assert.Equal(AnnotationMode.None, viewer.AnnotationMode);
+        Assert.DoesNotContain(viewer.Children, child => child is FreeTextDialog or StickyNoteDialog);
+    }
+
+    [Fact]
+    public void TextMarkupMarksTheWordPressedAndTheWordsAStrokeSpans()
+    {
+        using var phone = new TestPhone();
+        var viewer = OpenViewer(phone);
+
+        phone.Run("tap Search", "type SearchEntry beta", "tap SearchBackIcon", "press Page1 110,137 110,137",
+            "tap TextMarkup", "tap Highlight", "tap Back", "tap TextMarkup", "tap Underline", "draw Page1 55,137 90,137");
+
+        var highlight = Assert.IsType<HighlightAnnotation>(Page1(viewer)[0]);
+        Assert.Equal(("beta", 101f, 133f), (highlight.MarkedText, MathF.Round(highlight.Bounds.X), MathF.Round(highlight.Bounds.Y)));
+        Assert.Equal("Dear Sir,", Assert.IsType<UnderlineAnnotation>(Page1(viewer)[1]).MarkedText);
+    }
+
+    [Fact]
+    public void ATappedAnnotationIsRecolouredFromThePaletteDeletedAndBroughtBackByUndo()
+    {
+        using var phone = new TestPhone();
+        var viewer = OpenViewer(phone);
+        phone.Run("tap Shape", "tap Square", "draw Page1 300,300 300,300", "tap Back");
+        var square = Assert.IsType<SquareAnnotation>(Assert.Single(Page1(viewer)));
+
+        phone.Run("tap Square1", "tap Color", "tap #1108FF");
+        Assert.Same(square, viewer.SelectedAnnotation);
+        Assert.Equal(Color.FromArgb("#1108FF"), square.Color);
+
+        phone.Run("tap Delete");
+        Assert.Empty(Page1(viewer));
+        Assert.Null(viewer.SelectedAnnotation);
+
+        // Undo is offered by the desktop toolbar; the phone's toolbars have none.
+        var desktopToolbar = new PrimaryToolbarViewDesktop(viewer);
+        desktopToolbar.EnablePrimaryToolbarIcons();
+        var undo = desktopToolbar.UndoView!.View;
+        undo.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(undo);
+        Assert.Same(square, Assert.Single(Page1(viewer)));
+        undo.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(undo);
+        Assert.Equal(Colors.Red, square.Color);
+    }
+}
