@@ -401,7 +401,13 @@ namespace Syncfusion.Maui.PdfViewer
         internal PageLayoutMode PageLayoutMode { get; set; }
 
         /// <summary>Gets whether the active tool marks text.</summary>
-        internal bool IsTextMarkupAnnotationMode => AnnotationMode is AnnotationMode.Highlight or AnnotationMode.Underline
+        internal bool IsTextMarkupAnnotationMode => IsTextMarkup(AnnotationMode);
+
+        /// <summary>
+        /// Gets whether a tool marks text.
+        /// </summary>
+        /// <param name="mode">The tool.</param>
+        internal static bool IsTextMarkup(AnnotationMode mode) => mode is AnnotationMode.Highlight or AnnotationMode.Underline
             or AnnotationMode.StrikeOut or AnnotationMode.Squiggly;
 
         /// <summary>Gets whether the ink tool draws with a stylus only.</summary>

@@ -260,7 +260,7 @@ namespace Syncfusion.Maui.PdfViewer
         }
 
         /// <summary>Gets whether the tool marks text.</summary>
-        bool IsTextMarkupMode => AnnotationMode is AnnotationMode.Highlight or AnnotationMode.Underline or AnnotationMode.StrikeOut or AnnotationMode.Squiggly;
+        bool IsTextMarkupMode => AnnotationsLoader.IsTextMarkup(AnnotationMode);
 
         /// <summary>
         /// Gets the words of a page that <paramref name="area"/> touches, in their order on the page.

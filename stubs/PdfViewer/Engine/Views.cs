@@ -168,7 +168,7 @@ namespace Syncfusion.Maui.PdfViewer
                 pressedAt = Environment.TickCount64;
             }
             touchPoints.Add(new(e.TouchPoint.X / pdfViewer.ZoomFactor, e.TouchPoint.Y / pdfViewer.ZoomFactor));
-            if (e.Action != PointerActions.Released || touchPoints.Count == 0)
+            if (e.Action != PointerActions.Released)
                 return;
             if (touchPoints.Any(point => point.Distance(touchPoints[0]) > CalvaRo.TouchSlop))
                 pdfViewer.OnPageStroke(PageNumber, [.. touchPoints]);
