@@ -1,6 +1,6 @@
 // Stand-in for the PDF viewer's missing document engine (Syncfusion.Maui.PdfViewer's internal document, viewport and text
-// info managers). The document is opened with PdfPig (with its password, if it has one): page count, page sizes, page
-// text, links and combo box fields; pages are not drawn.
+// info managers). The document is opened with PdfPig (with its password, if it has one): page count, page sizes, the
+// words of each page, links and combo box fields; pages are not drawn.
 using UglyToad.PdfPig;
 using UglyToad.PdfPig.AcroForms.Fields;
 using UglyToad.PdfPig.Core;
@@ -9,12 +9,13 @@ using UglyToad.PdfPig.Exceptions;
 namespace Syncfusion.Maui.PdfViewer
 {
     /// <summary>
-    /// Opens a document and keeps what the viewer needs of it: the size and the text of each page.
+    /// Opens a document and keeps what the viewer needs of it: the size, the text and the words of each page.
     /// </summary>
     internal class DocumentManager
     {
         readonly List<Size> pageSizes = [];
         readonly List<string> pageTexts = [];
+        readonly List<(string Text, RectF Bounds)[]> pageWords = [];
         byte[]? protectedDocument;
 
         /// <summary>Raised when the password of a protected document is accepted.</summary>
@@ -78,6 +79,7 @@ namespace Syncfusion.Maui.PdfViewer
         {
             pageSizes.Clear();
             pageTexts.Clear();
+            pageWords.Clear();
             Links.Clear();
             ComboBoxFields.Clear();
             protectedDocument = null;
@@ -95,6 +97,26 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         /// <param name="pageNumber">The page number, from 1.</param>
         internal string GetPageText(int pageNumber) => pageTexts[pageNumber - 1];
+
+        /// <summary>
+        /// Gets the words of a page with their bounds, in points from the page's top left.
+        /// </summary>
+        /// <param name="pageNumber">The page number, from 1.</param>
+        internal (string Text, RectF Bounds)[] GetPageWords(int pageNumber) => pageWords[pageNumber - 1];
+
+        /// <summary>
+        /// Gets the word of a page's text (<see cref="GetPageText"/>) that holds the character at <paramref name="index"/>.
+        /// </summary>
+        /// <param name="pageNumber">The page number, from 1.</param>
+        /// <param name="index">The character's index in the page's text.</param>
+        internal (string Text, RectF Bounds) GetWordAt(int pageNumber, int index)
+        {
+            var words = pageWords[pageNumber - 1];
+            var word = 0;
+            for (var start = words[0].Text.Length + 1; start <= index; start += words[word].Text.Length + 1)
+                word++;
+            return words[word];
+        }
 
         /// <summary>
         /// Gets the offset of a page's top edge in the continuous layout, at zoom factor 1.
@@ -118,7 +140,8 @@ namespace Syncfusion.Maui.PdfViewer
             foreach (var page in document.GetPages())
             {
                 pageSizes.Add(new Size(page.Width, page.Height));
-                pageTexts.Add(string.Join(" ", page.GetWords().Select(word => word.Text)));
+                pageWords.Add([.. page.GetWords().Select(word => (word.Text, (RectF)ToTopLeft(word.BoundingBox, page.Height)))]);
+                pageTexts.Add(string.Join(" ", pageWords[^1].Select(word => word.Text)));
                 Links.AddRange(page.GetHyperlinks().Where(link => link.Uri != null).Select(link => (page.Number, ToTopLeft(link.Bounds, page.Height), link.Uri)));
             }
             if (document.TryGetForm(out var form))
@@ -214,9 +237,31 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets the selected text; empty when nothing is selected.</summary>
         internal string SelectedText { get; private set; } = string.Empty;
 
+        /// <summary>Gets the page of the selected text; 0 when nothing is selected.</summary>
+        internal int SelectedPageNumber { get; private set; }
+
+        /// <summary>Gets the bounds of the selected text on its page, in points from the page's top left.</summary>
+        internal RectF SelectedBounds { get; private set; }
+
+        /// <summary>
+        /// Selects words of a page.
+        /// </summary>
+        /// <param name="pageNumber">The page number, from 1.</param>
+        /// <param name="words">The words, in their order on the page.</param>
+        internal void Select(int pageNumber, IReadOnlyList<(string Text, RectF Bounds)> words)
+        {
+            SelectedText = string.Join(" ", words.Select(word => word.Text));
+            SelectedPageNumber = pageNumber;
+            SelectedBounds = words.Skip(1).Aggregate(words[0].Bounds, (bounds, word) => bounds.Union(word.Bounds));
+        }
+
         /// <summary>
         /// Forgets the selection.
         /// </summary>
-        internal void ClearSelectionInfo() => SelectedText = string.Empty;
+        internal void ClearSelectionInfo()
+        {
+            SelectedText = string.Empty;
+            SelectedPageNumber = 0;
+        }
     }
 }
