@@ -128,13 +128,11 @@ public sealed class Host : IDisposable
 
     // ---------------------------------------------------------------- the screen
 
-    /// <summary>The page shown: the top modal page of the shell or navigation page, else its current page.</summary>
+    /// <summary>The page shown: the current page of the shell or navigation page.</summary>
     Page CurrentPage()
     {
         var main = Application.MainPage;
         var navigation = main?.Navigation;
-        if (navigation?.ModalStack.Count > 0)
-            return navigation.ModalStack[^1];
         return main switch
         {
             Shell shell => shell.CurrentPage,
@@ -153,7 +151,7 @@ public sealed class Host : IDisposable
     {
         if (PageAlert.Current is { } alert)
         {
-            output.WriteLine($"== {alert.Kind}: {alert.Title}");
+            output.WriteLine($"== Alert: {alert.Title}");
             if (!string.IsNullOrEmpty(alert.Message))
                 output.WriteLine(alert.Message);
             output.WriteLine($"choices: {string.Join(" | ", alert.Choices)}");
@@ -462,7 +460,7 @@ public sealed class Host : IDisposable
     {
         if (PageAlert.Current is { } alert)
         {
-            alert.Answer(alert.Cancel ?? alert.Accept);
+            alert.Answer(alert.Cancel);
             return;
         }
         if (Syncfusion.Maui.Popup.SfPopup.OpenPopups.LastOrDefault() is { } popup)

@@ -44,9 +44,6 @@ public class AbsoluteLayout : Layout
     /// <summary>The attached bounds of a child.</summary>
     public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rect), typeof(AbsoluteLayout), new Rect(0, 0, AutoSize, AutoSize));
 
-    /// <summary>The bounds of <paramref name="bindable"/>.</summary>
-    public static Rect GetLayoutBounds(BindableObject bindable) => (Rect)bindable.GetValue(LayoutBoundsProperty);
-
     /// <summary>Places <paramref name="bindable"/> in <paramref name="bounds"/>.</summary>
     public static void SetLayoutBounds(BindableObject bindable, Rect bounds) => bindable.SetValue(LayoutBoundsProperty, bounds);
 }

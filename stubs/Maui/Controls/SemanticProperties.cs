@@ -14,20 +14,11 @@ namespace Microsoft.Maui.Controls
         /// <summary>The attached heading level.</summary>
         public static readonly BindableProperty HeadingLevelProperty = BindableProperty.CreateAttached("HeadingLevel", typeof(SemanticHeadingLevel), typeof(SemanticProperties), SemanticHeadingLevel.None);
 
-        /// <summary>The description of <paramref name="bindable"/>.</summary>
-        public static string GetDescription(BindableObject bindable) => (string)bindable.GetValue(DescriptionProperty);
-
         /// <summary>Sets the description of <paramref name="bindable"/>.</summary>
         public static void SetDescription(BindableObject bindable, string value) => bindable.SetValue(DescriptionProperty, value);
 
-        /// <summary>The hint of <paramref name="bindable"/>.</summary>
-        public static string GetHint(BindableObject bindable) => (string)bindable.GetValue(HintProperty);
-
         /// <summary>Sets the hint of <paramref name="bindable"/>.</summary>
         public static void SetHint(BindableObject bindable, string value) => bindable.SetValue(HintProperty, value);
-
-        /// <summary>The heading level of <paramref name="bindable"/>.</summary>
-        public static SemanticHeadingLevel GetHeadingLevel(BindableObject bindable) => (SemanticHeadingLevel)bindable.GetValue(HeadingLevelProperty);
 
         /// <summary>Sets the heading level of <paramref name="bindable"/>.</summary>
         public static void SetHeadingLevel(BindableObject bindable, SemanticHeadingLevel value) => bindable.SetValue(HeadingLevelProperty, value);
@@ -41,12 +32,6 @@ namespace Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific
     {
         /// <summary>The attached fast-scroll switch.</summary>
         public static readonly BindableProperty IsFastScrollEnabledProperty = BindableProperty.CreateAttached("IsFastScrollEnabled", typeof(bool), typeof(Controls.ListView), false);
-
-        /// <summary>Whether fast scrolling is on for <paramref name="element"/>.</summary>
-        public static bool GetIsFastScrollEnabled(BindableObject element) => (bool)element.GetValue(IsFastScrollEnabledProperty);
-
-        /// <summary>Turns fast scrolling on or off for <paramref name="element"/>.</summary>
-        public static void SetIsFastScrollEnabled(BindableObject element, bool value) => element.SetValue(IsFastScrollEnabledProperty, value);
     }
 
     /// <summary>Android-only settings of a web view.</summary>
@@ -54,11 +39,5 @@ namespace Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific
     {
         /// <summary>The attached zoom-controls switch.</summary>
         public static readonly BindableProperty EnableZoomControlsProperty = BindableProperty.CreateAttached("EnableZoomControls", typeof(bool), typeof(Controls.WebView), false);
-
-        /// <summary>Whether zoom controls are on for <paramref name="element"/>.</summary>
-        public static bool GetEnableZoomControls(BindableObject element) => (bool)element.GetValue(EnableZoomControlsProperty);
-
-        /// <summary>Turns zoom controls on or off for <paramref name="element"/>.</summary>
-        public static void SetEnableZoomControls(BindableObject element, bool value) => element.SetValue(EnableZoomControlsProperty, value);
     }
 }

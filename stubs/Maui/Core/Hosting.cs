@@ -1,5 +1,5 @@
-// Stand-in for .NET MAUI's start-up: Microsoft.Maui.Hosting.MauiApp, MauiAppBuilder, IFontCollection, FontDescriptor,
-// FontCollectionExtensions and Microsoft.Maui.Controls.Hosting.AppHostBuilderExtensions.UseMauiApp.
+// Stand-in for .NET MAUI's start-up: Microsoft.Maui.Hosting.MauiApp, MauiAppBuilder and
+// Microsoft.Maui.Controls.Hosting.AppHostBuilderExtensions.UseMauiApp.
 namespace Microsoft.Maui.Hosting
 {
     /// <summary>The built application host: its services, among them the <see cref="IApplication"/>.</summary>
@@ -19,7 +19,7 @@ namespace Microsoft.Maui.Hosting
         }
     }
 
-    /// <summary>Builds a <see cref="MauiApp"/>: the application type, fonts and whatever the Use/Configure calls add.</summary>
+    /// <summary>Builds a <see cref="MauiApp"/>: the application type and whatever the Use/Configure calls add.</summary>
     public sealed class MauiAppBuilder
     {
         internal MauiAppBuilder()
@@ -29,22 +29,8 @@ namespace Microsoft.Maui.Hosting
         /// <summary>The services registered so far (type to factory, singletons).</summary>
         internal MauiServices Services { get; } = new();
 
-        /// <summary>The fonts registered by <see cref="ConfigureFonts(Action{IFontCollection})"/>.</summary>
-        internal IFontCollection Fonts { get; } = new FontCollection();
-
-        /// <summary>Registers fonts.</summary>
-        public MauiAppBuilder ConfigureFonts(Action<IFontCollection> configureDelegate)
-        {
-            configureDelegate?.Invoke(Fonts);
-            return this;
-        }
-
         /// <summary>Builds the application host.</summary>
-        public MauiApp Build()
-        {
-            Services.Add(typeof(IFontCollection), _ => Fonts);
-            return new(Services);
-        }
+        public MauiApp Build() => new(Services);
 
         /// <summary>Registers a singleton service made on first request (what UseMauiApp and the Configure calls do).</summary>
         internal MauiAppBuilder AddSingleton(Type serviceType, Func<IServiceProvider, object> factory)
@@ -73,48 +59,6 @@ namespace Microsoft.Maui.Hosting
             if (!factories.TryGetValue(serviceType, out var factory))
                 return serviceType == typeof(IServiceProvider) ? this : null;
             return made[serviceType] = factory(this);
-        }
-    }
-
-    /// <summary>A font file and its alias.</summary>
-    public sealed class FontDescriptor
-    {
-        /// <summary>Creates the descriptor.</summary>
-        public FontDescriptor(string filename, string alias, System.Reflection.Assembly assembly)
-        {
-            Filename = filename;
-            Alias = alias;
-            Assembly = assembly;
-        }
-
-        /// <summary>The font file.</summary>
-        public string Filename { get; }
-
-        /// <summary>The name the app uses.</summary>
-        public string Alias { get; }
-
-        /// <summary>The assembly that embeds the file, if any.</summary>
-        public System.Reflection.Assembly Assembly { get; }
-    }
-
-    /// <summary>The registered fonts.</summary>
-    public interface IFontCollection : IList<FontDescriptor>
-    {
-    }
-
-    sealed class FontCollection : List<FontDescriptor>, IFontCollection
-    {
-    }
-
-    /// <summary>Adds fonts.</summary>
-    public static class FontCollectionExtensions
-    {
-        /// <summary>Registers the font file <paramref name="filename"/> as <paramref name="alias"/>.</summary>
-        public static IFontCollection AddFont(this IFontCollection fontCollection, string filename, string alias = null)
-        {
-            ArgumentException.ThrowIfNullOrEmpty(filename);
-            fontCollection.Add(new(filename, alias, null));
-            return fontCollection;
         }
     }
 }

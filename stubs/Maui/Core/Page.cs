@@ -1,5 +1,5 @@
 // Stand-in for .NET MAUI's Microsoft.Maui.Controls.Page, ContentPage, INavigation, MenuItem, ToolbarItem and ToolbarItemOrder,
-// with the page alerts (DisplayAlert, DisplayActionSheet) answered through PageAlert.
+// with the page alert (DisplayAlert) answered through PageAlert.
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 
@@ -53,15 +53,7 @@ public class Page : VisualElement
     public event EventHandler Disappearing;
 
     /// <summary>Shows an alert with one button.</summary>
-    public Task DisplayAlert(string title, string message, string cancel) => PageAlert.Show(this, PageAlertKind.Alert, title, message, null, cancel, null, []);
-
-    /// <summary>Shows an alert with two buttons; true when <paramref name="accept"/> was chosen.</summary>
-    public async Task<bool> DisplayAlert(string title, string message, string accept, string cancel) =>
-        await PageAlert.Show(this, PageAlertKind.Alert, title, message, accept, cancel, null, []) == accept;
-
-    /// <summary>Shows an action sheet; the chosen button's text (the cancel text when cancelled).</summary>
-    public Task<string> DisplayActionSheet(string title, string cancel, string destruction, params string[] buttons) =>
-        PageAlert.Show(this, PageAlertKind.ActionSheet, title, null, null, cancel, destruction, buttons);
+    public Task DisplayAlert(string title, string message, string cancel) => PageAlert.Show(title, message, cancel);
 
     /// <summary>The back button was pressed: true when the page handled it.</summary>
     public bool SendBackButtonPressed() => OnBackButtonPressed();
@@ -116,11 +108,6 @@ public class Page : VisualElement
             if (parent is Shell)
                 return false;
         var navigation = Navigation;
-        if (navigation?.ModalStack.Count > 0 && ReferenceEquals(navigation.ModalStack[^1], this))
-        {
-            navigation.PopModalAsync();
-            return true;
-        }
         if (navigation?.NavigationStack.Count > 1)
         {
             navigation.PopAsync();
@@ -150,44 +137,14 @@ public class ContentPage : Page
 /// <summary>The page stack of a navigation container.</summary>
 public interface INavigation
 {
-    /// <summary>The modal pages, the top last.</summary>
-    IReadOnlyList<Page> ModalStack { get; }
-
     /// <summary>The pages, the root first and the shown page last.</summary>
     IReadOnlyList<Page> NavigationStack { get; }
-
-    /// <summary>Inserts <paramref name="page"/> before <paramref name="before"/>.</summary>
-    void InsertPageBefore(Page page, Page before);
 
     /// <summary>Pops the shown page.</summary>
     Task<Page> PopAsync();
 
-    /// <summary>Pops the shown page.</summary>
-    Task<Page> PopAsync(bool animated);
-
-    /// <summary>Pops the top modal page.</summary>
-    Task<Page> PopModalAsync();
-
-    /// <summary>Pops the top modal page.</summary>
-    Task<Page> PopModalAsync(bool animated);
-
-    /// <summary>Pops every page above the root.</summary>
-    Task PopToRootAsync();
-
-    /// <summary>Pops every page above the root.</summary>
-    Task PopToRootAsync(bool animated);
-
     /// <summary>Shows <paramref name="page"/> on top of the stack.</summary>
     Task PushAsync(Page page);
-
-    /// <summary>Shows <paramref name="page"/> on top of the stack.</summary>
-    Task PushAsync(Page page, bool animated);
-
-    /// <summary>Shows <paramref name="page"/> modally.</summary>
-    Task PushModalAsync(Page page);
-
-    /// <summary>Shows <paramref name="page"/> modally.</summary>
-    Task PushModalAsync(Page page, bool animated);
 
     /// <summary>Removes <paramref name="page"/> from the stack (the shown page is popped).</summary>
     void RemovePage(Page page);
@@ -199,7 +156,6 @@ sealed class PageStack : INavigation
 {
     readonly Element owner;
     readonly List<Page> stack = [];
-    readonly List<Page> modal = [];
 
     public PageStack(Element owner) => this.owner = owner;
 
@@ -209,14 +165,12 @@ sealed class PageStack : INavigation
     /// <summary>Whether the container is on screen (its pages are sent Appearing).</summary>
     public bool IsActive { get; set; } = true;
 
-    public IReadOnlyList<Page> ModalStack => modal;
-
     public IReadOnlyList<Page> NavigationStack => stack;
 
-    /// <summary>The shown page: the top modal page, else the top of the stack.</summary>
-    public Page Top => modal.Count > 0 ? modal[^1] : stack.Count > 0 ? stack[^1] : null;
+    /// <summary>The shown page: the top of the stack.</summary>
+    public Page Top => stack.Count > 0 ? stack[^1] : null;
 
-    /// <summary>Makes <paramref name="root"/> the only page of the stack (modal pages stay).</summary>
+    /// <summary>Makes <paramref name="root"/> the only page of the stack.</summary>
     public void Reset(Page root, bool notify = true)
     {
         var before = Top;
@@ -232,18 +186,7 @@ sealed class PageStack : INavigation
             Switch(before);
     }
 
-    public void InsertPageBefore(Page page, Page before)
-    {
-        var index = stack.IndexOf(before);
-        if (index < 0)
-            throw new ArgumentException("before must be a child of the NavigationPage", nameof(before));
-        stack.Insert(index, page);
-        Attach(page);
-    }
-
-    public Task<Page> PopAsync() => PopAsync(true);
-
-    public Task<Page> PopAsync(bool animated)
+    public Task<Page> PopAsync()
     {
         if (stack.Count <= 1)
             return Task.FromResult<Page>(null);
@@ -255,32 +198,7 @@ sealed class PageStack : INavigation
         return Task.FromResult(page);
     }
 
-    public Task<Page> PopModalAsync() => PopModalAsync(true);
-
-    public Task<Page> PopModalAsync(bool animated)
-    {
-        if (modal.Count == 0)
-            throw new InvalidOperationException("PopModalAsync failed because modal stack is currently empty.");
-        var before = Top;
-        var page = modal[^1];
-        modal.RemoveAt(modal.Count - 1);
-        Switch(before);
-        Detach(page);
-        return Task.FromResult(page);
-    }
-
-    public Task PopToRootAsync() => PopToRootAsync(true);
-
-    public Task PopToRootAsync(bool animated)
-    {
-        if (stack.Count > 1)
-            Reset(stack[0]);
-        return Task.CompletedTask;
-    }
-
-    public Task PushAsync(Page page) => PushAsync(page, true);
-
-    public Task PushAsync(Page page, bool animated)
+    public Task PushAsync(Page page)
     {
         ArgumentNullException.ThrowIfNull(page);
         if (stack.Contains(page))
@@ -292,28 +210,16 @@ sealed class PageStack : INavigation
         return Task.CompletedTask;
     }
 
-    public Task PushModalAsync(Page page) => PushModalAsync(page, true);
-
-    public Task PushModalAsync(Page page, bool animated)
-    {
-        ArgumentNullException.ThrowIfNull(page);
-        var before = Top;
-        modal.Add(page);
-        Attach(page);
-        Switch(before);
-        return Task.CompletedTask;
-    }
-
     public void RemovePage(Page page)
     {
-        if (ReferenceEquals(page, Top) && modal.Count == 0)
+        if (ReferenceEquals(page, Top))
         {
             PopAsync();
             return;
         }
         if (ReferenceEquals(stack.FirstOrDefault(), page) && stack.Count == 1)
             throw new InvalidOperationException("Cannot remove root page when it is also the currently displayed page.");
-        if (stack.Remove(page) || modal.Remove(page))
+        if (stack.Remove(page))
             Detach(page);
     }
 
@@ -424,19 +330,10 @@ public class ToolbarItem : MenuItem
     public int Priority { get; set; }
 }
 
-/// <summary>The kind of a page alert.</summary>
-public enum PageAlertKind
-{
-    /// <summary>DisplayAlert.</summary>
-    Alert,
-    /// <summary>DisplayActionSheet.</summary>
-    ActionSheet,
-}
-
-/// <summary>An alert or action sheet a page shows (the stand-in's screen for them).
+/// <summary>An alert a page shows (the stand-in's screen for it).
 /// When <see cref="WaitForAnswer"/> is false (no host attached, e.g. in tests) an alert is answered at once with its
-/// cancel choice (false / the cancel text); in both cases it is kept in <see cref="Shown"/>. When the host sets
-/// <see cref="WaitForAnswer"/>, the alert stays <see cref="Current"/> until <see cref="Answer"/> is called.</summary>
+/// button. When the host sets <see cref="WaitForAnswer"/>, the alert stays <see cref="Current"/> until <see cref="Answer"/>
+/// is called.</summary>
 public sealed class PageAlert
 {
     readonly TaskCompletionSource<string> answer = new(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -444,9 +341,6 @@ public sealed class PageAlert
     PageAlert()
     {
     }
-
-    /// <summary>Every alert shown, the newest last.</summary>
-    public static IList<PageAlert> Shown { get; } = [];
 
     /// <summary>The alerts waiting for an answer, the newest last.</summary>
     public static IList<PageAlert> Open { get; } = [];
@@ -470,33 +364,17 @@ public sealed class PageAlert
         }
     }
 
-    /// <summary>Raised when an alert is shown.</summary>
-    public static event EventHandler<PageAlert> Showing;
-
-    /// <summary>The page that shows it.</summary>
-    public Page Page { get; private init; }
-    /// <summary>Alert or action sheet.</summary>
-    public PageAlertKind Kind { get; private init; }
     /// <summary>The title.</summary>
     public string Title { get; private init; }
     /// <summary>The message.</summary>
     public string Message { get; private init; }
-    /// <summary>The accept button's text, or null.</summary>
-    public string Accept { get; private init; }
-    /// <summary>The cancel button's text, or null.</summary>
+    /// <summary>The button's text.</summary>
     public string Cancel { get; private init; }
-    /// <summary>The destruction button's text (action sheet), or null.</summary>
-    public string Destruction { get; private init; }
-    /// <summary>The action sheet's buttons.</summary>
-    public IReadOnlyList<string> Buttons { get; private init; }
-    /// <summary>The answer once given.</summary>
-    public string Result { get; private set; }
     /// <summary>Whether the alert was answered.</summary>
     public bool IsAnswered => answer.Task.IsCompleted;
 
-    /// <summary>The choices a user can make: accept/cancel, the sheet's buttons.</summary>
-    public IEnumerable<string> Choices =>
-        new[] { Destruction }.Concat(Buttons).Concat([Accept, Cancel]).Where(c => !string.IsNullOrEmpty(c));
+    /// <summary>The choices a user can make: the button.</summary>
+    public IEnumerable<string> Choices => new[] { Cancel }.Where(c => !string.IsNullOrEmpty(c));
 
     /// <summary>Answers the alert with one of its buttons' texts.</summary>
     public void Answer(string text)
@@ -505,25 +383,17 @@ public sealed class PageAlert
             throw new InvalidOperationException("The alert is already answered.");
         if (!Choices.Contains(text))
             throw new ArgumentException($"\"{text}\" is none of: {string.Join(", ", Choices)}", nameof(text));
-        Result = text;
         Open.Remove(this);
-        answer.SetResult(Result);
+        answer.SetResult(text);
     }
 
-    internal static Task<string> Show(Page page, PageAlertKind kind, string title, string message, string accept, string cancel, string destruction,
-        string[] buttons)
+    internal static Task<string> Show(string title, string message, string cancel)
     {
-        PageAlert alert = new()
-        {
-            Page = page, Kind = kind, Title = title, Message = message, Accept = accept, Cancel = cancel, Destruction = destruction,
-            Buttons = buttons ?? [],
-        };
-        Shown.Add(alert);
+        PageAlert alert = new() { Title = title, Message = message, Cancel = cancel };
         Open.Add(alert);
-        Showing?.Invoke(null, alert);
         if (!WaitForAnswer && !alert.IsAnswered)
         {
-            alert.Answer(alert.Cancel ?? alert.Accept);
+            alert.Answer(alert.Cancel);
         }
         return alert.answer.Task;
     }

@@ -261,33 +261,15 @@ namespace Microsoft.Maui.Controls
         }
     }
 
-    /// <summary>Visual states of elements (held; the stand-in draws nothing, so states only switch their names).</summary>
+    /// <summary>Visual states of elements (held; the stand-in draws nothing and switches no states).</summary>
     public static class VisualStateManager
     {
         /// <summary>The groups of states of an element.</summary>
         public static readonly BindableProperty VisualStateGroupsProperty = BindableProperty.CreateAttached("VisualStateGroups", typeof(VisualStateGroupList), typeof(VisualStateManager), null,
             defaultValueCreator: b => new VisualStateGroupList());
 
-        /// <summary>The groups of <paramref name="visualElement"/>.</summary>
-        public static IList<VisualStateGroup> GetVisualStateGroups(VisualElement visualElement) => (IList<VisualStateGroup>)visualElement.GetValue(VisualStateGroupsProperty);
-
         /// <summary>Sets the groups of <paramref name="visualElement"/>.</summary>
         public static void SetVisualStateGroups(VisualElement visualElement, VisualStateGroupList value) => visualElement.SetValue(VisualStateGroupsProperty, value);
-
-        /// <summary>Makes <paramref name="name"/> the current state of the group that holds it; false when no group does.</summary>
-        public static bool GoToState(VisualElement visualElement, string name)
-        {
-            var found = false;
-            foreach (var group in GetVisualStateGroups(visualElement))
-            {
-                if (group.States.FirstOrDefault(s => s.Name == name) is { } state)
-                {
-                    group.CurrentState = state;
-                    found = true;
-                }
-            }
-            return found;
-        }
     }
 
     /// <summary>The visual state groups of an element.</summary>
@@ -331,9 +313,6 @@ namespace Microsoft.Maui.Controls
 
         /// <summary>The states.</summary>
         public IList<VisualState> States { get; } = [];
-
-        /// <summary>The state the element is in.</summary>
-        public VisualState CurrentState { get; internal set; }
     }
 
     /// <summary>A named visual state and its setters.</summary>

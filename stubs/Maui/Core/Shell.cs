@@ -451,54 +451,12 @@ public class Shell : Page
         return Task.CompletedTask;
     }
 
-    /// <summary>Whether the nav bar is shown on <paramref name="obj"/>.</summary>
-    public static bool GetNavBarIsVisible(BindableObject obj) => (bool)obj.GetValue(NavBarIsVisibleProperty);
-    /// <summary>Shows or hides the nav bar on <paramref name="obj"/>.</summary>
-    public static void SetNavBarIsVisible(BindableObject obj, bool value) => obj.SetValue(NavBarIsVisibleProperty, value);
-    /// <summary>The view shown as the title of <paramref name="obj"/>.</summary>
-    public static View GetTitleView(BindableObject obj) => (View)obj.GetValue(TitleViewProperty);
     /// <summary>Sets the view shown as the title of <paramref name="obj"/>.</summary>
     public static void SetTitleView(BindableObject obj, View value) => obj.SetValue(TitleViewProperty, value);
     /// <summary>The back button behavior of <paramref name="obj"/>.</summary>
     public static BackButtonBehavior GetBackButtonBehavior(BindableObject obj) => (BackButtonBehavior)obj.GetValue(BackButtonBehaviorProperty);
     /// <summary>Sets the back button behavior of <paramref name="obj"/>.</summary>
     public static void SetBackButtonBehavior(BindableObject obj, BackButtonBehavior behavior) => obj.SetValue(BackButtonBehaviorProperty, behavior);
-    /// <summary>The shell background colour set on <paramref name="obj"/>.</summary>
-    public static Color GetBackgroundColor(BindableObject obj) => (Color)obj.GetValue(BackgroundColorProperty);
-    /// <summary>Sets the shell background colour on <paramref name="obj"/>.</summary>
-    public static void SetBackgroundColor(BindableObject obj, Color value) => obj.SetValue(BackgroundColorProperty, value);
-    /// <summary>The shell foreground colour set on <paramref name="obj"/>.</summary>
-    public static Color GetForegroundColor(BindableObject obj) => (Color)obj.GetValue(ForegroundColorProperty);
-    /// <summary>Sets the shell foreground colour on <paramref name="obj"/>.</summary>
-    public static void SetForegroundColor(BindableObject obj, Color value) => obj.SetValue(ForegroundColorProperty, value);
-    /// <summary>The title colour set on <paramref name="obj"/>.</summary>
-    public static Color GetTitleColor(BindableObject obj) => (Color)obj.GetValue(TitleColorProperty);
-    /// <summary>Sets the title colour on <paramref name="obj"/>.</summary>
-    public static void SetTitleColor(BindableObject obj, Color value) => obj.SetValue(TitleColorProperty, value);
-    /// <summary>The disabled colour set on <paramref name="obj"/>.</summary>
-    public static Color GetDisabledColor(BindableObject obj) => (Color)obj.GetValue(DisabledColorProperty);
-    /// <summary>Sets the disabled colour on <paramref name="obj"/>.</summary>
-    public static void SetDisabledColor(BindableObject obj, Color value) => obj.SetValue(DisabledColorProperty, value);
-    /// <summary>The unselected colour set on <paramref name="obj"/>.</summary>
-    public static Color GetUnselectedColor(BindableObject obj) => (Color)obj.GetValue(UnselectedColorProperty);
-    /// <summary>Sets the unselected colour on <paramref name="obj"/>.</summary>
-    public static void SetUnselectedColor(BindableObject obj, Color value) => obj.SetValue(UnselectedColorProperty, value);
-    /// <summary>The tab bar background colour set on <paramref name="obj"/>.</summary>
-    public static Color GetTabBarBackgroundColor(BindableObject obj) => (Color)obj.GetValue(TabBarBackgroundColorProperty);
-    /// <summary>Sets the tab bar background colour on <paramref name="obj"/>.</summary>
-    public static void SetTabBarBackgroundColor(BindableObject obj, Color value) => obj.SetValue(TabBarBackgroundColorProperty, value);
-    /// <summary>The tab bar foreground colour set on <paramref name="obj"/>.</summary>
-    public static Color GetTabBarForegroundColor(BindableObject obj) => (Color)obj.GetValue(TabBarForegroundColorProperty);
-    /// <summary>Sets the tab bar foreground colour on <paramref name="obj"/>.</summary>
-    public static void SetTabBarForegroundColor(BindableObject obj, Color value) => obj.SetValue(TabBarForegroundColorProperty, value);
-    /// <summary>The tab bar unselected colour set on <paramref name="obj"/>.</summary>
-    public static Color GetTabBarUnselectedColor(BindableObject obj) => (Color)obj.GetValue(TabBarUnselectedColorProperty);
-    /// <summary>Sets the tab bar unselected colour on <paramref name="obj"/>.</summary>
-    public static void SetTabBarUnselectedColor(BindableObject obj, Color value) => obj.SetValue(TabBarUnselectedColorProperty, value);
-    /// <summary>The tab bar title colour set on <paramref name="obj"/>.</summary>
-    public static Color GetTabBarTitleColor(BindableObject obj) => (Color)obj.GetValue(TabBarTitleColorProperty);
-    /// <summary>Sets the tab bar title colour on <paramref name="obj"/>.</summary>
-    public static void SetTabBarTitleColor(BindableObject obj, Color value) => obj.SetValue(TabBarTitleColorProperty, value);
 
     /// <summary>Shows the current page when the shell is shown.</summary>
     protected override void OnAppearing()
@@ -522,11 +480,6 @@ public class Shell : Page
     {
         if (stack.Top is { } page && page.SendBackButtonPressed())
             return true;
-        if (stack.ModalStack.Count > 0)
-        {
-            stack.PopModalAsync();
-            return true;
-        }
         if (stack.NavigationStack.Count > 1)
         {
             stack.PopAsync();

@@ -122,26 +122,10 @@ namespace Microsoft.Maui
 
 namespace Microsoft.Maui.Layouts
 {
-    /// <summary>Which parts of an absolute layout's child bounds are proportional to the layout's size.</summary>
-    [Flags]
+    /// <summary>Which parts of an absolute layout's child bounds are proportional to the layout's size: no value is used;
+    /// the type keeps the namespace that three viewer files name in a using.</summary>
     public enum AbsoluteLayoutFlags
     {
-        /// <summary>All absolute.</summary>
-        None = 0,
-        /// <summary>X proportional.</summary>
-        XProportional = 1,
-        /// <summary>Y proportional.</summary>
-        YProportional = 2,
-        /// <summary>Width proportional.</summary>
-        WidthProportional = 4,
-        /// <summary>Height proportional.</summary>
-        HeightProportional = 8,
-        /// <summary>X and Y proportional.</summary>
-        PositionProportional = 3,
-        /// <summary>Width and height proportional.</summary>
-        SizeProportional = 12,
-        /// <summary>All proportional.</summary>
-        All = ~0,
     }
 }
 
