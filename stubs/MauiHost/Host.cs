@@ -486,7 +486,8 @@ public sealed class Host : IDisposable
 
     /// <summary>The visible element of the screen named <paramref name="name"/> (x:Name), else the one whose text,
     /// placeholder, title or image is <paramref name="name"/>, else the first after the element showing <paramref name="name"/>
-    /// (a field after its label), else the one showing it in part; among those <paramref name="fits"/> (or their ancestors).</summary>
+    /// (a field after its label), else the one showing it in part, else the first of that type; among those
+    /// <paramref name="fits"/> (or their ancestors).</summary>
     Element Find(string name, Func<Element, bool> fits)
     {
         if (string.IsNullOrEmpty(name))
@@ -507,7 +508,8 @@ public sealed class Host : IDisposable
             var label = all.FindIndex(e => OwnTexts(e).Any(t => Matches(t, name)));
             match = Showing(t => Matches(t, name))
                 ?? (label < 0 ? null : all.Skip(label + 1).FirstOrDefault(fits))
-                ?? Showing(t => t.Contains(name, StringComparison.OrdinalIgnoreCase));
+                ?? Showing(t => t.Contains(name, StringComparison.OrdinalIgnoreCase))
+                ?? all.FirstOrDefault(e => e.GetType().Name == name && fits(e));
         }
         return match ?? throw new HostException(byName.Count > 0
             ? $"{name} is a {byName[0].GetType().Name}, which this command does not act on"
@@ -558,10 +560,10 @@ public sealed class Host : IDisposable
         }
     }
 
-    /// <summary>The colour an unnamed tappable view without text (or with an icon glyph only) shows, e.g. "#FF0000" for a
-    /// palette's colour cell; else null.</summary>
+    /// <summary>The colour an unnamed tappable view without text (or with an icon glyph only) or image shows, e.g. "#FF0000"
+    /// for a palette's colour cell; else null.</summary>
     static string Colour(Element element) =>
-        NameOf(element) == null && (TapRecognizers(element).Any() || HasMethod(element, "SendClicked")) && element is VisualElement { BackgroundColor: { } colour }
+        NameOf(element) == null && (TapRecognizers(element).Any() || HasMethod(element, "SendClicked")) && element is VisualElement { BackgroundColor: { } colour } and not ImageButton
             && !IsText(element.GetType().GetProperty("Text")?.GetValue(element) as string) ? colour.ToArgbHex() : null;
 
     /// <summary>Whether <paramref name="text"/> is readable text, not empty or icon glyphs (private use characters) only.</summary>

@@ -52,8 +52,9 @@ public abstract class PdfFont
 /// (this machine has no Helvetica: PdfSharpCore would take the first font it finds, DejaVu Serif Bold, for every style).</summary>
 public class PdfStandardFont : PdfFont
 {
-    /// <summary>The installed sans face (fonts-dejavu-core) that stands for the standard font families.</summary>
-    const string SansFace = "DejaVu Sans";
+    /// <summary>The installed sans face that stands for the standard font families: DejaVu Sans Condensed (fonts-dejavu-extra),
+    /// whose widths are Helvetica's within a few percent, so a line takes the room the app's layout gave it.</summary>
+    const string SansFace = "DejaVu Sans Condensed";
 
     /// <summary>Makes a font of a family, size and style.</summary>
     public PdfStandardFont(PdfFontFamily fontFamily, float size, PdfFontStyle style)

@@ -75,6 +75,17 @@ public class DocumentOutputTests
     }
 
     [Fact]
+    public void CvSignedOnThePadHoldsTheSignature()
+    {
+        using var phone = new TestPhone();
+        phone.Run("back", "go AddPersonalDataCvPage", "tap TbItemSettingsCV", $"check \"{Code.Cv.Resx.AppResourceCv.SettingsPageSwitchLabelSign}\" on", "back",
+            "draw signaturePad 10,60 70,100 140,20", "tap ButtonAcceptChanges");
+
+        using var pdf = UglyToad.PdfPig.PdfDocument.Open(Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "*.pdf").Single());
+        Assert.Single(pdf.GetPage(1).GetImages());
+    }
+
+    [Fact]
     public void CvBranchMovesWithItsEntries()
     {
         LogicTestData.FirstStart();

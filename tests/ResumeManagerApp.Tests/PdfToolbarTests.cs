@@ -1,4 +1,3 @@
-using System.Reflection;
 using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
@@ -165,12 +164,12 @@ public class PdfToolbarTests
         Tap(editToolbar, "TextSize");
         var slider = Descendants(viewer.SliderToolbarViewMobile!.FixedToolbarView).OfType<SfSlider>().Single();
         Assert.Equal(settings.FontSize, slider.Value);
-        Slide(slider, 14);
+        slider.Drag(14);
         Assert.Equal(14f, settings.FontSize);
 
         Tap(editToolbar, "Thickness");
         Assert.Equal(settings.BorderWidth, slider.Value);
-        Slide(slider, 5);
+        slider.Drag(5);
         Assert.Equal(5f, settings.BorderWidth);
     }
 
@@ -192,13 +191,4 @@ public class PdfToolbarTests
 
     static IEnumerable<Element> Descendants(Element element) =>
         element.LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
-
-    /// <summary>Slides <paramref name="slider"/> to <paramref name="value"/> and lifts the finger; the stand-in slider has no
-    /// finger, so its ValueChangeEnd is raised here.</summary>
-    static void Slide(SfSlider slider, double value)
-    {
-        slider.Value = value;
-        var valueChangeEnd = (EventHandler<EventArgs>?)typeof(SfSlider).GetField(nameof(SfSlider.ValueChangeEnd), BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(slider);
-        valueChangeEnd?.Invoke(slider, EventArgs.Empty);
-    }
 }
