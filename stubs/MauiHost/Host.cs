@@ -364,7 +364,7 @@ public sealed class Host : IDisposable
         listener.OnTouch(new(0, PointerActions.Pressed, points[0]));
         if (hold > TimeSpan.Zero)
             context.Pump(hold, hold);
-        foreach (var point in points[1..^1])
+        foreach (var point in points.Skip(1).SkipLast(1))
             listener.OnTouch(new(0, PointerActions.Moved, point));
         listener.OnTouch(new(0, PointerActions.Released, points[^1]));
     }
