@@ -128,13 +128,11 @@ public sealed class Host : IDisposable
 
     // ---------------------------------------------------------------- the screen
 
-    /// <summary>The page shown: the top modal page of the shell or navigation page, else its current page.</summary>
+    /// <summary>The page shown: the current page of the shell or navigation page.</summary>
     Page CurrentPage()
     {
         var main = Application.MainPage;
         var navigation = main?.Navigation;
-        if (navigation?.ModalStack.Count > 0)
-            return navigation.ModalStack[^1];
         return main switch
         {
             Shell shell => shell.CurrentPage,
@@ -153,7 +151,7 @@ public sealed class Host : IDisposable
     {
         if (PageAlert.Current is { } alert)
         {
-            output.WriteLine($"== {alert.Kind}: {alert.Title}");
+            output.WriteLine($"== Alert: {alert.Title}");
             if (!string.IsNullOrEmpty(alert.Message))
                 output.WriteLine(alert.Message);
             output.WriteLine($"choices: {string.Join(" | ", alert.Choices)}");
@@ -366,7 +364,7 @@ public sealed class Host : IDisposable
         listener.OnTouch(new(0, PointerActions.Pressed, points[0]));
         if (hold > TimeSpan.Zero)
             context.Pump(hold, hold);
-        foreach (var point in points[1..^1])
+        foreach (var point in points.Skip(1).SkipLast(1))
             listener.OnTouch(new(0, PointerActions.Moved, point));
         listener.OnTouch(new(0, PointerActions.Released, points[^1]));
     }
@@ -462,7 +460,7 @@ public sealed class Host : IDisposable
     {
         if (PageAlert.Current is { } alert)
         {
-            alert.Answer(alert.Cancel ?? alert.Accept);
+            alert.Answer(alert.Cancel);
             return;
         }
         if (Syncfusion.Maui.Popup.SfPopup.OpenPopups.LastOrDefault() is { } popup)
@@ -488,7 +486,8 @@ public sealed class Host : IDisposable
 
     /// <summary>The visible element of the screen named <paramref name="name"/> (x:Name), else the one whose text,
     /// placeholder, title or image is <paramref name="name"/>, else the first after the element showing <paramref name="name"/>
-    /// (a field after its label), else the one showing it in part; among those <paramref name="fits"/> (or their ancestors).</summary>
+    /// (a field after its label), else the one showing it in part, else the first of that type; among those
+    /// <paramref name="fits"/> (or their ancestors).</summary>
     Element Find(string name, Func<Element, bool> fits)
     {
         if (string.IsNullOrEmpty(name))
@@ -509,7 +508,8 @@ public sealed class Host : IDisposable
             var label = all.FindIndex(e => OwnTexts(e).Any(t => Matches(t, name)));
             match = Showing(t => Matches(t, name))
                 ?? (label < 0 ? null : all.Skip(label + 1).FirstOrDefault(fits))
-                ?? Showing(t => t.Contains(name, StringComparison.OrdinalIgnoreCase));
+                ?? Showing(t => t.Contains(name, StringComparison.OrdinalIgnoreCase))
+                ?? all.FirstOrDefault(e => e.GetType().Name == name && fits(e));
         }
         return match ?? throw new HostException(byName.Count > 0
             ? $"{name} is a {byName[0].GetType().Name}, which this command does not act on"
@@ -560,10 +560,10 @@ public sealed class Host : IDisposable
         }
     }
 
-    /// <summary>The colour an unnamed tappable view without text (or with an icon glyph only) shows, e.g. "#FF0000" for a
-    /// palette's colour cell; else null.</summary>
+    /// <summary>The colour an unnamed tappable view without text (or with an icon glyph only) or image shows, e.g. "#FF0000"
+    /// for a palette's colour cell; else null.</summary>
     static string Colour(Element element) =>
-        NameOf(element) == null && (TapRecognizers(element).Any() || HasMethod(element, "SendClicked")) && element is VisualElement { BackgroundColor: { } colour }
+        NameOf(element) == null && (TapRecognizers(element).Any() || HasMethod(element, "SendClicked")) && element is VisualElement { BackgroundColor: { } colour } and not ImageButton
             && !IsText(element.GetType().GetProperty("Text")?.GetValue(element) as string) ? colour.ToArgbHex() : null;
 
     /// <summary>Whether <paramref name="text"/> is readable text, not empty or icon glyphs (private use characters) only.</summary>
