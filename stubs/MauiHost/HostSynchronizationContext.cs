@@ -42,15 +42,19 @@ public sealed class HostSynchronizationContext : SynchronizationContext
     /// <inheritdoc/>
     public override SynchronizationContext CreateCopy() => this;
 
-    /// <summary>Runs queued work until none came for <paramref name="idle"/> (work done on other threads may still post back),
-    /// or until <paramref name="limit"/> passed.</summary>
+    /// <summary>Runs queued work until none came for <paramref name="idle"/> and no work waits for a thread of the pool (work
+    /// done on other threads may still post back), or until <paramref name="limit"/> passed.</summary>
     public void Pump(TimeSpan idle, TimeSpan limit)
     {
         var end = DateTime.UtcNow + limit;
         while (DateTime.UtcNow < end)
         {
             if (!queue.TryTake(out var work, idle))
+            {
+                if (ThreadPool.PendingWorkItemCount > 0)
+                    continue; // work the app handed to other threads (Task.Factory.StartNew) has not started yet
                 return;
+            }
             try
             {
                 work.Callback(work.State);

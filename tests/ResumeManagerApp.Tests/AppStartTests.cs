@@ -38,6 +38,10 @@ internal sealed class TestPhone : IDisposable
         App.firstAppStartViewDisplayed = false;
         typeof(ResumesPage).GetField("ratingAsked", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, false);
         MopupService.Instance.PopAllAsync();
+        foreach (var popup in Syncfusion.Maui.Popup.SfPopup.OpenPopups.ToList())
+        {
+            popup.Dismiss();
+        }
 
         var context = new HostSynchronizationContext();
         SynchronizationContext.SetSynchronizationContext(context);
