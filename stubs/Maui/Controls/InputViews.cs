@@ -105,6 +105,9 @@ public class Entry : InputView
     /// <summary>Horizontal place of the text.</summary>
     public TextAlignment HorizontalTextAlignment { get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty); set => SetValue(HorizontalTextAlignmentProperty, value); }
 
+    /// <summary>Where the cursor stands in the text.</summary>
+    public int CursorPosition { get; set; }
+
     /// <summary>Raised when the user finishes the input with the return key.</summary>
     public event EventHandler Completed;
 

@@ -17,7 +17,4 @@ public class PlatformTouchListener
 
     /// <summary>Starts listening to <paramref name="view"/>.</summary>
     public void RegisterTouchEvent(IView view) => View = view;
-
-    /// <summary>Passes one touch of the view to <see cref="Listener"/> (the host plays the finger).</summary>
-    public void OnTouch(PointerEventArgs e) => Listener?.OnTouch(e);
 }

@@ -31,6 +31,7 @@ public partial class SettingsPage : ContentPage
     {
         IsEntryFocused = true;
         EntryOld = (sender as Entry).Text;
+        (sender as Entry).CursorPosition = EntryOld?.Length ?? 0;
     }
 
     private void Entry_Unfocused(object sender, FocusEventArgs e)
