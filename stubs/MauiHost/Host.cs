@@ -219,7 +219,7 @@ public sealed class Host : IDisposable
         if (string.IsNullOrEmpty(text) && type.GetProperty("FormattedText")?.GetValue(element) is { } formatted)
             text = string.Concat(((IEnumerable)formatted.GetType().GetProperty("Spans")!.GetValue(formatted)!).Cast<object>().Select(s => s.GetType().GetProperty("Text")?.GetValue(s)));
         if (IsText(text))
-            parts.Add($"\"{text}\"");
+            parts.Add(element is Entry { IsPassword: true } ? $"\"{new string('•', text.Length)}\"" : $"\"{text}\"");
         else if (Get("Placeholder") is { Length: > 0 } placeholder)
             parts.Add($"(empty; placeholder \"{placeholder}\")");
         else if (Get("Hint") is { Length: > 0 } hint)
