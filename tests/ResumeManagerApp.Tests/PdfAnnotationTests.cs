@@ -1,8 +1,4 @@
 using Syncfusion.Maui.PdfViewer;
-using UglyToad.PdfPig.Content;
-using UglyToad.PdfPig.Core;
-using UglyToad.PdfPig.Fonts.Standard14Fonts;
-using UglyToad.PdfPig.Writer;
 
 namespace ResumeManagerApp.Tests;
 
@@ -13,12 +9,8 @@ public class PdfAnnotationTests
     /// <summary>Opens the app's viewer on a two-page letter; returns the viewer.</summary>
     static CalvaRo OpenViewer(TestPhone phone)
     {
-        var builder = new PdfDocumentBuilder();
-        var font = builder.AddStandard14Font(Standard14Font.Helvetica);
-        foreach (var text in new[] { "Dear Sir, beta test", "Beta version" })
-            builder.AddPage(PageSize.A4).AddText(text, 12, new PdfPoint(50, 700), font);
         var path = Path.Combine(TestSetup.DataRoot, $"letter-{Guid.NewGuid():N}.pdf");
-        File.WriteAllBytes(path, builder.Build());
+        File.WriteAllBytes(path, PdfViewerTests.MakePdf("Dear Sir, beta test", "Beta version"));
         phone.Run("back", "go PdfViewerPage?filePath=" + path);
         return phone.CurrentPage.FindByName<CalvaRo>("PdfViewer");
     }

@@ -3,10 +3,6 @@ using Syncfusion.Maui.Core;
 using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
 using Syncfusion.Maui.Sliders;
-using UglyToad.PdfPig.Content;
-using UglyToad.PdfPig.Core;
-using UglyToad.PdfPig.Fonts.Standard14Fonts;
-using UglyToad.PdfPig.Writer;
 
 namespace ResumeManagerApp.Tests;
 
@@ -20,18 +16,8 @@ public class PdfToolbarTests
         SynchronizationContext.SetSynchronizationContext(null);
         var viewer = new CalvaRo();
         viewer.InitializeToolbars(isDesktop);
-        viewer.DocumentSource = new MemoryStream(Pdf("Dear Sir, beta test", "Beta version", "A BETA release"));
+        viewer.DocumentSource = new MemoryStream(PdfViewerTests.MakePdf("Dear Sir, beta test", "Beta version", "A BETA release"));
         return viewer;
-    }
-
-    /// <summary>A PDF with one line of text on each page.</summary>
-    static byte[] Pdf(params string[] pageTexts)
-    {
-        var builder = new PdfDocumentBuilder();
-        var font = builder.AddStandard14Font(Standard14Font.Helvetica);
-        foreach (var text in pageTexts)
-            builder.AddPage(PageSize.A4).AddText(text, 12, new PdfPoint(50, 700), font);
-        return builder.Build();
     }
 
     static Toolbar Toolbar(CalvaRo viewer, string name) => viewer.Toolbars.GetByName(name) ?? throw new InvalidOperationException(name);
@@ -97,7 +83,7 @@ public class PdfToolbarTests
 
         Tap(Toolbar(viewer, "TopToolbar"), "PageSettings");
         Tap(Toolbar(viewer, "PageSettingsToolbar"), "PageByPage");
-        viewer.DocumentSource = new MemoryStream(Pdf("another", "document"));
+        viewer.DocumentSource = new MemoryStream(PdfViewerTests.MakePdf("another", "document"));
         Assert.Equal(1, viewer.SinglePageViewContainer.Pages[1]!.PresentedContent!.PageNumber);
     }
 

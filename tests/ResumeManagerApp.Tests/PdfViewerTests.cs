@@ -10,16 +10,16 @@ namespace ResumeManagerApp.Tests;
 public class PdfViewerTests
 {
     /// <summary>A PDF with one line of text on each page.</summary>
-    static MemoryStream MakePdf(params string[] pageTexts)
+    internal static byte[] MakePdf(params string[] pageTexts)
     {
         var builder = new PdfDocumentBuilder();
         var font = builder.AddStandard14Font(Standard14Font.Helvetica);
         foreach (var text in pageTexts)
             builder.AddPage(PageSize.A4).AddText(text, 12, new PdfPoint(50, 700), font);
-        return new MemoryStream(builder.Build());
+        return builder.Build();
     }
 
-    static CalvaRo OpenViewer() => new() { DocumentSource = MakePdf("Cover Letter for the job", "Dear Sir, this letter is short", "Regards LETTER END") };
+    static CalvaRo OpenViewer() => new() { DocumentSource = new MemoryStream(MakePdf("Cover Letter for the job", "Dear Sir, this letter is short", "Regards LETTER END")) };
 
     [Fact]
     public void OpeningADocumentShowsPageOneOfN()
