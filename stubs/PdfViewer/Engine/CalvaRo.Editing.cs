@@ -201,9 +201,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// </summary>
         void RecordSelectedChanges()
         {
-            if (SelectedAnnotation is not { } annotation || selectedValues is not { } before || annotation.HasValuesOf(before))
+            if (!HasSelectedChanges())
                 return;
-            var after = annotation.Clone();
+            var (annotation, before, after) = (SelectedAnnotation!, selectedValues!, SelectedAnnotation!.Clone());
             undoStack.Add((() => annotation.CopyFrom(before), () => annotation.CopyFrom(after)));
             redoStack.Clear();
             selectedValues = after;
