@@ -1,5 +1,6 @@
 // Stand-in for CommunityToolkit.Maui.Views.Expander and CommunityToolkit.Maui.Core.ExpandedChangedEventArgs: a header
-// that, tapped, shows or hides the content below it, raising ExpandedChanged.
+// that, tapped, shows or hides the content below it, raising ExpandedChanged. The header sits in a frame that takes the
+// tap, so a header view with a tap handler of its own takes the touch first, as on a phone.
 namespace CommunityToolkit.Maui.Core
 {
     /// <summary>Data of <see cref="Views.Expander.ExpandedChanged"/>.</summary>
@@ -23,7 +24,7 @@ namespace CommunityToolkit.Maui.Views
     {
         /// <summary>Bindable property of <see cref="Header"/>.</summary>
         public static readonly BindableProperty HeaderProperty = BindableProperty.Create(nameof(Header), typeof(IView), typeof(Expander), null,
-            propertyChanged: (b, o, n) => ((Expander)b).OnHeaderChanged((View)o, (View)n));
+            propertyChanged: (b, o, n) => ((Expander)b).OnHeaderChanged((View)n));
 
         /// <summary>Bindable property of <see cref="Content"/>.</summary>
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(IView), typeof(Expander), null,
@@ -33,10 +34,15 @@ namespace CommunityToolkit.Maui.Views
         public static readonly BindableProperty IsExpandedProperty = BindableProperty.Create(nameof(IsExpanded), typeof(bool), typeof(Expander), false, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => ((Expander)b).OnIsExpandedChanged((bool)n));
 
-        readonly TapGestureRecognizer headerTap = new();
+        readonly ContentView headerFrame = new();
 
         /// <summary>Creates a collapsed expander.</summary>
-        public Expander() => headerTap.Tapped += (_, _) => IsExpanded = !IsExpanded;
+        public Expander()
+        {
+            var headerTap = new TapGestureRecognizer();
+            headerTap.Tapped += (_, _) => IsExpanded = !IsExpanded;
+            headerFrame.GestureRecognizers.Add(headerTap);
+        }
 
         /// <summary>The always visible header; tapping it toggles <see cref="IsExpanded"/>.</summary>
         public IView Header
@@ -62,10 +68,9 @@ namespace CommunityToolkit.Maui.Views
         /// <summary>Raised when <see cref="IsExpanded"/> changed.</summary>
         public event EventHandler<ExpandedChangedEventArgs> ExpandedChanged;
 
-        void OnHeaderChanged(View oldHeader, View newHeader)
+        void OnHeaderChanged(View newHeader)
         {
-            oldHeader?.GestureRecognizers.Remove(headerTap);
-            newHeader?.GestureRecognizers.Add(headerTap);
+            headerFrame.Content = newHeader;
             Arrange();
         }
 
@@ -79,7 +84,7 @@ namespace CommunityToolkit.Maui.Views
         {
             Clear();
             if (Header != null)
-                Add(Header);
+                Add(headerFrame);
             if (IsExpanded && Content != null)
                 Add(Content);
         }

@@ -394,11 +394,10 @@ public sealed class Host : IDisposable
         var (name, wanted) = Split(rest);
         var target = Find(name, e => e is Picker || e.GetType().GetProperty("ItemsSource") != null);
         var items = Items(target) ?? throw new HostException($"{target.GetType().Name} holds no list");
-        var index = items.FindIndex(i => string.Equals(i, wanted, StringComparison.OrdinalIgnoreCase));
+        var index = int.TryParse(wanted, out var number) && number >= 0 && number < items.Count ? number
+            : items.FindIndex(i => string.Equals(i, wanted, StringComparison.OrdinalIgnoreCase));
         if (index < 0)
             index = items.FindIndex(i => i.Contains(wanted, StringComparison.OrdinalIgnoreCase));
-        if (index < 0 && int.TryParse(wanted, out var number) && number >= 0 && number < items.Count)
-            index = number;
         if (index < 0)
             throw new HostException($"\"{wanted}\" is none of: {string.Join(" | ", items)}");
         if (target is Picker picker)
@@ -440,8 +439,7 @@ public sealed class Host : IDisposable
         var (name, text) = Split(rest);
         if (!DateTime.TryParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date))
             throw new HostException("date NAME YYYY-MM-DD");
-        var target = Find(name, e => e.GetType().GetProperty("Date") is { CanWrite: true });
-        target.GetType().GetProperty("Date")!.SetValue(target, date);
+        ((DatePicker)Find(name, e => e is DatePicker)).Date = date;
     }
 
     void Answer(string text)

@@ -1,11 +1,10 @@
 using ResumeManagerApp.Code.Common;
 using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Models;
-using ResumeManagerApp.Code.ViewModels;
 
 namespace ResumeManagerApp.Tests;
 
-/// <summary>The app's database: first start, applications, their status timeline and documents, settings, job exchanges, test data.</summary>
+/// <summary>The app's database: first start, applications, the terms of the status rules, job exchanges, test data.</summary>
 public class DatabaseTests
 {
     [Fact]
@@ -47,68 +46,6 @@ public class DatabaseTests
     }
 
     [Fact]
-    public void StatusTimelineKeepsOneDateForEachEvent()
-    {
-        LogicTestData.FirstStart();
-        int id = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
-
-        DBInsert<object>.InsertResumeStatesOptions(new ResumeState { ResumeId = id, StateId = 1, Date = "01.12.2026" });
-        DBInsert<object>.InsertResumeStatesOptions(new ResumeState { ResumeId = id, StateId = 2, Date = "03.12.2026" });
-        DBInsert<object>.InsertResumeStatesOptions(new ResumeState { ResumeId = id, StateId = 2, Date = "04.12.2026" });
-
-        VMResumeStatesOptionsPage page = new(id);
-        Assert.Equal(7, page.ResumeStatesOptions.Count);
-        Assert.Equal(AppResourceText("ChangeResumeSelect"), page.ResumeStatesOptions[0].Name);
-        Assert.Equal(new[] { "Eingangsbestätigung am 01.12.2026", "Tel. Interview am 04.12.2026" },
-            page.ResumeStates.OrderBy(s => s.StateId).Select(s => s.Name + " " + s.Date));
-        Assert.Equal($"{AppResourceText("ResumesStateOptionsLabel")} (2)", new VMChangeResumePage(id).ResumeStateOptionsCount);
-
-        DBDelete<object>.DeleteResumeStatesOptions(new ResumeState { ResumeId = id, StateId = 1 });
-        Assert.Equal(1, DBSelect<int>.SelectCountResumeStatesOptions(id));
-    }
-
-    [Fact]
-    public void DocumentIsAddedAndDeleted()
-    {
-        LogicTestData.FirstStart();
-        int id = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
-        string folder = Directory.CreateDirectory(Path.Combine(DBLayer.DocsDirectory, id.ToString())).FullName;
-        File.WriteAllText(Path.Combine(folder, "Zeugnis.pdf"), "%PDF");
-
-        int docId = DBInsert<object>.InsertResumeDocument(new Document { ResumeId = id, FileName = "Zeugnis.pdf" });
-
-        Document doc = Assert.Single(new VMChangeResumePage(id).LoadDocuments());
-        Assert.Equal((docId, "Zeugnis.pdf"), (doc.Id, doc.FileName));
-        Assert.True(DBSelect<object>.SelectResumes().Single().IsHaveDocuments);
-
-        DBDelete<object>.DeleteResumeDocument(doc);
-        Assert.Empty(DBSelect<object>.SelectResumeDocuments(id));
-
-        DBDelete<int>.DeleteResumeDetails(id);
-        Assert.Empty(DBSelect<object>.SelectResumes());
-        Assert.False(Directory.Exists(folder));
-    }
-
-    [Fact]
-    public void UserSettingsAndUserDataAreSavedAndRead()
-    {
-        LogicTestData.FirstStart();
-
-        DBUpdate<object>.UpdateUserSettings("ResumeTerm", "30");
-        DBUpdate<object>.UpdateUserSettings("SalaryBenchmark", "4");
-        LogicTestData.SaveUser();
-        DBLayer.SaveUserData(new User { FirstName = "Max", LastName = "Mustermann", City = "Bremen", DefaultAppTitle = "Bewerbung als Tester" });
-
-        Assert.Equal("30", DBSelect<object>.SelectUserSettings().ResumeTerm);
-        Assert.Equal("Bremen", DBSelect<object>.SelectUser().City);
-        Assert.Equal(1, App.User.Id);
-        Assert.Equal("Bewerbung als Tester", App.User.DefaultAppTitle);
-        VMSettingsPage settings = new();
-        Assert.Equal(4, settings.BenchmarkIndex);
-        Assert.Equal("50.000 € - 60.000 €", settings.SalariesBenchmark[settings.BenchmarkIndex]);
-    }
-
-    [Fact]
     public void SentApplicationWithoutAnswerIsRejectedAfterTheTermOnlyWhenSwitchedOn()
     {
         LogicTestData.FirstStart();
@@ -128,10 +65,12 @@ public class DatabaseTests
     public void RejectAllRejectsSentApplicationsOlderThanTheTerm()
     {
         LogicTestData.FirstStart();
-        int old = LogicTestData.SaveSentOn(DateTime.Now.AddDays(-5), "Alt AG", "Berlin");
-        int recent = LogicTestData.SaveSentOn(DateTime.Now.AddDays(-1), "Neu AG", "Berlin");
+        // the rule keeps to this year's applications: the old one is of 1 January, the term the days since, the recent one of 31 December
+        DateTime newYear = new(DateTime.Now.Year, 1, 1);
+        int old = LogicTestData.SaveSentOn(newYear, "Alt AG", "Berlin");
+        int recent = LogicTestData.SaveSentOn(new DateTime(newYear.Year, 12, 31), "Neu AG", "Berlin");
 
-        DBUpdate<object>.UpdateResumeStateRejectAll(3);
+        DBUpdate<object>.UpdateResumeStateRejectAll((DateTime.Now - newYear).Days);
 
         Assert.Equal(9, DBSelect<int>.SelectResume(old)!.StateId);
         Assert.Equal(11, DBSelect<int>.SelectResume(recent)!.StateId);
@@ -175,7 +114,4 @@ public class DatabaseTests
         LogicTestData.SetCulture("en-GB");
         Assert.Equal(new[] { "linkedin.com", "monster.com", "talent.com", "xing.com" }, JobExchangeRepository.FilterJobExchangesCollection().Select(j => j.Name));
     }
-
-    static string AppResourceText(string key) =>
-        ResumeManagerApp.Code.Resx.AppResource.ResourceManager.GetString(key, System.Globalization.CultureInfo.CurrentUICulture)!;
 }

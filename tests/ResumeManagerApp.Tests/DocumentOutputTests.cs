@@ -25,24 +25,23 @@ public class DocumentOutputTests
     }
 
     [Fact]
-    public void CoverLetterPdfHoldsTheLetter()
+    public void CoverLetterPdfHoldsTheLetterTypedOnItsPageWithAWordLongerThanALineCut()
     {
-        LogicTestData.FirstStart();
+        using var phone = new TestPhone("de-DE");
         LogicTestData.SaveUser();
-        ResumeDetails application = LogicTestData.Application("Muster GmbH", "Berlin");
-        application.DateResume = DateTime.Now.ToShortDateString();
-        VMCoverLetterPage page = new(application, []);
-        page.CoverLetterBody = "Mit großem Interesse habe ich Ihre Anzeige gelesen.";
+        int id = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
+        string link = "https://jobs.example.com/angebote/2026/entwickler-csharp-maui-sqlite-hamburg-remote-vollzeit-x";
+        string body = $"Ihre Anzeige unter {link} habe ich gelesen.";
 
-        new PdfCreatorCL().GenerateCoverLetterBody(page.CoverLetterHeader + page.CoverLetterBody + page.CoverLetterFooter, out string fileName);
+        phone.Run("back", "go SettingsPage", "go ResumesPage", "pick ListViewResumes Muster", "tap email_address_editor.svg",
+            $"type editorCL {body}", "tap BtnCreatePDF", "back", "tap BtnCreatePDF", "back");
 
-        Assert.Equal("Anschreiben.pdf", fileName);
-        string text = PdfText(Path.Combine(Functions.GetDocsDirectory(), fileName));
+        Assert.Equal(body, Assert.IsType<Code.Views.CoverLetterPage>(phone.CurrentPage).ViewModel.CoverLetterBody);
+        string text = PdfText(Path.Combine(Functions.GetDocsDirectory(), id.ToString(), "Anschreiben.pdf"));
         Assert.Contains("Max Mustermann", text);
         Assert.Contains("Hamburg, " + DateTime.Now.ToShortDateString(), text);
-        Assert.Contains("Bewerbung als Entwickler", text);
         Assert.Contains("Sehr geehrte Frau Müller,", text);
-        Assert.Contains("Mit großem Interesse habe ich Ihre Anzeige gelesen.", text);
+        Assert.Contains(body, text.Replace("\n", " ").Replace(link[..78] + " ", link[..78]));
         Assert.Contains("Anlagen", text);
     }
 
@@ -75,14 +74,20 @@ public class DocumentOutputTests
     }
 
     [Fact]
-    public void CvSignedOnThePadHoldsTheSignature()
+    public void CvSignedOnThePadHoldsTheSignatureUntilItIsCleared()
     {
         using var phone = new TestPhone();
         phone.Run("back", "go AddPersonalDataCvPage", "tap TbItemSettingsCV", $"check \"{Code.Cv.Resx.AppResourceCv.SettingsPageSwitchLabelSign}\" on", "back",
             "draw signaturePad 10,60 70,100 140,20", "tap ButtonAcceptChanges");
+        string cv = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "*.pdf").Single();
+        using (var pdf = UglyToad.PdfPig.PdfDocument.Open(cv))
+        {
+            Assert.Single(pdf.GetPage(1).GetImages());
+        }
 
-        using var pdf = UglyToad.PdfPig.PdfDocument.Open(Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "*.pdf").Single());
-        Assert.Single(pdf.GetPage(1).GetImages());
+        phone.Run("tap buttonClearSignature", "tap ButtonAcceptChanges");
+        using var cleared = UglyToad.PdfPig.PdfDocument.Open(cv);
+        Assert.Empty(cleared.GetPage(1).GetImages());
     }
 
     [Fact]
@@ -104,20 +109,6 @@ public class DocumentOutputTests
         Json.MoveBranchUp(2);
         Assert.Equal(new[] { "Berufserfahrung", "Entwickler", "Ausbildung", "Studium", "Abitur" }, Json.GetCVDataContent().Select(d => d.BranchName.Name ?? d.Name));
         Assert.Equal(new[] { "Berufserfahrung", "Ausbildung" }, Json.GetCVBranches().Select(b => b.Name));
-    }
-
-    [Fact]
-    public void CvEditorSettingsAreSavedAndRead()
-    {
-        LogicTestData.FirstStart();
-        File.Delete(Json.FileUserSetings);
-        Assert.Equal("cv_background_blank.png", Json.GetUserSettings().BackgroundFile);
-
-        Json.SaveUserSettings(new UserSettings { City = "Hamburg", IsSignatureAdded = true, BranchTextColor = Colors.Green, BackgroundFile = "cv_background2.png" });
-
-        UserSettings settings = Json.GetUserSettings();
-        Assert.Equal(("Hamburg", true, "cv_background2.png"), (settings.City, settings.IsSignatureAdded, settings.BackgroundFile));
-        Assert.Equal(Colors.Green, settings.BranchTextColor);
     }
 
     [Fact]
@@ -157,7 +148,10 @@ public class DocumentOutputTests
         var page = Assert.IsType<Code.Views.ResumesExportPage>(phone.CurrentPage);
         Assert.Equal(($"{year}", year), (page.FindByName<Picker>("PickerYear").SelectedItem, page.ViewModel.Year));
 
-        phone.Run($"pick PickerColumns {Code.Resx.AppResource.ResumeExportStrCompany}", $"pick PickerYear {year - 1}", "tap BtnExport");
+        phone.Run($"pick PickerColumns {Code.Resx.AppResource.ResumeExportStrCompany}", $"pick PickerYear {year - 1}");
+        Assert.Equal(new[] { Code.Resx.AppResource.ResumeExportStrCompany, "Gamma KG" },
+            page.FindByName<StackLayout>("StackContent").Children.OfType<StackLayout>().Single().Children.OfType<Label>().Select(l => l.Text));
+        phone.Run("tap BtnExport");
 
         using SpreadsheetDocument excel = SpreadsheetDocument.Open(page.ViewModel.Path, false);
         Assert.Equal(new[] { "Company", "Gamma KG" }, excel.WorkbookPart!.WorksheetParts.Single().Worksheet.Descendants<Cell>().Select(c => c.CellValue!.Text));

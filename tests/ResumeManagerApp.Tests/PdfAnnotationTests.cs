@@ -7,13 +7,7 @@ namespace ResumeManagerApp.Tests;
 public class PdfAnnotationTests
 {
     /// <summary>Opens the app's viewer on a two-page letter; returns the viewer.</summary>
-    static CalvaRo OpenViewer(TestPhone phone)
-    {
-        var path = Path.Combine(TestSetup.DataRoot, $"letter-{Guid.NewGuid():N}.pdf");
-        File.WriteAllBytes(path, PdfViewerTests.MakePdf("Dear Sir, beta test", "Beta version"));
-        phone.Run("back", "go PdfViewerPage?filePath=" + path);
-        return phone.CurrentPage.FindByName<CalvaRo>("PdfViewer");
-    }
+    static CalvaRo OpenViewer(TestPhone phone) => PdfViewerTests.Show(phone, PdfViewerTests.MakePdf("Dear Sir, beta test", "Beta version"));
 
     static List<Annotation> Page1(CalvaRo viewer) => [.. viewer.PageAnnotations(1)];
 
@@ -28,13 +22,18 @@ public class PdfAnnotationTests
             "tap Ink", "draw Page1 50,400 80,420 120,400", "tap Back",
             "tap Stamp", "tap DRAFT", "draw Page1 300,700 300,700",
             "tap Stamp", "tap \"Custom Stamps\"", "tap #6750A4", "type \"Stamp text\" Checked", "tap Create", "draw Page1 300,750 300,750",
-            "tap Signature", "draw Signature 10,10 50,40 90,10", "tap Create", "draw Page1 300,600 300,600");
+            "tap Signature", "tap Create", "tap Page1 300,400",
+            "tap Signature", "draw SignaturePad 10,10 50,40 90,10", "tap Create", "draw Page1 300,600 300,600");
 
         var (circle, arrow, ink) = (Page1(viewer)[0], Page1(viewer)[1], Page1(viewer)[2]);
         Assert.Equal((new RectF(50, 50, 100, 100), 3f), (circle.Bounds, Assert.IsType<CircleAnnotation>(circle).BorderWidth));
         Assert.Equal(new RectF(100, 300, 100, 50), Assert.IsType<ArrowAnnotation>(arrow).Bounds);
         Assert.Equal(3, Assert.IsType<InkAnnotation>(ink).Points.Count);
         Assert.Equal([("DRAFT", false), ("CHECKED", false), ("", true)], Page1(viewer).OfType<StampAnnotation>().Select(stamp => (stamp.Label, stamp.IsSignature)));
+        var signature = Page1(viewer).OfType<StampAnnotation>().Last();
+        using var image = SixLabors.ImageSharp.Image.Load<SixLabors.ImageSharp.PixelFormats.Rgba32>(signature.ImageStream!);
+        Assert.Equal(new RectF(300 - image.Width / 2f, 600 - image.Height / 2f, image.Width, image.Height), signature.Bounds);
+        Assert.Equal((255, 0), (image[50, 40].A, image[50, 100].A));
         Assert.Equal(AnnotationMode.None, viewer.AnnotationMode);
 
         phone.Run("tap Eraser", "draw Page1 80,380 80,440");

@@ -7,15 +7,6 @@ namespace ResumeManagerApp.Tests;
 /// <summary>The PDF viewer on the app's viewer page: a protected document's password, a link and a combo box field.</summary>
 public class PdfFormTests
 {
-    /// <summary>Shows a PDF on the app's viewer page, as the app opens a file, and runs the commands that follow.</summary>
-    static CalvaRo Show(TestPhone phone, byte[] pdf, params string[] commands)
-    {
-        string path = Path.Combine(TestSetup.DataRoot, Guid.NewGuid().ToString("N") + ".pdf");
-        File.WriteAllBytes(path, pdf);
-        phone.Run(["back", $"go PdfViewerPage?filePath={path}", .. commands]);
-        return phone.CurrentPage.FindByName<CalvaRo>("PdfViewer");
-    }
-
     /// <summary>A two-page PDF written by PdfSharpCore, with a web link on page 1, protected by a password if one is given.</summary>
     static byte[] PdfSharpCorePdf(string userPassword = null)
     {
@@ -34,7 +25,7 @@ public class PdfFormTests
     {
         using var phone = new TestPhone();
 
-        var viewer = Show(phone, PdfSharpCorePdf(userPassword: "secret"), "type Password wrong", "tap Open");
+        var viewer = PdfViewerTests.Show(phone, PdfSharpCorePdf(userPassword: "secret"), "type Password wrong", "tap Open");
         var dialog = Assert.Single(viewer.Children.OfType<PasswordDialog>());
         Assert.True(dialog.IsOpen && dialog.HasError);
         Assert.Equal(0, viewer.PageCount);
@@ -48,10 +39,8 @@ public class PdfFormTests
     public void ATapOnALinkOpensTheHyperlinkDialogWhoseOpenButtonHandsTheAddressToTheLauncher()
     {
         using var phone = new TestPhone();
-        var viewer = Show(phone, PdfSharpCorePdf());
-
         // the link's rectangle runs from 700 to 720 points above the foot of the 842-point page
-        Assert.True(viewer.TapLinkOrFormField(1, new Point(100, 130)));
+        var viewer = PdfViewerTests.Show(phone, PdfSharpCorePdf(), "tap Page1 100,130");
         string printed = MailerTests.Captured(() => phone.Run("tap Open"));
 
         Assert.Contains("[Launcher] open https://jobs.example.com/developer", printed);
@@ -71,11 +60,8 @@ public class PdfFormTests
             trailer << /Size 5 /Root 1 0 R >>
             %%EOF
             """);
-        var viewer = Show(phone, pdf);
-
         // the field runs from 150 to 170 points above the foot of the 200-point page
-        Assert.True(viewer.TapLinkOrFormField(1, new Point(60, 40)));
-        phone.Run("pick Country Italy");
+        var viewer = PdfViewerTests.Show(phone, pdf, "tap Page1 60,40", "pick Country Italy");
 
         Assert.Equal("Italy", viewer.m_documentManager!.ComboBoxFields.Single().SelectedItem);
         Assert.Empty(viewer.Children.OfType<ComboBoxFormFieldListDialog>());

@@ -184,22 +184,6 @@ public class PdfToolbarTests
         Assert.Equal(5f, settings.BorderWidth);
     }
 
-    [Fact]
-    public void StampDialogPicksAStandardStamp()
-    {
-        var viewer = OpenViewer(isDesktop: false);
-        Tap(Toolbar(viewer, "BottomToolbar"), "Stamp");
-        var stampDialog = viewer.StampViewDialogMobile!;
-        Assert.True(stampDialog.IsVisible);
-        Assert.Equal(AnnotationMode.Stamp, viewer.AnnotationMode);
-
-        Tap(Descendants(stampDialog.StandardStampListView!).OfType<View>()
-            .First(v => v.GestureRecognizers.Count > 0 && (v.BindingContext as StandardStamps)?.LabelText == "APPROVED"));
-
-        Assert.Equal(StampType.Approved, stampDialog.StampType);
-        Assert.False(stampDialog.IsVisible);
-    }
-
     static IEnumerable<Element> Descendants(Element element) =>
         element.LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
 }

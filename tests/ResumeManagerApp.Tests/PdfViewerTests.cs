@@ -6,7 +6,7 @@ using UglyToad.PdfPig.Writer;
 
 namespace ResumeManagerApp.Tests;
 
-/// <summary>The PDF viewer CalvaRo: opening a document.</summary>
+/// <summary>The PDF viewer CalvaRo on the app's viewer page: opening a document.</summary>
 public class PdfViewerTests
 {
     /// <summary>A PDF with one line of text on each page.</summary>
@@ -19,15 +19,26 @@ public class PdfViewerTests
         return builder.Build();
     }
 
-    static CalvaRo OpenViewer() => new() { DocumentSource = new MemoryStream(MakePdf("Cover Letter for the job", "Dear Sir, this letter is short", "Regards LETTER END")) };
+    /// <summary>Shows a PDF on the app's viewer page through its route, as the app opens a file, runs the commands that
+    /// follow and gives the page's viewer.</summary>
+    internal static CalvaRo Show(TestPhone phone, byte[] pdf, params string[] commands)
+    {
+        string path = Path.Combine(TestSetup.DataRoot, $"letter-{Guid.NewGuid():N}.pdf");
+        File.WriteAllBytes(path, pdf);
+        phone.Run(["back", $"go PdfViewerPage?filePath={path}", .. commands]);
+        return phone.CurrentPage.FindByName<CalvaRo>("PdfViewer");
+    }
 
     [Fact]
-    public void OpeningADocumentShowsPageOneOfN()
+    public void OpeningADocumentOnTheViewerPageShowsItsNameAndPageOneOfN()
     {
-        var viewer = OpenViewer();
+        using var phone = new TestPhone();
 
-        Assert.Equal(3, viewer.PageCount);
-        Assert.Equal(1, viewer.PageNumber);
+        var viewer = Show(phone, MakePdf("Cover Letter for the job", "Dear Sir, this letter is short", "Regards LETTER END"));
+
+        var page = Assert.IsType<Code.Views.PdfViewerPage>(phone.CurrentPage);
+        Assert.StartsWith("letter-", page.DocumentName);
+        Assert.Equal((3, 1), (viewer.PageCount, viewer.PageNumber));
         Assert.False(viewer.GoToPreviousPageCommand.CanExecute(null));
         Assert.True(viewer.GoToNextPageCommand.CanExecute(null));
     }
@@ -35,19 +46,11 @@ public class PdfViewerTests
     [Fact]
     public void AFileThatIsNoPdfShowsAnErrorAndNoPages()
     {
-        var viewer = new CalvaRo { DocumentSource = new MemoryStream("not a pdf"u8.ToArray()) };
+        using var phone = new TestPhone();
+
+        var viewer = Show(phone, "not a pdf"u8.ToArray());
 
         Assert.Equal(0, viewer.PageCount);
         Assert.Single(viewer.Children.OfType<MessageDialog>());
-    }
-
-    static Button? FindButton(Element root, string text)
-    {
-        foreach (var child in ((IVisualTreeElement)root).GetVisualChildren().OfType<Element>())
-        {
-            if ((child is Button button && button.Text == text ? button : FindButton(child, text)) is Button found)
-                return found;
-        }
-        return null;
     }
 }

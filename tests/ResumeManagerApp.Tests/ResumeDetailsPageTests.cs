@@ -22,7 +22,7 @@ public class ResumeDetailsPageTests
     }
 
     [Fact]
-    public void DetailsShowTheFirmsAddressAndOpenTheFirmSearchAndTheRouteFromTheUser()
+    public void DetailsShowTheFirmsAddressAndOpenTheFirmSearchAndTheRouteFromTheUserWhileTheRouteIsSwitchedOn()
     {
         using var phone = new TestPhone("de-DE");
         LogicTestData.SaveUser();
@@ -35,6 +35,9 @@ public class ResumeDetailsPageTests
         Assert.Contains(Descendants<Label>(page), l => l.Text == string.Join(Environment.NewLine, "Hauptstraße 5", "10115 Berlin", "Deutschland"));
         Assert.Contains("[Browser] open https://www.google.com/search?q=Acme GmbH", opened);
         Assert.Contains("[Browser] open https://www.google.de/maps/dir/Lindenweg,+7,+20095,+Hamburg/Hauptstraße,+5,+10115,+Berlin/", opened);
+
+        phone.Run("back", "go SettingsPage", $"check \"{AppResource.SettingsLblCalcRoute}\" off", "go ResumesPage", "pick ListViewResumes Acme");
+        Assert.DoesNotContain(Descendants<ImageButton>(phone.CurrentPage), b => b.IsVisible && b.Source.ToString().Contains("web_destination"));
     }
 
     [Fact]

@@ -1,6 +1,8 @@
 using ResumeManagerApp.Code.Common;
 using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Models;
+using ResumeManagerApp.Code.Resx;
+using ResumeManagerApp.Code.ViewModels;
 using ResumeManagerApp.Code.Views;
 
 namespace ResumeManagerApp.Tests;
@@ -42,15 +44,63 @@ public class ScreenTests
     {
         using var phone = new TestPhone("de-DE");
         int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
-        var page = new ChangeResumePage(id);
-        phone.Run("back");
-        Shell.Current.Navigation.PushAsync(page);
 
-        page.FindByName<Picker>("PickerState").SelectedItem = page.ViewModel.States.First(s => s.Id == 9);
-        phone.Run("type TxtEmail jobs@acme.de", $"type \"{Code.Resx.AppResource.ControlTitleStartDate}\" 01.03.2027");
+        phone.Run("back", "go SettingsPage", "go ResumesPage", "tap BtnEdit", "pick PickerState Absage",
+            "type TxtEmail jobs@acme.de", $"date \"{AppResource.ControlTitleStartDate}\" 2027-03-01");
 
         ResumeDetails saved = DBSelect<int>.SelectResume(id);
         Assert.Equal((9, "Absage", "jobs@acme.de", "01.03.2027"), (saved.StateId, saved.ResumeState, saved.EMail, saved.DateStart));
+    }
+
+    [Fact]
+    public void ChangeResumePageAddsOpensAndDeletesTheApplicationsDocuments()
+    {
+        using var phone = new TestPhone("de-DE");
+        int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
+        string file = Path.Combine(phone.DataFolder, "Zeugnis.pdf");
+        File.WriteAllBytes(file, PdfViewerTests.MakePdf("Zeugnis"));
+        string copy = Path.Combine(DBLayer.DocsDirectory, id.ToString(), "Zeugnis.pdf");
+
+        phone.Run("back", "go SettingsPage", "go ResumesPage", "tap BtnEdit", $"tap {AppResource.ChangeResumeExpHeader3}",
+            $"file {file}", "tap add_document_16x.png", "tap Zeugnis.pdf");
+        Assert.Equal("Zeugnis.pdf", Assert.IsType<PdfViewerPage>(phone.CurrentPage).DocumentName);
+        Assert.Equal("Zeugnis.pdf", Assert.Single(DBSelect<object>.SelectResumeDocuments(id)).FileName);
+        Assert.True(File.Exists(copy));
+
+        phone.Run("back", "tap delete.svg", $"tap \"{AppResource.AddResumeWizardNo}\"");
+        Assert.True(File.Exists(copy));
+        phone.Run("tap delete.svg", $"tap \"{AppResource.AddResumeWizardYes}\"");
+        Assert.Empty(DBSelect<object>.SelectResumeDocuments(id));
+        Assert.False(File.Exists(copy));
+    }
+
+    [Fact]
+    public void EventsPageKeepsOneDateForEachEventAndTheChangePageCountsThem()
+    {
+        using var phone = new TestPhone("de-DE");
+        int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
+        DateTime later = DateTime.Today.AddDays(3);
+
+        phone.Run("back", "go SettingsPage", "go ResumesPage", "tap BtnEdit", "tap BtnStateOptions",
+            "pick PickerStateOptions 1", "pick PickerStateOptions 2", "tap delete.svg", $"date DatePicker {later:yyyy-MM-dd}", "back");
+
+        ResumeState left = Assert.Single(new VMResumeStatesOptionsPage(id).ResumeStates);
+        Assert.Equal((2, later.ToShortDateString()), (left.StateId, left.Date));
+        Assert.Equal($"{AppResource.ResumesStateOptionsLabel} (1)", Assert.IsType<ChangeResumePage>(phone.CurrentPage).FindByName<Button>("BtnStateOptions").Text);
+    }
+
+    [Fact]
+    public void CommentButtonShowsTheFirmsApplicationsWhereTheTypedCommentIsSaved()
+    {
+        using var phone = new TestPhone("de-DE");
+        int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
+
+        phone.Run("back", "go SettingsPage", "go ResumesPage", "tap BtnEdit", "tap BtnAddComment", "type editorComment Nettes Team");
+
+        Assert.IsType<FirmsListDetailsPage>(phone.CurrentPage);
+        Assert.Equal("Nettes Team", DBSelect<int>.SelectFirmComment(DBSelect<int>.SelectResume(id).FirmId));
+        phone.Run("back");
+        Assert.IsType<ChangeResumePage>(phone.CurrentPage);
     }
 
     [Fact]
@@ -59,14 +109,17 @@ public class ScreenTests
         using var phone = new TestPhone();
 
         phone.Run("back", "go JobAgentsPage", "tap ToolBarItemAdd",
-            "type TxtUrl www.stepstone.de", "tap BtnOK", "tap BtnNext",
-            "type EntryDescription Developer jobs", "tap BtnSave",
+            "type TxtUrl www.stepstone.de", "tap BtnOK", "tap BtnNext");
+        List<Label> step2 = [.. phone.CurrentPage.FindByName<Grid>("Frame2").Children.OfType<Label>()];
+        Assert.Equal("www.stepstone.de", step2[step2.FindIndex(l => l.Text == AppResource.JobOfferHeaderCol3) + 1].Text);
+
+        phone.Run("type EntryDescription Developer jobs", "tap BtnSave",
             "tap ToolBarItemAdd", "type TxtUrl www.indeed.de", "tap BtnOK", "tap BtnNext",
             "type EntryDescription Tester", "tap BtnSave");
         Assert.Equal([("Developer jobs", "www.stepstone.de"), ("Tester", "www.indeed.de")],
             JobAgentRepository.GetJobAgents().Select(a => (a.Description, a.JobsExchange.Name)));
 
-        phone.Run("pick ListViewJobAgents Developer jobs", "tap BtnDelete", "tap " + Code.Resx.AppResource.JobExchangesPageAlertYes);
+        phone.Run("pick ListViewJobAgents Developer jobs", "tap BtnDelete", "tap " + AppResource.JobExchangesPageAlertYes);
         JobAgent left = Assert.Single(JobAgentRepository.GetJobAgents());
         Assert.Equal(("Tester", "www.indeed.de"), (left.Description, left.JobsExchange.Name));
     }
@@ -76,7 +129,7 @@ public class ScreenTests
     {
         using var phone = new TestPhone();
 
-        phone.Run("back", "go SettingsPage", $"type \"{Code.Resx.AppResource.AddResumeSubjectPlaceholder}\" Application as developer");
+        phone.Run("back", "go SettingsPage", $"type \"{AppResource.AddResumeSubjectPlaceholder}\" Application as developer");
 
         Assert.Equal("Application as developer", DBSelect<object>.SelectUser().DefaultAppTitle);
     }
@@ -104,7 +157,7 @@ public class ScreenTests
         phone.Run("back", "go ResumesStatisticsPage");
 
         var page = Assert.IsType<ResumesStatisticsPage>(phone.CurrentPage);
-        Assert.Equal($"{Code.Resx.AppResource.ResumesPerCityTotal}: 2", page.FindByName<Label>("LblTotal").Text);
+        Assert.Equal($"{AppResource.ResumesPerCityTotal}: 2", page.FindByName<Label>("LblTotal").Text);
         Assert.False(page.FindByName<Label>("LblMessage").IsVisible);
     }
 
@@ -112,7 +165,7 @@ public class ScreenTests
     public void SettingsPageGivesBackTheTermWhenTheNewOneIsNoWholeNumber()
     {
         using var phone = new TestPhone();
-        string term = $"\"{Code.Resx.AppResource.SettingsLblCheckStatus}\"";
+        string term = $"\"{AppResource.SettingsLblCheckStatus}\"";
 
         phone.Run("back", "go SettingsPage", $"check {term} on", "go ResumesPage", "go SettingsPage", $"type {term} 1.5");
 

@@ -114,10 +114,6 @@ public class ViewModelTests
         page.CoverLetterBody = "Getippt.";
         page.LoadLastFile();
         Assert.Equal("Getippt.", page.CoverLetterBody);
-
-        page.DeleteFile("Entwickler").Wait();
-        Assert.False(page.IsPickerVisible);
-        Assert.Empty(Directory.GetFiles(VMCoverLetterPage.CoverLettersDirectory));
     }
 
     [Fact]

@@ -181,6 +181,9 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>Gets or sets whether the stamp is a hand-written signature.</summary>
         internal bool IsSignature { get; set; }
 
+        /// <summary>Gets or sets the image (PNG) of a signature; null for a stamp.</summary>
+        internal Stream? ImageStream { get; set; }
+
         /// <inheritdoc/>
         internal override string Kind => IsSignature ? AnnotationMode.Signature.ToString() : base.Kind;
 

@@ -61,7 +61,7 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// A stroke on a page (or a tap, a stroke of one point) adds an annotation of the current tool: a shape spanning the
         /// stroke (or of a standard size around the tap), ink along it, a free text box or sticky note whose dialog opens,
-        /// a stamp (the standard one picked, or the custom one picked or just made), the signature made; text markup marks the words it spans; the eraser removes the ink it crosses.
+        /// a stamp (the standard one picked, or the custom one picked or just made), the signature made (of its image's size); text markup marks the words it spans; the eraser removes the ink it crosses.
         /// </summary>
         /// <param name="pageNumber">The page number, from 1.</param>
         /// <param name="points">The points, in points from the page's top left.</param>
@@ -72,10 +72,11 @@ namespace Syncfusion.Maui.PdfViewer
             foreach (var point in points)
                 stroke = stroke.Union(new Rect(point, Size.Zero));
             RectF Bounds(double width, double height) => (RectF)(points.Length > 1 ? stroke : new Rect(points[0].X - width / 2, points[0].Y - height / 2, width, height));
-            if (AnnotationMode == AnnotationMode.None && SignatureHelper.CurrentSignatureItem != null)
+            if (AnnotationMode == AnnotationMode.None && SignatureHelper.CurrentSignatureItem is StampImage signature)
             {
                 SignatureHelper.CurrentSignatureItem = null;
-                AddAnnotation(new StampAnnotation { IsSignature = true, Opacity = settings.Stamp.Opacity }, pageNumber, Bounds(150, 50));
+                AddAnnotation(new StampAnnotation { IsSignature = true, ImageStream = signature.ImageStream, Opacity = settings.Stamp.Opacity }, pageNumber,
+                    Bounds(signature.WidthRequest, signature.HeightRequest));
             }
             else if (IsTextMarkupMode)
             {

@@ -320,7 +320,8 @@ namespace Syncfusion.Maui.PdfViewer
     }
 
     /// <summary>
-    /// The signature pad: its Create button keeps what was signed as the signature that a tap on a page places.
+    /// The signature pad: its Create button keeps what was signed, an image of the pad's size, as the signature that a tap
+    /// on a page places; with nothing signed it keeps none.
     /// </summary>
     internal class SignatureDialog : ViewerDialog
     {
@@ -330,14 +331,32 @@ namespace Syncfusion.Maui.PdfViewer
         internal SignatureDialog()
             : base("Signature")
         {
-            var signaturePad = new SfSignaturePad { HeightRequest = 160 };
+            var signaturePad = new SfSignaturePad { AutomationId = "SignaturePad", HeightRequest = 160 };
+            var isSigned = false;
+            signaturePad.DrawCompleted += (sender, e) => isSigned = true;
             Body.Children.Add(signaturePad);
-            AddButton("Clear", signaturePad.Clear);
+            AddButton("Clear", () =>
+            {
+                signaturePad.Clear();
+                isSigned = false;
+            });
             AddButton("Close", RequestClose);
             AddButton("Create", () =>
             {
-                var signature = signaturePad.GetStreamAsync(Syncfusion.Maui.Core.ImageFileFormat.Png).Result;
-                SignatureHelper.CurrentSignatureItem = new Image { Source = ImageSource.FromStream(() => signature) };
+                if (isSigned)
+                {
+                    var signature = new MemoryStream();
+                    signaturePad.GetStreamAsync(Syncfusion.Maui.Core.ImageFileFormat.Png).Result.CopyTo(signature);
+                    signature.Position = 0;
+                    var png = signature.ToArray();
+                    SignatureHelper.CurrentSignatureItem = new StampImage
+                    {
+                        ImageStream = signature,
+                        Source = ImageSource.FromStream(() => new MemoryStream(png)),
+                        WidthRequest = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)),
+                        HeightRequest = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)),
+                    };
+                }
                 RequestClose();
             });
         }

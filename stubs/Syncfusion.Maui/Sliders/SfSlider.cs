@@ -119,20 +119,16 @@ public class SfSlider : SfView
     /// <summary>The tooltip that shows the value, or null for none.</summary>
     public SliderTooltip Tooltip { get; set; }
 
-    /// <summary>Raised when the user takes hold of the thumb.</summary>
-    public event EventHandler<EventArgs> ValueChangeStart;
-
     /// <summary>Raised when the value changed.</summary>
     public event EventHandler<SliderValueChangedEventArgs> ValueChanged;
 
     /// <summary>Raised when the user lets go of the thumb.</summary>
     public event EventHandler<EventArgs> ValueChangeEnd;
 
-    /// <summary>Drags the thumb to <paramref name="value"/> as a finger does (the host plays the finger): raises
-    /// <see cref="ValueChangeStart"/>, sets <see cref="Value"/> and raises <see cref="ValueChangeEnd"/>.</summary>
+    /// <summary>Drags the thumb to <paramref name="value"/> as a finger does (the host plays the finger): sets
+    /// <see cref="Value"/> and raises <see cref="ValueChangeEnd"/>.</summary>
     public void Drag(double value)
     {
-        ValueChangeStart?.Invoke(this, EventArgs.Empty);
         Value = value;
         ValueChangeEnd?.Invoke(this, EventArgs.Empty);
     }

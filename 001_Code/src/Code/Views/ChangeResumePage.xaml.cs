@@ -40,6 +40,10 @@ public partial class ChangeResumePage : ContentPage
         {
             PickerSalary.SelectedIndex = 0;
         }
+        if (!string.IsNullOrEmpty(ViewModel.Resume.DateStart))
+        {
+            PickerStart.Date = Convert.ToDateTime(ViewModel.Resume.DateStart);
+        }
         LoadDocuments();
         BindingContext = this;
     }
@@ -103,6 +107,11 @@ public partial class ChangeResumePage : ContentPage
                 return;
             }), null, Resx.AppResource.ChangeResumeAlertMessage, "OK");
         }
+    }
+
+    private void PickerStart_DateSelected(object sender, DateChangedEventArgs e)
+    {
+        ViewModel.Resume.DateStart = e.NewDate.ToShortDateString();
     }
 
     public void ExpDocsTapped(object sender, EventArgs e)

@@ -96,9 +96,7 @@ public partial class CoverLetterPage : ContentPage
     {
         PdfCreatorCL pdf = new PdfCreatorCL();
 
-        ViewModel.CoverLetterBody += System.Environment.NewLine + System.Environment.NewLine;
-
-        pdf.GenerateCoverLetterBody(ViewModel.CoverLetterHeader + ViewModel.CoverLetterBody + ViewModel.CoverLetterFooter,
+        pdf.GenerateCoverLetterBody(ViewModel.CoverLetterHeader + ViewModel.CoverLetterBody + System.Environment.NewLine + System.Environment.NewLine + ViewModel.CoverLetterFooter,
                                     out string filePath);
 
         string dest =  System.IO.Path.Combine(Functions.GetDocsDirectory(), 

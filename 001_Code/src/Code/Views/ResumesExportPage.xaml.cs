@@ -339,6 +339,11 @@ public partial class ResumesExportPage : ContentPage
     {
         int year = Convert.ToInt32((sender as Picker).SelectedItem);
         ViewModel = new VMResumesExportPage(year) { DBColumns = ViewModel.DBColumns };
+        StackContent.Children.Clear();
+        foreach (string column in PageColumns)
+        {
+            AddColumnsToListView(PickerColumns.Items.IndexOf(column));
+        }
     }
 
     #region Eventhandler

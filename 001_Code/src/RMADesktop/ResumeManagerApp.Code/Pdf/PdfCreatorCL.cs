@@ -81,7 +81,7 @@ namespace ResumeManagerApp.Code.Pdf
                         if (startIndex + 78 <= linie.Length)
                         {
                             searchText = linie.Substring(startIndex, 78).TrimStart();
-                            if (!searchText.EndsWith(' '))
+                            if (!searchText.EndsWith(' ') && searchText.Contains(' '))
                             {
                                 index = searchText.LastIndexOf(' ');
                                 text = searchText.Substring(0, index).TrimStart();

@@ -71,6 +71,7 @@ public partial class DocumentFooterContent : ContentView
   private void ButtonClearSignature_Clicked(object sender, EventArgs e)
   {
     signaturePad.Clear();
+    UserSignature = null;
 
     // Button löschen wird wider ausgeblednet
     buttonClearSignature.IsVisible = false;
