@@ -347,11 +347,10 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     var signature = new MemoryStream();
                     signaturePad.GetStreamAsync(Syncfusion.Maui.Core.ImageFileFormat.Png).Result.CopyTo(signature);
-                    signature.Position = 0;
                     var png = signature.ToArray();
                     SignatureHelper.CurrentSignatureItem = new StampImage
                     {
-                        ImageStream = signature,
+                        ImageStream = new MemoryStream(png),
                         Source = ImageSource.FromStream(() => new MemoryStream(png)),
                         WidthRequest = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)),
                         HeightRequest = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)),

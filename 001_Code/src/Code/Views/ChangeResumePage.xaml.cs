@@ -44,6 +44,7 @@ public partial class ChangeResumePage : ContentPage
         {
             PickerStart.Date = Convert.ToDateTime(ViewModel.Resume.DateStart);
         }
+        PickerStart.DateSelected += PickerStart_DateSelected;
         LoadDocuments();
         BindingContext = this;
     }
