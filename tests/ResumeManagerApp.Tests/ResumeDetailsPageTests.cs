@@ -62,13 +62,14 @@ public class ResumeDetailsPageTests
     public void ASavedCoverLetterIsDeletedOnlyWhenTheAlertIsAnsweredYes()
     {
         using var phone = new TestPhone("de-DE");
-        int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
+        LogicTestData.SaveUser();
+        LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
         VMCoverLetterPage.SaveFile("Entwickler", "Ich entwickle gern.").Wait();
         string file = Path.Combine(VMCoverLetterPage.CoverLettersDirectory, "Entwickler.txt");
-        phone.Run("back");
-        Shell.Current.Navigation.PushAsync(new CoverLetterPage(DBSelect<int>.SelectResume(id), []));
 
-        phone.Run("tap BtnDeleteCL");
+        phone.Run("back", "go SettingsPage", "go ResumesPage", "pick ListViewResumes Acme", "tap email_address_editor.svg",
+            "pick PickerCoverLetters Entwickler", "tap BtnDeleteCL");
+        Assert.IsType<CoverLetterPage>(phone.CurrentPage);
         SfPopup alert = SfPopup.OpenPopups[^1];
         Assert.True(alert.PopupStyle.HasShadow);
         Assert.Equal(16, alert.PopupStyle.CornerRadius.TopLeft);
