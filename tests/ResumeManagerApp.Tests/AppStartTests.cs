@@ -49,6 +49,10 @@ internal sealed class TestPhone : IDisposable
         Assert.True(host.Start(MauiProgram.CreateMauiApp), output.ToString());
     }
 
+    /// <summary>Commands that show the list of applications loaded anew with what a test saved after the start: past the
+    /// first-start message, to another page and back.</summary>
+    public static readonly string[] ShowTheSavedApplications = ["back", "go SettingsPage", "go ResumesPage"];
+
     /// <summary>The folder that holds the app's data on this phone.</summary>
     public string DataFolder { get; }
 
