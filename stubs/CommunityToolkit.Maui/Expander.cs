@@ -24,7 +24,7 @@ namespace CommunityToolkit.Maui.Views
     {
         /// <summary>Bindable property of <see cref="Header"/>.</summary>
         public static readonly BindableProperty HeaderProperty = BindableProperty.Create(nameof(Header), typeof(IView), typeof(Expander), null,
-            propertyChanged: (b, o, n) => ((Expander)b).OnHeaderChanged((View)n));
+            propertyChanged: (b, o, n) => ((Expander)b).OnHeaderChanged((View)o, (View)n));
 
         /// <summary>Bindable property of <see cref="Content"/>.</summary>
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(IView), typeof(Expander), null,
@@ -34,15 +34,10 @@ namespace CommunityToolkit.Maui.Views
         public static readonly BindableProperty IsExpandedProperty = BindableProperty.Create(nameof(IsExpanded), typeof(bool), typeof(Expander), false, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => ((Expander)b).OnIsExpandedChanged((bool)n));
 
-        readonly ContentView headerFrame = new();
+        readonly TapGestureRecognizer headerTap = new();
 
         /// <summary>Creates a collapsed expander.</summary>
-        public Expander()
-        {
-            var headerTap = new TapGestureRecognizer();
-            headerTap.Tapped += (_, _) => IsExpanded = !IsExpanded;
-            headerFrame.GestureRecognizers.Add(headerTap);
-        }
+        public Expander() => headerTap.Tapped += (_, _) => IsExpanded = !IsExpanded;
 
         /// <summary>The always visible header; tapping it toggles <see cref="IsExpanded"/>.</summary>
         public IView Header
@@ -68,9 +63,10 @@ namespace CommunityToolkit.Maui.Views
         /// <summary>Raised when <see cref="IsExpanded"/> changed.</summary>
         public event EventHandler<ExpandedChangedEventArgs> ExpandedChanged;
 
-        void OnHeaderChanged(View newHeader)
+        void OnHeaderChanged(View oldHeader, View newHeader)
         {
-            headerFrame.Content = newHeader;
+            oldHeader?.GestureRecognizers.Remove(headerTap);
+            newHeader?.GestureRecognizers.Add(headerTap);
             Arrange();
         }
 
@@ -84,7 +80,7 @@ namespace CommunityToolkit.Maui.Views
         {
             Clear();
             if (Header != null)
-                Add(headerFrame);
+                Add(Header);
             if (IsExpanded && Content != null)
                 Add(Content);
         }

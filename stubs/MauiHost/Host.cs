@@ -394,10 +394,10 @@ public sealed class Host : IDisposable
         var (name, wanted) = Split(rest);
         var target = Find(name, e => e is Picker || e.GetType().GetProperty("ItemsSource") != null);
         var items = Items(target) ?? throw new HostException($"{target.GetType().Name} holds no list");
-        var index = int.TryParse(wanted, out var number) && number >= 0 && number < items.Count ? number
-            : items.FindIndex(i => string.Equals(i, wanted, StringComparison.OrdinalIgnoreCase));
+        var isNumber = int.TryParse(wanted, out var number);
+        var index = items.FindIndex(i => string.Equals(i, wanted, StringComparison.OrdinalIgnoreCase));
         if (index < 0)
-            index = items.FindIndex(i => i.Contains(wanted, StringComparison.OrdinalIgnoreCase));
+            index = isNumber ? (number >= 0 && number < items.Count ? number : -1) : items.FindIndex(i => i.Contains(wanted, StringComparison.OrdinalIgnoreCase));
         if (index < 0)
             throw new HostException($"\"{wanted}\" is none of: {string.Join(" | ", items)}");
         if (target is Picker picker)

@@ -321,7 +321,7 @@ namespace Syncfusion.Maui.PdfViewer
 
     /// <summary>
     /// The signature pad: its Create button keeps what was signed, an image of the pad's size, as the signature that a tap
-    /// on a page places; with nothing signed it keeps none.
+    /// on a page places, and empties the pad for the next; with nothing signed it keeps none.
     /// </summary>
     internal class SignatureDialog : ViewerDialog
     {
@@ -355,6 +355,8 @@ namespace Syncfusion.Maui.PdfViewer
                         WidthRequest = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)),
                         HeightRequest = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)),
                     };
+                    signaturePad.Clear();
+                    isSigned = false;
                 }
                 RequestClose();
             });

@@ -31,19 +31,24 @@ namespace ResumeManagerApp.Code.ViewModels
         {
             ResumeObj = resumeDetails;
             this.attachments = attachments ?? [];
-            mailer = CultureInfo.CurrentCulture.TwoLetterISOLanguageName switch
-            {
-                "de" => new MailerDE(),
-                "it" => new MailerIT(),
-                "fr" => new MailerFR(),
-                "es" => new MailerES(),
-                _ => new MailerEN()
-            };
+            mailer = MailerOfUserLanguage();
             CoverLetterHeader = mailer.GenerateCLHeader(resumeDetails);
             Placeholder = mailer.GenerateCLBody();
             CoverLetterBody = string.Empty;
             CoverLetterFooter = mailer.GenerateCLFooter(resumeDetails);
         }
+
+        /// <summary>
+        /// The mailer of the user's language, English where the app has none
+        /// </summary>
+        public static IMailer MailerOfUserLanguage() => CultureInfo.CurrentCulture.TwoLetterISOLanguageName switch
+        {
+            "de" => new MailerDE(),
+            "it" => new MailerIT(),
+            "fr" => new MailerFR(),
+            "es" => new MailerES(),
+            _ => new MailerEN()
+        };
 
         /// <summary>
         /// Folder of the saved cover letter texts

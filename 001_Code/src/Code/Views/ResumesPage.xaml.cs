@@ -109,11 +109,13 @@ public partial class ResumesPage : ContentPage
         }
     }
 
-    private async void BtnCheck_Clicked(object sender, EventArgs e)
+    private void BtnCheck_Clicked(object sender, EventArgs e)
     {
         if ((sender as BindableObject)?.BindingContext is ResumeDetails resume)
         {
-            await Navigation.PushAsync(new ResumeStatesOptionsPage(resume.ID));
+            VMCoverLetterPage.MailerOfUserLanguage().VacancyCheck(resume);
+            DBInsert<object>.InsertResumeRemainderSent(resume.ID, resume.FirmId);
+            ViewModel = new VMResumesPage();
         }
     }
 

@@ -45,7 +45,10 @@ public partial class SettingsPageCv : ContentPage
 	{
 		base.OnDisappearing();
 		if (Settings is not null)
+		{
+			Settings.City = Json.GetUserSettings().City; // the place the CV page saved meanwhile
 			Json.SaveUserSettings(Settings);
+		}
 	}
     #endregion
 

@@ -78,6 +78,7 @@ namespace ResumeManagerApp.Code.Pdf
                     int startIndex = 0;
                     while (true)
                     {
+                        startIndex = linie.Length - linie[startIndex..].TrimStart().Length; // the window starts after the spaces
                         if (startIndex + 78 <= linie.Length)
                         {
                             searchText = linie.Substring(startIndex, 78).TrimStart();
