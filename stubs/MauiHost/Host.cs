@@ -362,8 +362,9 @@ public sealed class Host : IDisposable
             throw new HostException("NAME X,Y ... (points in the element's coordinates)");
         var listener = (ITouchListener)Find(name, e => e is ITouchListener);
         listener.OnTouch(new(0, PointerActions.Pressed, points[0]));
-        if (hold > TimeSpan.Zero)
-            context.Pump(hold, hold);
+        var release = DateTime.UtcNow + hold;
+        while (DateTime.UtcNow < release) // the finger stays down for the whole hold, whether the app is busy or idle
+            context.Pump(Idle, release - DateTime.UtcNow);
         foreach (var point in points.Skip(1).SkipLast(1))
             listener.OnTouch(new(0, PointerActions.Moved, point));
         listener.OnTouch(new(0, PointerActions.Released, points[^1]));

@@ -4,6 +4,7 @@ using MauiHost;
 using Mopups.Services;
 using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Views;
+using ResumeManagerApp.Code.Views.PopUps;
 
 namespace ResumeManagerApp.Tests;
 
@@ -49,9 +50,16 @@ internal sealed class TestPhone : IDisposable
         Assert.True(host.Start(MauiProgram.CreateMauiApp), output.ToString());
     }
 
-    /// <summary>Commands that show the list of applications loaded anew with what a test saved after the start: past the
-    /// first-start message, to another page and back.</summary>
-    public static readonly string[] ShowTheSavedApplications = ["back", "go SettingsPage", "go ResumesPage"];
+    /// <summary>Shows the list of applications loaded anew with what a test saved after the start: past the first-start
+    /// message, to another page and back, and past the weekly message where it shows (on a Sunday), as a user taps OK.</summary>
+    public void ShowTheSavedApplications()
+    {
+        Run("back", "go SettingsPage", "go ResumesPage");
+        if (MopupService.Instance.PopupStack.LastOrDefault() is DisplayWeeklyStatisticsPopUpPage)
+        {
+            Run("tap BtnOK");
+        }
+    }
 
     /// <summary>The folder that holds the app's data on this phone.</summary>
     public string DataFolder { get; }
@@ -59,9 +67,11 @@ internal sealed class TestPhone : IDisposable
     /// <summary>The page the shell shows.</summary>
     public Page CurrentPage => Shell.Current.CurrentPage;
 
-    /// <summary>Runs typed commands (show, go, tap, type, pick ...); fails on the first error the host prints.</summary>
-    public void Run(params string[] commands)
+    /// <summary>Runs typed commands (show, go, tap, type, pick ...) and gives what the host printed for them; fails on the
+    /// first error the host prints.</summary>
+    public string Run(params string[] commands)
     {
+        int first = output.GetStringBuilder().Length;
         foreach (string command in commands)
         {
             int start = output.GetStringBuilder().Length;
@@ -69,6 +79,8 @@ internal sealed class TestPhone : IDisposable
             string printed = output.ToString()[start..];
             Assert.False(printed.Contains("error:"), printed);
         }
+
+        return output.ToString()[first..];
     }
 
     /// <summary>Ends the app: no application, the device language of before, the data folders back at the tests' scratch folder.</summary>

@@ -33,8 +33,9 @@ public class DocumentOutputTests
         string link = "https://jobs.example.com/angebote/2026/entwickler-csharp-maui-sqlite-hamburg-remote-vollzeit-x";
         string body = $"Ihre Anzeige unter {link} habe ich gelesen.";
 
-        phone.Run([.. TestPhone.ShowTheSavedApplications, "pick ListViewResumes Muster", "tap email_address_editor.svg",
-            $"type editorCL {body}", "tap BtnCreatePDF", "back", "tap BtnCreatePDF", "back"]);
+        phone.ShowTheSavedApplications();
+        phone.Run("pick ListViewResumes Muster", "tap email_address_editor.svg",
+            $"type editorCL {body}", "tap BtnCreatePDF", "back", "tap BtnCreatePDF", "back");
 
         Assert.Equal(body, Assert.IsType<Code.Views.CoverLetterPage>(phone.CurrentPage).ViewModel.CoverLetterBody);
         string text = PdfText(Path.Combine(Functions.GetDocsDirectory(), id.ToString(), "Anschreiben.pdf"));

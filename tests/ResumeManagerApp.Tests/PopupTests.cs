@@ -33,7 +33,7 @@ public class PopupTests
         LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
         LogicTestData.Save(LogicTestData.Application("Beispiel AG", "Berlin"));
 
-        phone.Run(TestPhone.ShowTheSavedApplications);
+        phone.Run("back", "go SettingsPage", "go ResumesPage");
 
         if (DateTime.Now.DayOfWeek == DayOfWeek.Sunday)
         {
@@ -52,7 +52,7 @@ public class PopupTests
         using (var phone = new TestPhone("de-DE"))
         {
             LogicTestData.SaveSentOn(DateTime.Now.AddDays(-29), "Neu AG", "Berlin");
-            phone.Run(TestPhone.ShowTheSavedApplications);
+            phone.ShowTheSavedApplications();
             Assert.Empty(Popups);
 
             LogicTestData.SaveSentOn(DateTime.Now.AddDays(-31), "Alt AG", "Berlin");

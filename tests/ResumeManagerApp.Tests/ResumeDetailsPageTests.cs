@@ -29,7 +29,8 @@ public class ResumeDetailsPageTests
         DBUpdate<object>.UpdateUserSettings("CalculateRouteOn", "True");
         LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
 
-        string opened = MailerTests.Captured(() => phone.Run([.. TestPhone.ShowTheSavedApplications, "pick ListViewResumes Acme", "tap \"Acme GmbH\"", "tap web_destination.svg"]));
+        phone.ShowTheSavedApplications();
+        string opened = MailerTests.Captured(() => phone.Run("pick ListViewResumes Acme", "tap \"Acme GmbH\"", "tap web_destination.svg"));
 
         var page = Assert.IsType<ResumeDetailsPage>(phone.CurrentPage);
         Assert.Contains(Descendants<Label>(page), l => l.Text == string.Join(Environment.NewLine, "Hauptstraße 5", "10115 Berlin", "Deutschland"));
@@ -46,7 +47,8 @@ public class ResumeDetailsPageTests
         using var phone = new TestPhone("de-DE");
         LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
 
-        phone.Run([.. TestPhone.ShowTheSavedApplications, "pick ListViewResumes Acme", "tap email_address_editor.svg"]);
+        phone.ShowTheSavedApplications();
+        phone.Run("pick ListViewResumes Acme", "tap email_address_editor.svg");
 
         Assert.Contains(Descendants<Label>(SfPopup.OpenPopups[^1]), l => l.Text == AppResource.ResumeDetailsAlertMessage);
         Assert.IsType<ResumeDetailsPage>(phone.CurrentPage);
@@ -67,8 +69,9 @@ public class ResumeDetailsPageTests
         VMCoverLetterPage.SaveFile("Entwickler", "Ich entwickle gern.").Wait();
         string file = Path.Combine(VMCoverLetterPage.CoverLettersDirectory, "Entwickler.txt");
 
-        phone.Run([.. TestPhone.ShowTheSavedApplications, "pick ListViewResumes Acme", "tap email_address_editor.svg",
-            "pick PickerCoverLetters Entwickler", "tap BtnDeleteCL"]);
+        phone.ShowTheSavedApplications();
+        phone.Run("pick ListViewResumes Acme", "tap email_address_editor.svg",
+            "pick PickerCoverLetters Entwickler", "tap BtnDeleteCL");
         Assert.IsType<CoverLetterPage>(phone.CurrentPage);
         SfPopup alert = SfPopup.OpenPopups[^1];
         Assert.True(alert.PopupStyle.HasShadow);

@@ -45,8 +45,9 @@ public class ScreenTests
         using var phone = new TestPhone("de-DE");
         int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
 
-        phone.Run([.. TestPhone.ShowTheSavedApplications, "tap BtnEdit", "pick PickerState Absage",
-            "type TxtEmail jobs@acme.de", $"date \"{AppResource.ControlTitleStartDate}\" 2027-03-01"]);
+        phone.ShowTheSavedApplications();
+        phone.Run("tap BtnEdit", "pick PickerState Absage",
+            "type TxtEmail jobs@acme.de", $"date \"{AppResource.ControlTitleStartDate}\" 2027-03-01");
 
         ResumeDetails saved = DBSelect<int>.SelectResume(id);
         Assert.Equal((9, "Absage", "jobs@acme.de", "01.03.2027"), (saved.StateId, saved.ResumeState, saved.EMail, saved.DateStart));
@@ -61,8 +62,9 @@ public class ScreenTests
         File.WriteAllBytes(file, PdfViewerTests.MakePdf("Zeugnis"));
         string copy = Path.Combine(DBLayer.DocsDirectory, id.ToString(), "Zeugnis.pdf");
 
-        phone.Run([.. TestPhone.ShowTheSavedApplications, "tap BtnEdit", $"tap {AppResource.ChangeResumeExpHeader3}",
-            $"file {file}", "tap add_document_16x.png", "tap Zeugnis.pdf"]);
+        phone.ShowTheSavedApplications();
+        phone.Run("tap BtnEdit", $"tap {AppResource.ChangeResumeExpHeader3}",
+            $"file {file}", "tap add_document_16x.png", "tap Zeugnis.pdf");
         Assert.Equal("Zeugnis.pdf", Assert.IsType<PdfViewerPage>(phone.CurrentPage).DocumentName);
         Assert.Equal("Zeugnis.pdf", Assert.Single(DBSelect<object>.SelectResumeDocuments(id)).FileName);
         Assert.True(File.Exists(copy));
@@ -81,8 +83,9 @@ public class ScreenTests
         int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
         DateTime later = DateTime.Today.AddDays(3);
 
-        phone.Run([.. TestPhone.ShowTheSavedApplications, "tap BtnEdit", "tap BtnStateOptions",
-            "pick PickerStateOptions 1", "pick PickerStateOptions 2", "tap delete.svg", $"date DatePicker {later:yyyy-MM-dd}", "back"]);
+        phone.ShowTheSavedApplications();
+        phone.Run("tap BtnEdit", "tap BtnStateOptions",
+            "pick PickerStateOptions 1", "pick PickerStateOptions 2", "tap delete.svg", $"date DatePicker {later:yyyy-MM-dd}", "back");
 
         ResumeState left = Assert.Single(new VMResumeStatesOptionsPage(id).ResumeStates);
         Assert.Equal((2, later.ToShortDateString()), (left.StateId, left.Date));
@@ -95,7 +98,8 @@ public class ScreenTests
         using var phone = new TestPhone("de-DE");
         int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
 
-        phone.Run([.. TestPhone.ShowTheSavedApplications, "tap BtnEdit", "tap BtnAddComment", "type editorComment Nettes Team"]);
+        phone.ShowTheSavedApplications();
+        phone.Run("tap BtnEdit", "tap BtnAddComment", "type editorComment Nettes Team");
 
         Assert.IsType<FirmsListDetailsPage>(phone.CurrentPage);
         Assert.Equal("Nettes Team", DBSelect<int>.SelectFirmComment(DBSelect<int>.SelectResume(id).FirmId));
