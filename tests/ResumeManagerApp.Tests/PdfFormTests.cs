@@ -1,6 +1,5 @@
 using System.Text;
 using PdfSharpCore.Drawing;
-using Syncfusion.Maui.PdfViewer;
 
 namespace ResumeManagerApp.Tests;
 
@@ -26,12 +25,11 @@ public class PdfFormTests
         using var phone = new TestPhone();
 
         var viewer = PdfViewerTests.Show(phone, PdfSharpCorePdf(userPassword: "secret"), "type Password wrong", "tap Open");
-        var dialog = Assert.Single(viewer.Children.OfType<PasswordDialog>());
-        Assert.True(dialog.IsOpen && dialog.HasError);
+        Assert.Contains("Invalid password", phone.Run("show"));
         Assert.Equal(0, viewer.PageCount);
 
         phone.Run("type Password secret", "tap Open");
-        Assert.False(dialog.IsOpen);
+        Assert.DoesNotContain("Password protected", phone.Run("show"));
         Assert.Equal((2, 1), (viewer.PageCount, viewer.PageNumber));
     }
 
@@ -40,11 +38,11 @@ public class PdfFormTests
     {
         using var phone = new TestPhone();
         // the link's rectangle runs from 700 to 720 points above the foot of the 842-point page
-        var viewer = PdfViewerTests.Show(phone, PdfSharpCorePdf(), "tap Page1 100,130");
+        PdfViewerTests.Show(phone, PdfSharpCorePdf(), "tap Page1 100,130");
         string printed = MailerTests.Captured(() => phone.Run("tap Open"));
 
         Assert.Contains("[Launcher] open https://jobs.example.com/developer", printed);
-        Assert.Empty(viewer.Children.OfType<HyperlinkDialog>());
+        Assert.DoesNotContain("Open link", phone.Run("show"));
     }
 
     [Fact]
@@ -61,9 +59,9 @@ public class PdfFormTests
             %%EOF
             """);
         // the field runs from 150 to 170 points above the foot of the 200-point page
-        var viewer = PdfViewerTests.Show(phone, pdf, "tap Page1 60,40", "pick Country Italy");
+        PdfViewerTests.Show(phone, pdf, "tap Page1 60,40", "pick Country Italy");
 
-        Assert.Equal("Italy", viewer.m_documentManager!.ComboBoxFields.Single().SelectedItem);
-        Assert.Empty(viewer.Children.OfType<ComboBoxFormFieldListDialog>());
+        Assert.DoesNotContain("Country", phone.Run("show"));
+        Assert.Contains("ListView: selected: Italy", phone.Run("tap Page1 60,40", "show"));
     }
 }

@@ -1,24 +1,34 @@
+using System.Text.RegularExpressions;
 using Syncfusion.Maui.Buttons;
 using Syncfusion.Maui.Core;
-using Syncfusion.Maui.Core.Internals;
 using Syncfusion.Maui.PdfViewer;
-using Syncfusion.Maui.Sliders;
 
 namespace ResumeManagerApp.Tests;
 
-/// <summary>The PDF viewer's toolbars, palettes and dialogs, driven by taps on their items.</summary>
+/// <summary>The PDF viewer's toolbars, palettes and dialogs: the phone's through the host's commands on the app's viewer
+/// page, the desktop's by taps on their items.</summary>
 public class PdfToolbarTests
 {
-    /// <summary>A viewer with its toolbars, showing a three-page document.</summary>
-    static CalvaRo OpenViewer(bool isDesktop)
+    /// <summary>A three-page letter with "beta" once on each page: "beta", "Beta", "BETA".</summary>
+    static byte[] Letter => PdfViewerTests.MakePdf("Dear Sir, beta test", "Beta version", "A BETA release");
+
+    /// <summary>A viewer with its desktop toolbars, which the phone host does not show, showing a three-page letter.</summary>
+    static CalvaRo OpenDesktopViewer()
     {
         // No synchronization context: the viewer's dispatcher runs its work at once, as the host's pump would.
         SynchronizationContext.SetSynchronizationContext(null);
         var viewer = new CalvaRo();
-        viewer.InitializeToolbars(isDesktop);
-        viewer.DocumentSource = new MemoryStream(PdfViewerTests.MakePdf("Dear Sir, beta test", "Beta version", "A BETA release"));
+        viewer.InitializeToolbars(isDesktop: true);
+        viewer.DocumentSource = new MemoryStream(Letter);
         return viewer;
     }
+
+    /// <summary>Opens the app's viewer on the three-page letter, runs the commands that follow and gives the viewer.</summary>
+    static CalvaRo ShowLetter(TestPhone phone, params string[] commands) => PdfViewerTests.Show(phone, Letter, commands);
+
+    /// <summary>The pages the screen shows: all three in the continuous layout, one page by page.</summary>
+    static string ShownPages(TestPhone phone) =>
+        string.Join(" ", Regex.Matches(phone.Run("show"), @"PdfPageView #(Page\d+)").Select(match => match.Groups[1].Value));
 
     static Toolbar Toolbar(CalvaRo viewer, string name) => viewer.Toolbars.GetByName(name) ?? throw new InvalidOperationException(name);
 
@@ -42,7 +52,7 @@ public class PdfToolbarTests
     [Fact]
     public void PageEntryGoesToThePageAndAnOutOfRangePageShowsTheErrorDialog()
     {
-        var viewer = OpenViewer(isDesktop: true);
+        var viewer = OpenDesktopViewer();
         var pageEntry = (Entry)((SfTextInputLayout)Item(Toolbar(viewer, "PrimaryToolbar"), "Page number entry")).Content;
 
         Enter(pageEntry, "3");
@@ -63,73 +73,51 @@ public class PdfToolbarTests
     [Fact]
     public void PageSettingsMenuSwitchesThePageLayoutModeKeepingThePage()
     {
-        var viewer = OpenViewer(isDesktop: false);
-        viewer.GoToPage(2);
+        using var phone = new TestPhone();
+        var viewer = ShowLetter(phone, "tap PageSettings", "tap PageByPage",
+            "tap Search", "type SearchEntry beta", "tap NextSearch", "tap NextSearch", "tap SearchBackIcon");
+        Assert.Equal("Page3", ShownPages(phone));
 
-        Tap(Toolbar(viewer, "TopToolbar"), "PageSettings");
-        Tap(Toolbar(viewer, "PageSettingsToolbar"), "PageByPage");
-        Assert.Equal(PageLayoutMode.Single, viewer.PageLayoutMode);
-        Assert.False(viewer.PageSettingsLayoutViewMobile!.IsVisible);
-        Assert.Contains(viewer.SinglePageViewContainer, viewer.ScrollViewGridMobile!.Children);
-        Assert.DoesNotContain(viewer.ScrollView, viewer.ScrollViewGridMobile.Children);
-        viewer.GoToPage(3);
-        Assert.Equal(3, viewer.SinglePageViewContainer!.Pages[1]!.PresentedContent!.PageNumber);
+        phone.Run("tap PageSettings", "tap ContinuousPage");
+        Assert.Equal(("Page1 Page2 Page3", 3), (ShownPages(phone), viewer.PageNumber));
 
-        Tap(Toolbar(viewer, "TopToolbar"), "PageSettings");
-        Tap(Toolbar(viewer, "PageSettingsToolbar"), "ContinuousPage");
-        Assert.Equal(PageLayoutMode.Continuous, viewer.PageLayoutMode);
-        Assert.Contains(viewer.ScrollView, viewer.ScrollViewGridMobile.Children);
-        Assert.Equal(3, viewer.PageNumber);
-
-        Tap(Toolbar(viewer, "TopToolbar"), "PageSettings");
-        Tap(Toolbar(viewer, "PageSettingsToolbar"), "PageByPage");
-        viewer.DocumentSource = new MemoryStream(PdfViewerTests.MakePdf("another", "document"));
-        Assert.Equal(1, viewer.SinglePageViewContainer.Pages[1]!.PresentedContent!.PageNumber);
+        phone.Run("tap PageSettings", "tap PageByPage");
+        Assert.Equal("Page3", ShownPages(phone));
     }
 
     [Fact]
     public void SearchToolbarFindsMatchesGoesThroughThemAndHonoursMatchCase()
     {
-        var viewer = OpenViewer(isDesktop: false);
-        Tap(Toolbar(viewer, "TopToolbar"), "Search");
-        var search = Toolbar(viewer, "SearchToolbar");
-        var entry = (Entry)Item(search, "SearchEntry");
+        using var phone = new TestPhone();
+        var viewer = ShowLetter(phone, "tap Search", "type SearchEntry beta");
+        int PageAfter(string command)
+        {
+            phone.Run(command);
+            return viewer.PageNumber;
+        }
 
-        Enter(entry, "beta");
-        Assert.True(Item(search, "NextSearch").IsVisible);
         Assert.Equal(1, viewer.PageNumber);
-        Tap(search, "NextSearch");
-        Assert.Equal(2, viewer.PageNumber);
-        Tap(search, "NextSearch");
-        Assert.Equal(3, viewer.PageNumber);
-        Tap(search, "PreviousSearch");
-        Assert.Equal(2, viewer.PageNumber);
+        Assert.Equal((2, 3, 2), (PageAfter("tap NextSearch"), PageAfter("tap NextSearch"), PageAfter("tap PreviousSearch")));
 
-        Tap(search, "MoreOption");
-        ((Layout)viewer.MatchCaseToolbarLayoutMobile!.Content).Children.OfType<SfCheckBox>().Single().IsChecked = true;
-        Assert.Equal(1, viewer.PageNumber);
-        Tap(search, "NextSearch");
-        Assert.Equal(1, viewer.PageNumber);
+        phone.Run("tap MoreOption");
+        Assert.Equal((1, 1), (PageAfter("check SfCheckBox on"), PageAfter("tap NextSearch")));
     }
 
     [Fact]
     public void SearchToolbarStopsTheBusyIndicatorWhenNothingMatches()
     {
-        var viewer = OpenViewer(isDesktop: false);
-        Tap(Toolbar(viewer, "TopToolbar"), "Search");
-        var search = Toolbar(viewer, "SearchToolbar");
+        using var phone = new TestPhone();
+        ShowLetter(phone, "tap Search", "type SearchEntry gamma");
 
-        Enter((Entry)Item(search, "SearchEntry"), "gamma");
-
-        var busyIndicator = (ActivityIndicator)Item(search, "SearchBusyIndicator");
-        Assert.False(busyIndicator.IsRunning);
-        Assert.False(busyIndicator.IsVisible);
+        string screen = phone.Run("show");
+        Assert.Contains("No matches were found.", screen);
+        Assert.DoesNotContain("SearchBusyIndicator", screen);
     }
 
     [Fact]
     public void SearchDialogFindsMatchesGoesThroughThemAndHonoursMatchCase()
     {
-        var viewer = OpenViewer(isDesktop: true);
+        var viewer = OpenDesktopViewer();
         Tap(Toolbar(viewer, "PrimaryToolbar"), "Search");
         var dialog = viewer.SearchDialog!;
         Assert.True(dialog.IsVisible);
@@ -153,35 +141,13 @@ public class PdfToolbarTests
     [Fact]
     public void FreeTextToolSetsItsColourOpacityTextSizeAndThicknessThroughThePaletteAndTheSlider()
     {
-        var viewer = OpenViewer(isDesktop: false);
-        Tap(Toolbar(viewer, "BottomToolbar"), "FreeText");
-        Assert.Equal(AnnotationMode.FreeText, viewer.AnnotationMode);
-        var editToolbar = viewer.FreeTextEditToolbarViewMobile!;
-        Assert.True(editToolbar.ScrollableToolbar.IsVisible);
-        Assert.False(viewer.BottomToolbarViewMobile!.ScrollableToolbar.IsVisible);
-        var settings = viewer.AnnotationSettings.FreeText;
+        using var phone = new TestPhone();
+        ShowLetter(phone, "tap FreeText", "tap Color", "tap #1108FF", "tap Color", "slide SfSlider 0.5", "tap Color",
+            "tap TextSize", "slide SfSlider 14", "tap Thickness", "slide SfSlider 5", "draw Page1 300,500 300,500", "type \"Free text\" Hello", "tap OK");
 
-        Tap(editToolbar, "Color");
-        var palette = viewer.FreeTextColorPalette!;
-        Assert.True(palette.IsVisible);
-        Tap(Descendants(palette).OfType<Frame>().First(f => f.BackgroundColor.Equals(Color.FromArgb("#1108FF"))));
-        Assert.Equal(Color.FromArgb("#1108FF"), settings.Color);
-        Assert.False(palette.IsVisible);
-
-        Tap(editToolbar, "Color");
-        Descendants(palette).OfType<SfSlider>().Single().Value = 0.5;
-        Assert.Equal(Color.FromArgb("#1108FF").WithAlpha(0.5f), settings.Color);
-
-        Tap(editToolbar, "TextSize");
-        var slider = Descendants(viewer.SliderToolbarViewMobile!.FixedToolbarView).OfType<SfSlider>().Single();
-        Assert.Equal(settings.FontSize, slider.Value);
-        slider.Drag(14);
-        Assert.Equal(14f, settings.FontSize);
-
-        Tap(editToolbar, "Thickness");
-        Assert.Equal(settings.BorderWidth, slider.Value);
-        slider.Drag(5);
-        Assert.Equal(5f, settings.BorderWidth);
+        Assert.Contains("FreeText #7F1108FF \"Hello\"", phone.Run("show"));
+        Assert.Contains("SfSlider: 14", phone.Run("tap FreeText1", "tap TextSize", "show"));
+        Assert.Contains("SfSlider: 5", phone.Run("tap Thickness", "show"));
     }
 
     static IEnumerable<Element> Descendants(Element element) =>

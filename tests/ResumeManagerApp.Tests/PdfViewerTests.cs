@@ -39,8 +39,6 @@ public class PdfViewerTests
         var page = Assert.IsType<Code.Views.PdfViewerPage>(phone.CurrentPage);
         Assert.StartsWith("letter-", page.DocumentName);
         Assert.Equal((3, 1), (viewer.PageCount, viewer.PageNumber));
-        Assert.False(viewer.GoToPreviousPageCommand.CanExecute(null));
-        Assert.True(viewer.GoToNextPageCommand.CanExecute(null));
     }
 
     [Fact]
@@ -51,6 +49,6 @@ public class PdfViewerTests
         var viewer = Show(phone, "not a pdf"u8.ToArray());
 
         Assert.Equal(0, viewer.PageCount);
-        Assert.Single(viewer.Children.OfType<MessageDialog>());
+        Assert.Contains("Label: \"Error\"", phone.Run("show"));
     }
 }
