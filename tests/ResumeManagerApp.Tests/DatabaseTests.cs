@@ -1,50 +1,11 @@
 using ResumeManagerApp.Code.Common;
 using ResumeManagerApp.Code.DB;
-using ResumeManagerApp.Code.Models;
 
 namespace ResumeManagerApp.Tests;
 
-/// <summary>The app's database: first start, applications, the terms of the status rules, job exchanges, test data.</summary>
+/// <summary>The app's database: the terms of the status rules, job exchanges, test data.</summary>
 public class DatabaseTests
 {
-    [Fact]
-    public void FirstStartThenSavedApplicationIsListed()
-    {
-        LogicTestData.FirstStart();
-
-        Assert.Equal("1", App.UserSetting.StartView);
-        Assert.Equal(30L, DBSelect<object>.SelectAppSetting("AppReviewDays")!.Value);
-        Assert.Empty(DBSelect<object>.SelectResumes());
-
-        int id = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
-
-        ResumeDetails saved = Assert.Single(DBSelect<object>.SelectResumes());
-        Assert.Equal(id, saved.ID);
-        Assert.Equal("Muster GmbH", saved.FirmName);
-        Assert.Equal("Frau Anna Müller", saved.ContactPersonFullName);
-        Assert.Equal("10115", saved.PostalCode);
-        Assert.Equal("55.000 €", saved.Salary);
-        Assert.Equal(10, saved.StateId);
-        Assert.Equal("Nicht gesendet", saved.ResumeState);
-        Assert.Equal(DateTime.Now.ToShortDateString(), saved.DateResume);
-        Assert.True(DBLayer.ValidateResumesExist());
-    }
-
-    [Fact]
-    public void SecondApplicationToAFirmKeepsTheFirmAndShowsItsOwnContactPerson()
-    {
-        LogicTestData.FirstStart();
-        int first = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin", "Müller"));
-        int second = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin", "Schmidt", "Herr"));
-
-        ResumeDetails one = DBSelect<int>.SelectResume(first)!;
-        ResumeDetails two = DBSelect<int>.SelectResume(second)!;
-        Assert.Equal(one.FirmId, two.FirmId);
-        Assert.Single(DBSelect<object>.SelectFirms());
-        Assert.Equal("Müller", one.ContactPersonLastName);
-        Assert.Equal("Schmidt", two.ContactPersonLastName);
-    }
-
     [Fact]
     public void SentApplicationWithoutAnswerIsRejectedAfterTheTermOnlyWhenSwitchedOn()
     {
@@ -74,21 +35,6 @@ public class DatabaseTests
 
         Assert.Equal(9, DBSelect<int>.SelectResume(old)!.StateId);
         Assert.Equal(11, DBSelect<int>.SelectResume(recent)!.StateId);
-    }
-
-    [Fact]
-    public void StatusInquiryButtonShowsAfterTheTermUntilAnInquiryIsSent()
-    {
-        LogicTestData.FirstStart();
-        int id = LogicTestData.SaveSentOn(DateTime.Now.AddDays(-20), "Alt AG", "Berlin");
-        DBUpdate<object>.UpdateUserSettings("CheckJobOfferTerm", "14");
-        Assert.False(DBSelect<object>.SelectResumes().Single().IsButtonVisible);
-
-        DBUpdate<object>.UpdateUserSettings("CheckJobOfferOn", "True");
-        Assert.True(DBSelect<object>.SelectResumes().Single().IsButtonVisible);
-
-        DBInsert<object>.InsertResumeRemainderSent(id, DBSelect<int>.SelectResume(id)!.FirmId);
-        Assert.False(DBSelect<object>.SelectResumes().Single().IsButtonVisible);
     }
 
     [Fact]

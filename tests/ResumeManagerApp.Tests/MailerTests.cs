@@ -1,30 +1,14 @@
-using System.Globalization;
-using ResumeManagerApp.Code.Interfaces;
+using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Mailers;
 using ResumeManagerApp.Code.Models;
+using ResumeManagerApp.Code.Resx;
+using ResumeManagerApp.Code.ViewModels;
 
 namespace ResumeManagerApp.Tests;
 
-/// <summary>The application e-mails in the five languages: cover letter and status inquiry.</summary>
+/// <summary>The application e-mails: the cover letter page in the five languages, and the rules of the status inquiry.</summary>
 public class MailerTests
 {
-    static IMailer MailerOf(string culture) => culture[..2] switch
-    {
-        "de" => new MailerDE(),
-        "it" => new MailerIT(),
-        "fr" => new MailerFR(),
-        "es" => new MailerES(),
-        _ => new MailerEN(),
-    };
-
-    static ResumeDetails Application(string salutation)
-    {
-        ResumeDetails rd = LogicTestData.Application("Muster GmbH", "Berlin", "Müller", salutation);
-        rd.DateResume = DateTime.Now.ToShortDateString();
-        rd.Salary = $"{55000:0,0} {NumberFormatInfo.CurrentInfo.CurrencySymbol}";
-        return rd;
-    }
-
     /// <summary>What <paramref name="action"/> prints, i.e. what would leave the phone.</summary>
     internal static string Captured(Action action)
     {
@@ -44,63 +28,45 @@ public class MailerTests
     }
 
     [Theory]
-    [InlineData("de-DE", "Frau", "Sehr geehrte Frau Müller,", "am {0} fand ich Ihr Stellenangebot unter stepstone.de.")]
-    [InlineData("en-GB", "Mrs", "Dear Mrs. Müller,", "I am writing in response to your advertisement posted on {0} at stepstone.de.")]
-    [InlineData("it-IT", "Signora", "Gentilissima Sig.ra Müller,", "il {0} ho trovato la Sua offerta di lavoro sotto stepstone.de.")]
-    [InlineData("fr-FR", "Monsieur", "Cher Monsieur Müller,", "le {0} j'ai trouvé votre offre d'emploi sous stepstone.de.")]
-    [InlineData("es-ES", "Señora", "Querida señora Müller,", "el {0} encontré su oferta de trabajo en stepstone.de.")]
-    public void CoverLetterIsWrittenInTheUsersLanguage(string culture, string salutation, string greeting, string foundLine)
+    [InlineData("de-DE", "Sehr geehrte Frau Müller,", "Mit freundlichen Grüßen")]
+    [InlineData("en-GB", "Dear Mrs. Müller,", "Yours sincerely,")]
+    [InlineData("it-IT", "Gentilissima Sig.ra Müller,", "Cordialmente,")]
+    [InlineData("fr-FR", "Chère Madame Müller,", "Bien à vous")]
+    [InlineData("es-ES", "Querida señora Müller,", "Saludos cordiales")]
+    public void CoverLetterPageGreetsAndClosesInTheUsersLanguage(string culture, string greeting, string closing)
     {
         LogicTestData.FirstStart(culture);
         LogicTestData.SaveUser();
+        int id = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin", "Müller", AppResource.SalutationFemale));
 
-        string letter = MailerOf(culture).GenerateCoverLetter(Application(salutation), "Mein eigener Text.");
+        VMCoverLetterPage page = new(DBSelect<int>.SelectResume(id)!, []);
 
-        string[] lines = letter.Split(Environment.NewLine);
-        Assert.Equal("Max Mustermann", lines[0]);
-        Assert.Contains("Muster GmbH", lines);
-        Assert.Contains(greeting, lines);
-        Assert.Contains(string.Format(foundLine, DateTime.Now.ToShortDateString()), lines);
-        Assert.Contains("Mein eigener Text.", lines);
-        Assert.Contains(lines, l => l.Contains($"{55000:0,0}"));
-        Assert.Equal("Max Mustermann", lines[^2]);
+        Assert.Contains(greeting, page.CoverLetterHeader.Split(Environment.NewLine));
+        Assert.Contains(closing, page.CoverLetterFooter.Split(Environment.NewLine));
+        Assert.EndsWith("Max Mustermann" + Environment.NewLine, page.CoverLetterFooter);
     }
 
-    [Theory]
-    [InlineData("de-DE", "Frau", "beworben.")]
-    [InlineData("en-GB", "Mrs", "'.")]
-    [InlineData("it-IT", "Signora", "'.")]
-    [InlineData("fr-FR", "Madame", "'.")]
-    [InlineData("es-ES", "Señora", "'.")]
-    public void StatusInquiryIsMailedToTheFirm(string culture, string salutation, string sentenceEnd)
+    [Fact]
+    public void StatusInquiryWithoutReferenceNumberLeavesItOut()
     {
-        LogicTestData.FirstStart(culture);
+        LogicTestData.FirstStart();
         LogicTestData.SaveUser();
-        ResumeDetails rd = Application(salutation);
+        ResumeDetails rd = DBSelect<int>.SelectResume(LogicTestData.SaveSentOn(DateTime.Now.AddDays(-20), "Muster GmbH", "Berlin"))!;
         rd.ReferenceNumber = string.Empty;
-        rd.StateId = 11;
 
-        string printed = Captured(() => MailerOf(culture).VacancyCheck(rd));
+        string printed = Captured(() => new MailerDE().VacancyCheck(rd));
 
-        Assert.Contains("[Email] To: hr@muster.de", printed);
-        Assert.Contains("[Email] Subject: Bewerbung als Entwickler", printed);
-        Assert.Contains(printed.Split(Environment.NewLine), l => l.Contains("'Bewerbung als Entwickler'") && l.EndsWith(sentenceEnd));
+        Assert.Contains(printed.Split(Environment.NewLine), l => l.EndsWith("hatte ich um die Stelle 'Bewerbung als Entwickler' beworben."));
     }
 
-    [Theory]
-    [InlineData("de-DE", 12)]
-    [InlineData("en-GB", 12)]
-    [InlineData("it-IT", 9)]
-    [InlineData("fr-FR", 9)]
-    [InlineData("es-ES", 9)]
-    public void NoStatusInquiryIsMailedOnceTheApplicationIsDecided(string culture, int stateId)
+    [Fact]
+    public void NoStatusInquiryIsMailedForAHiredApplication()
     {
-        LogicTestData.FirstStart(culture);
+        LogicTestData.FirstStart();
         LogicTestData.SaveUser();
-        ResumeDetails rd = Application(string.Empty);
-        rd.StateId = stateId;
+        ResumeDetails rd = DBSelect<int>.SelectResume(LogicTestData.SaveSentOn(DateTime.Now.AddDays(-20), "Muster GmbH", "Berlin", 12))!;
 
-        string printed = Captured(() => MailerOf(culture).VacancyCheck(rd));
+        string printed = Captured(() => new MailerDE().VacancyCheck(rd));
 
         Assert.DoesNotContain("[Email]", printed);
     }

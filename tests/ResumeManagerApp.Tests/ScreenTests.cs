@@ -39,6 +39,61 @@ public class ScreenTests
         Assert.Equal(Colors.Red, page.FindByName<Label>("LblEmail").TextColor);
     }
 
+    /// <summary>The firms of the applications the list shows, top down.</summary>
+    static string[] ListedFirms(TestPhone phone) => [.. Assert.IsType<ResumesPage>(phone.CurrentPage).ViewModel.Resumes.Select(r => r.FirmName)];
+
+    [Fact]
+    public void ApplicationsListSortsByTheTappedColumnAndTurnsTheOrderOnTheSecondTap()
+    {
+        using var phone = new TestPhone("de-DE");
+        LogicTestData.SaveSentOn(DateTime.Now.AddDays(-3), "Beta GmbH", "Berlin");
+        LogicTestData.SaveSentOn(DateTime.Now.AddDays(-10), "Gamma KG", "Berlin", 9);
+        LogicTestData.SaveSentOn(DateTime.Now.AddDays(-20), "Alpha AG", "Berlin", 12);
+
+        phone.ShowTheSavedApplications();
+        phone.Run("tap BtnSortCompany");
+        Assert.Equal(["Alpha AG", "Beta GmbH", "Gamma KG"], ListedFirms(phone));
+        phone.Run("tap BtnSortStatus");
+        Assert.Equal(["Beta GmbH", "Alpha AG", "Gamma KG"], ListedFirms(phone));
+        phone.Run("tap BtnSortDate");
+        Assert.Equal(["Beta GmbH", "Gamma KG", "Alpha AG"], ListedFirms(phone));
+        phone.Run("tap BtnSortDate");
+        Assert.Equal(["Alpha AG", "Gamma KG", "Beta GmbH"], ListedFirms(phone));
+    }
+
+    [Fact]
+    public void ApplicationsListShowsTheStartViewChosenInTheSettings()
+    {
+        using var phone = new TestPhone("de-DE");
+        LogicTestData.SaveSentOn(DateTime.Now.AddDays(-3), "Offen AG", "Berlin");
+        LogicTestData.SaveSentOn(DateTime.Now.AddDays(-5), "Absage AG", "Berlin", 9);
+
+        phone.ShowTheSavedApplications();
+        phone.Run("go SettingsPage", $"pick \"{AppResource.SettingsLabelStartView}\" {AppResource.SettingsStartViewRejected}", "go ResumesPage");
+
+        Assert.Equal(["Absage AG"], ListedFirms(phone));
+    }
+
+    [Fact]
+    public void InquireSendsTheStatusInquiryOfASentApplicationPastTheReminderTermOnce()
+    {
+        using var phone = new TestPhone("de-DE");
+        LogicTestData.SaveUser();
+        LogicTestData.SaveSentOn(DateTime.Now.AddDays(-20), "Alt AG", "Berlin");
+        LogicTestData.SaveSentOn(DateTime.Now.AddDays(-5), "Neu AG", "Berlin");
+
+        phone.ShowTheSavedApplications();
+        Assert.DoesNotContain(AppResource.ResumesLVBtnCheck, phone.Run("show"));
+        phone.Run("go SettingsPage", $"check \"{AppResource.SettingsLblCheckStatus}\" on", "go ResumesPage");
+        Assert.Contains("Alt AG", Assert.Single(phone.Run("show").Split(Environment.NewLine), l => l.Contains(AppResource.ResumesLVBtnCheck)));
+
+        string printed = MailerTests.Captured(() => phone.Run("tap " + AppResource.ResumesLVBtnCheck));
+
+        Assert.Contains("[Email] To: hr@alt.de", printed);
+        Assert.Contains($"am {DateTime.Now.AddDays(-20):d} hatte ich um die Stelle 'Bewerbung als Entwickler' (Referenznummer: R-42) beworben.", printed);
+        Assert.DoesNotContain(AppResource.ResumesLVBtnCheck, phone.Run("show"));
+    }
+
     [Fact]
     public void ChangeResumePageSavesTheStateAndAFieldAtOnce()
     {

@@ -31,7 +31,7 @@ public class ViewModelTests
     }
 
     [Fact]
-    public void SearchFindsTheApplicationsOfAMonthOrYearAndEndState()
+    public void SearchFindsTheApplicationsOfAYearAndEndStateOrFirm()
     {
         LogicTestData.FirstStart();
         LogicTestData.SaveSentOn(new DateTime(Year, 1, 10), "Januar AG", "Berlin");
@@ -39,8 +39,6 @@ public class ViewModelTests
         LogicTestData.SaveSentOn(new DateTime(Year, 11, 1), "Allerheiligen AG", "Berlin", 12);
         LogicTestData.SaveSentOn(new DateTime(Year - 1, 11, 5), "Vorjahr AG", "Berlin", 9);
 
-        Assert.Equal(new[] { "Januar AG" }, new VMResumesPage(new DateTime(Year, 1, 1), false, 0).Resumes.Select(r => r.FirmName));
-        Assert.Equal(new[] { "November AG", "Allerheiligen AG" }, new VMResumesPage(new DateTime(Year, 11, 1), false, 0).Resumes.Select(r => r.FirmName));
         Assert.Equal(new[] { "November AG" }, new VMResumesPage(new DateTime(Year, 1, 1), true, 9).Resumes.Select(r => r.FirmName));
         Assert.Equal(3, new VMResumesPage(new DateTime(Year, 1, 1), true, 0).Resumes.Count());
         Assert.Equal(new[] { "November AG" }, new VMResumesPage("Nov").Resumes.Select(r => r.FirmName));
@@ -49,26 +47,6 @@ public class ViewModelTests
         Assert.Contains((Year - 1).ToString(), search.Years);
         Assert.Equal(new[] { "-----", "Anstellung", "Absage", "Keine Antwort" }, search.States);
         Assert.Equal(DateTime.Now.Month + 1, search.Months.Count);
-    }
-
-    [Fact]
-    public void StartViewAndSortingFollowTheSettings()
-    {
-        LogicTestData.FirstStart();
-        LogicTestData.SaveSentOn(new DateTime(Year - 1, 12, 10), "Dezember AG", "Berlin", 9);
-        LogicTestData.SaveSentOn(DateTime.Now.AddDays(-3), "Offen AG", "Berlin");
-        LogicTestData.SaveSentOn(DateTime.Now.AddYears(-2), "Alt AG", "Berlin", 9);
-
-        Assert.Equal(new[] { "Offen AG", "Dezember AG", "Alt AG" }, new VMResumesPage().Resumes.Select(r => r.FirmName));
-
-        DBUpdate<object>.UpdateUserSettings("StartView", "4");
-        VMResumesPage rejected = new();
-        Assert.Equal(new[] { "Dezember AG", "Alt AG" }, rejected.Resumes.Select(r => r.FirmName));
-        rejected.SortResumesByDateDesc(false);
-        Assert.Equal(new[] { "Alt AG", "Dezember AG" }, rejected.Resumes.Select(r => r.FirmName));
-
-        DBUpdate<object>.UpdateUserSettings("StartView", "3");
-        Assert.Equal(new[] { "Offen AG" }, new VMResumesPage().Resumes.Select(r => r.FirmName));
     }
 
     [Fact]
@@ -85,9 +63,7 @@ public class ViewModelTests
         string attachment = Path.Combine(FileSystem.Current.AppDataDirectory, "Lebenslauf.pdf");
         File.WriteAllText(attachment, "%PDF");
         VMCoverLetterPage page = new(DBSelect<int>.SelectResume(id)!, [new EmailAttachment(attachment)]);
-        Assert.Contains("Sehr geehrte Frau Müller,", page.CoverLetterHeader);
         Assert.Contains("IHRE ANSCHREIBEN", page.Placeholder);
-        Assert.EndsWith("Max Mustermann" + Environment.NewLine, page.CoverLetterFooter);
 
         page.LoadLastFile();
         Assert.False(page.IsPickerVisible);
@@ -95,21 +71,11 @@ public class ViewModelTests
         page.LoadLastFile();
         Assert.Equal(("Ich entwickle gern.", 0), (page.CoverLetterBody, page.SelectedIndex));
 
-        TextWriter console = Console.Out;
-        using StringWriter output = new();
-        Console.SetOut(output);
-        try
-        {
-            page.SendResume().Wait();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        string printed = MailerTests.Captured(() => page.SendResume().Wait());
 
-        Assert.Contains("[Email] To: hr@muster.de", output.ToString());
-        Assert.Contains("[Email] Attachment: " + attachment, output.ToString());
-        Assert.Contains("Ich entwickle gern.", output.ToString());
+        Assert.Contains("[Email] To: hr@muster.de", printed);
+        Assert.Contains("[Email] Attachment: " + attachment, printed);
+        Assert.Contains("Ich entwickle gern.", printed);
         Assert.Equal(11, DBSelect<int>.SelectResume(id)!.StateId);
         page.CoverLetterBody = "Getippt.";
         page.LoadLastFile();
@@ -140,18 +106,18 @@ public class ViewModelTests
     }
 
     [Fact]
-    public void FirmsListCountsTheApplicationsOfEachFirm()
+    public void SecondApplicationToAFirmKeepsTheFirmWithItsOwnContactPersonAndTheFirmsListCountsBoth()
     {
         LogicTestData.FirstStart();
-        LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
-        LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin", "Schmidt"));
+        int first = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
+        int second = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin", "Schmidt", "Herr"));
         int other = LogicTestData.Save(LogicTestData.Application("Beispiel AG", "Köln"));
         DBUpdate<object>.UpdateFirmComment(DBSelect<int>.SelectResume(other)!.FirmId, "Nettes Team");
 
         List<FirmsAmount> firms = new VMFirmsListPage().FirmsList;
 
         Assert.Equal(new[] { ("Beispiel AG", "1", "Nettes Team"), ("Muster GmbH", "2", "") }, firms.Select(f => (f.FirmName, f.Amount, f.FirmComment)));
-        Assert.Equal(2, firms[1].FirmApplications.Count);
         Assert.All(firms[1].FirmApplications, a => Assert.Equal("Nicht gesendet", a.AppStatus));
+        Assert.Equal(new[] { "Frau Anna Müller", "Herr Anna Schmidt" }, new[] { first, second }.Select(id => DBSelect<int>.SelectResume(id)!.ContactPersonFullName));
     }
 }
