@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using MauiHost;
 using Mopups.Services;
 using ResumeManagerApp.Code.DB;
@@ -98,16 +99,39 @@ internal sealed class TestPhone : IDisposable
     }
 }
 
-/// <summary>The app's start.</summary>
+/// <summary>The app's start: on an empty data folder, and again on the data of an earlier start.</summary>
 public class AppStartTests
 {
-    [Fact]
-    public void StartOnAnEmptyDataFolderCreatesTheDatabaseAndShowsTheApplications()
+    /// <summary>Starts the app on an empty data folder, lets <paramref name="firstStart"/> play it (or save data behind it), ends
+    /// it and starts it again on the same data, as a user opens the app again.</summary>
+    internal static TestPhone StartAgainAfter(Action<TestPhone> firstStart, string language = null)
     {
-        using var phone = new TestPhone();
+        string dataFolder;
+        using (var phone = new TestPhone(language))
+        {
+            firstStart(phone);
+            dataFolder = phone.DataFolder;
+        }
 
-        Assert.True(File.Exists(DBLayer.DataBaseDirectory));
-        Assert.IsType<AppShell>(Application.Current.MainPage);
-        Assert.IsType<ResumesPage>(phone.CurrentPage);
+        return new TestPhone(language, dataFolder);
+    }
+
+    /// <summary>The routes of the flyout items the menu lists.</summary>
+    static string[] MenuRoutes(TestPhone phone) => [.. Regex.Matches(phone.Run("menu"), @"\(go (\w+)\)").Select(m => m.Groups[1].Value)];
+
+    [Fact]
+    public void StartOnAnEmptyDataFolderCreatesTheDatabaseAndShowsTheApplicationsWithAMenuOfFourPagesThatHasEightOnTheStartAfterAnApplicationIsSaved()
+    {
+        using var phone = StartAgainAfter(first =>
+        {
+            Assert.True(File.Exists(DBLayer.DataBaseDirectory));
+            Assert.IsType<AppShell>(Application.Current.MainPage);
+            Assert.IsType<ResumesPage>(first.CurrentPage);
+            Assert.Equal(["ResumesPage", "AddPersonalDataCvPage", "SettingsPage", "HelpPage"], MenuRoutes(first));
+            LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
+        });
+
+        Assert.Equal(["ResumesPage", "AddPersonalDataCvPage", "ResumesSearchPage", "ResumesStatisticsPage", "ResumesExportPage", "JobAgentsPage",
+            "SettingsPage", "HelpPage"], MenuRoutes(phone));
     }
 }

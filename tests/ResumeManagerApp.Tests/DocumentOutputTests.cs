@@ -1,14 +1,10 @@
 using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Spreadsheet;
 using ResumeManagerApp.Code.Common;
 using ResumeManagerApp.Code.Cv.Code.DataAccess;
 using ResumeManagerApp.Code.Cv.Code.Models;
-using ResumeManagerApp.Code.DB;
-using ResumeManagerApp.Code.Models;
-using ResumeManagerApp.Code.Pdf;
-using ResumeManagerApp.Code.ViewModels;
+using ResumeManagerApp.Code.Cv.Resx;
+using ResumeManagerApp.Code.Resx;
 using Cell = DocumentFormat.OpenXml.Spreadsheet.Cell;
-using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace ResumeManagerApp.Tests;
 
@@ -24,71 +20,63 @@ public class DocumentOutputTests
             .Select(line => string.Join(" ", line.OrderBy(w => w.BoundingBox.Left).Select(w => w.Text)))));
     }
 
+    /// <summary>For each image on the first page of a PDF: whether it covers the page (a CV's background) or not (a signature).</summary>
+    static bool[] ImagesCoveringThePage(string path)
+    {
+        using var pdf = UglyToad.PdfPig.PdfDocument.Open(path);
+        var page = pdf.GetPage(1);
+        return [.. page.GetImages().Select(image => image.Bounds.Width > page.Width / 2)];
+    }
+
     [Fact]
-    public void CoverLetterPdfHoldsTheLetterTypedOnItsPageWithAWordLongerThanALineCut()
+    public void CoverLetterPdfHoldsEachWordOfTheLetterTypedOnItsPageOnceWithAWordLongerThanALineCut()
     {
         using var phone = new TestPhone("de-DE");
         LogicTestData.SaveUser();
         int id = LogicTestData.Save(LogicTestData.Application("Muster GmbH", "Berlin"));
         string link = "https://jobs.example.com/angebote/2026/entwickler-csharp-maui-sqlite-hamburg-remote-vollzeit-x";
-        string body = $"Ihre Anzeige unter {link} habe ich gelesen.";
+        string wholeLine = "https://www.muster-gmbh.de/karriere/stellenangebote/2026/entwickler-maui-hh-42"; // 78 characters
+        string body = $"Ihre Anzeige unter {link} habe ich gelesen. Seit sechs Jahren entwickle ich Apps in C#  mit .NET MAUI, am liebsten "
+            + $"mit SQLite und Excel für Android. Die Stelle unter {wholeLine} passt zu mir, denn ich arbeite gern im Team und lerne gern jeden Tag Neues dazu.";
 
         phone.ShowTheSavedApplications();
         phone.Run("pick ListViewResumes Muster", "tap email_address_editor.svg",
             $"type editorCL {body}", "tap BtnCreatePDF", "back", "tap BtnCreatePDF", "back");
 
-        Assert.Equal(body, Assert.IsType<Code.Views.CoverLetterPage>(phone.CurrentPage).ViewModel.CoverLetterBody);
+        Assert.Equal(body, phone.CurrentPage.FindByName<Editor>("editorCL").Text);
         string text = PdfText(Path.Combine(Functions.GetDocsDirectory(), id.ToString(), "Anschreiben.pdf"));
         Assert.Contains("Max Mustermann", text);
         Assert.Contains("Hamburg, " + DateTime.Now.ToShortDateString(), text);
         Assert.Contains("Sehr geehrte Frau Müller,", text);
-        Assert.Contains(body, text.Replace("\n", " ").Replace(link[..78] + " ", link[..78]));
+        Assert.Contains(string.Join(" ", body.Split(' ', StringSplitOptions.RemoveEmptyEntries)), text.Replace("\n", " ").Replace(link[..78] + " ", link[..78]));
         Assert.Contains("Anlagen", text);
     }
 
     [Fact]
-    public void CvPdfHoldsPersonalDataAndBranches()
+    public void CvMadeWithTheChosenSettingsHoldsTheEntriesThePlaceKeptTheBackgroundAndTheSignatureUntilItIsCleared()
     {
-        LogicTestData.FirstStart();
-        Json.DeleteCVFiles();
-        Json.SavePersonalData([new PersonalData { Name = "Name", Text = "Max Mustermann" }, new PersonalData { Name = "Anschrift", Text = "Lindenweg 7" + Environment.NewLine + "20095 Hamburg" }]);
-        Json.SaveCvData(
-        [
-            new CVData { BranchName = { Name = "Berufserfahrung", IsDate = true } },
-            new CVData { Date = "2020 - 2026", Name = "Entwickler", Text = "Muster GmbH, Berlin", SubText1 = "C# und .NET MAUI" },
-        ]);
-
-        PdfCreator creator = new(Colors.Blue, "cv_background1.png");
-        creator.GeneratePersonalDetails();
-        creator.GenerateCVData();
-        creator.AddDocumentFooter(null, "Hamburg, 10.12.2026");
-        creator.SavePdfFile();
-
-        string text = PdfText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Lebenslauf.pdf"));
-        Assert.Contains("LEBENSLAUF", text);
-        Assert.Contains("Max Mustermann", text);
-        Assert.Contains("20095 Hamburg", text);
-        Assert.Contains("Berufserfahrung", text);
-        Assert.Contains("2020 - 2026", text);
-        Assert.Contains("- C# und .NET MAUI", text);
-        Assert.Contains("Hamburg, 10.12.2026", text);
-    }
-
-    [Fact]
-    public void CvSignedOnThePadHoldsTheSignatureUntilItIsCleared()
-    {
-        using var phone = new TestPhone();
-        phone.Run("back", "go AddPersonalDataCvPage", "tap TbItemSettingsCV", $"check \"{Code.Cv.Resx.AppResourceCv.SettingsPageSwitchLabelSign}\" on", "back",
-            "draw signaturePad 10,60 70,100 140,20", "tap ButtonAcceptChanges");
-        string cv = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "*.pdf").Single();
-        using (var pdf = UglyToad.PdfPig.PdfDocument.Open(cv))
+        string cv = null;
+        using var phone = AppStartTests.StartAgainAfter(first =>
         {
-            Assert.Single(pdf.GetPage(1).GetImages());
-        }
+            Json.SavePersonalData([new PersonalData { Name = "Name", Text = "Max Mustermann" }, new PersonalData { Name = "Address", Text = "Lindenweg 7" + Environment.NewLine + "20095 Hamburg" }]);
+            Json.SaveCvData(
+            [
+                new CVData { BranchName = { Name = "Work experience", IsDate = true } },
+                new CVData { Date = "2020 - 2026", Name = "Developer", Text = "Muster GmbH, Berlin", SubText1 = "C# and .NET MAUI" },
+            ]);
+            first.Run("back", "go AddPersonalDataCvPage", "type entryPlace Berlin", "tap TbItemSettingsCV", $"check \"{AppResourceCv.SettingsPageSwitchLabelSign}\" on",
+                "pick ListViewBackgrounds 2", "back", "draw signaturePad 10,60 70,100 140,20", "tap ButtonAcceptChanges");
+            cv = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "*.pdf").Single();
+            Assert.Equal([true, false], ImagesCoveringThePage(cv));
+            string text = PdfText(cv);
+            Assert.All(new[] { "Max Mustermann", "20095 Hamburg", "Work experience", "2020 - 2026", "Developer", "- C# and .NET MAUI" }, entry => Assert.Contains(entry, text));
 
-        phone.Run("tap buttonClearSignature", "tap ButtonAcceptChanges");
-        using var cleared = UglyToad.PdfPig.PdfDocument.Open(cv);
-        Assert.Empty(cleared.GetPage(1).GetImages());
+            first.Run("tap buttonClearSignature", "tap ButtonAcceptChanges");
+            Assert.Equal([true], ImagesCoveringThePage(cv));
+        });
+
+        Assert.Contains("Entry #entryPlace: \"Berlin\"", phone.Run("go AddPersonalDataCvPage", "show", "tap ButtonAcceptChanges"));
+        Assert.Contains("Berlin, " + DateTime.Now.ToShortDateString(), PdfText(cv));
     }
 
     [Fact]
@@ -113,48 +101,27 @@ public class DocumentOutputTests
     }
 
     [Fact]
-    public void ExcelExportHoldsTheChosenColumnsOfTheYearsApplications()
-    {
-        LogicTestData.FirstStart();
-        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 1, 15), "Alpha AG", "Berlin");
-        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 2, 20), "Beta GmbH", "München", 9);
-        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year - 1, 5, 1), "Gamma KG", "Köln");
-        Assert.Equal(new[] { DateTime.Now.Year - 1, DateTime.Now.Year }, DBSelect<object>.SelectMinYearResumes());
-
-        VMResumesExportPage page = new(DateTime.Now.Year)
-        {
-            DBColumns = ["tbl_firms.Name", "tbl_firms.City", "tbl_resumes.State_Id"]
-        };
-        Assert.True(page.ExportDataToExcel());
-
-        using SpreadsheetDocument excel = SpreadsheetDocument.Open(page.Path, false);
-        string[][] rows = [.. excel.WorkbookPart!.WorksheetParts.Single().Worksheet.Descendants<Row>()
-            .Select(r => r.Elements<Cell>().Select(c => c.CellValue!.Text).ToArray())];
-        Assert.Equal($"Bewerbungen_{DateTime.Now.Year}", excel.WorkbookPart.Workbook.Descendants<Sheet>().Single().Name!.Value);
-        Assert.Equal(new[] { "Company", "City", "Application status" }, rows[0]);
-        Assert.Equal(3, rows.Length);
-        Assert.Contains(rows, r => r.SequenceEqual(["Beta GmbH", "München", "Absage"]));
-        Assert.Contains(rows, r => r.SequenceEqual(["Alpha AG", "Berlin", "Gesendet"]));
-    }
-
-    [Fact]
     public void ExportPageExportsTheShownYearWithTheChosenColumns()
     {
-        using var phone = new TestPhone();
         int year = DateTime.Now.Year;
-        LogicTestData.SaveSentOn(new DateTime(year, 1, 15), "Alpha AG", "Berlin");
-        LogicTestData.SaveSentOn(new DateTime(year - 1, 5, 1), "Gamma KG", "Köln");
+        using var phone = AppStartTests.StartAgainAfter(_ =>
+        {
+            LogicTestData.SaveSentOn(new DateTime(year, 1, 15), "Alpha AG", "Berlin");
+            LogicTestData.SaveSentOn(new DateTime(year - 1, 5, 1), "Gamma KG", "Köln", 9);
+        }, "de-DE");
 
         phone.Run("back", "go ResumesExportPage");
         var page = Assert.IsType<Code.Views.ResumesExportPage>(phone.CurrentPage);
         Assert.Equal(($"{year}", year), (page.FindByName<Picker>("PickerYear").SelectedItem, page.ViewModel.Year));
 
-        phone.Run($"pick PickerColumns {Code.Resx.AppResource.ResumeExportStrCompany}", $"pick PickerYear {year - 1}");
-        Assert.Equal(new[] { Code.Resx.AppResource.ResumeExportStrCompany, "Gamma KG" },
-            page.FindByName<StackLayout>("StackContent").Children.OfType<StackLayout>().Single().Children.OfType<Label>().Select(l => l.Text));
+        phone.Run($"pick PickerColumns {AppResource.ResumeExportStrCompany}", $"pick PickerColumns {AppResource.ResumeExportStrCity}",
+            $"pick PickerColumns {AppResource.ResumeExportStrAppStatus}", $"pick PickerYear {year - 1}");
+        Assert.Equal(new[] { AppResource.ResumeExportStrCompany, "Gamma KG", AppResource.ResumeExportStrCity, "Köln", AppResource.ResumeExportStrAppStatus, "Absage" },
+            page.FindByName<StackLayout>("StackContent").Children.OfType<StackLayout>().SelectMany(column => column.Children.OfType<Label>()).Select(l => l.Text));
         phone.Run("tap BtnExport");
 
         using SpreadsheetDocument excel = SpreadsheetDocument.Open(page.ViewModel.Path, false);
-        Assert.Equal(new[] { "Company", "Gamma KG" }, excel.WorkbookPart!.WorksheetParts.Single().Worksheet.Descendants<Cell>().Select(c => c.CellValue!.Text));
+        Assert.Equal(new[] { AppResource.ResumeExportStrCompany, AppResource.ResumeExportStrCity, AppResource.ResumeExportStrAppStatus, "Gamma KG", "Köln", "Absage" },
+            excel.WorkbookPart!.WorksheetParts.Single().Worksheet.Descendants<Cell>().Select(c => c.CellValue!.Text));
     }
 }

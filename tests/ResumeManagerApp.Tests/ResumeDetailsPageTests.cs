@@ -6,8 +6,8 @@ using Syncfusion.Maui.Popup;
 
 namespace ResumeManagerApp.Tests;
 
-/// <summary>An application's details, opened from the list: the firm's address, the firm search, the route, sending; and the
-/// Alert (002) as the cover letter page asks with it.</summary>
+/// <summary>An application's details, opened from the list: the firm's address, the firm search, the offer, the route, sending; and
+/// the Alert (002) as the cover letter page asks with it.</summary>
 public class ResumeDetailsPageTests
 {
     static IEnumerable<T> Descendants<T>(IVisualTreeElement element)
@@ -22,7 +22,7 @@ public class ResumeDetailsPageTests
     }
 
     [Fact]
-    public void DetailsShowTheFirmsAddressAndOpenTheFirmSearchAndTheRouteFromTheUserWhileTheRouteIsSwitchedOn()
+    public void DetailsShowTheFirmsAddressAndOpenTheFirmSearchTheOfferAndTheRouteFromTheUserWhileTheRouteIsSwitchedOn()
     {
         using var phone = new TestPhone("de-DE");
         LogicTestData.SaveUser();
@@ -30,11 +30,12 @@ public class ResumeDetailsPageTests
         LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
 
         phone.ShowTheSavedApplications();
-        string opened = MailerTests.Captured(() => phone.Run("pick ListViewResumes Acme", "tap \"Acme GmbH\"", "tap web_destination.svg"));
+        string opened = MailerTests.Captured(() => phone.Run("pick ListViewResumes Acme", "tap \"Acme GmbH\"", "tap www.stepstone.de/...", "tap web_destination.svg"));
 
         var page = Assert.IsType<ResumeDetailsPage>(phone.CurrentPage);
         Assert.Contains(Descendants<Label>(page), l => l.Text == string.Join(Environment.NewLine, "Hauptstraße 5", "10115 Berlin", "Deutschland"));
         Assert.Contains("[Browser] open https://www.google.com/search?q=Acme GmbH", opened);
+        Assert.Contains("[Browser] open https://www.stepstone.de/job/42", opened);
         Assert.Contains("[Browser] open https://www.google.de/maps/dir/Lindenweg,+7,+20095,+Hamburg/Hauptstraße,+5,+10115,+Berlin/", opened);
 
         phone.Run("back", "go SettingsPage", $"check \"{AppResource.SettingsLblCalcRoute}\" off", "go ResumesPage", "pick ListViewResumes Acme");

@@ -2,7 +2,6 @@ using ResumeManagerApp.Code.Common;
 using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Models;
 using ResumeManagerApp.Code.Resx;
-using ResumeManagerApp.Code.ViewModels;
 using ResumeManagerApp.Code.Views;
 
 namespace ResumeManagerApp.Tests;
@@ -87,7 +86,7 @@ public class ScreenTests
         phone.Run("tap BtnEdit", "tap BtnStateOptions",
             "pick PickerStateOptions 1", "pick PickerStateOptions 2", "tap delete.svg", $"date DatePicker {later:yyyy-MM-dd}", "back");
 
-        ResumeState left = Assert.Single(new VMResumeStatesOptionsPage(id).ResumeStates);
+        ResumeState left = Assert.Single(DBSelect<int>.SelectResumeStatesOptions(id));
         Assert.Equal((2, later.ToShortDateString()), (left.StateId, left.Date));
         Assert.Equal($"{AppResource.ResumesStateOptionsLabel} (1)", Assert.IsType<ChangeResumePage>(phone.CurrentPage).FindByName<Button>("BtnStateOptions").Text);
     }
@@ -110,7 +109,7 @@ public class ScreenTests
     [Fact]
     public void JobAgentIsAddedAndDeleted()
     {
-        using var phone = new TestPhone();
+        using var phone = AppStartTests.StartAgainAfter(_ => LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin")));
 
         phone.Run("back", "go JobAgentsPage", "tap ToolBarItemAdd",
             "type TxtUrl www.stepstone.de", "tap BtnOK", "tap BtnNext");
@@ -141,10 +140,12 @@ public class ScreenTests
     [Fact]
     public void SearchPageFindsTheChosenMonthOfLastYear()
     {
-        using var phone = new TestPhone();
         int lastYear = DateTime.Now.Year - 1;
-        LogicTestData.SaveSentOn(new DateTime(lastYear, 1, 10), "Januar AG", "Berlin");
-        LogicTestData.SaveSentOn(new DateTime(lastYear, 12, 5), "Dezember AG", "Berlin");
+        using var phone = AppStartTests.StartAgainAfter(_ =>
+        {
+            LogicTestData.SaveSentOn(new DateTime(lastYear, 1, 10), "Januar AG", "Berlin");
+            LogicTestData.SaveSentOn(new DateTime(lastYear, 12, 5), "Dezember AG", "Berlin");
+        });
 
         phone.Run("back", "go ResumesSearchPage", $"pick PickerYear {lastYear}", $"pick PickerMonth {Functions.GetMonths()[0]}", "tap BtnSearchDate");
 
@@ -154,9 +155,11 @@ public class ScreenTests
     [Fact]
     public void StatisticsPageShowsTheTotalOfTheYear()
     {
-        using var phone = new TestPhone();
-        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 1, 2), "Alpha AG", "Berlin");
-        LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 1, 3), "Beta GmbH", "Hamburg");
+        using var phone = AppStartTests.StartAgainAfter(_ =>
+        {
+            LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 1, 2), "Alpha AG", "Berlin");
+            LogicTestData.SaveSentOn(new DateTime(DateTime.Now.Year, 1, 3), "Beta GmbH", "Hamburg");
+        });
 
         phone.Run("back", "go ResumesStatisticsPage");
 
