@@ -1,6 +1,6 @@
 // Stand-in for CommunityToolkit.Maui.Views.Expander and CommunityToolkit.Maui.Core.ExpandedChangedEventArgs: a header
-// that, tapped, shows or hides the content below it, raising ExpandedChanged. The header sits in a frame that takes the
-// tap, so a header view with a tap handler of its own takes the touch first, as on a phone.
+// that, tapped, shows or hides the content below it, raising ExpandedChanged. The toggle's tap sits on the header view
+// itself, as in the toolkit, so a view inside the header with a tap handler of its own takes the touch first.
 namespace CommunityToolkit.Maui.Core
 {
     /// <summary>Data of <see cref="Views.Expander.ExpandedChanged"/>.</summary>

@@ -395,10 +395,11 @@ public sealed class Host : IDisposable
         var (name, wanted) = Split(rest);
         var target = Find(name, e => e is Picker || e.GetType().GetProperty("ItemsSource") != null);
         var items = Items(target) ?? throw new HostException($"{target.GetType().Name} holds no list");
-        var isNumber = int.TryParse(wanted, out var number);
         var index = items.FindIndex(i => string.Equals(i, wanted, StringComparison.OrdinalIgnoreCase));
-        if (index < 0)
-            index = isNumber ? (number >= 0 && number < items.Count ? number : -1) : items.FindIndex(i => i.Contains(wanted, StringComparison.OrdinalIgnoreCase));
+        if (index < 0 && int.TryParse(wanted, out var number))
+            index = number < items.Count ? number : -1;
+        else if (index < 0)
+            index = items.FindIndex(i => i.Contains(wanted, StringComparison.OrdinalIgnoreCase));
         if (index < 0)
             throw new HostException($"\"{wanted}\" is none of: {string.Join(" | ", items)}");
         if (target is Picker picker)

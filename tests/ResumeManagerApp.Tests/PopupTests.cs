@@ -12,16 +12,13 @@ public class PopupTests
     [Fact]
     public void FirstStartPopupShowsOnTheFirstStartOnly()
     {
-        string dataFolder;
-        using (var phone = new TestPhone("de-DE"))
+        using var again = AppStartTests.StartAgainAfter(phone =>
         {
             Assert.IsType<DisplayFirstAppStartPopUpPage>(Assert.Single(Popups));
             phone.Run("tap BtnGoAhead", "tap BtnGoAhead", "tap BtnOK");
             Assert.Empty(Popups);
-            dataFolder = phone.DataFolder;
-        }
+        }, "de-DE");
 
-        using var again = new TestPhone("de-DE", dataFolder);
         Assert.Empty(Popups);
     }
 
@@ -48,8 +45,7 @@ public class PopupTests
     [Fact]
     public void RatingPopupShowsOnceAnApplicationIsOlderThanTheReviewDaysUntilRated()
     {
-        string dataFolder;
-        using (var phone = new TestPhone("de-DE"))
+        using var again = AppStartTests.StartAgainAfter(phone =>
         {
             LogicTestData.SaveSentOn(DateTime.Now.AddDays(-29), "Neu AG", "Berlin");
             phone.ShowTheSavedApplications();
@@ -59,10 +55,8 @@ public class PopupTests
             phone.Run("go SettingsPage", "go ResumesPage");
             Assert.IsType<AppRatingPopUpPage>(Assert.Single(Popups));
             phone.Run($"tap \"{AppResource.AppReviewButton1}\"", "back");
-            dataFolder = phone.DataFolder;
-        }
+        }, "de-DE");
 
-        using var again = new TestPhone("de-DE", dataFolder);
         Assert.Empty(Popups);
     }
 }
