@@ -53,6 +53,23 @@ public class DocumentOutputTests
     }
 
     [Fact]
+    public void EnglishCoverLetterPdfWithoutAContactPersonNamesTheFirm()
+    {
+        using var phone = new TestPhone("en-US");
+        LogicTestData.SaveUser();
+        var application = LogicTestData.Application("Muster GmbH", "Berlin", string.Empty, string.Empty);
+        application.ContactPersonFirstName = string.Empty;
+        int id = LogicTestData.Save(application);
+
+        phone.ShowTheSavedApplications();
+        phone.Run("pick ListViewResumes Muster", "tap email_address_editor.svg", "type editorCL I would like to join your team.", "tap BtnCreatePDF", "back");
+
+        string text = PdfText(Path.Combine(Functions.GetDocsDirectory(), id.ToString(), "Cover letter.pdf"));
+        Assert.Contains("Muster GmbH", text);
+        Assert.Contains("Dear Sir / Madam,", text);
+    }
+
+    [Fact]
     public void CvMadeWithTheChosenSettingsHoldsTheEntriesThePlaceKeptTheBackgroundAndTheSignatureUntilItIsCleared()
     {
         string cv = null;

@@ -101,6 +101,9 @@ public class PdfToolbarTests
 
         phone.Run("tap MoreOption");
         Assert.Equal((1, 1), (PageAfter("check SfCheckBox on"), PageAfter("tap NextSearch")));
+
+        phone.Run("tap SearchBackIcon");
+        Assert.DoesNotMatch("[1-9] match", phone.Run("show"));
     }
 
     [Fact]

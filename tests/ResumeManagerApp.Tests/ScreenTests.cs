@@ -17,7 +17,7 @@ public class ScreenTests
         phone.Run("back", "tap TbAddResume",
             "type TxtResumeTitle Developer", "tap TbForwards",
             "type TxtFirmName Acme GmbH", "type TxtEmail hr@acme.de", "tap TbForwards",
-            "tap BtnSave");
+            "tap BtnGoBack1", "tap baseline_arrow_forward_black_24dp.png", "tap BtnSave");
 
         ResumeDetails saved = Assert.Single(DBSelect<object>.SelectResumes());
         Assert.Equal(("Acme GmbH", "Developer", "hr@acme.de"), (saved.FirmName, saved.ResumeTitle, saved.EMail));

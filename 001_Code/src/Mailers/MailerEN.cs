@@ -241,10 +241,10 @@ namespace ResumeManagerApp.Code.Mailers
                 coverLetter += cr;
 
             string addressContactPerson = ResumeDetails.GetContactPersonFullName(rd);
-            addressContactPerson = string.IsNullOrEmpty(addressContactPerson) ? string.Empty : addressContactPerson;
+            addressContactPerson = string.IsNullOrEmpty(addressContactPerson) ? string.Empty : addressContactPerson + cr;
 
             coverLetter += addressContactPerson // Personalsachbearbeiter / Sachbearbeiter personalbeschaffung
-            + cr + rd.FirmName + cr   // Empfänger
+            + rd.FirmName + cr   // Empfänger
             + ResumeDetails.GetFirmsFullAddress(rd);
             #endregion
 

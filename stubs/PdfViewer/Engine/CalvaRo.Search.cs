@@ -31,7 +31,7 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (string.IsNullOrEmpty(text) || m_textSearchManager == null || PageCount == 0)
                 return null;
-            var result = m_textSearchManager.Search(text, searchOptions, cancellationToken ?? CancellationToken.None, GoToPage,
+            var result = m_textSearchManager.Search(text, searchOptions, cancellationToken ?? CancellationToken.None, GoToPage, RefreshPages,
                 (searchResult, pagesSearched) => TextSearchProgress?.Invoke(this, new(searchResult, pagesSearched)));
             if (m_viewportManager?.IsSinglePageView == true)
                 SinglePageViewContainer?.InvokeMatchingTextChanged();

@@ -9,12 +9,14 @@ namespace Syncfusion.Maui.PdfViewer
     {
         readonly List<(int PageNumber, int Index)> matches = [];
         readonly Action<int> goToPage;
+        readonly Action cleared;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="TextSearchResult"/> class.
         /// </summary>
         /// <param name="goToPage">Shows a page; called with the current match's page number.</param>
-        internal TextSearchResult(Action<int> goToPage) => this.goToPage = goToPage;
+        /// <param name="cleared">Renders the pages again; called once the matches are forgotten.</param>
+        internal TextSearchResult(Action<int> goToPage, Action cleared) => (this.goToPage, this.cleared) = (goToPage, cleared);
 
         /// <summary>Gets the number of matches found.</summary>
         public int TotalMatchesCount => matches.Count;
@@ -36,12 +38,13 @@ namespace Syncfusion.Maui.PdfViewer
         public void GoToPreviousMatch() => MoveTo(CurrentMatchIndex - 1);
 
         /// <summary>
-        /// Forgets the matches.
+        /// Forgets the matches and takes their highlights off the pages.
         /// </summary>
         public void Clear()
         {
             matches.Clear();
             CurrentMatchIndex = -1;
+            cleared();
         }
 
         /// <summary>
@@ -113,12 +116,13 @@ namespace Syncfusion.Maui.PdfViewer
         /// <param name="options">Whether letters must match in case.</param>
         /// <param name="cancellationToken">Stops the search between pages.</param>
         /// <param name="goToPage">Shows a page; called with the current match's page number.</param>
+        /// <param name="cleared">Renders the pages again; called when the result is cleared.</param>
         /// <param name="pageSearched">Called after each page with the result so far and the number of pages searched.</param>
         /// <returns>The result.</returns>
-        internal TextSearchResult Search(string text, TextSearchOptions options, CancellationToken cancellationToken, Action<int> goToPage, Action<TextSearchResult, int> pageSearched)
+        internal TextSearchResult Search(string text, TextSearchOptions options, CancellationToken cancellationToken, Action<int> goToPage, Action cleared, Action<TextSearchResult, int> pageSearched)
         {
             SearchResults?.Clear();
-            var result = SearchResults = new TextSearchResult(goToPage);
+            var result = SearchResults = new TextSearchResult(goToPage, cleared);
             var comparison = options.HasFlag(TextSearchOptions.CaseSensitive) ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
             for (var page = 1; page <= documentManager.PageCount; page++)
             {
