@@ -31,13 +31,21 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (string.IsNullOrEmpty(text) || m_textSearchManager == null || PageCount == 0)
                 return null;
-            var result = m_textSearchManager.Search(text, searchOptions, cancellationToken ?? CancellationToken.None, GoToPage, RefreshPages,
+            var result = m_textSearchManager.Search(text, searchOptions, cancellationToken ?? CancellationToken.None, GoToPage, InvokeMatchingTextChanged,
                 (searchResult, pagesSearched) => TextSearchProgress?.Invoke(this, new(searchResult, pagesSearched)));
+            InvokeMatchingTextChanged();
+            return result;
+        }
+
+        /// <summary>
+        /// Has the pages of the current layout highlight the search's matches again.
+        /// </summary>
+        void InvokeMatchingTextChanged()
+        {
             if (m_viewportManager?.IsSinglePageView == true)
                 SinglePageViewContainer?.InvokeMatchingTextChanged();
             else
                 DocumentView?.InvokeMatchingTextChanged();
-            return result;
         }
 
         /// <summary>
