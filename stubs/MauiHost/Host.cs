@@ -485,8 +485,8 @@ public sealed class Host : IDisposable
     }
 
     /// <summary>The visible element of the screen named <paramref name="name"/> (x:Name), else the one whose text,
-    /// placeholder, title or image is <paramref name="name"/>, else the first after the element showing <paramref name="name"/>
-    /// (a field after its label), else the one showing it in part, else the first of that type; among those
+    /// placeholder, title or image is <paramref name="name"/>, else the first after an element showing <paramref name="name"/>
+    /// with no other text between (a field after its label), else the one showing it in part, else the first of that type; among those
     /// <paramref name="fits"/> (or their ancestors).</summary>
     Element Find(string name, Func<Element, bool> fits)
     {
@@ -505,9 +505,9 @@ public sealed class Host : IDisposable
         }
         if (byName.Count == 0)
         {
-            var label = all.FindIndex(e => OwnTexts(e).Any(t => Matches(t, name)));
             match = Showing(t => Matches(t, name))
-                ?? (label < 0 ? null : all.Skip(label + 1).FirstOrDefault(fits))
+                ?? all.Select((label, index) => OwnTexts(label).Any(t => Matches(t, name)) ? all.Skip(index + 1).FirstOrDefault(e => fits(e) || OwnTexts(e).Any()) : null)
+                    .FirstOrDefault(e => e != null && fits(e))
                 ?? Showing(t => t.Contains(name, StringComparison.OrdinalIgnoreCase))
                 ?? all.FirstOrDefault(e => e.GetType().Name == name && fits(e));
         }

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using MauiHost;
 using Mopups.Services;
@@ -34,11 +33,10 @@ internal sealed class TestPhone : IDisposable
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, ".local", "share"));
         Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
 
-        // App's and ResumesPage's static fields as a new process has them, and no popup open
+        // App's static fields as a new process has them, and no popup open
         App.UserSetting = DBSelect<object>.SelectUserSettings();
         App.User = DBSelect<object>.SelectUser();
         App.firstAppStartViewDisplayed = false;
-        typeof(ResumesPage).GetField("ratingAsked", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, false);
         MopupService.Instance.PopAllAsync();
         foreach (var popup in Syncfusion.Maui.Popup.SfPopup.OpenPopups.ToList())
         {

@@ -35,6 +35,7 @@ public class PdfAnnotationTests
             "tap Stamp", "tap \"Custom Stamps\"", "tap #6750A4", "type \"Stamp text\" Checked", "tap Create", "draw Page1 300,750 300,750",
             "tap Signature", "draw SignaturePad 10,10 50,40 90,10", "tap Create", "draw Page1 300,600 300,600",
             "tap Signature", "tap Create", "tap Page1 100,600",
+            "tap Signature", "draw SignaturePad 20,20 80,80", "tap Close", "tap Signature", "tap Create", "tap Page1 100,700",
             "tap Signature", "draw SignaturePad 10,150 60,100 110,150", "tap Create", "draw Page1 400,200 400,200");
 
         Assert.Equal(AnnotationMode.None, viewer.AnnotationMode);

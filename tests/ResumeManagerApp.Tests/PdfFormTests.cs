@@ -34,9 +34,10 @@ public class PdfFormTests
     }
 
     [Fact]
-    public void ATapOnALinkOpensTheHyperlinkDialogWhoseOpenButtonHandsTheAddressToTheLauncher()
+    public void ATapOnALinkOpensTheHyperlinkDialogWhoseOpenButtonHandsTheAddressToTheLauncherThoughASignatureWasMadeInTheDocumentBefore()
     {
         using var phone = new TestPhone();
+        PdfViewerTests.Show(phone, PdfViewerTests.MakePdf("Signed, not placed"), "tap Signature", "draw SignaturePad 10,10 50,40 90,10", "tap Create");
         // the link's rectangle runs from 700 to 720 points above the foot of the 842-point page
         PdfViewerTests.Show(phone, PdfSharpCorePdf(), "tap Page1 100,130");
         string printed = MailerTests.Captured(() => phone.Run("tap Open"));

@@ -55,8 +55,30 @@ public class PopupTests
             phone.Run("go SettingsPage", "go ResumesPage");
             Assert.IsType<AppRatingPopUpPage>(Assert.Single(Popups));
             phone.Run($"tap \"{AppResource.AppReviewButton1}\"", "back");
+            Preferences.Default.Set("AppReviewAsked", DateTime.Now.AddDays(-31));
         }, "de-DE");
 
         Assert.Empty(Popups);
+    }
+
+    [Fact]
+    public void RatingPopupAnsweredLaterShowsAgainOnAStartAfterTheReviewDaysOnly()
+    {
+        string dataFolder;
+        using (var again = AppStartTests.StartAgainAfter(phone =>
+        {
+            LogicTestData.SaveSentOn(DateTime.Now.AddDays(-31), "Alt AG", "Berlin");
+            phone.ShowTheSavedApplications();
+            Assert.IsType<AppRatingPopUpPage>(Assert.Single(Popups));
+            phone.Run($"tap \"{AppResource.AppReviewButton2}\"", "back");
+        }))
+        {
+            Assert.Empty(Popups);
+            dataFolder = again.DataFolder;
+            Preferences.Default.Set("AppReviewAsked", DateTime.Now.AddDays(-31));
+        }
+
+        using var monthLater = new TestPhone(dataFolder: dataFolder);
+        Assert.IsType<AppRatingPopUpPage>(Assert.Single(Popups));
     }
 }

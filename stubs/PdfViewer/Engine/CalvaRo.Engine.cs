@@ -155,6 +155,7 @@ namespace Syncfusion.Maui.PdfViewer
         public void UnloadDocument()
         {
             DeselectAnnotation(SelectedAnnotation);
+            SignatureHelper.CurrentSignatureItem = null;
             loader?.Annotations.Clear();
             undoStack.Clear();
             redoStack.Clear();

@@ -321,7 +321,7 @@ namespace Syncfusion.Maui.PdfViewer
 
     /// <summary>
     /// The signature pad: its Create button keeps what was signed, an image of the pad's size, as the signature that a tap
-    /// on a page places, and empties the pad for the next; with nothing signed it keeps none.
+    /// on a page places, and empties the pad for the next; with nothing signed it keeps none. Close empties the pad and keeps none.
     /// </summary>
     internal class SignatureDialog : ViewerDialog
     {
@@ -335,12 +335,17 @@ namespace Syncfusion.Maui.PdfViewer
             var isSigned = false;
             signaturePad.DrawCompleted += (sender, e) => isSigned = true;
             Body.Children.Add(signaturePad);
-            AddButton("Clear", () =>
+            void ClearPad()
             {
                 signaturePad.Clear();
                 isSigned = false;
+            }
+            AddButton("Clear", ClearPad);
+            AddButton("Close", () =>
+            {
+                ClearPad();
+                RequestClose();
             });
-            AddButton("Close", RequestClose);
             AddButton("Create", () =>
             {
                 if (isSigned)
@@ -355,8 +360,7 @@ namespace Syncfusion.Maui.PdfViewer
                         WidthRequest = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)),
                         HeightRequest = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)),
                     };
-                    signaturePad.Clear();
-                    isSigned = false;
+                    ClearPad();
                 }
                 RequestClose();
             });

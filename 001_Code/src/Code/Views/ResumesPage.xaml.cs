@@ -12,7 +12,6 @@ namespace ResumeManagerApp.Code.Views;
 /// </summary>
 public partial class ResumesPage : ContentPage
 {
-    private static bool ratingAsked;
     private readonly bool isStartView;
     private VMResumesPage viewModel;
 
@@ -79,10 +78,11 @@ public partial class ResumesPage : ContentPage
         }
 
         AppSetting reviewDays = DBSelect<object>.SelectAppSetting("AppReviewDays");
-        if (!ratingAsked && reviewDays != null && Convert.ToInt32(reviewDays.Value) > 0
+        if (reviewDays != null && Convert.ToInt32(reviewDays.Value) > 0
+            && Preferences.Default.Get("AppReviewAsked", DateTime.MinValue).AddDays(Convert.ToInt32(reviewDays.Value)) <= DateTime.Now
             && ViewModel.Resumes.Any(r => DateTime.TryParse(r.DateResume, out DateTime date) && date.AddDays(Convert.ToInt32(reviewDays.Value)) <= DateTime.Now))
         {
-            ratingAsked = true;
+            Preferences.Default.Set("AppReviewAsked", DateTime.Now);
             await MopupService.Instance.PushAsync(new AppRatingPopUpPage());
         }
     }
