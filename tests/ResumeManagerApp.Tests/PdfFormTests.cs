@@ -10,7 +10,9 @@ public class PdfFormTests
     static byte[] PdfSharpCorePdf(string userPassword = null)
     {
         var document = new PdfSharpCore.Pdf.PdfDocument();
-        document.AddPage().AddWebLink(new PdfSharpCore.Pdf.PdfRectangle(new XRect(50, 700, 200, 20)), "https://jobs.example.com/developer");
+        var page = document.AddPage();
+        page.Size = PdfSharpCore.PageSize.A4;
+        page.AddWebLink(new PdfSharpCore.Pdf.PdfRectangle(new XRect(50, 700, 200, 20)), "https://jobs.example.com/developer");
         document.AddPage();
         if (userPassword != null)
             document.SecuritySettings.UserPassword = userPassword;

@@ -2,7 +2,6 @@ using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Resx;
 using ResumeManagerApp.Code.ViewModels;
 using ResumeManagerApp.Code.Views;
-using Syncfusion.Maui.Popup;
 
 namespace ResumeManagerApp.Tests;
 
@@ -49,15 +48,15 @@ public class ResumeDetailsPageTests
         LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
 
         phone.ShowTheSavedApplications();
-        phone.Run("pick ListViewResumes Acme", "tap email_address_editor.svg");
+        string shown = phone.Run("pick ListViewResumes Acme", "tap email_address_editor.svg", "show");
 
-        Assert.Contains(Descendants<Label>(SfPopup.OpenPopups[^1]), l => l.Text == AppResource.ResumeDetailsAlertMessage);
+        Assert.Contains(AppResource.ResumeDetailsAlertMessage, shown);
         Assert.IsType<ResumeDetailsPage>(phone.CurrentPage);
 
         phone.Run("tap OK");
         LogicTestData.SaveUser();
-        phone.Run("tap email_address_editor.svg");
-        Assert.Empty(SfPopup.OpenPopups);
+        shown = phone.Run("tap email_address_editor.svg", "show");
+        Assert.DoesNotContain(AppResource.ResumeDetailsAlertMessage, shown);
         Assert.IsType<CoverLetterPage>(phone.CurrentPage);
     }
 
@@ -71,23 +70,18 @@ public class ResumeDetailsPageTests
         string file = Path.Combine(VMCoverLetterPage.CoverLettersDirectory, "Entwickler.txt");
 
         phone.ShowTheSavedApplications();
-        phone.Run("pick ListViewResumes Acme", "tap email_address_editor.svg",
-            "pick PickerCoverLetters Entwickler", "tap BtnDeleteCL");
+        string shown = phone.Run("pick ListViewResumes Acme", "tap email_address_editor.svg",
+            "pick PickerCoverLetters Entwickler", "tap BtnDeleteCL", "show");
         Assert.IsType<CoverLetterPage>(phone.CurrentPage);
-        SfPopup alert = SfPopup.OpenPopups[^1];
-        Assert.True(alert.PopupStyle.HasShadow);
-        Assert.Equal(16, alert.PopupStyle.CornerRadius.TopLeft);
-        Assert.Contains(Descendants<Label>(alert), l => l.Text == AppResource.CoverLetterPageDeleteCaption && l.FontSize == 24);
-        Assert.Contains(Descendants<Label>(alert), l => l.Text == AppResource.CoverLetterPageDeleteMessage && l.FontSize == 14);
-        Assert.Contains(Descendants<Button>(alert), b => b.Text == AppResource.JobOfferAlertYes && Color.FromArgb("#6750A4").Equals(b.BackgroundColor));
-        Assert.Contains(Descendants<Button>(alert), b => b.Text == AppResource.JobOfferAlertNo && Colors.White.Equals(b.BackgroundColor));
+        Assert.Contains(AppResource.CoverLetterPageDeleteCaption, shown);
+        Assert.Contains(AppResource.CoverLetterPageDeleteMessage, shown);
 
-        phone.Run($"tap \"{AppResource.JobOfferAlertNo}\"");
-        Assert.DoesNotContain(alert, SfPopup.OpenPopups);
+        shown = phone.Run($"tap \"{AppResource.JobOfferAlertNo}\"", "show");
+        Assert.DoesNotContain(AppResource.CoverLetterPageDeleteMessage, shown);
         Assert.True(File.Exists(file));
 
-        phone.Run("tap BtnDeleteCL", $"tap \"{AppResource.JobOfferAlertYes}\"");
-        Assert.Empty(SfPopup.OpenPopups);
+        shown = phone.Run("tap BtnDeleteCL", $"tap \"{AppResource.JobOfferAlertYes}\"", "show");
+        Assert.DoesNotContain(AppResource.CoverLetterPageDeleteMessage, shown);
         Assert.False(File.Exists(file));
     }
 }

@@ -1,6 +1,10 @@
+using System.Globalization;
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: ResumeManagerApp.Tests.EnglishUnlessNamed]
 
 namespace ResumeManagerApp.Tests;
 
@@ -17,5 +21,16 @@ internal static class TestSetup
         Directory.CreateDirectory(Path.Combine(DataRoot, ".local", "share"));
         Environment.SetEnvironmentVariable("HOME", DataRoot);
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(DataRoot, ".local", "share"));
+    }
+}
+
+/// <summary>Starts each test in en-US, whatever language an earlier test left: a test that names its language sets it itself.</summary>
+[AttributeUsage(AttributeTargets.Assembly)]
+internal sealed class EnglishUnlessNamedAttribute : BeforeAfterTestAttribute
+{
+    public override void Before(MethodInfo methodUnderTest)
+    {
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
     }
 }

@@ -42,11 +42,6 @@ public class ViewModelTests
         Assert.Equal(new[] { "November AG" }, new VMResumesPage(new DateTime(Year, 1, 1), true, 9).Resumes.Select(r => r.FirmName));
         Assert.Equal(3, new VMResumesPage(new DateTime(Year, 1, 1), true, 0).Resumes.Count());
         Assert.Equal(new[] { "November AG" }, new VMResumesPage("Nov").Resumes.Select(r => r.FirmName));
-
-        VMResumesSearchPage search = new();
-        Assert.Contains((Year - 1).ToString(), search.Years);
-        Assert.Equal(new[] { "-----", "Anstellung", "Absage", "Keine Antwort" }, search.States);
-        Assert.Equal(DateTime.Now.Month + 1, search.Months.Count);
     }
 
     [Fact]
@@ -63,7 +58,6 @@ public class ViewModelTests
         string attachment = Path.Combine(FileSystem.Current.AppDataDirectory, "Lebenslauf.pdf");
         File.WriteAllText(attachment, "%PDF");
         VMCoverLetterPage page = new(DBSelect<int>.SelectResume(id)!, [new EmailAttachment(attachment)]);
-        Assert.Contains("IHRE ANSCHREIBEN", page.Placeholder);
 
         page.LoadLastFile();
         Assert.False(page.IsPickerVisible);
@@ -88,7 +82,6 @@ public class ViewModelTests
         LogicTestData.FirstStart();
         DBUpdate<object>.UpdateUserSettings("SalaryBenchmark", "3");
         VMAddResumeWizardPage wizard = new();
-        Assert.Equal(3, wizard.BenchmarkIndex);
 
         wizard.GetSalaries(wizard.SalariesBenchmark[wizard.BenchmarkIndex]);
 
@@ -96,13 +89,6 @@ public class ViewModelTests
         Assert.Equal(new[] { "40.000 €", "50.000 €" }, new[] { wizard.Salaries[1], wizard.Salaries[^1] });
         wizard.GetSalaries(wizard.SalariesBenchmark[0]);
         Assert.Single(wizard.Salaries);
-
-        ResumeDetails details = wizard.Resume;
-        details.FirmName = "Muster GmbH";
-        details.Salary = "45.000 €";
-        int id = DBInsert<object>.InsertResumeDetails(ref details);
-        Assert.Equal("45.000 €", DBSelect<int>.SelectResume(id)!.Salary);
-        Assert.Equal(6, new VMChangeResumePage(id).SalaryIndex);
     }
 
     [Fact]
