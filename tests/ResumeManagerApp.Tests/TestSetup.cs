@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Xunit.Sdk;
@@ -28,9 +27,5 @@ internal static class TestSetup
 [AttributeUsage(AttributeTargets.Assembly)]
 internal sealed class EnglishUnlessNamedAttribute : BeforeAfterTestAttribute
 {
-    public override void Before(MethodInfo methodUnderTest)
-    {
-        CultureInfo.CurrentCulture = new CultureInfo("en-US");
-        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
-    }
+    public override void Before(MethodInfo methodUnderTest) => LogicTestData.SetCulture("en-US");
 }
