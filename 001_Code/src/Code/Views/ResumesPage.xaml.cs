@@ -78,9 +78,9 @@ public partial class ResumesPage : ContentPage
         }
 
         AppSetting reviewDays = DBSelect<object>.SelectAppSetting("AppReviewDays");
-        if (reviewDays != null && Convert.ToInt32(reviewDays.Value) > 0
-            && Preferences.Default.Get("AppReviewAsked", DateTime.MinValue).AddDays(Convert.ToInt32(reviewDays.Value)) <= DateTime.Now
-            && ViewModel.Resumes.Any(r => DateTime.TryParse(r.DateResume, out DateTime date) && date.AddDays(Convert.ToInt32(reviewDays.Value)) <= DateTime.Now))
+        if (reviewDays != null && Convert.ToInt32(reviewDays.Value) is int days && days > 0
+            && Preferences.Default.Get("AppReviewAsked", DateTime.MinValue).AddDays(days) <= DateTime.Now
+            && ViewModel.Resumes.Any(r => DateTime.TryParse(r.DateResume, out DateTime date) && date.AddDays(days) <= DateTime.Now))
         {
             Preferences.Default.Set("AppReviewAsked", DateTime.Now);
             await MopupService.Instance.PushAsync(new AppRatingPopUpPage());
