@@ -265,7 +265,7 @@ public sealed class Host : IDisposable
     /// <summary>How a list shows <paramref name="item"/>: the texts of its realized row, else its display member, else ToString.</summary>
     static string Display(Element list, object item)
     {
-        var row = Rows(list).FirstOrDefault(r => ReferenceEquals(r.BindingContext, item));
+        var row = RowOf(list, item);
         if (row != null)
         {
             var texts = Texts(row).Where(t => !string.IsNullOrWhiteSpace(t)).Select(t => t.Length > 1 && t[0] == '"' && t[^1] == '"' ? t[1..^1] : t).ToList();
@@ -281,6 +281,33 @@ public sealed class Host : IDisposable
     }
 
     static IEnumerable<Element> Rows(Element list) => Descendants(list).Where(e => e.BindingContext != null && e.Parent?.BindingContext != e.BindingContext);
+
+    static Element RowOf(Element list, object item) => Rows(list).FirstOrDefault(r => ReferenceEquals(r.BindingContext, item));
+
+    static object ItemAt(Element list, int index) => ((IEnumerable)list.GetType().GetProperty("ItemsSource")!.GetValue(list)!).Cast<object>().ElementAt(index);
+
+    /// <summary>The index of the row that <paramref name="wanted"/> names: its shown text, else its index, else a part of its text; -1 for none.</summary>
+    static int RowIndex(List<string> items, string wanted)
+    {
+        var index = items.FindIndex(i => string.Equals(i, wanted, StringComparison.OrdinalIgnoreCase));
+        if (index < 0 && int.TryParse(wanted, out var number))
+            index = number < items.Count ? number : -1;
+        else if (index < 0)
+            index = items.FindIndex(i => i.Contains(wanted, StringComparison.OrdinalIgnoreCase));
+        return index;
+    }
+
+    /// <summary>The shown row of the first list on the screen that holds a row <paramref name="wanted"/> names, as <c>pick</c> chooses it.</summary>
+    Element Row(string wanted)
+    {
+        foreach (var list in VisibleDescendants(Screen() ?? throw new HostException("nothing is shown")).Where(e => e is not Picker))
+        {
+            var index = Items(list) is { } items ? RowIndex(items, wanted) : -1;
+            if (index >= 0 && RowOf(list, ItemAt(list, index)) is { } row)
+                return row;
+        }
+        throw new HostException($"no list on the screen holds a row \"{wanted}\"");
+    }
 
     static IEnumerable<string> Texts(Element element)
     {
@@ -342,7 +369,8 @@ public sealed class Host : IDisposable
             Touch(what, TimeSpan.Zero);
             return;
         }
-        var target = Find(Unquote(what), e => e is MenuItem || HasMethod(e, "SendClicked") || TapRecognizers(e).Any());
+        var (name, row) = Split(what);
+        var target = Find(name, e => e is MenuItem || HasMethod(e, "SendClicked") || TapRecognizers(e).Any(), row.Length == 0 ? null : Row(row));
         if (target is MenuItem menuItem)
             menuItem.SendClicked();
         else if (HasMethod(target, "SendClicked"))
@@ -395,11 +423,7 @@ public sealed class Host : IDisposable
         var (name, wanted) = Split(rest);
         var target = Find(name, e => e is Picker || e.GetType().GetProperty("ItemsSource") != null);
         var items = Items(target) ?? throw new HostException($"{target.GetType().Name} holds no list");
-        var index = items.FindIndex(i => string.Equals(i, wanted, StringComparison.OrdinalIgnoreCase));
-        if (index < 0 && int.TryParse(wanted, out var number))
-            index = number < items.Count ? number : -1;
-        else if (index < 0)
-            index = items.FindIndex(i => i.Contains(wanted, StringComparison.OrdinalIgnoreCase));
+        var index = RowIndex(items, wanted);
         if (index < 0)
             throw new HostException($"\"{wanted}\" is none of: {string.Join(" | ", items)}");
         if (target is Picker picker)
@@ -407,10 +431,10 @@ public sealed class Host : IDisposable
             picker.SelectedIndex = index;
             return;
         }
-        var item = ((IEnumerable)target.GetType().GetProperty("ItemsSource")!.GetValue(target)!).Cast<object>().ElementAt(index);
+        var item = ItemAt(target, index);
         var rowTap = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == "NotifyRowTapped" && m.GetParameters() is [{ ParameterType.Name: "Int32" }, ..]);
-        var row = Rows(target).FirstOrDefault(r => ReferenceEquals(r.BindingContext, item));
+        var row = RowOf(target, item);
         var rowTapper = row == null ? null : new[] { row }.Concat(Ancestors(row).TakeWhile(e => !ReferenceEquals(e, target))).FirstOrDefault(e => TapRecognizers(e).Any());
         if (rowTap != null)
             rowTap.Invoke(target, [.. rowTap.GetParameters().Select((p, i) => i == 0 ? index : p.HasDefaultValue ? p.DefaultValue : null)]);
@@ -448,7 +472,7 @@ public sealed class Host : IDisposable
     {
         if (PageAlert.Current == null && Screen() is not Page)
         {
-            Tap(text);
+            Tap($"\"{text}\"");
             return;
         }
         var alert = PageAlert.Current ?? throw new HostException("no alert is open");
@@ -487,12 +511,12 @@ public sealed class Host : IDisposable
     /// <summary>The visible element of the screen named <paramref name="name"/> (x:Name), else the one whose text,
     /// placeholder, title or image is <paramref name="name"/>, else the first after an element showing <paramref name="name"/>
     /// with no other text between (a field after its label), else the one showing it in part, else the first of that type; among those
-    /// <paramref name="fits"/> (or their ancestors).</summary>
-    Element Find(string name, Func<Element, bool> fits)
+    /// <paramref name="fits"/> (or their ancestors); only inside <paramref name="within"/> (a list's row) when it is given.</summary>
+    Element Find(string name, Func<Element, bool> fits, Element within = null)
     {
         if (string.IsNullOrEmpty(name))
             throw new HostException("name what to act on");
-        var screen = Screen() ?? throw new HostException("nothing is shown");
+        var screen = within ?? Screen() ?? throw new HostException("nothing is shown");
         List<Element> all = [.. VisibleDescendants(screen)];
         if (screen is Page page && PageAlert.Current == null)
             all.AddRange(page.ToolbarItems);
