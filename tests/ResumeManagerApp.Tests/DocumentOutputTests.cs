@@ -37,7 +37,8 @@ public class DocumentOutputTests
         string link = "https://jobs.example.com/angebote/2026/entwickler-csharp-maui-sqlite-hamburg-remote-vollzeit-x";
         string wholeLine = "https://www.muster-gmbh.de/karriere/stellenangebote/2026/entwickler-maui-hh-42"; // 78 characters
         string body = $"Ihre Anzeige unter {link} habe ich gelesen. Seit sechs Jahren entwickle ich Apps in C#  mit .NET MAUI, am liebsten "
-            + $"mit SQLite und Excel für Android. Die Stelle unter {wholeLine} passt zu mir, denn ich arbeite gern im Team und lerne gern jeden Tag Neues dazu.";
+            + $"mit SQLite und Excel für Android. Die Stelle unter {wholeLine} passt zu mir, denn ich arbeite gern im Team und lerne gern jeden Tag Neues dazu."
+            + string.Concat(Enumerable.Range(1, 30).Select(n => $" Satz {n} sagt, was ich im Team kann und was ich gern jeden Tag Neues lerne."));
 
         phone.ShowTheSavedApplications();
         phone.Run("pick ListViewResumes Muster", "tap email_address_editor.svg",
@@ -50,6 +51,8 @@ public class DocumentOutputTests
         Assert.Contains("Sehr geehrte Frau Müller,", text);
         Assert.Contains(string.Join(" ", body.Split(' ', StringSplitOptions.RemoveEmptyEntries)), text.Replace("\n", " ").Replace(link[..78] + " ", link[..78]));
         Assert.Contains("Anlagen", text);
+        using var pdf = UglyToad.PdfPig.PdfDocument.Open(Path.Combine(Functions.GetDocsDirectory(), id.ToString(), "Anschreiben.pdf"));
+        Assert.All(pdf.GetPages().SelectMany(p => p.GetWords()), w => Assert.InRange(w.BoundingBox.Bottom, 0, 842)); // a long letter goes on over pages
     }
 
     [Fact]
@@ -84,16 +87,31 @@ public class DocumentOutputTests
             first.Run("back", "go AddPersonalDataCvPage", "type entryPlace Berlin", "tap TbItemSettingsCV", $"check \"{AppResourceCv.SettingsPageSwitchLabelSign}\" on",
                 "pick ListViewBackgrounds 2", "back", "draw signaturePad 10,60 70,100 140,20", "tap ButtonAcceptChanges");
             cv = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "*.pdf").Single();
+            Assert.Equal("CV.pdf", Path.GetFileName(cv)); // the English header of Australia
             Assert.Equal([true, false], ImagesCoveringThePage(cv));
             string text = PdfText(cv);
             Assert.All(new[] { "Max Mustermann", "20095 Hamburg", "Work experience", "2020 - 2026", "Developer", "- C# and .NET MAUI" }, entry => Assert.Contains(entry, text));
 
             first.Run("tap buttonClearSignature", "tap ButtonAcceptChanges");
             Assert.Equal([true], ImagesCoveringThePage(cv));
-        });
+        }, "en-AU");
 
         Assert.Contains("Entry #entryPlace: \"Berlin\"", phone.Run("go AddPersonalDataCvPage", "show", "tap ButtonAcceptChanges"));
         Assert.Contains("Berlin, " + DateTime.Now.ToShortDateString(), PdfText(cv));
+    }
+
+    [Fact]
+    public void CvEntryIsAddedWithTheDatesTypedWhoseSlashCanBeDeleted()
+    {
+        using var phone = new TestPhone();
+
+        string shown = phone.Run("back", "go AddPersonalDataCvPage", $"tap \"{AppResourceCv.AddCVBranchNewBranch}\"", "tap ButtonAdd",
+            $"tap \"{AppResourceCv.EditCVBranchEntryButtonAddEntry}\"", "pick PickerIsDateFeild 1", "type entryBranchText Developer",
+            "type fromEntry 12", "show", "type fromEntry 12", "show", "type fromEntry 12/2020", "type tillEntry 06/2024", "tap ButtonAdd", "show");
+
+        Assert.Contains("#fromEntry: \"12/\"", shown);
+        Assert.Contains("#fromEntry: \"12\"\n", shown);
+        Assert.Contains("Label: \"12/2020 - 06/2024\"\n  Label: \"Developer\"", shown);
     }
 
     [Fact]

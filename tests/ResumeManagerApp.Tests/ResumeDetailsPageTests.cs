@@ -33,6 +33,7 @@ public class ResumeDetailsPageTests
 
         var page = Assert.IsType<ResumeDetailsPage>(phone.CurrentPage);
         Assert.Contains(Descendants<Label>(page), l => l.Text == string.Join(Environment.NewLine, "Hauptstraße 5", "10115 Berlin", "Deutschland"));
+        Assert.Equal(1, Grid.GetColumnSpan(Descendants<Label>(page).First(l => l.Text == AppResource.CheckListResumeCompany))); // beside its value
         Assert.Contains("[Browser] open https://www.google.com/search?q=Acme GmbH", opened);
         Assert.Contains("[Browser] open https://www.stepstone.de/job/42", opened);
         Assert.Contains("[Browser] open https://www.google.de/maps/dir/Lindenweg,+7,+20095,+Hamburg/Hauptstraße,+5,+10115,+Berlin/", opened);

@@ -101,10 +101,10 @@ public class ScreenTests
 
         phone.ShowTheSavedApplications();
         phone.Run("tap BtnEdit", "pick PickerState Absage",
-            "type TxtEmail jobs@acme.de", $"date \"{AppResource.ControlTitleStartDate}\" 2027-03-01");
+            "type TxtEmail jobs@acme.de", $"date \"{AppResource.ControlTitleStartDate}\" 2027-03-01", "pick PickerSalary 0");
 
         ResumeDetails saved = DBSelect<int>.SelectResume(id);
-        Assert.Equal((9, "Absage", "jobs@acme.de", "01.03.2027"), (saved.StateId, saved.ResumeState, saved.EMail, saved.DateStart));
+        Assert.Equal((9, "Absage", "jobs@acme.de", "01.03.2027", ""), (saved.StateId, saved.ResumeState, saved.EMail, saved.DateStart, saved.Salary));
     }
 
     [Fact]
@@ -128,6 +128,7 @@ public class ScreenTests
         phone.Run("tap delete.svg", $"tap \"{AppResource.AddResumeWizardYes}\"");
         Assert.Empty(DBSelect<object>.SelectResumeDocuments(id));
         Assert.False(File.Exists(copy));
+        Assert.DoesNotContain("\"Fehlt.pdf\"", phone.Run($"file {Path.Combine(phone.DataFolder, "Fehlt.pdf")}", "tap add_document_16x.png", "show")); // not copied, not shown
     }
 
     [Fact]
@@ -153,7 +154,8 @@ public class ScreenTests
         int id = LogicTestData.Save(LogicTestData.Application("Acme GmbH", "Berlin"));
 
         phone.ShowTheSavedApplications();
-        phone.Run("tap BtnEdit", "tap BtnAddComment", "type editorComment Nettes Team");
+        // the firm's name cleared on the page is not saved: the button still finds the firm
+        phone.Run("tap BtnEdit", "type TxtFirmName", "tap BtnAddComment", "type editorComment Nettes Team");
 
         Assert.IsType<FirmsListDetailsPage>(phone.CurrentPage);
         Assert.Equal("Nettes Team", DBSelect<int>.SelectFirmComment(DBSelect<int>.SelectResume(id).FirmId));

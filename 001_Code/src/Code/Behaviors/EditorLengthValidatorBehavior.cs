@@ -20,7 +20,7 @@ namespace ResumeManagerApp.Code.Behaviors
 
         private void OnEditorTextChanged(object? sender, TextChangedEventArgs e)
         {
-            if (sender is Editor editor && editor.Text.Length > MaximumLength)
+            if (sender is Editor editor && editor.Text?.Length > MaximumLength)
             {
                 editor.TextChanged -= OnEditorTextChanged;
                 editor.Text = e.OldTextValue;  // Rollback

@@ -20,7 +20,7 @@ namespace ResumeManagerApp.Code.Behaviors
 
         private void OnEntryTextChanged(object? sender, TextChangedEventArgs e)
         {
-            if (sender is Entry entry && entry.Text.Length > MaximumLength)
+            if (sender is Entry entry && entry.Text?.Length > MaximumLength)
             {
                 entry.TextChanged -= OnEntryTextChanged;
                 entry.Text = e.OldTextValue;  // Rollback

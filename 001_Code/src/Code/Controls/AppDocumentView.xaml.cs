@@ -44,7 +44,7 @@ public partial class AppDocumentView : ContentView
     {
         try
         {
-            await Shell.Current.GoToAsync($"PdfViewerPage?filePath={filePath}");
+            await Shell.Current.GoToAsync($"PdfViewerPage?filePath={Uri.EscapeDataString(filePath)}");
         }
         catch (IOException)
         {
@@ -66,7 +66,7 @@ public partial class AppDocumentView : ContentView
                 PickerTitle = AppResource.AddAttachmentSelect
             });
 
-            var currentPath = result.FullPath;
+            var currentPath = result?.FullPath;
 
             if (result is not null)
             {
@@ -98,6 +98,8 @@ public partial class AppDocumentView : ContentView
         }
         catch (Exception)
         {
+            Document.IsControlVisible = false;
+            Document.FileName = null;
         }
     }
     

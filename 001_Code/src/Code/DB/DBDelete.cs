@@ -115,7 +115,7 @@ public class DBDelete<T>
         }
         catch (SqliteException)
         {
-            return true;
+            return false;
         }
 
         return true;
@@ -145,7 +145,7 @@ public class DBDelete<T>
         }
         catch (SqliteException)
         {
-            return true;
+            return false;
         }
 
         return true;

@@ -1081,7 +1081,7 @@ namespace ResumeManagerApp.Code.DB
 
                     object? result = new SqliteCommand(sqlCommand, connection).ExecuteScalar();
 
-                    if (result != DBNull.Value)
+                    if (result != null && result != DBNull.Value)
                     {
                         dateTime = Convert.ToDateTime(result!).Date;
                     }

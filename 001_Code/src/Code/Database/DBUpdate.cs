@@ -146,6 +146,7 @@ namespace ResumeManagerApp.Code.DB
             }
             catch (SqliteException)
             {
+                return false;
             }
             return true;
         }
@@ -215,6 +216,7 @@ namespace ResumeManagerApp.Code.DB
                 }
                 catch (SqliteException)
                 {
+                    return false;
                 }
             }
             return true;
@@ -423,7 +425,7 @@ namespace ResumeManagerApp.Code.DB
 
                     commandText = "UPDATE tbl_resumes SET RemainderSetDate = @remainderSetDate WHERE (RemainderSetDate IS NULL OR RemainderSetDate < @remainderSetDate) AND State_Id = 11";
 
-                    command.Parameters.AddWithValue("@remainderSetDate", date.ToShortDateString() ?? (object)DBNull.Value.ToString());
+                    command.Parameters.AddWithValue("@remainderSetDate", date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) ?? (object)DBNull.Value.ToString());
                 }
                 else
                 {

@@ -70,9 +70,9 @@ namespace ResumeManagerApp.Code.ViewModels
             set
             {
                 salaryIndex = value;
-                if (value > 0 && value < Salaries.Count)
+                if (value >= 0 && value < Salaries.Count)
                 {
-                    Resume.Salary = Salaries[value];
+                    Resume.Salary = value == 0 ? string.Empty : Salaries[value];
                 }
 
                 OnPropertyChanged(nameof(SalaryIndex));

@@ -128,5 +128,9 @@ public partial class AddJobAgentPage
         {
             IsValid = JobAgent.Description.Length >= 3;
         }
+        else
+        {
+            IsValid = false;
+        }
     }
 }

@@ -285,8 +285,11 @@ public partial class AddResumeWizardPage : ContentPage
     }
     private void BtnGoBack1_Clicked(object sender, EventArgs e)
     {
+        FrameIndex = 2;
         FrameCheckResume.IsVisible = false;
         FrameFirmInfos.IsVisible = true;
+
+        AddForwardArrow();
     }
     private void BtnEdit1Frame_Clicked(object sender, EventArgs e)
     {

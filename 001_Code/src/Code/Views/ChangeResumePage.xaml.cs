@@ -160,7 +160,7 @@ public partial class ChangeResumePage : ContentPage
     private void BtnAddComment_Clicked(object sender, EventArgs e)
     {
         VMFirmsListPage vMFirmsListPage = new VMFirmsListPage();
-        FirmsAmount firmsAmount = vMFirmsListPage.FirmsList.Where((FirmsAmount f) => f.FirmName.Equals(ViewModel.Resume.FirmName)).FirstOrDefault();
+        FirmsAmount firmsAmount = vMFirmsListPage.FirmsList.Where((FirmsAmount f) => f.FirmId == ViewModel.Resume.FirmId).FirstOrDefault();
         List<FirmApplication> firmApplications = firmsAmount.FirmApplications;
         firmsAmount.FirmComment = DBSelect<int>.SelectFirmComment(firmsAmount.FirmId);
         Navigation.PushAsync(new FirmsListDetailsPage(firmApplications, firmsAmount.FirmName, firmsAmount.FirmComment));

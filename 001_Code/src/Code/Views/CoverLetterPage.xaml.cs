@@ -122,7 +122,7 @@ public partial class CoverLetterPage : ContentPage
 
         Interface.ShortAlert(AppResource.AddResumeWizardMessage);
 
-        await Shell.Current.GoToAsync($"PdfViewerPage?filePath={dest}");
+        await Shell.Current.GoToAsync($"PdfViewerPage?filePath={Uri.EscapeDataString(dest)}");
 
     }
 }

@@ -30,7 +30,7 @@ public partial class HelpPage : ContentPage
         }
 
         using var stream = FileSystem.OpenAppPackageFileAsync(currentHelpfile);
-        var reader = new StreamReader(stream.Result, Encoding.UTF8);
+        using var reader = new StreamReader(stream.Result, Encoding.UTF8);
 
         this.Html.Html = reader.ReadToEnd();
     }

@@ -90,7 +90,7 @@ public partial class App : Application
 
     private static void InitDB()
     {
-        DBLayer.CreateDB();
+        DBLayer.CreateDB().Wait();
 
 
         DBManager dBManager = new();

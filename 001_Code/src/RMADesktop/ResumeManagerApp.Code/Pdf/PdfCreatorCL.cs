@@ -33,8 +33,18 @@ namespace ResumeManagerApp.Code.Pdf
             bool isDatumAndCity = false;
             string currentLanguage = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
             PageDrawPosition = 30;
+            void AddPageWhenFull()
+            {
+                if (PageDrawPosition + positionOffset * enteryCounter >= 750)
+                {
+                    PdfPage = PdfDoc.Pages.Add();
+                    Graphics = PdfPage.Graphics;
+                    enteryCounter = 0;
+                }
+            }
             foreach (string linie in body.Split(Environment.NewLine))
             {
+                AddPageWhenFull();
                 string text = linie;
                 if (paragraphCounter >= 3 && !isDatumAndCity)
                 {
@@ -78,6 +88,7 @@ namespace ResumeManagerApp.Code.Pdf
                     int startIndex = 0;
                     while (true)
                     {
+                        AddPageWhenFull();
                         startIndex = linie.Length - linie[startIndex..].TrimStart().Length; // the window starts after the spaces
                         if (startIndex + 78 <= linie.Length)
                         {
@@ -137,7 +148,7 @@ namespace ResumeManagerApp.Code.Pdf
             }
             else if (CultureInfo.CurrentCulture.TwoLetterISOLanguageName.Equals("de"))
             {
-                Graphics.DrawString("Anlagen", Font12Bold, PdfBrushes.Black, new Syncfusion.Drawing.RectangleF(50, pointY, PdfPage.Size.Width, PdfPage.Size.Height));
+                Graphics.DrawString("Anlagen", Font12Bold, PdfBrushes.Black, new Syncfusion.Drawing.RectangleF(50, pointY + positionOffset * 2, PdfPage.Size.Width, PdfPage.Size.Height));
             }
             switch (currentLanguage)
             {

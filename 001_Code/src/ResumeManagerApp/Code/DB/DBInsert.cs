@@ -286,6 +286,7 @@ public class DBInsert<T>
 
             _ = insertCmd.ExecuteNonQuery();
             cnn.Close();
+            return true;
         }
         catch (SqliteException)
         {
@@ -324,7 +325,7 @@ public class DBInsert<T>
         }
         catch (SqliteException)
         {
-
+            return false;
         }
 
         return true;
@@ -387,7 +388,7 @@ public class DBInsert<T>
         }
         catch (SqliteException)
         {
-
+            return false;
         }
 
         return true;

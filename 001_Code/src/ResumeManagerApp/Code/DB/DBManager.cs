@@ -189,7 +189,7 @@ public class DBManager
                 List<string> postalCodeList = new List<string>();
                 while (readerResult.Read())
                 {
-                    string postalCode = readerResult.GetString(0);
+                    string postalCode = readerResult.IsDBNull(0) ? string.Empty : readerResult.GetString(0);
 
                     if (string.IsNullOrEmpty(postalCode))
                     {

@@ -47,8 +47,8 @@ public partial class PdfViewerPage : ContentPage, IQueryAttributable
 
 	public void ApplyQueryAttributes(IDictionary<string, object> query)
 	{
-		DocumentName = new FileInfo(query["filePath"] as string).Name;
-        DocumentStream = File.Open(query["filePath"] as string, FileMode.Open);
+		DocumentName = new FileInfo(Uri.UnescapeDataString(query["filePath"] as string)).Name;
+        DocumentStream = File.Open(Uri.UnescapeDataString(query["filePath"] as string), FileMode.Open);
         this.BindingContext = this;
 	}
 }

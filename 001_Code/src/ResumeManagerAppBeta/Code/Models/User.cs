@@ -245,9 +245,11 @@ public class User : ViewModels.BaseViewModel
     {
         System.Text.StringBuilder stringBuilder = new();
         stringBuilder.Append(Street);
+        stringBuilder.Append(' ');
         stringBuilder.Append(HouseNumber);
         stringBuilder.AppendLine();
         stringBuilder.Append(PostalCode);
+        stringBuilder.Append(' ');
         stringBuilder.Append(City);
         return stringBuilder.ToString();
     }

@@ -65,6 +65,7 @@ public partial class ResumeDetailsPage : ContentPage
         contactHeader.FontAttributes = FontAttributes.Bold;
         contactHeader.FontSize = 16;
         contactHeader.Text = Resx.AppResource.CheckListResumeContactPerson;
+        Grid.SetColumnSpan(contactHeader, 2);
 
         AddLabel(grid, 1, 0, new Thickness(5, 2, 0, 0)).Text = Resx.AppResource.PersonalDetailsViewName;
         AddLabel(grid, 1, 1, new Thickness(5, 2, 0, 0)).SetBinding(Label.TextProperty, "ViewModel.Resume.ContactPersonFullName");
@@ -88,6 +89,7 @@ public partial class ResumeDetailsPage : ContentPage
         applicationHeader.FontAttributes = FontAttributes.Bold;
         applicationHeader.FontSize = 16;
         applicationHeader.Text = Resx.AppResource.CheckListResumeAppData;
+        Grid.SetColumnSpan(applicationHeader, 2);
 
         AddLabel(grid, 7, 0, new Thickness(5, 5, 0, 0)).Text = Resx.AppResource.CheckListResumeCompany;
         var companyLabel = AddLabel(grid, 7, 1, new Thickness(5, 5, 0, 0));
@@ -213,7 +215,6 @@ public partial class ResumeDetailsPage : ContentPage
         };
         Grid.SetRow(label, row);
         Grid.SetColumn(label, column);
-        Grid.SetColumnSpan(label, 2);
         grid.Children.Add(label);
         return label;
     }

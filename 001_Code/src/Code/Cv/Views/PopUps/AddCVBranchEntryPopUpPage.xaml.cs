@@ -464,7 +464,7 @@ public partial class AddCVBranchEntryPopUpPage : Mopups.Pages.PopupPage
 				entry.Text = entry.Text.Replace("/", string.Empty);
 				break;
 			case 2:
-				if (entry.Text.StartsWith('0') || entry.Text.StartsWith('1'))
+				if ((entry.Text.StartsWith('0') || entry.Text.StartsWith('1')) && !entry.Text.Contains('/') && (e.OldTextValue ?? string.Empty).Length <= 2)
 				{
 					entry.Text = entry.Text.Replace("/", string.Empty);
 					entry.Text += "/";

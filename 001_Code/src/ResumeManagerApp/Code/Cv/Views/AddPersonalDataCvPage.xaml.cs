@@ -413,9 +413,9 @@ namespace ResumeManagerApp.Code.Cv.Views
 			{
 				personalData = new List<PersonalData>(5)
 				{
-					new PersonalData { Name = AppResourceCv.PersonalDataName, Text = string.Empty },
+					new PersonalData { Name = AppResourceCv.PersonalDataName, Text = App.User.FirstName + " " + App.User.LastName },
 					new PersonalData { Name = AppResourceCv.PersonalDataBirthData, Text = string.Empty },
-					new PersonalData { Name = AppResourceCv.PersonalDataAddress, Text = string.Empty },
+					new PersonalData { Name = AppResourceCv.PersonalDataAddress, Text = App.User.GetAddressString() },
 					new PersonalData { Name = AppResourceCv.PersonalDataPhone, Text = string.Empty },
 					new PersonalData { Name = AppResourceCv.PersonalDataEMail, Text = string.Empty }
 				};

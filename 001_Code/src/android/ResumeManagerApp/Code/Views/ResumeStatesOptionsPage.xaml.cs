@@ -79,7 +79,7 @@ public partial class ResumeStatesOptionsPage : ContentPage
                 {
                     if ((view as StatesOptionView).OptionName.Equals(statesOptionView.OptionName))
                     {
-                        if (statesOptionView.IsVisible)
+                        if ((view as StatesOptionView).IsVisible)
                         {
                             existsOption = true;
                             break;

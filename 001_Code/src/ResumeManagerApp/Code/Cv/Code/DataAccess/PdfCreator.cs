@@ -188,6 +188,8 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                     case "en-IE":
 
                     case "en-NZ":
+
+                    default:
                         PageHeader = "CV";
                         break;
                 }
