@@ -58,6 +58,17 @@ public class PdfAnnotationTests
     }
 
     [Fact]
+    public void LeavingTheEraserForAnotherToolTakesItsPointerOffTheViewer()
+    {
+        using var phone = new TestPhone();
+        var viewer = OpenViewer(phone);
+
+        phone.Run("tap Eraser", "tap Back", "tap Ink", "tap Back", "tap Eraser", "tap Back");
+
+        Assert.Empty(viewer.Children.OfType<InkEraserView>());
+    }
+
+    [Fact]
     public void FreeTextAndStickyNoteKeepTheTextTypedInTheirDialogs()
     {
         using var phone = new TestPhone();

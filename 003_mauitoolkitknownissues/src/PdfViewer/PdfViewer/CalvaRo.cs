@@ -527,10 +527,11 @@ namespace Syncfusion.Maui.PdfViewer
             }
             else if (annotationMode != AnnotationMode.InkEraser && annotationsLoader?.AnnotationMode == AnnotationMode.InkEraser)
             {
+                var eraser = eraserPointer;
                 DispatcherUtils.Dispatch(this, () =>
                 {
-                    if (eraserPointer != null)
-                        Children.Remove(eraserPointer);
+                    if (eraser != null)
+                        Children.Remove(eraser);
                 });
                 eraserPointer = null;
                 EnableTextSelection = true;
