@@ -86,6 +86,17 @@ public class PdfToolbarTests
     }
 
     [Fact]
+    public void AnItemAddedAtTheLastLeadingIndexOfThePageSettingsMenuStandsThere()
+    {
+        using var phone = new TestPhone();
+        var toolbar = Toolbar(ShowLetter(phone, "tap PageSettings"), "PageSettingsToolbar");
+
+        toolbar.AddItemInToolbar(new Syncfusion.Maui.PdfViewer.ToolbarItem(new Label(), "FitWidth"), 1);
+
+        Assert.Equal(["ContinuousPage", "FitWidth", "PageByPage"], toolbar.ScrollableToolbar.LeadingItems.Select(item => item.Name));
+    }
+
+    [Fact]
     public void SearchToolbarFindsMatchesGoesThroughThemAndHonoursMatchCase()
     {
         using var phone = new TestPhone();

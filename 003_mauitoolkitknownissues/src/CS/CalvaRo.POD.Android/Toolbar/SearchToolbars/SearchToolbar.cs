@@ -513,11 +513,11 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (i >= 0)
             {
-                if (ScrollableToolbar?.LeadingItems != null && ScrollableToolbar.LeadingItems.Count - 1 > i)
+                if (ScrollableToolbar?.LeadingItems != null && ScrollableToolbar.LeadingItems.Count > i)
                 {
                     this.ScrollableToolbar?.LeadingItems?.Insert(i, new SfToolbarItem() { View = toolbarItem.View, Name = toolbarItem.Name });
                 }
-                else if (ScrollableToolbar?.Items != null && ScrollableToolbar?.LeadingItems != null && ScrollableToolbar.LeadingItems.Count + ScrollableToolbar.Items.Count - 1 > i)
+                else if (ScrollableToolbar?.Items != null && ScrollableToolbar?.LeadingItems != null && ScrollableToolbar.LeadingItems.Count + ScrollableToolbar.Items.Count > i)
                 {
                     this.ScrollableToolbar?.Items?.Insert((int.Abs(i - ScrollableToolbar.LeadingItems.Count)), new SfToolbarItem() { View = toolbarItem.View, Name = toolbarItem.Name });
                 }

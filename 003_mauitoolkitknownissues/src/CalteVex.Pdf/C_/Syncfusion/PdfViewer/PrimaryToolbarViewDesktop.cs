@@ -980,11 +980,11 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (i >= 0)
             {
-                if (ScrollableToolbar?.LeadingItems != null && ScrollableToolbar.LeadingItems.Count - 1 > i)
+                if (ScrollableToolbar?.LeadingItems != null && ScrollableToolbar.LeadingItems.Count > i)
                 {
                     ScrollableToolbar?.LeadingItems?.Insert(i, new SfToolbarItem { View = toolbarItem.View, Name = toolbarItem.Name });
                 }
-                else if (ScrollableToolbar?.Items != null && ScrollableToolbar?.LeadingItems != null && ScrollableToolbar.LeadingItems.Count + ScrollableToolbar.Items.Count - 1 > i)
+                else if (ScrollableToolbar?.Items != null && ScrollableToolbar?.LeadingItems != null && ScrollableToolbar.LeadingItems.Count + ScrollableToolbar.Items.Count > i)
                 {
                     ScrollableToolbar?.Items?.Insert(Math.Abs(i - ScrollableToolbar.LeadingItems.Count), new SfToolbarItem { View = toolbarItem.View, Name = toolbarItem.Name });
                 }

@@ -151,11 +151,11 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (i >= 0)
             {
-                if (this.ScrollableToolbar?.LeadingItems != null && (this.ScrollableToolbar.LeadingItems.Count - 1) > i)
+                if (this.ScrollableToolbar?.LeadingItems != null && this.ScrollableToolbar.LeadingItems.Count > i)
                 {
                     this.ScrollableToolbar?.LeadingItems?.Insert(i, new Core.Internals.SfToolbarItem() { View = toolbarItem.View, Name = toolbarItem.Name });
                 }
-                else if (this.ScrollableToolbar?.Items != null && this.ScrollableToolbar?.LeadingItems != null && (this.ScrollableToolbar.LeadingItems.Count + this.ScrollableToolbar.Items.Count - 1) > i)
+                else if (this.ScrollableToolbar?.Items != null && this.ScrollableToolbar?.LeadingItems != null && this.ScrollableToolbar.LeadingItems.Count + this.ScrollableToolbar.Items.Count > i)
                 {
                     this.ScrollableToolbar?.Items?.Insert(int.Abs(i - this.ScrollableToolbar.LeadingItems.Count), new Core.Internals.SfToolbarItem() { View = toolbarItem.View, Name = toolbarItem.Name });
                 }
