@@ -164,6 +164,16 @@ public class PdfToolbarTests
         Assert.Contains("SfSlider: 5", phone.Run("tap Thickness", "show"));
     }
 
+    [Fact]
+    public void APaletteColourKeepsTheOpacityTheSliderShowsForTheSelectedFreeText()
+    {
+        using var phone = new TestPhone();
+        ShowLetter(phone, "tap FreeText", "draw Page1 300,500 300,500", "type \"Free text\" Hello", "tap OK",
+            "tap FreeText1", "tap Color", "slide SfSlider 0.5", "tap #1108FF");
+
+        Assert.Contains("FreeText #7F1108FF \"Hello\"", phone.Run("show"));
+    }
+
     static IEnumerable<Element> Descendants(Element element) =>
         element.LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
 }

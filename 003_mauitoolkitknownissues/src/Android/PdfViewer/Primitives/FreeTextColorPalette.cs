@@ -636,7 +636,7 @@ namespace Syncfusion.Maui.PdfViewer
                                     {
                                         if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                         {
-                                            freeTextAnnotation.Color = color;
+                                            freeTextAnnotation.Color = color.WithAlpha(this.SelectedOpacity);
                                         }
                                     }
                                     else if (Stroke != null && Stroke.IsSelected)
