@@ -145,7 +145,7 @@ namespace Syncfusion.Maui.PdfViewer
                 label.SetBinding(Label.TextProperty, "LabelText");
                 label.SetBinding(Label.TextColorProperty, "LabelTextColor");
                 signatureBorder.Content = label;
-                this.StandardStampListView.SelectedItem = StampListViewSelectedItemBackgroundColor;
+                this.StandardStampListView.SelectionBackground = StampListViewSelectedItemBackgroundColor;
                 var viewcell = new ViewCell();
                 var stackLayout = new StackLayout
                 {

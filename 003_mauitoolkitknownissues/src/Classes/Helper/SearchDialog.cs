@@ -88,7 +88,7 @@ namespace Syncfusion.Maui.PdfViewer
         {
             ApplyDynamicStyles();
             InitializeComponent();
-            CreateButtonIconStyle();
+            Resources.Add(CreateButtonIconStyle());
 
             WidthRequest = 437;
             Content = searchDialogBorder;

@@ -218,6 +218,7 @@ namespace Syncfusion.Maui.PdfViewer
                 if (this.pdfViewer.MoreOptionToolbarLayoutViewMobile != null) this.pdfViewer.MoreOptionToolbarLayoutViewMobile.IsVisible = false;
                 this.pdfViewer.RenderToolbarView(this.pdfViewer.EraserEditToolbarViewMobile, true);
                 if (this.pdfViewer.PageSettingsLayoutViewMobile != null) this.pdfViewer.PageSettingsLayoutViewMobile.IsVisible = false;
+                if (this.pdfViewer.ZoomModeViewMobile != null) this.pdfViewer.ZoomModeViewMobile.IsVisible = false;
                 if (this.pdfViewer.SearchToolbarViewMobile != null) this.pdfViewer.SearchToolbarViewMobile.ScrollableToolbar.IsVisible = false;
             }
             else if (name.Equals("Shape"))

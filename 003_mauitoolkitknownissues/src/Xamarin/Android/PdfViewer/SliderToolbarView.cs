@@ -104,7 +104,7 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 case nameof(VisualElement.IsVisible):
 
-                    if (slider.IsVisible)
+                    if (FixedToolbarView.IsVisible)
                         SetSliderValues();
 
                     break;

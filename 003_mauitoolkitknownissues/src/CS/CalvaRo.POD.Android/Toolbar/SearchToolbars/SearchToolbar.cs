@@ -370,7 +370,7 @@ namespace Syncfusion.Maui.PdfViewer
             }
             else
             {
-                IsTextEntered = true;
+                IsTextEntered = !string.IsNullOrEmpty(e.NewTextValue);
             }
         }
 
