@@ -24,4 +24,7 @@ public class SfCheckBox : View
 
     /// <summary>The colour of the unchecked box.</summary>
     public Color UncheckedColor { get; set; }
+
+    /// <summary>The colour of the checked box.</summary>
+    public Color CheckedColor { get; set; }
 }

@@ -8,7 +8,8 @@ namespace Syncfusion.Maui.PdfViewer
         #region Bindable Properties
 
         private static readonly BindableProperty MoreOptionToolbarLayoutBackgroundColorProperty =
-            BindableProperty.Create(nameof(MoreOptionToolbarLayoutBackgroundColor), typeof(Color), typeof(StampViewDialog), Color.FromArgb("#F7F2FB"));
+            BindableProperty.Create(nameof(MoreOptionToolbarLayoutBackgroundColor), typeof(Color), typeof(MoreOptionToolbarLayout), Color.FromArgb("#F7F2FB"),
+                propertyChanged: (bindable, oldValue, newValue) => ((MoreOptionToolbarLayout)bindable).Background = (Color)newValue);
 
         #endregion
 

@@ -8,7 +8,8 @@ namespace Syncfusion.Maui.PdfViewer
         #region Bindable Properties
 
         private static readonly BindableProperty PageSettingsLayoutViewBackgroundColorProperty =
-            BindableProperty.Create(nameof(PageSettingsLayoutViewBackgroundColor), typeof(Color), typeof(StampViewDialog), Color.FromArgb("#F7F2FB"));
+            BindableProperty.Create(nameof(PageSettingsLayoutViewBackgroundColor), typeof(Color), typeof(PageSettingsLayoutView), Color.FromArgb("#F7F2FB"),
+                propertyChanged: (bindable, oldValue, newValue) => ((PageSettingsLayoutView)bindable).Background = (Color)newValue);
 
         #endregion
 

@@ -7,16 +7,20 @@ namespace Syncfusion.Maui.PdfViewer
         #region Bindable Properties
 
         private static readonly BindableProperty MatchcaseLabelTextColorProperty =
-           BindableProperty.Create(nameof(MatchcaseLabelTextColor), typeof(Color), typeof(StampListView), Color.FromArgb("#49454F"), BindingMode.OneWay);
+           BindableProperty.Create(nameof(MatchcaseLabelTextColor), typeof(Color), typeof(MatchCaseToolbar), Color.FromArgb("#49454F"), BindingMode.OneWay,
+               propertyChanged: (bindable, oldValue, newValue) => { foreach (var label in ((MatchCaseToolbar)bindable).Children.OfType<Label>()) label.TextColor = (Color)newValue; });
 
         private static readonly BindableProperty MatchcaseToolbarBackgroundColorProperty =
-           BindableProperty.Create(nameof(MatchcaseToolbarBackgroundColor), typeof(Color), typeof(StampListView), Color.FromArgb("#EEE8F4"), BindingMode.OneWay);
+           BindableProperty.Create(nameof(MatchcaseToolbarBackgroundColor), typeof(Color), typeof(MatchCaseToolbar), Color.FromArgb("#EEE8F4"), BindingMode.OneWay,
+               propertyChanged: (bindable, oldValue, newValue) => ((MatchCaseToolbar)bindable).Background = (Color)newValue);
 
         private static readonly BindableProperty MatchcaseLabelCheckBoxNormalColorProperty =
-           BindableProperty.Create(nameof(MatchcaseLabelCheckBoxNormalColor), typeof(Color), typeof(StampListView), Color.FromArgb("#302D38"), BindingMode.OneWay);
+           BindableProperty.Create(nameof(MatchcaseLabelCheckBoxNormalColor), typeof(Color), typeof(MatchCaseToolbar), Color.FromArgb("#302D38"), BindingMode.OneWay,
+               propertyChanged: (bindable, oldValue, newValue) => { foreach (var checkBox in ((MatchCaseToolbar)bindable).Children.OfType<Syncfusion.Maui.Buttons.SfCheckBox>()) checkBox.UncheckedColor = (Color)newValue; });
 
         private static readonly BindableProperty MatchcaseLabelCheckboxIsCheckedColorProperty =
-           BindableProperty.Create(nameof(MatchcaseLabelCheckboxIsCheckedColor), typeof(Color), typeof(StampListView), Color.FromArgb("#302D38"), BindingMode.OneWay);
+           BindableProperty.Create(nameof(MatchcaseLabelCheckboxIsCheckedColor), typeof(Color), typeof(MatchCaseToolbar), Color.FromArgb("#302D38"), BindingMode.OneWay,
+               propertyChanged: (bindable, oldValue, newValue) => { foreach (var checkBox in ((MatchCaseToolbar)bindable).Children.OfType<Syncfusion.Maui.Buttons.SfCheckBox>()) checkBox.CheckedColor = (Color)newValue; });
 
         #endregion
 
@@ -78,6 +82,8 @@ namespace Syncfusion.Maui.PdfViewer
                 WidthRequest = 40,
                 VerticalOptions = LayoutOptions.Center,
                 Margin = new Thickness(8, 8, 4, 8),
+                UncheckedColor = this.MatchcaseLabelCheckBoxNormalColor,
+                CheckedColor = this.MatchcaseLabelCheckboxIsCheckedColor,
             };
             checkBox.SetBinding(Buttons.SfCheckBox.IsCheckedProperty, nameof(SearchToolbar.IsMatchCase), BindingMode.TwoWay);
 
