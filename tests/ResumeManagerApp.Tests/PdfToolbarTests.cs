@@ -86,6 +86,17 @@ public class PdfToolbarTests
     }
 
     [Fact]
+    public void AnItemAddedAtTheLastLeadingIndexOfThePageSettingsMenuStandsThere()
+    {
+        using var phone = new TestPhone();
+        var toolbar = Toolbar(ShowLetter(phone, "tap PageSettings"), "PageSettingsToolbar");
+
+        toolbar.AddItemInToolbar(new Syncfusion.Maui.PdfViewer.ToolbarItem(new Label(), "FitWidth"), 1);
+
+        Assert.Equal(["ContinuousPage", "FitWidth", "PageByPage"], toolbar.ScrollableToolbar.LeadingItems.Select(item => item.Name));
+    }
+
+    [Fact]
     public void SearchToolbarFindsMatchesGoesThroughThemAndHonoursMatchCase()
     {
         using var phone = new TestPhone();
@@ -151,6 +162,16 @@ public class PdfToolbarTests
         Assert.Contains("FreeText #7F1108FF \"Hello\"", phone.Run("show"));
         Assert.Contains("SfSlider: 14", phone.Run("tap FreeText1", "tap TextSize", "show"));
         Assert.Contains("SfSlider: 5", phone.Run("tap Thickness", "show"));
+    }
+
+    [Fact]
+    public void APaletteColourKeepsTheOpacityTheSliderShowsForTheSelectedFreeText()
+    {
+        using var phone = new TestPhone();
+        ShowLetter(phone, "tap FreeText", "draw Page1 300,500 300,500", "type \"Free text\" Hello", "tap OK",
+            "tap FreeText1", "tap Color", "slide SfSlider 0.5", "tap #1108FF");
+
+        Assert.Contains("FreeText #7F1108FF \"Hello\"", phone.Run("show"));
     }
 
     static IEnumerable<Element> Descendants(Element element) =>

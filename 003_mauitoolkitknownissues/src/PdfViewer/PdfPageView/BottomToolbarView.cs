@@ -218,6 +218,7 @@ namespace Syncfusion.Maui.PdfViewer
                 if (this.pdfViewer.MoreOptionToolbarLayoutViewMobile != null) this.pdfViewer.MoreOptionToolbarLayoutViewMobile.IsVisible = false;
                 this.pdfViewer.RenderToolbarView(this.pdfViewer.EraserEditToolbarViewMobile, true);
                 if (this.pdfViewer.PageSettingsLayoutViewMobile != null) this.pdfViewer.PageSettingsLayoutViewMobile.IsVisible = false;
+                if (this.pdfViewer.ZoomModeViewMobile != null) this.pdfViewer.ZoomModeViewMobile.IsVisible = false;
                 if (this.pdfViewer.SearchToolbarViewMobile != null) this.pdfViewer.SearchToolbarViewMobile.ScrollableToolbar.IsVisible = false;
             }
             else if (name.Equals("Shape"))
@@ -383,14 +384,14 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (i >= 0)
             {
-                if (this.ScrollableToolbar?.LeadingItems != null && this.ScrollableToolbar.LeadingItems.Count - 1 > i)
+                if (this.ScrollableToolbar?.LeadingItems != null && this.ScrollableToolbar.LeadingItems.Count > i)
                 {
                     this.ScrollableToolbar?.LeadingItems?.Insert(
                         i,
                         new Core.Internals.SfToolbarItem { View = toolbarItem.View, Name = toolbarItem.Name });
                 }
                 else if (this.ScrollableToolbar?.Items != null && this.ScrollableToolbar?.LeadingItems != null &&
-                         this.ScrollableToolbar.LeadingItems.Count + this.ScrollableToolbar.Items.Count - 1 > i)
+                         this.ScrollableToolbar.LeadingItems.Count + this.ScrollableToolbar.Items.Count > i)
                 {
                     this.ScrollableToolbar?.Items?.Insert(
                         Math.Abs(i - this.ScrollableToolbar.LeadingItems.Count),
