@@ -47,8 +47,9 @@ public partial class PdfViewerPage : ContentPage, IQueryAttributable
 
 	public void ApplyQueryAttributes(IDictionary<string, object> query)
 	{
-		DocumentName = new FileInfo(Uri.UnescapeDataString(query["filePath"] as string)).Name;
-        DocumentStream = File.Open(Uri.UnescapeDataString(query["filePath"] as string), FileMode.Open);
+		string filePath = Uri.UnescapeDataString(query["filePath"] as string);
+		DocumentName = new FileInfo(filePath).Name;
+        DocumentStream = File.Open(filePath, FileMode.Open);
         this.BindingContext = this;
 	}
 }
