@@ -1,5 +1,0 @@
-namespace ResumeManagerApp.Code.Views;
-
-public partial class AddResumeWizardPage : ContentPage
-{
-}
