@@ -16,7 +16,7 @@ namespace Fenlemex.Api.Code
         
         public void WithOneButton(ICommand declineCommand, string title, string message, string buttonDeclineText = "OK")
         {
-            var Keyvalue = new Dictionary();
+            var styles = new Dictionary();
             
             var popup = new SfPopup
             {
@@ -25,13 +25,13 @@ namespace Fenlemex.Api.Code
                 ShowFooter = true,
                 HeaderHeight = 72,
                 FooterHeight = 88,
-                Style = (Microsoft.Maui.Controls.Style)Keyvalue["PopupStyle"],
+                Style = (Microsoft.Maui.Controls.Style)styles["PopupStyle"],
                 HeaderTemplate = new DataTemplate(() =>
                 {
                     var header = new Label
                     {
                         Text = title,
-                        Style = (Microsoft.Maui.Controls.Style)Keyvalue["PopupHeaderLabelStyle"],
+                        Style = (Microsoft.Maui.Controls.Style)styles["PopupHeaderLabelStyle"],
                         HorizontalTextAlignment = Microsoft.Maui.TextAlignment.Center,
                         VerticalTextAlignment = Microsoft.Maui.TextAlignment.Center,
                     };
@@ -43,7 +43,7 @@ namespace Fenlemex.Api.Code
                     var content = new Label
                     {
                         Text = message,
-                        Style = (Microsoft.Maui.Controls.Style)Keyvalue["PopupContentLabelStyle"],
+                        Style = (Microsoft.Maui.Controls.Style)styles["PopupContentLabelStyle"],
                         HorizontalTextAlignment = Microsoft.Maui.TextAlignment.Center,
                         Padding = new Microsoft.Maui.Thickness(15, 0),
                     };
@@ -64,7 +64,7 @@ namespace Fenlemex.Api.Code
                     var declineButton = new Button
                     {
                         Text = buttonDeclineText,
-                        Style = (Microsoft.Maui.Controls.Style)Keyvalue["AcceptButtonStyle"],
+                        Style = (Microsoft.Maui.Controls.Style)styles["AcceptButtonStyle"],
                         HorizontalOptions = LayoutOptions.Center,
                         Margin = new Microsoft.Maui.Thickness(89, 0, 0, 0),
                         WidthRequest = 126,
@@ -85,7 +85,7 @@ namespace Fenlemex.Api.Code
         
         public void WithTwoButtons(ICommand declineCommand, ICommand acceptCommand, string title, string message, string buttonDeclineText, string buttonAcceptText)
         {
-            var Keyvalue = new Dictionary();
+            var styles = new Dictionary();
 
             var popup = new SfPopup
             {
@@ -94,13 +94,13 @@ namespace Fenlemex.Api.Code
                 ShowFooter = true,
                 HeaderHeight = 72,
                 FooterHeight = 88,
-                Style = (Microsoft.Maui.Controls.Style)Keyvalue["PopupStyle"],
+                Style = (Microsoft.Maui.Controls.Style)styles["PopupStyle"],
                 HeaderTemplate = new DataTemplate(() =>
                 {
                     var header = new Label
                     {
                         Text = title,
-                        Style = (Microsoft.Maui.Controls.Style)Keyvalue["PopupHeaderLabelStyle"],
+                        Style = (Microsoft.Maui.Controls.Style)styles["PopupHeaderLabelStyle"],
                         HorizontalTextAlignment = Microsoft.Maui.TextAlignment.Center,
                         VerticalTextAlignment = Microsoft.Maui.TextAlignment.Center,
                     };
@@ -112,7 +112,7 @@ namespace Fenlemex.Api.Code
                     var content = new Label
                     {
                         Text = message,
-                        Style = (Microsoft.Maui.Controls.Style)Keyvalue["PopupContentLabelStyle"],
+                        Style = (Microsoft.Maui.Controls.Style)styles["PopupContentLabelStyle"],
                         HorizontalTextAlignment = Microsoft.Maui.TextAlignment.Center,
                         Padding = new Microsoft.Maui.Thickness(15, 0),
                     };
@@ -134,7 +134,7 @@ namespace Fenlemex.Api.Code
                     var declineButton = new Button
                     {
                         Text = buttonDeclineText,
-                        Style = (Microsoft.Maui.Controls.Style)Keyvalue["DeclineButtonStyle"],
+                        Style = (Microsoft.Maui.Controls.Style)styles["DeclineButtonStyle"],
                         WidthRequest = 126,
                         HeightRequest = 40,
                         Command = declineCommand,
@@ -145,7 +145,7 @@ namespace Fenlemex.Api.Code
                     var acceptButton = new Button
                     {
                         Text = buttonAcceptText,
-                        Style = (Microsoft.Maui.Controls.Style)Keyvalue["AcceptButtonStyle"],
+                        Style = (Microsoft.Maui.Controls.Style)styles["AcceptButtonStyle"],
                         WidthRequest = 126,
                         HeightRequest = 40,
                         Command = acceptCommand,
