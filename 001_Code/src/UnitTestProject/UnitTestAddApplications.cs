@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Runtime.InteropServices;
 
 namespace UnitTestProject
 {
@@ -10,21 +9,19 @@ namespace UnitTestProject
         public static string GetCompany()
         {
 
-            List<string> list = new(11);
-            CollectionsMarshal.SetCount(list, 11);
-            var itemData = CollectionsMarshal.AsSpan(list);
-            int count = 0;
-            itemData[count++] = "spectrumK";
-            itemData[count++] = "codecentric AG";
-            itemData[count++] = "Dotzilla GmbH & Co. KG";
-            itemData[count++] = "costdata GmbH";
-            itemData[count++] = "Avocis";
-            itemData[count++] = "menovo";
-            itemData[count++] = "JH Software";
-            itemData[count++] = "Diktio";
-            itemData[count++] = "Mediatys";
-            itemData[count++] = "cundus";
-            itemData[count++] = "VentureONE";
+            List<string> list = [
+                "spectrumK",
+                "codecentric AG",
+                "Dotzilla GmbH & Co. KG",
+                "costdata GmbH",
+                "Avocis",
+                "menovo",
+                "JH Software",
+                "Diktio",
+                "Mediatys",
+                "cundus",
+                "VentureONE"
+            ];
 
             Random rnd = new();
             return list[rnd.Next(list.Count)];
@@ -70,7 +67,7 @@ namespace UnitTestProject
             }
             Random rnd = new();
 
-            return  title += appTitle[rnd.Next(appTitle.Count)];
+            return title + appTitle[rnd.Next(appTitle.Count)];
         }
     }
 }

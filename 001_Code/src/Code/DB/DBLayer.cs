@@ -418,7 +418,6 @@ namespace ResumeManagerApp.Code.DB
         /// </summary>
         public static void AddApplications()
         {
-            UnitTestAddApplications ua = new();
             DateTime dApplication = DateTime.Now.Subtract(TimeSpan.FromDays(90));
 
             for (int i = 0; i < 2; i++)
