@@ -117,7 +117,7 @@ public class DBInsert<T>
                 }
 
                 command.Parameters.AddWithValue("@firm_id", firmId);
-                command.Parameters.AddWithValue("@state_id", 10);
+                command.Parameters.AddWithValue("@state_id", (int)DBEnums.EnumResumeState.poslan);
                 command.Parameters.AddWithValue("@cp_id", result);
                 command.Parameters.AddWithValue("@dateResume", string.Format("{0:d}", DateTime.Now.Date));
                 command.Parameters.AddWithValue("@title", resume.Title ?? DBNull.Value.ToString());

@@ -385,7 +385,7 @@ namespace ResumeManagerApp.Code.DB
                     }
 
                     command.Parameters.AddWithValue("@firm_id", firmId);
-                    command.Parameters.AddWithValue("@state_id", 10);
+                    command.Parameters.AddWithValue("@state_id", (int)DBEnums.EnumResumeState.poslan);
                     command.Parameters.AddWithValue("@cp_id", cpId);
                     command.Parameters.AddWithValue("@dateResume", DateTime.Parse(string.Format("{0:d}", resume.DateStart)).Subtract(TimeSpan.FromDays(21)));
                     command.Parameters.AddWithValue("@title", resume.Title ?? DBNull.Value.ToString());

@@ -539,7 +539,7 @@ namespace ResumeManagerApp.Code.DB
                 // Reminder am Jobangebote Senden?
                 if (Convert.ToBoolean(App.UserSetting.CheckJobOfferOn))
                 {
-                    if (resumeDetails.StateId == 11) // 11 - Gesendet
+                    if (resumeDetails.StateId == (int)DBEnums.EnumResumeState.posjet_instituciji) // Gesendet
                     {
                         if (DateTime.TryParse(resumeDetails.DateResume, out _))
                         {
@@ -1203,7 +1203,7 @@ namespace ResumeManagerApp.Code.DB
                             continue;
                         }
 
-                        if (rejectDate <= DateTime.Now && Convert.ToInt32(query["State_Id"]) == 11 && Convert.ToBoolean(App.UserSetting.ResumeTermOn))
+                        if (rejectDate <= DateTime.Now && Convert.ToInt32(query["State_Id"]) == (int)DBEnums.EnumResumeState.posjet_instituciji && Convert.ToBoolean(App.UserSetting.ResumeTermOn))
                         {
                             SqliteCommand command = new("UPDATE tbl_resumes SET State_Id = 8 WHERE Id = @resumeId", connection);
                             command.Parameters.AddWithValue("@resumeId", query["Id"]);

@@ -380,7 +380,7 @@ namespace ResumeManagerApp.Code.DB
             }
         }
 
-        public static void UpdateResumeStateRejectAll(int value, int stateId = 9)
+        public static void UpdateResumeStateRejectAll(int value, int stateId = (int)DBEnums.EnumResumeState.nisam_primljen)
         {
             try
             {
@@ -390,7 +390,7 @@ namespace ResumeManagerApp.Code.DB
 
                 foreach (var item in resumesDetails)
                 {
-                    if (item.StateId == 11 /*State -> Waiting for response*/)
+                    if (item.StateId == (int)DBEnums.EnumResumeState.posjet_instituciji /*State -> Waiting for response*/)
                     {
                         if ((DateTime.Now - Convert.ToDateTime(item.DateResume)).Days >= value)
                         {

@@ -133,7 +133,7 @@ namespace ResumeManagerApp.Code.Mailers
             {
                 try
                 {
-                    if (rd.StateId != 9)
+                    if (rd.StateId != (int)DB.DBEnums.EnumResumeState.nisam_primljen)
                     {
                         for (int i = 0; i < 3; i++)
                         {

@@ -72,7 +72,7 @@ namespace ResumeManagerApp.Code.ViewModels
             string message = string.Empty;
             int cnt1 = 0;
             int cnt2 = 0;
-            if (Convert.ToInt32(DateTime.Now.DayOfWeek) == 0) // nedjelja
+            if (DateTime.Now.DayOfWeek == DayOfWeek.Sunday)
             {
                 if (DBSelect<object>.SelectPopUpMessageDate() != DateTime.Now.Date) 
                 {
