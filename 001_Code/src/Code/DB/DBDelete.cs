@@ -75,10 +75,10 @@ public class DBDelete<T>
                 command.Parameters.AddWithValue("@resume_id", (object)resumeId ?? DBNull.Value);
                 command.ExecuteNonQuery();
 
-                string commandText1 = "DELETE FROM tbl_resume_docs WHERE Resume_Id = @resume_id";
-                SqliteCommand command1 = new(commandText1, connection);
-                command1.Parameters.AddWithValue("@resume_id", (object)resumeId ?? DBNull.Value);
-                command1.ExecuteNonQuery();
+                string deleteDocsText = "DELETE FROM tbl_resume_docs WHERE Resume_Id = @resume_id";
+                SqliteCommand deleteDocsCommand = new(deleteDocsText, connection);
+                deleteDocsCommand.Parameters.AddWithValue("@resume_id", (object)resumeId ?? DBNull.Value);
+                deleteDocsCommand.ExecuteNonQuery();
                 connection.Close();
 
                 if (Directory.Exists(DBLayer.DocsDirectory + resumeId))

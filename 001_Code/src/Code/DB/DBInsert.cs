@@ -66,7 +66,7 @@ public class DBInsert<T>
 
     public static int InsertResumeDetails(ref ResumeDetails resumeDetails)
     {
-        int tempResult = 0;
+        int resumeId = 0;
 
         if (resumeDetails != null)
         {
@@ -74,16 +74,16 @@ public class DBInsert<T>
             Firm firm = DBLayer.GetFirmModel(ref resumeDetails);
             ContactPerson contactPerson = DBLayer.GetContactPersonModel(ref resumeDetails);
 
-            tempResult = InsertResume(resume, firm, contactPerson);
+            resumeId = InsertResume(resume, firm, contactPerson);
         }
 
-        return tempResult;
+        return resumeId;
     }
 
     private static int InsertResume(Resume resume, Firm firm, ContactPerson contactPerson)
     {
-        int result;
-        int tempResult = 0;
+        int cpId;
+        int resumeId = 0;
 
         if (resume is not null)
         {
@@ -99,12 +99,11 @@ public class DBInsert<T>
                     CommandType = System.Data.CommandType.Text
                 };
 
-                object newId;
-                firm = DBLayer.ValidateIfFirmExists(ref firm, out newId);
-                contactPerson = DBLayer.ValidateIfContactPersonExists(ref contactPerson, firm.Id, out newId);
+                firm = DBLayer.ValidateIfFirmExists(ref firm, out _);
+                contactPerson = DBLayer.ValidateIfContactPersonExists(ref contactPerson, firm.Id, out _);
 
-                result = InsertContactPerson(contactPerson);
-                int firmId = InsertFirm(firm, result);
+                cpId = InsertContactPerson(contactPerson);
+                int firmId = InsertFirm(firm, cpId);
 
                 string? salary = resume.Salary;
                 if (!string.IsNullOrEmpty(salary))
@@ -118,7 +117,7 @@ public class DBInsert<T>
 
                 command.Parameters.AddWithValue("@firm_id", firmId);
                 command.Parameters.AddWithValue("@state_id", (int)DBEnums.EnumResumeState.poslan);
-                command.Parameters.AddWithValue("@cp_id", result);
+                command.Parameters.AddWithValue("@cp_id", cpId);
                 command.Parameters.AddWithValue("@dateResume", string.Format("{0:d}", DateTime.Now.Date));
                 command.Parameters.AddWithValue("@title", resume.Title ?? DBNull.Value.ToString());
                 command.Parameters.AddWithValue("@referenceNumber", resume.ReferenceNumber ?? DBNull.Value.ToString());
@@ -133,8 +132,8 @@ public class DBInsert<T>
                 _ = command.ExecuteNonQuery();
 
                 //get last inserted id
-                SqliteCommand cmd1 = new SqliteCommand("select last_insert_rowid()", cnn);
-                tempResult = Convert.ToInt32(cmd1.ExecuteScalar());
+                SqliteCommand lastInsert = new SqliteCommand("select last_insert_rowid()", cnn);
+                resumeId = Convert.ToInt32(lastInsert.ExecuteScalar());
 
                 cnn.Close();
             }
@@ -144,7 +143,7 @@ public class DBInsert<T>
             }
         }
 
-        return tempResult;
+        return resumeId;
     }
 
     public static int InsertFirm(Firm firm, int cpId)
@@ -306,13 +305,13 @@ public class DBInsert<T>
 
             using SqliteConnection cnn = new SqliteConnection(connectionBuilder.ConnectionString);
 
-            string sqlInsert = "DELETE FROM tbl_resume_states WHERE Resume_Id = @resume_id AND State_Id = @state_id";
+            string sqlDelete = "DELETE FROM tbl_resume_states WHERE Resume_Id = @resume_id AND State_Id = @state_id";
 
             cnn.Open();
-            SqliteCommand? insertCmd = new SqliteCommand(sqlInsert, cnn);
-            _ = insertCmd.Parameters.AddWithValue("@resume_id", resumeState.ResumeId);
-            _ = insertCmd.Parameters.AddWithValue("@state_id", resumeState.StateId);
-            _ = insertCmd.ExecuteNonQuery();
+            SqliteCommand? deleteCmd = new SqliteCommand(sqlDelete, cnn);
+            _ = deleteCmd.Parameters.AddWithValue("@resume_id", resumeState.ResumeId);
+            _ = deleteCmd.Parameters.AddWithValue("@state_id", resumeState.StateId);
+            _ = deleteCmd.ExecuteNonQuery();
 
             SqliteCommand command = new SqliteCommand("INSERT INTO tbl_resume_states (Resume_Id, State_Id, Date) VALUES(@resume_id, @state_id, @date)", cnn);
 
@@ -333,7 +332,7 @@ public class DBInsert<T>
 
     public static int InsertResumeDocument(Document document)
     {
-        int tempResult = 0;
+        int documentId = 0;
 
         try
         {
@@ -356,7 +355,7 @@ public class DBInsert<T>
             command.Parameters.AddWithValue("@fileName", document.FileName);
             command.Parameters.AddWithValue("@date", DateTime.Now.ToShortDateString());
 
-            tempResult = Convert.ToInt32(command.ExecuteScalar());
+            documentId = Convert.ToInt32(command.ExecuteScalar());
             cnn.Close();
         }
         catch (SqliteException)
@@ -364,7 +363,7 @@ public class DBInsert<T>
 
         }
 
-        return tempResult;
+        return documentId;
     }
 
     public static bool InsertAppSettings(AppSetting appSetting)

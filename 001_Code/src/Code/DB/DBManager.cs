@@ -9,7 +9,7 @@ public class DBManager
 {
     public void AddNewUserSetting(string settingName, string settingValue)
     {
-        bool isValue = true;
+        bool settingExists = true;
 
         SqliteConnectionStringBuilder connectionStringBuilder = new()
         {
@@ -29,12 +29,12 @@ public class DBManager
 
             if (!readerResult.Read())
             {
-                isValue = false;
+                settingExists = false;
             }
 
             conn.Close();
 
-            if (!isValue)
+            if (!settingExists)
             {
                 string sql = "INSERT INTO tbl_user_settings (Name, Value) VALUES(@name, @value); ";
                 conn.Open();
@@ -139,8 +139,8 @@ public class DBManager
                 INNER JOIN tbl_firms ON tbl_firms.Id = tbl_resumes.Firm_Id;
                 """;
 
-            string sqlDropTable = "DROP VIEW view_resumes_cp";
-            new SqliteCommand(sqlDropTable, conn).ExecuteNonQuery();
+            string sqlDropView = "DROP VIEW view_resumes_cp";
+            new SqliteCommand(sqlDropView, conn).ExecuteNonQuery();
 
 
             string[] newColumnArray = new string[]

@@ -436,7 +436,6 @@ namespace ResumeManagerApp.Code.DB
             ObservableCollection<ResumeDetails> resumeDetailsList = [];
 
             string culture = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
-            string dateSeparatror = CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator;
             string filterDate = date.Year.ToString();
 
             SqliteConnection connection;
@@ -532,7 +531,7 @@ namespace ResumeManagerApp.Code.DB
 
         private static bool SelectResumeRemainderSent(ref ResumeDetails resumeDetails)
         {
-            bool flag = false;
+            bool isReminderDue = false;
 
             try
             {
@@ -545,9 +544,9 @@ namespace ResumeManagerApp.Code.DB
                         {
                             TimeSpan terminationTimeSpan = new TimeSpan(Convert.ToInt32(App.UserSetting.CheckJobOfferTerm), 0, 0, 0);
 
-                            bool flag2 = Convert.ToDateTime(resumeDetails.DateResume) + terminationTimeSpan <= DateTime.Now;
+                            bool isTermOver = Convert.ToDateTime(resumeDetails.DateResume) + terminationTimeSpan <= DateTime.Now;
 
-                            if (flag2)
+                            if (isTermOver)
                             {
                                 SqliteConnection connection;
                                 connection = null;
@@ -568,24 +567,24 @@ namespace ResumeManagerApp.Code.DB
                                     // Es wurde keine Mail versendet
                                     if (count == 0)
                                     {
-                                        flag = true;
+                                        isReminderDue = true;
                                     }
                                 }
                             }
                             else // Die Frist ist noch nicht abgelaufen
                             {
-                                flag = false;
+                                isReminderDue = false;
                             }
                         }
                     }
                     else // Bewerbung steht nicht auf gesendet
                     {
-                        flag = false;
+                        isReminderDue = false;
                     }
                 }
                 else // Einstellung ist deaktiviert
                 {
-                    flag = false;
+                    isReminderDue = false;
                 }
             }
             catch (SqliteException)
@@ -593,7 +592,7 @@ namespace ResumeManagerApp.Code.DB
                 // Error
             }
 
-            return flag;
+            return isReminderDue;
         }
 
         #endregion

@@ -380,7 +380,7 @@ namespace ResumeManagerApp.Code.DB
             }
         }
 
-        public static void UpdateResumeStateRejectAll(int value, int stateId = (int)DBEnums.EnumResumeState.nisam_primljen)
+        public static void UpdateResumeStateRejectAll(int days, int stateId = (int)DBEnums.EnumResumeState.nisam_primljen)
         {
             try
             {
@@ -392,7 +392,7 @@ namespace ResumeManagerApp.Code.DB
                 {
                     if (item.StateId == (int)DBEnums.EnumResumeState.posjet_instituciji /*State -> Waiting for response*/)
                     {
-                        if ((DateTime.Now - Convert.ToDateTime(item.DateResume)).Days >= value)
+                        if ((DateTime.Now - Convert.ToDateTime(item.DateResume)).Days >= days)
                         {
                             DBUpdate<object>.UpdateResumeState(item.ID, stateId);
                         }
@@ -406,7 +406,7 @@ namespace ResumeManagerApp.Code.DB
         }
         public static void UpdateJobOfferTerm(SwitchState state)
         {
-            int innerValue;
+            int days;
             string commandText = null;
             try
             {
@@ -417,9 +417,9 @@ namespace ResumeManagerApp.Code.DB
 
                 if (state == SwitchState.On)
                 {
-                    innerValue = Convert.ToInt32(App.UserSetting.CheckJobOfferTerm);
+                    days = Convert.ToInt32(App.UserSetting.CheckJobOfferTerm);
 
-                    TimeSpan dayspan = new TimeSpan(innerValue, 0, 0, 0);
+                    TimeSpan dayspan = new TimeSpan(days, 0, 0, 0);
 
                     DateTime date = DateTime.Now + dayspan;
 
