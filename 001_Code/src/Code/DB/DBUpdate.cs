@@ -203,12 +203,12 @@ namespace ResumeManagerApp.Code.DB
                     };
 
                     command.Parameters.AddWithValue("@title", resume.Title);
-                    command.Parameters.AddWithValue("@referenceNumber", resume.ReferenceNumber ?? (object)DBNull.Value.ToString());
-                    command.Parameters.AddWithValue("@site", resume.Site ?? (object)DBNull.Value.ToString());
-                    command.Parameters.AddWithValue("@url", resume.Url ?? (object)DBNull.Value.ToString());
-                    command.Parameters.AddWithValue("@salary", Common.Functions.RepairNumber(resume.Salary) ?? (object)DBNull.Value.ToString());
-                    command.Parameters.AddWithValue("@dateStart", resume.DateStart ?? (object)DBNull.Value.ToString());
-                    command.Parameters.AddWithValue("@comment", resume.Comment ?? (object)DBNull.Value.ToString());
+                    command.Parameters.AddWithValue("@referenceNumber", resume.ReferenceNumber ?? DBNull.Value.ToString());
+                    command.Parameters.AddWithValue("@site", resume.Site ?? DBNull.Value.ToString());
+                    command.Parameters.AddWithValue("@url", resume.Url ?? DBNull.Value.ToString());
+                    command.Parameters.AddWithValue("@salary", Common.Functions.RepairNumber(resume.Salary) ?? DBNull.Value.ToString());
+                    command.Parameters.AddWithValue("@dateStart", resume.DateStart ?? DBNull.Value.ToString());
+                    command.Parameters.AddWithValue("@comment", resume.Comment ?? DBNull.Value.ToString());
                     command.Parameters.AddWithValue("@stateId", resume.StateId);
 
                     _ = command.ExecuteNonQuery();
@@ -257,18 +257,18 @@ namespace ResumeManagerApp.Code.DB
 
                         SqliteCommand command = new SqliteCommand(commandText, conn);
                         command.Parameters.AddWithValue("@name", firm.Name);
-                        command.Parameters.AddWithValue("@street", firm.Street ?? (object)DBNull.Value.ToString());
-                        command.Parameters.AddWithValue("@houseNumber", firm.HouseNumber ?? (object)DBNull.Value.ToString());
-                        command.Parameters.AddWithValue("@postalCode", firm.PostalCode ?? (object)DBNull.Value.ToString());
-                        command.Parameters.AddWithValue("@city", firm.City ?? (object)DBNull.Value.ToString());
-                        command.Parameters.AddWithValue("@country", firm.Country ?? (object)DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@street", firm.Street ?? DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@houseNumber", firm.HouseNumber ?? DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@postalCode", firm.PostalCode ?? DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@city", firm.City ?? DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@country", firm.Country ?? DBNull.Value.ToString());
 
                         if (lang.Equals("en"))
                         {
-                            command.Parameters.AddWithValue("@localArea", firm.LocalArea ?? (object)DBNull.Value.ToString());
-                            command.Parameters.AddWithValue("@zipPlus4Code", firm.ZIPPlus4Code ?? (object)DBNull.Value.ToString());
-                            command.Parameters.AddWithValue("@postBox", firm.PostBox ?? (object)DBNull.Value.ToString());
-                            command.Parameters.AddWithValue("@postCode8", firm.PostCode8 ?? (object)DBNull.Value.ToString());
+                            command.Parameters.AddWithValue("@localArea", firm.LocalArea ?? DBNull.Value.ToString());
+                            command.Parameters.AddWithValue("@zipPlus4Code", firm.ZIPPlus4Code ?? DBNull.Value.ToString());
+                            command.Parameters.AddWithValue("@postBox", firm.PostBox ?? DBNull.Value.ToString());
+                            command.Parameters.AddWithValue("@postCode8", firm.PostCode8 ?? DBNull.Value.ToString());
                         }
                         
                         _ = command.ExecuteNonQuery();
@@ -333,12 +333,12 @@ namespace ResumeManagerApp.Code.DB
 
                         string salutation = string.IsNullOrEmpty(contactPerson.Salutation) || contactPerson.Salutation.Equals(Resx.AppResource.ChangeResumeSelect) ? null : contactPerson.Salutation;
 
-                        command.Parameters.AddWithValue("@firstName", contactPerson.FirstName ?? (object)DBNull.Value.ToString());
-                        command.Parameters.AddWithValue("@lastName", contactPerson.LastName ?? (object)DBNull.Value.ToString());
-                        command.Parameters.AddWithValue("@salutation", salutation ?? (object)DBNull.Value.ToString());
-                        command.Parameters.AddWithValue("@position", contactPerson.Position ?? (object)DBNull.Value.ToString());
-                        command.Parameters.AddWithValue("@phone", contactPerson.Phone ?? (object)DBNull.Value.ToString());
-                        command.Parameters.AddWithValue("@email", contactPerson.EMail ?? (object)DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@firstName", contactPerson.FirstName ?? DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@lastName", contactPerson.LastName ?? DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@salutation", salutation ?? DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@position", contactPerson.Position ?? DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@phone", contactPerson.Phone ?? DBNull.Value.ToString());
+                        command.Parameters.AddWithValue("@email", contactPerson.EMail ?? DBNull.Value.ToString());
 
                         _ = command.ExecuteNonQuery();
                         conn.Close();
@@ -425,7 +425,7 @@ namespace ResumeManagerApp.Code.DB
 
                     commandText = "UPDATE tbl_resumes SET RemainderSetDate = @remainderSetDate WHERE (RemainderSetDate IS NULL OR RemainderSetDate < @remainderSetDate) AND State_Id = 11";
 
-                    command.Parameters.AddWithValue("@remainderSetDate", date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) ?? (object)DBNull.Value.ToString());
+                    command.Parameters.AddWithValue("@remainderSetDate", date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) ?? DBNull.Value.ToString());
                 }
                 else
                 {
