@@ -84,18 +84,17 @@ namespace ResumeManagerApp.Code.Common
         {
             if (!string.IsNullOrEmpty(number))
             {
-                var enumerator = number.GetEnumerator();
-                string s = string.Empty;
+                string digits = string.Empty;
 
-                while (enumerator.MoveNext())
+                foreach (char c in number)
                 {
-                    if (IsNumeric(enumerator.Current.ToString()))
+                    if (IsNumeric(c.ToString()))
                     {
-                        s += enumerator.Current;
+                        digits += c;
                     }
                 }
 
-                return s;
+                return digits;
             }
             else
                 return number;

@@ -19,10 +19,10 @@ namespace ResumeManagerApp.Code.Common
 				fs?.Close();
 			}
 
-			var jData = JsonConvert.SerializeObject(JobAgents);
+			var json = JsonConvert.SerializeObject(JobAgents);
 
 			using StreamWriter fsw = new(PathJobAgents, false);
-			fsw.Write(jData);
+			fsw.Write(json);
 			fsw.Flush();
 			fsw.Close();
 		}
@@ -59,9 +59,7 @@ namespace ResumeManagerApp.Code.Common
 
 			if (!string.IsNullOrEmpty(jsonData))
 			{
-				List<JobAgent>? jobAgents;
-				jobAgents = JsonConvert.DeserializeObject<List<JobAgent>>(jsonData);
-				return jobAgents!;
+				return JsonConvert.DeserializeObject<List<JobAgent>>(jsonData)!;
 			}
 			return [];
 		}

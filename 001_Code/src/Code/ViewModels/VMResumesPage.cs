@@ -70,16 +70,16 @@ namespace ResumeManagerApp.Code.ViewModels
         {
             string newLine = Environment.NewLine;
             string message = string.Empty;
-            int cnt1 = 0;
-            int cnt2 = 0;
+            int notSentCount = 0;
+            int interviewCount = 0;
             if (DateTime.Now.DayOfWeek == DayOfWeek.Sunday)
             {
                 if (DBSelect<object>.SelectPopUpMessageDate() != DateTime.Now.Date) 
                 {
                     ObservableCollection<ResumeDetails> resumes = DBSelect<object>.SelectResumes();
-                    cnt1 = resumes.Where(r => r.StateId == (int)DBEnums.EnumResumeState.poslan).Count();
-                    if (cnt1 > 0)
-                        message += string.Format(Resx.AppResource.ResumesPopUpStrNotSended, cnt1) + newLine + newLine;
+                    notSentCount = resumes.Where(r => r.StateId == (int)DBEnums.EnumResumeState.poslan).Count();
+                    if (notSentCount > 0)
+                        message += string.Format(Resx.AppResource.ResumesPopUpStrNotSended, notSentCount) + newLine + newLine;
                     foreach (ResumeDetails resume in resumes)
                     {
                         if (resume.StateId == (int)DBEnums.EnumResumeState.posjet_instituciji) {
@@ -88,13 +88,13 @@ namespace ResumeManagerApp.Code.ViewModels
                                 DateTime dateTelInterview = Convert.ToDateTime(telInterview.Date);
                                 if (dateTelInterview > DateTime.Now)
                                     if (DateTime.Now.AddDays(7) >= dateTelInterview) {
-                                        if (cnt1 > 0)
+                                        if (notSentCount > 0)
                                             message += string.Format(Resx.AppResource.ResumesPopUpStrTelInterview1, dateTelInterview.ToLongDateString(), resume.FirmName) + newLine;
-                                        else if (cnt2 == 0)
+                                        else if (interviewCount == 0)
                                             message += string.Format(Resx.AppResource.ResumesPopUpStrTelInterview2, dateTelInterview.ToLongDateString(), resume.FirmName) + newLine;
                                         else
                                             message += string.Format(Resx.AppResource.ResumesPopUpStrTelInterview3, dateTelInterview.ToLongDateString(), resume.FirmName) + newLine;
-                                        cnt2++;
+                                        interviewCount++;
                                     }
                             }
                             ResumeState? persInterview = DBSelect<object>.SelectResumeStatesOptions(resume.ID).Where(s => s.StateId == (int)DBEnums.EnumResumeState.razgovor).FirstOrDefault();
@@ -102,18 +102,18 @@ namespace ResumeManagerApp.Code.ViewModels
                                 DateTime datePersInterview = Convert.ToDateTime(persInterview.Date);
                                 if (datePersInterview > DateTime.Now)
                                     if (DateTime.Now.AddDays(7) >= datePersInterview) {
-                                        if (cnt1 > 0)
+                                        if (notSentCount > 0)
                                             message += string.Format(Resx.AppResource.ResumesPopUpStrPersInterview1, datePersInterview.ToLongDateString(), resume.FirmName) + newLine;
-                                        else if (cnt2 == 0)
+                                        else if (interviewCount == 0)
                                             message += string.Format(Resx.AppResource.ResumesPopUpStrPersInterview2, datePersInterview.ToLongDateString(), resume.FirmName) + newLine;
                                         else
                                             message += string.Format(Resx.AppResource.ResumesPopUpStrPersInterview3, datePersInterview.ToLongDateString(), resume.FirmName) + newLine;
-                                        cnt2++;
+                                        interviewCount++;
                                     }
                             }
                         }
                     }
-                    if (cnt1 > 0 || cnt2 > 0) {
+                    if (notSentCount > 0 || interviewCount > 0) {
                         Models.User appUser = App.User;
                         if (!string.IsNullOrEmpty(appUser.FirstName))
                             message = message.Insert(0, appUser.FirstName + "," + newLine);

@@ -63,12 +63,12 @@ namespace ResumeManagerApp.Code.ViewModels
 
                 ResumesCount = jobResumes.Where(r => Convert.ToDateTime(string.Format(CultureInfo.CurrentCulture, "{0:d}", r.DateResume)).Year == Year && r.StateId != (int)DBEnums.EnumResumeState.poslan).ToList().Count();
 
-                int r_count = 0;
+                int amount = 0;
                 foreach (var city in citiesDistinct)
                 {
                     resumes = jobResumes.Where(r => (r.City.Equals(city) && (Convert.ToDateTime(string.Format(CultureInfo.CurrentCulture, "{0:d}", r.DateResume)).Year == Year) && (r.StateId != (int)DBEnums.EnumResumeState.poslan))).ToList();
-                    r_count = resumes == null ? 0 : resumes.Count;
-                    resumesPerCity.Add(new ResumesAmount {Amount = r_count, ResumeChartKind = city });
+                    amount = resumes == null ? 0 : resumes.Count;
+                    resumesPerCity.Add(new ResumesAmount {Amount = amount, ResumeChartKind = city });
                 }
             }
             catch (FormatException)
@@ -91,7 +91,7 @@ namespace ResumeManagerApp.Code.ViewModels
 
                 var jobResumes = DBSelect<object>.SelectResumes();
                 List<string> months = Functions.GetMonths();
-                int r_count = DateTime.Now.Month;
+                int amount = DateTime.Now.Month;
                 int selectedYear = Year;
 
                 ResumesCount = jobResumes.Where(r => Convert.ToDateTime(string.Format(CultureInfo.CurrentCulture, "{0:d}", r.DateResume)).Year == Year && r.StateId != (int)DBEnums.EnumResumeState.poslan).Count();
@@ -110,8 +110,8 @@ namespace ResumeManagerApp.Code.ViewModels
                     dbResumes = jobResumes.Where(r => Convert.ToDateTime(string.Format(CultureInfo.CurrentCulture, "{0:d}", r.DateResume)) >= start
                                                    && Convert.ToDateTime(string.Format(CultureInfo.CurrentCulture, "{0:d}", r.DateResume)) < end
                                                    && r.StateId != (int)DBEnums.EnumResumeState.poslan).ToList();
-                    r_count = dbResumes == null ? 0 : dbResumes.Count;
-                    resumes.Add(new ResumesAmount { Amount = r_count, ResumeChartKind = months[i] });
+                    amount = dbResumes == null ? 0 : dbResumes.Count;
+                    resumes.Add(new ResumesAmount { Amount = amount, ResumeChartKind = months[i] });
                 }
             }
             catch (FormatException)
