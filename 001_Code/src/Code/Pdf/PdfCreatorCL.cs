@@ -26,34 +26,34 @@ namespace ResumeManagerApp.Code.Pdf
         public void GenerateCoverLetterBody(string body, out string fileName)
         {
             int positionOffset = 15;
-            int enteryCounter = 0;
+            int lineCounter = 0;
             int pointY = 0;
             int paragraphCounter = 0;
-            bool isAnlage = false;
-            bool isDatumAndCity = false;
+            bool isSubjectLineDrawn = false;
+            bool isPlaceAndDateDrawn = false;
             string currentLanguage = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
             PageDrawPosition = 30;
             void AddPageWhenFull()
             {
-                if (PageDrawPosition + positionOffset * enteryCounter >= 750)
+                if (PageDrawPosition + positionOffset * lineCounter >= 750)
                 {
                     PdfPage = PdfDoc.Pages.Add();
                     Graphics = PdfPage.Graphics;
-                    enteryCounter = 0;
+                    lineCounter = 0;
                 }
             }
-            foreach (string linie in body.Split(Environment.NewLine))
+            foreach (string line in body.Split(Environment.NewLine))
             {
                 AddPageWhenFull();
-                string text = linie;
-                if (paragraphCounter >= 3 && !isDatumAndCity)
+                string text = line;
+                if (paragraphCounter >= 3 && !isPlaceAndDateDrawn)
                 {
                     AddPlaceAndDate(y: 30);
-                    isDatumAndCity = true;
+                    isPlaceAndDateDrawn = true;
                     continue;
                 }
                 //Subjectline
-                if (paragraphCounter >= 6 && !isAnlage)
+                if (paragraphCounter >= 6 && !isSubjectLineDrawn)
                 {
                     if (
                         text.StartsWith("application as ", StringComparison.CurrentCultureIgnoreCase) ||
@@ -65,10 +65,10 @@ namespace ResumeManagerApp.Code.Pdf
 
                         )
                     {
-                        pointY = PageDrawPosition + positionOffset * enteryCounter;
+                        pointY = PageDrawPosition + positionOffset * lineCounter;
                         Graphics.DrawString(text, Font12Bold, PdfBrushes.Black, new Syncfusion.Drawing.RectangleF(50, pointY, PdfPage.Size.Width, PdfPage.Size.Height));
-                        enteryCounter++;
-                        isAnlage = true;
+                        lineCounter++;
+                        isSubjectLineDrawn = true;
                         continue;
                     }
 
@@ -76,9 +76,9 @@ namespace ResumeManagerApp.Code.Pdf
                 //Normal text
                 if (text.Length < 79)
                 {
-                    pointY = PageDrawPosition + positionOffset * enteryCounter;
+                    pointY = PageDrawPosition + positionOffset * lineCounter;
                     Graphics.DrawString(text, Font12, PdfBrushes.Black, new Syncfusion.Drawing.RectangleF(50, pointY, PdfPage.Size.Width, PdfPage.Size.Height));
-                    enteryCounter++;
+                    lineCounter++;
                 }
                 else//Long text
                 {
@@ -89,10 +89,10 @@ namespace ResumeManagerApp.Code.Pdf
                     while (true)
                     {
                         AddPageWhenFull();
-                        startIndex = linie.Length - linie[startIndex..].TrimStart().Length; // the window starts after the spaces
-                        if (startIndex + 78 <= linie.Length)
+                        startIndex = line.Length - line[startIndex..].TrimStart().Length; // the window starts after the spaces
+                        if (startIndex + 78 <= line.Length)
                         {
-                            searchText = linie.Substring(startIndex, 78).TrimStart();
+                            searchText = line.Substring(startIndex, 78).TrimStart();
                             if (!searchText.EndsWith(' ') && searchText.Contains(' '))
                             {
                                 index = searchText.LastIndexOf(' ');
@@ -116,15 +116,15 @@ namespace ResumeManagerApp.Code.Pdf
                         }
                         else
                         {
-                            text = linie[startIndex..].TrimStart();
-                            pointY = PageDrawPosition + positionOffset * enteryCounter;
+                            text = line[startIndex..].TrimStart();
+                            pointY = PageDrawPosition + positionOffset * lineCounter;
                             Graphics.DrawString(text, Font12, PdfBrushes.Black, new Syncfusion.Drawing.RectangleF(50, pointY, PdfPage.Size.Width, PdfPage.Size.Height));
-                            enteryCounter++;
+                            lineCounter++;
                             break;
                         }
-                        pointY = PageDrawPosition + positionOffset * enteryCounter;
+                        pointY = PageDrawPosition + positionOffset * lineCounter;
                         Graphics.DrawString(text, Font12, PdfBrushes.Black, new Syncfusion.Drawing.RectangleF(50, pointY, PdfPage.Size.Width, PdfPage.Size.Height));
-                        enteryCounter++;
+                        lineCounter++;
 
                     }
                 }

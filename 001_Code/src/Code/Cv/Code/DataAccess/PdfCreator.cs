@@ -169,7 +169,7 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
         public void GeneratePersonalDetails()
         {
             var lineCount = 0;
-            var position = 0;
+            var lineHeight = 0;
             var fotoWidth = 120;
             var branchName = AppResourceCv.PersonalDataBranchName;
             PageHeader = "LEBENSLAUF";
@@ -230,14 +230,14 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                             {
                                 if (j == 0)
                                 {
-                                    this.Graphics.DrawString(personalData.Name, Font12, PdfBrushes.Black, new RectangleF(10, 60 + (position * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
+                                    this.Graphics.DrawString(personalData.Name, Font12, PdfBrushes.Black, new RectangleF(10, 60 + (lineHeight * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
                                 }
                                 else
                                 {
-                                    this.Graphics.DrawString(" ", Font12, PdfBrushes.Black, new RectangleF(10, 60 + (position * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
+                                    this.Graphics.DrawString(" ", Font12, PdfBrushes.Black, new RectangleF(10, 60 + (lineHeight * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
                                 }
 
-                                this.Graphics.DrawString((pieces.GetValue(j).ToString() ?? " "), Font12, PdfBrushes.Black, new RectangleF(175, 60 + (position * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
+                                this.Graphics.DrawString((pieces.GetValue(j).ToString() ?? " "), Font12, PdfBrushes.Black, new RectangleF(175, 60 + (lineHeight * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
                                 lineCount++;
                                 if (j == pieces.Length - 1)
                                 {
@@ -247,17 +247,17 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                         }
                         else
                         {
-                            this.Graphics.DrawString(personalData.Name, Font12, PdfBrushes.Black, new RectangleF(10, 60 + (position * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
-                            this.Graphics.DrawString(personalData.Text, Font12, PdfBrushes.Black, new RectangleF(175, 60 + (position * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
+                            this.Graphics.DrawString(personalData.Name, Font12, PdfBrushes.Black, new RectangleF(10, 60 + (lineHeight * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
+                            this.Graphics.DrawString(personalData.Text, Font12, PdfBrushes.Black, new RectangleF(175, 60 + (lineHeight * lineCount), PdfPage.Size.Width, PdfPage.Size.Height));
                         }
 
                         lineCount++;
-                        position = 18;
+                        lineHeight = 18;
                     }
                 }
             }
 
-            PageDrawPosition += PageDrawPosition + (position * (lineCount - 2));
+            PageDrawPosition += PageDrawPosition + (lineHeight * (lineCount - 2));
 
             var path = Json.GetFotoFileDirectory();
             if (!string.IsNullOrEmpty(path) && File.Exists(path))
@@ -285,11 +285,11 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
         {
             this.lineCounter = 0;
             this.spacing = 16;
-            var applicationDataList = Json.GetCVDataContent();
+            var cvDataList = Json.GetCVDataContent();
 
-            if ((applicationDataList != null) && (applicationDataList.Count > 0))
+            if ((cvDataList != null) && (cvDataList.Count > 0))
             {
-                foreach (var applicationData in applicationDataList)
+                foreach (var cvData in cvDataList)
                 {
                     if (this.spacing * this.lineCounter >= 480)
                     {
@@ -300,40 +300,40 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                         PageDrawPosition = 40;
                     }
 
-                    if (!string.IsNullOrEmpty(applicationData.BranchName.Name) && string.IsNullOrEmpty(applicationData.Name))
+                    if (!string.IsNullOrEmpty(cvData.BranchName.Name) && string.IsNullOrEmpty(cvData.Name))
                     {
                         PageDrawPosition += 8;
                         this.lineCounter++;
-                        this.Graphics.DrawString(applicationData.BranchName.Name, Font14, BranchColorBrush, new RectangleF(10, PageDrawPosition + (this.spacing * (this.lineCounter - 1)), PdfPage.Size.Width, PdfPage.Size.Height));
+                        this.Graphics.DrawString(cvData.BranchName.Name, Font14, BranchColorBrush, new RectangleF(10, PageDrawPosition + (this.spacing * (this.lineCounter - 1)), PdfPage.Size.Width, PdfPage.Size.Height));
                         this.lineCounter++;
                         this.Graphics.DrawLine(PdfPens.Black, 10, PageDrawPosition + 2 + (this.spacing * (this.lineCounter - 1)), PdfPage.Size.Width, PageDrawPosition + 2 + (this.spacing * (this.lineCounter - 1)));
                     }
 
-                    if (!string.IsNullOrEmpty(applicationData.Date))
+                    if (!string.IsNullOrEmpty(cvData.Date))
                     {
-                        this.Graphics.DrawString(applicationData.Date, Font12, PdfBrushes.Black, new RectangleF(10, PageDrawPosition + (this.spacing * this.lineCounter), PdfPage.Size.Width, PdfPage.Size.Height));
+                        this.Graphics.DrawString(cvData.Date, Font12, PdfBrushes.Black, new RectangleF(10, PageDrawPosition + (this.spacing * this.lineCounter), PdfPage.Size.Width, PdfPage.Size.Height));
                     }
 
-                    if (string.IsNullOrEmpty(applicationData.Date) && !string.IsNullOrEmpty(applicationData.Name) && !string.IsNullOrEmpty(applicationData.Text))
+                    if (string.IsNullOrEmpty(cvData.Date) && !string.IsNullOrEmpty(cvData.Name) && !string.IsNullOrEmpty(cvData.Text))
                     {
                         PageDrawPosition += 5;
-                        this.Graphics.DrawString(applicationData.Name, Font12, PdfBrushes.Black, new RectangleF(10, PageDrawPosition + (this.spacing * (this.lineCounter - 1)), PdfPage.Size.Width, PdfPage.Size.Height));
-                        BreakTextLineBold(applicationData.Text);
+                        this.Graphics.DrawString(cvData.Name, Font12, PdfBrushes.Black, new RectangleF(10, PageDrawPosition + (this.spacing * (this.lineCounter - 1)), PdfPage.Size.Width, PdfPage.Size.Height));
+                        BreakTextLineBold(cvData.Text);
                     }
 
-                    if (!string.IsNullOrEmpty(applicationData.Date) && !string.IsNullOrEmpty(applicationData.Name) && !string.IsNullOrEmpty(applicationData.Text))
+                    if (!string.IsNullOrEmpty(cvData.Date) && !string.IsNullOrEmpty(cvData.Name) && !string.IsNullOrEmpty(cvData.Text))
                     {
                         this.lineCounter++;
-                        BreakTextLineBold(applicationData.Name);
-                        BreakTextLine(applicationData.Text);
-                        if (!string.IsNullOrEmpty(applicationData.SubText1))
+                        BreakTextLineBold(cvData.Name);
+                        BreakTextLine(cvData.Text);
+                        if (!string.IsNullOrEmpty(cvData.SubText1))
                         {
-                            BreakTextLine(" - " + applicationData.SubText1);
+                            BreakTextLine(" - " + cvData.SubText1);
                         }
 
-                        if (!string.IsNullOrEmpty(applicationData.SubText2))
+                        if (!string.IsNullOrEmpty(cvData.SubText2))
                         {
-                            BreakTextLine(" - " + applicationData.SubText2);
+                            BreakTextLine(" - " + cvData.SubText2);
                         }
 
                         PageDrawPosition -= 10;
