@@ -37,13 +37,13 @@ public class EditorLengthValidatorBehavior : Behavior<Editor>
     /// <param name="e">Event parameters.</param>
     private void OnEditorTextChanged(object sender, TextChangedEventArgs e)
     {
-        var entry = (Editor)sender;
+        var editor = (Editor)sender;
 
-        if (entry.Text.Length > MaximumLength)
+        if (editor.Text.Length > MaximumLength)
         {
-            entry.TextChanged -= OnEditorTextChanged;
-            entry.Text = e.OldTextValue;
-            entry.TextChanged += OnEditorTextChanged;
+            editor.TextChanged -= OnEditorTextChanged;
+            editor.Text = e.OldTextValue;
+            editor.TextChanged += OnEditorTextChanged;
         }
     }
 }

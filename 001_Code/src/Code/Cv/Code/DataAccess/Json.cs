@@ -205,7 +205,7 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
         {
             Log.WriteLine(LogPriority.Info, "Json.GetCVBranches()", "Getting CV branches...");
 
-            List<CVBranchName> cVBranches = new List<CVBranchName>();
+            List<CVBranchName> cvBranches = new List<CVBranchName>();
             List<CVData> data = GetCVDataContent();
 
             if (data != null)
@@ -219,11 +219,11 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                 {
                     if (!string.IsNullOrWhiteSpace(d.BranchName.Name))
                     {
-                        cVBranches.Add(d.BranchName);
+                        cvBranches.Add(d.BranchName);
                     }
                 }
 
-                return cVBranches;
+                return cvBranches;
             }
             else
             {
@@ -231,13 +231,13 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
             }
         }
 
-        public static void SaveData(StackLayout view, CV cV)
+        public static void SaveData(StackLayout view, CV cv)
         {
             if (view != null)
             {
                 string json = "";
 
-                if (cV == CV.PersonalData)
+                if (cv == CV.PersonalData)
                 {
                     List<PersonalData> data = new List<PersonalData>();
 
@@ -274,7 +274,7 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                     }
                 }
 
-                if (cV == CV.CVData)
+                if (cv == CV.CVData)
                 {
                     List<CVData> data = new List<CVData>();
 
@@ -301,7 +301,7 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
 
                             if (grid.Children.Count < 4)
                             {
-                                cvData.Name = ((grid.Children[0] as Label)).FormattedText.Spans[0].Text;
+                                cvData.Name = (grid.Children[0] as Label).FormattedText.Spans[0].Text;
                                 cvData.Text = (grid.Children[1] as Label).Text;
                             }
 
@@ -313,19 +313,19 @@ namespace ResumeManagerApp.Code.Cv.Code.DataAccess
                                     switch (i)
                                     {
                                         case 0:
-                                            cvData.Date = ((grid.Children[0] as Label)).FormattedText.Spans[0].Text;
+                                            cvData.Date = (grid.Children[0] as Label).FormattedText.Spans[0].Text;
                                             break;
                                         case 1:
-                                            cvData.Name = ((grid.Children[1] as Label)).Text;
+                                            cvData.Name = (grid.Children[1] as Label).Text;
                                             break;
                                         case 2:
-                                            cvData.Text = ((grid.Children[2] as Label)).Text;
+                                            cvData.Text = (grid.Children[2] as Label).Text;
                                             break;
                                         case 3:
-                                            cvData.SubText1 = ((grid.Children[3] as Label)).Text;
+                                            cvData.SubText1 = (grid.Children[3] as Label).Text;
                                             break;
                                         case 4:
-                                            cvData.SubText2 = ((grid.Children[4] as Label)).Text;
+                                            cvData.SubText2 = (grid.Children[4] as Label).Text;
                                             break;
                                         default:
                                             break;
