@@ -31,64 +31,63 @@ namespace ResumeManagerApp.Code.Mailers
         public string GenerateCoverLetter(ResumeDetails rd, string newCoverLetter)
         {
             User user = App.User;
-            decimal salary;
-            salary = default;
+            decimal salary = 0;
             bool isSalary = false;
-            string NewLine = Environment.NewLine;
-            string header = user.FirstName + " " + user.LastName + NewLine + user.Street + " " + user.HouseNumber + NewLine + user.PostalCode + " " + user.City;
+            string newLine = Environment.NewLine;
+            string coverLetter = user.FirstName + " " + user.LastName + newLine + user.Street + " " + user.HouseNumber + newLine + user.PostalCode + " " + user.City;
             for (int i = 0; i < 3; i++)
             {
-                header += NewLine;
+                coverLetter += newLine;
             }
-            string ContactPersonFullName = ResumeDetails.GetContactPersonFullName(rd);
-            ContactPersonFullName = (string.IsNullOrEmpty(ContactPersonFullName) ? string.Empty :
-                ContactPersonFullName + NewLine);
-            header += (rd.FirmName + NewLine + ContactPersonFullName + ResumeDetails.GetFirmsFullAddress(rd));
+            string contactPerson = ResumeDetails.GetContactPersonFullName(rd);
+            contactPerson = (string.IsNullOrEmpty(contactPerson) ? string.Empty :
+                contactPerson + newLine);
+            coverLetter += rd.FirmName + newLine + contactPerson + ResumeDetails.GetFirmsFullAddress(rd);
             for (int i = 0; i < 5; i++)
             {
-                header += NewLine;
+                coverLetter += newLine;
             }
-            header += rd.ResumeTitle + Environment.NewLine + Resx.AppResource.ControlTitleRefNumber + ": " + rd.ReferenceNumber + NewLine;
-            header += (NewLine + NewLine);
+            coverLetter += rd.ResumeTitle + Environment.NewLine + Resx.AppResource.ControlTitleRefNumber + ": " + rd.ReferenceNumber + newLine;
+            coverLetter += newLine + newLine;
             switch (rd.Salutation)
             {
                 case null:
                 case "":
-                    header += ("Estimados señoras y señores," + NewLine + NewLine);
+                    coverLetter += "Estimados señoras y señores," + newLine + newLine;
                     break;
                 case "Señor":
-                    header += ("Querido señor " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    coverLetter += "Querido señor " + rd.ContactPersonLastName + "," + newLine + newLine;
                     break;
                 case "Señora":
-                    header += ("Querida señora " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    coverLetter += "Querida señora " + rd.ContactPersonLastName + "," + newLine + newLine;
                     break;
                 default:
                     break;
             }
-            header += ("el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateResume)).ToShortDateString() + " encontré su oferta de trabajo en " + rd.Site + "." + NewLine + NewLine);
+            coverLetter += "el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateResume)).ToShortDateString() + " encontré su oferta de trabajo en " + rd.Site + "." + newLine + newLine;
             if (string.IsNullOrEmpty(newCoverLetter))
             {
                 for (int i = 1; i < 6; i++)
                 {
                     for (int j = 1; j <= i; j++)
                     {
-                        header += "->";
+                        coverLetter += "->";
                     }
-                    header += NewLine;
+                    coverLetter += newLine;
                 }
-                header += ("->->->->->->TU CARTA DE PRESENTACIÓN" + NewLine);
+                coverLetter += "->->->->->->TU CARTA DE PRESENTACIÓN" + newLine;
                 for (int i = 1; i < 6; i++)
                 {
                     for (int j = 5; j >= i; j--)
                     {
-                        header += "->";
+                        coverLetter += "->";
                     }
-                    header += NewLine;
+                    coverLetter += newLine;
                 }
             }
             else
             {
-                header += newCoverLetter + NewLine;
+                coverLetter += newCoverLetter + newLine;
             }
             if (!string.IsNullOrEmpty(rd.Salary))
             {
@@ -101,34 +100,34 @@ namespace ResumeManagerApp.Code.Mailers
                     rd.DateStart = string.Empty;
                 }
             }
-            if ((isSalary) && (string.IsNullOrEmpty(rd.DateStart)))
+            if (isSalary && string.IsNullOrEmpty(rd.DateStart))
             {
-                header += ("Mi expectativa salarial es de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brutos por año y la fecha de inicio es inmediata." + NewLine);
+                coverLetter += "Mi expectativa salarial es de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brutos por año y la fecha de inicio es inmediata." + newLine;
             }
-            if ((!isSalary) && (string.IsNullOrEmpty(rd.DateStart)))
+            if (!isSalary && string.IsNullOrEmpty(rd.DateStart))
             {
-                header += ("Mi fecha de inicio se hará de inmediato." + NewLine);
+                coverLetter += "Mi fecha de inicio se hará de inmediato." + newLine;
             }
-            if ((!isSalary) && (!string.IsNullOrEmpty(rd.DateStart)))
+            if (!isSalary && !string.IsNullOrEmpty(rd.DateStart))
             {
-                header += ("Mi fecha de inicio es el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateStart)).ToShortDateString() + "." + NewLine);
+                coverLetter += "Mi fecha de inicio es el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateStart)).ToShortDateString() + "." + newLine;
             }
-            if ((isSalary) && (!string.IsNullOrEmpty(rd.DateStart)))
+            if (isSalary && !string.IsNullOrEmpty(rd.DateStart))
             {
-                header += ("Mi expectativa de salario es de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brutos al año y comenzaré el " + rd.DateStart + "." +
-                 NewLine);
+                coverLetter += "Mi expectativa de salario es de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brutos al año y comenzaré el " + rd.DateStart + "." +
+                 newLine;
             }
-            header += ("Estoy mirando adelante a una invitación a una entrevista personal." + NewLine + NewLine);
-            header += ("Saludos cordiales" + NewLine);
-            header += (user.FirstName + " " + user.LastName + NewLine);
-            return header;
+            coverLetter += "Estoy mirando adelante a una invitación a una entrevista personal." + newLine + newLine;
+            coverLetter += "Saludos cordiales" + newLine;
+            coverLetter += user.FirstName + " " + user.LastName + newLine;
+            return coverLetter;
         }
 
         public string VacancyCheck(ResumeDetails rd)
         {
             User user = App.User;
-            string NewLine = Environment.NewLine;
-            string header = user.FirstName + " " + user.LastName + NewLine + user.Street + " " + user.HouseNumber + NewLine + user.PostalCode + " " + user.City;
+            string newLine = Environment.NewLine;
+            string vacancyCheckMail = user.FirstName + " " + user.LastName + newLine + user.Street + " " + user.HouseNumber + newLine + user.PostalCode + " " + user.City;
             if (rd != null)
             {
                 try
@@ -137,87 +136,87 @@ namespace ResumeManagerApp.Code.Mailers
                     {
                         for (int i = 0; i < 3; i++)
                         {
-                            header += NewLine;
+                            vacancyCheckMail += newLine;
                         }
-                        header += rd.FirmName + NewLine + ResumeDetails.GetContactPersonFullName(rd) + NewLine + ResumeDetails.GetFirmsFullAddress(rd);
+                        vacancyCheckMail += rd.FirmName + newLine + ResumeDetails.GetContactPersonFullName(rd) + newLine + ResumeDetails.GetFirmsFullAddress(rd);
                         for (int i = 0; i < 5; i++)
                         {
-                            header += NewLine;
+                            vacancyCheckMail += newLine;
                         }
                         switch (rd.Salutation)
                         {
                             case null:
                             case "":
-                                header += ("Estimados señoras y señores," + NewLine + NewLine);
+                                vacancyCheckMail += "Estimados señoras y señores," + newLine + newLine;
                                 break;
                             case "Señor":
-                                header += ("Querido señor " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                                vacancyCheckMail += "Querido señor " + rd.ContactPersonLastName + "," + newLine + newLine;
                                 break;
                             case "Señora":
-                                header += ("Querida señora " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                                vacancyCheckMail += "Querida señora " + rd.ContactPersonLastName + "," + newLine + newLine;
                                 break;
                             default:
                                 break;
                         }
-                        header += ("el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateResume)).ToShortDateString() + " solicité la posición '" + rd.ResumeTitle + "' ");
+                        vacancyCheckMail += "el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateResume)).ToShortDateString() + " solicité la posición '" + rd.ResumeTitle + "' ";
                         if (!string.IsNullOrEmpty(rd.ReferenceNumber))
                         {
-                            header += ("(Número de referencia: " + rd.ReferenceNumber + ")");
+                            vacancyCheckMail += "(Número de referencia: " + rd.ReferenceNumber + ")";
                         }
-                        header = header.TrimEnd() + "." + NewLine;
-                        header += ("Me gustaría preguntar sobre el estado actual de mi solicitud." + NewLine + NewLine);
-                        header += ("Muchas gracias." + NewLine + NewLine);
-                        header += ("Saludos cordiales" + NewLine);
-                        header += (user.FirstName + " " + user.LastName + NewLine);
-                        SendMailResume(header, rd);
+                        vacancyCheckMail = vacancyCheckMail.TrimEnd() + "." + newLine;
+                        vacancyCheckMail += "Me gustaría preguntar sobre el estado actual de mi solicitud." + newLine + newLine;
+                        vacancyCheckMail += "Muchas gracias." + newLine + newLine;
+                        vacancyCheckMail += "Saludos cordiales" + newLine;
+                        vacancyCheckMail += user.FirstName + " " + user.LastName + newLine;
+                        SendMailResume(vacancyCheckMail, rd);
                     }
                 }
                 catch (Exception) { }
             }
-            return header;
+            return vacancyCheckMail;
         }
 
         public string GenerateCLHeader(ResumeDetails rd)
         {
             User user = App.User;
-            string NewLine = Environment.NewLine;
-            string header = user.FirstName + " " + user.LastName + NewLine + user.Street + " " + user.HouseNumber + NewLine + user.PostalCode + " " + user.City;
+            string newLine = Environment.NewLine;
+            string header = user.FirstName + " " + user.LastName + newLine + user.Street + " " + user.HouseNumber + newLine + user.PostalCode + " " + user.City;
             for (int i = 0; i < 2; i++)
             {
-                header += NewLine;
+                header += newLine;
             }
-            string ContactPersonFullName = ResumeDetails.GetContactPersonFullName(rd);
-            ContactPersonFullName = (string.IsNullOrEmpty(ContactPersonFullName) ? string.Empty :
-                ContactPersonFullName + NewLine);
-            header += (rd.FirmName + NewLine + ContactPersonFullName + ResumeDetails.GetFirmsFullAddress(rd));
+            string contactPerson = ResumeDetails.GetContactPersonFullName(rd);
+            contactPerson = (string.IsNullOrEmpty(contactPerson) ? string.Empty :
+                contactPerson + newLine);
+            header += rd.FirmName + newLine + contactPerson + ResumeDetails.GetFirmsFullAddress(rd);
             for (int i = 0; i < 7; i++)
             {
-                header += NewLine;
+                header += newLine;
             }
-            header += rd.ResumeTitle + " / " + rd.ReferenceNumber + NewLine;
-            header += (NewLine);
+            header += rd.ResumeTitle + " / " + rd.ReferenceNumber + newLine;
+            header += newLine;
             switch (rd.Salutation)
             {
                 case null:
                 case "":
-                    header += ("Estimados señoras y señores," + NewLine + NewLine);
+                    header += "Estimados señoras y señores," + newLine + newLine;
                     break;
                 case "Señor":
-                    header += ("Querido señor " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    header += "Querido señor " + rd.ContactPersonLastName + "," + newLine + newLine;
                     break;
                 case "Señora":
-                    header += ("Querida señora " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    header += "Querida señora " + rd.ContactPersonLastName + "," + newLine + newLine;
                     break;
                 default:
                     break;
             }
-            header += ("el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateResume)).ToShortDateString() + " encontré su oferta de trabajo en " + rd.Site + "." + NewLine + NewLine);
+            header += "el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateResume)).ToShortDateString() + " encontré su oferta de trabajo en " + rd.Site + "." + newLine + newLine;
             return header;
         }
 
         public string GenerateCLBody()
         {
-            string NewLine = Environment.NewLine;
+            string newLine = Environment.NewLine;
             string emptyBody = string.Empty;
             for (int i = 1; i < 6; i++)
             {
@@ -225,16 +224,16 @@ namespace ResumeManagerApp.Code.Mailers
                 {
                     emptyBody += "->";
                 }
-                emptyBody += NewLine;
+                emptyBody += newLine;
             }
-            emptyBody += ("->->->->->->TU CARTA DE PRESENTACIÓN" + NewLine);
+            emptyBody += "->->->->->->TU CARTA DE PRESENTACIÓN" + newLine;
             for (int i = 1; i < 6; i++)
             {
                 for (int j = 5; j >= i; j--)
                 {
                     emptyBody += "->";
                 }
-                emptyBody += NewLine;
+                emptyBody += newLine;
             }
             return emptyBody;
         }
@@ -242,11 +241,10 @@ namespace ResumeManagerApp.Code.Mailers
         public string GenerateCLFooter(ResumeDetails rd)
         {
             User user = App.User;
-            string NewLine = Environment.NewLine;
-            decimal salary;
-            salary = default;
+            string newLine = Environment.NewLine;
+            decimal salary = 0;
             bool isSalary = false;
-            string body = string.Empty;
+            string footer = string.Empty;
             if (!string.IsNullOrEmpty(rd.Salary))
             {
                 isSalary = decimal.TryParse(rd.Salary.Replace(CurrencySymbol, string.Empty), out salary);
@@ -258,27 +256,27 @@ namespace ResumeManagerApp.Code.Mailers
                     rd.DateStart = string.Empty;
                 }
             }
-            if ((isSalary) && (string.IsNullOrEmpty(rd.DateStart)))
+            if (isSalary && string.IsNullOrEmpty(rd.DateStart))
             {
-                body += ("Mi expectativa salarial es de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brutos por año y la fecha de inicio es inmediata." + NewLine);
+                footer += "Mi expectativa salarial es de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brutos por año y la fecha de inicio es inmediata." + newLine;
             }
-            if ((!isSalary) && (string.IsNullOrEmpty(rd.DateStart)))
+            if (!isSalary && string.IsNullOrEmpty(rd.DateStart))
             {
-                body += ("Mi fecha de inicio se hará de inmediato." + NewLine);
+                footer += "Mi fecha de inicio se hará de inmediato." + newLine;
             }
-            if ((!isSalary) && (!string.IsNullOrEmpty(rd.DateStart)))
+            if (!isSalary && !string.IsNullOrEmpty(rd.DateStart))
             {
-                body += ("Mi fecha de inicio es el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateStart)).ToShortDateString() + "." + NewLine);
+                footer += "Mi fecha de inicio es el " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("es"), "{0:d}", rd.DateStart)).ToShortDateString() + "." + newLine;
             }
-            if ((isSalary) && (!string.IsNullOrEmpty(rd.DateStart)))
+            if (isSalary && !string.IsNullOrEmpty(rd.DateStart))
             {
-                body += ("Mi expectativa de salario es de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brutos al año y comenzaré el " + rd.DateStart + "." +
-                 NewLine);
+                footer += "Mi expectativa de salario es de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brutos al año y comenzaré el " + rd.DateStart + "." +
+                 newLine;
             }
-            body += ("Estoy mirando adelante a una invitación a una entrevista personal." + NewLine + NewLine);
-            body += ("Saludos cordiales" + NewLine);
-            body += (user.FirstName + " " + user.LastName + NewLine);
-            return body;
+            footer += "Estoy mirando adelante a una invitación a una entrevista personal." + newLine + newLine;
+            footer += "Saludos cordiales" + newLine;
+            footer += user.FirstName + " " + user.LastName + newLine;
+            return footer;
         }
     }
 }

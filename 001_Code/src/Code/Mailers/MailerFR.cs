@@ -31,64 +31,63 @@ namespace ResumeManagerApp.Code.Mailers
         public string GenerateCoverLetter(ResumeDetails rd, string newCoverLetter)
         {
             User user = App.User;
-            decimal salary;
-            salary = default;
+            decimal salary = 0;
             bool isSalary = false;
-            string NewLine = Environment.NewLine;
-            string header = user.FirstName + " " + user.LastName + NewLine + user.HouseNumber + " " + user.Street + NewLine + user.PostalCode + " " + user.City;
+            string newLine = Environment.NewLine;
+            string coverLetter = user.FirstName + " " + user.LastName + newLine + user.HouseNumber + " " + user.Street + newLine + user.PostalCode + " " + user.City;
             for (int i = 0; i < 3; i++)
             {
-                header += NewLine;
+                coverLetter += newLine;
             }
-            string ContactPersonFullName = ResumeDetails.GetContactPersonFullName(rd);
-            ContactPersonFullName = (string.IsNullOrEmpty(ContactPersonFullName) ? string.Empty :
-                ContactPersonFullName + NewLine);
-            header += (rd.FirmName + NewLine + ContactPersonFullName + ResumeDetails.GetFirmsFullAddress(rd));
+            string contactPerson = ResumeDetails.GetContactPersonFullName(rd);
+            contactPerson = (string.IsNullOrEmpty(contactPerson) ? string.Empty :
+                contactPerson + newLine);
+            coverLetter += rd.FirmName + newLine + contactPerson + ResumeDetails.GetFirmsFullAddress(rd);
             for (int i = 0; i < 6; i++)
             {
-                header += NewLine;
+                coverLetter += newLine;
             }
-            header += rd.ResumeTitle + Environment.NewLine + Resx.AppResource.ControlTitleRefNumber + ": " + rd.ReferenceNumber + NewLine;
-            header += (NewLine + NewLine);
+            coverLetter += rd.ResumeTitle + Environment.NewLine + Resx.AppResource.ControlTitleRefNumber + ": " + rd.ReferenceNumber + newLine;
+            coverLetter += newLine + newLine;
             switch (rd.Salutation)
             {
                 case null:
                 case "":
-                    header += ("Chers mesdames et messieurs," + NewLine + NewLine);
+                    coverLetter += "Chers mesdames et messieurs," + newLine + newLine;
                     break;
                 case "Monsieur":
-                    header += ("Cher Monsieur " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    coverLetter += "Cher Monsieur " + rd.ContactPersonLastName + "," + newLine + newLine;
                     break;
                 case "Madame":
-                    header += ("Chère Madame " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    coverLetter += "Chère Madame " + rd.ContactPersonLastName + "," + newLine + newLine;
                     break;
                 default:
                     break;
             }
-            header += ("le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateResume)).ToShortDateString() + " j'ai trouvé votre offre d'emploi sous " + rd.Site + "." + NewLine + NewLine);
+            coverLetter += "le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateResume)).ToShortDateString() + " j'ai trouvé votre offre d'emploi sous " + rd.Site + "." + newLine + newLine;
             if (string.IsNullOrEmpty(newCoverLetter))
             {
                 for (int i = 1; i < 6; i++)
                 {
                     for (int j = 1; j <= i; j++)
                     {
-                        header += "->";
+                        coverLetter += "->";
                     }
-                    header += NewLine;
+                    coverLetter += newLine;
                 }
-                header += ("->->->->->->VOTRE LETTRE DE MOTIVATION" + NewLine);
+                coverLetter += "->->->->->->VOTRE LETTRE DE MOTIVATION" + newLine;
                 for (int i = 1; i < 6; i++)
                 {
                     for (int j = 5; j >= i; j--)
                     {
-                        header += "->";
+                        coverLetter += "->";
                     }
-                    header += NewLine;
+                    coverLetter += newLine;
                 }
             }
             else
             {
-                header += newCoverLetter + NewLine;
+                coverLetter += newCoverLetter + newLine;
             }
             if (!string.IsNullOrEmpty(rd.Salary))
             {
@@ -101,33 +100,33 @@ namespace ResumeManagerApp.Code.Mailers
                     rd.DateStart = string.Empty;
                 }
             }
-            if ((isSalary) && (string.IsNullOrEmpty(rd.DateStart)))
+            if (isSalary && string.IsNullOrEmpty(rd.DateStart))
             {
-                header += ("Mon attente salariale est de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brut par an et une date de début est immédiate." + NewLine);
+                coverLetter += "Mon attente salariale est de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brut par an et une date de début est immédiate." + newLine;
             }
-            if ((!isSalary) && (string.IsNullOrEmpty(rd.DateStart)))
+            if (!isSalary && string.IsNullOrEmpty(rd.DateStart))
             {
-                header += ("Ma date de début se fera immédiatement." + NewLine);
+                coverLetter += "Ma date de début se fera immédiatement." + newLine;
             }
-            if ((!isSalary) && (!string.IsNullOrEmpty(rd.DateStart)))
+            if (!isSalary && !string.IsNullOrEmpty(rd.DateStart))
             {
-                header += ("Ma date de début est le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateStart)).ToShortDateString() + "." + NewLine);
+                coverLetter += "Ma date de début est le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateStart)).ToShortDateString() + "." + newLine;
             }
-            if ((isSalary) && (!string.IsNullOrEmpty(rd.DateStart)))
+            if (isSalary && !string.IsNullOrEmpty(rd.DateStart))
             {
-                header += ("Mon attente salariale est de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brut par an et je débuterai le " + rd.DateStart + "." + NewLine);
+                coverLetter += "Mon attente salariale est de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brut par an et je débuterai le " + rd.DateStart + "." + newLine;
             }
-            header += ("Je me réjouis à une invitation à un entretien personnel." + NewLine + NewLine);
-            header += ("Bien à vous" + NewLine);
-            header += (user.FirstName + " " + user.LastName + NewLine);
-            return header;
+            coverLetter += "Je me réjouis à une invitation à un entretien personnel." + newLine + newLine;
+            coverLetter += "Bien à vous" + newLine;
+            coverLetter += user.FirstName + " " + user.LastName + newLine;
+            return coverLetter;
         }
 
         public string VacancyCheck(ResumeDetails rd)
         {
             User user = App.User;
-            string NewLine = Environment.NewLine;
-            string header = user.FirstName + " " + user.LastName + NewLine + user.HouseNumber + " " + user.Street + NewLine + user.PostalCode + " " + user.City;
+            string newLine = Environment.NewLine;
+            string vacancyCheckMail = user.FirstName + " " + user.LastName + newLine + user.HouseNumber + " " + user.Street + newLine + user.PostalCode + " " + user.City;
             if (rd != null)
             {
                 try
@@ -136,87 +135,87 @@ namespace ResumeManagerApp.Code.Mailers
                     {
                         for (int i = 0; i < 3; i++)
                         {
-                            header += NewLine;
+                            vacancyCheckMail += newLine;
                         }
-                        header += rd.FirmName + NewLine + ResumeDetails.GetContactPersonFullName(rd) + NewLine + ResumeDetails.GetFirmsFullAddress(rd);
+                        vacancyCheckMail += rd.FirmName + newLine + ResumeDetails.GetContactPersonFullName(rd) + newLine + ResumeDetails.GetFirmsFullAddress(rd);
                         for (int i = 0; i < 5; i++)
                         {
-                            header += NewLine;
+                            vacancyCheckMail += newLine;
                         }
                         switch (rd.Salutation)
                         {
                             case null:
                             case "":
-                                header += ("Chers mesdames et messieurs," + NewLine + NewLine);
+                                vacancyCheckMail += "Chers mesdames et messieurs," + newLine + newLine;
                                 break;
                             case "Monsieur":
-                                header += ("Cher Monsieur " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                                vacancyCheckMail += "Cher Monsieur " + rd.ContactPersonLastName + "," + newLine + newLine;
                                 break;
                             case "Madame":
-                                header += ("Chère Madame " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                                vacancyCheckMail += "Chère Madame " + rd.ContactPersonLastName + "," + newLine + newLine;
                                 break;
                             default:
                                 break;
                         }
-                        header += ("le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateResume)).ToShortDateString() + " j'ai postulé pour le poste '" + rd.ResumeTitle + "' ");
+                        vacancyCheckMail += "le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateResume)).ToShortDateString() + " j'ai postulé pour le poste '" + rd.ResumeTitle + "' ";
                         if (!string.IsNullOrEmpty(rd.ReferenceNumber))
                         {
-                            header += ("(Numéro de réference: " + rd.ReferenceNumber + ")");
+                            vacancyCheckMail += "(Numéro de réference: " + rd.ReferenceNumber + ")";
                         }
-                        header = header.TrimEnd() + "." + NewLine;
-                        header += ("Je souhaite me renseigner sur l'état actuel de ma candidature." + NewLine + NewLine);
-                        header += ("Merci beaucoup." + NewLine + NewLine);
-                        header += ("Bien à vous" + NewLine);
-                        header += (user.FirstName + " " + user.LastName + NewLine);
-                        SendMailResume(header, rd);
+                        vacancyCheckMail = vacancyCheckMail.TrimEnd() + "." + newLine;
+                        vacancyCheckMail += "Je souhaite me renseigner sur l'état actuel de ma candidature." + newLine + newLine;
+                        vacancyCheckMail += "Merci beaucoup." + newLine + newLine;
+                        vacancyCheckMail += "Bien à vous" + newLine;
+                        vacancyCheckMail += user.FirstName + " " + user.LastName + newLine;
+                        SendMailResume(vacancyCheckMail, rd);
                     }
                 }
                 catch (Exception) { }
             }
-            return header;
+            return vacancyCheckMail;
         }
 
         public string GenerateCLHeader(ResumeDetails rd)
         {
             User user = App.User;
-            string NewLine = Environment.NewLine;
-            string header = user.FirstName + " " + user.LastName + NewLine + user.HouseNumber + " " + user.Street + NewLine + user.PostalCode + " " + user.City;
+            string newLine = Environment.NewLine;
+            string header = user.FirstName + " " + user.LastName + newLine + user.HouseNumber + " " + user.Street + newLine + user.PostalCode + " " + user.City;
             for (int i = 0; i < 2; i++)
             {
-                header += NewLine;
+                header += newLine;
             }
-            string ContactPersonFullName = ResumeDetails.GetContactPersonFullName(rd);
-            ContactPersonFullName = (string.IsNullOrEmpty(ContactPersonFullName) ? string.Empty :
-                ContactPersonFullName + NewLine);
-            header += (rd.FirmName + NewLine + ContactPersonFullName + ResumeDetails.GetFirmsFullAddress(rd));
+            string contactPerson = ResumeDetails.GetContactPersonFullName(rd);
+            contactPerson = (string.IsNullOrEmpty(contactPerson) ? string.Empty :
+                contactPerson + newLine);
+            header += rd.FirmName + newLine + contactPerson + ResumeDetails.GetFirmsFullAddress(rd);
             for (int i = 0; i < 7; i++)
             {
-                header += NewLine;
+                header += newLine;
             }
-            header += rd.ResumeTitle + " / " + rd.ReferenceNumber + NewLine;
-            header += (NewLine);
+            header += rd.ResumeTitle + " / " + rd.ReferenceNumber + newLine;
+            header += newLine;
             switch (rd.Salutation)
             {
                 case null:
                 case "":
-                    header += ("Chers mesdames et messieurs," + NewLine + NewLine);
+                    header += "Chers mesdames et messieurs," + newLine + newLine;
                     break;
                 case "Monsieur":
-                    header += ("Cher Monsieur " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    header += "Cher Monsieur " + rd.ContactPersonLastName + "," + newLine + newLine;
                     break;
                 case "Madame":
-                    header += ("Chère Madame " + rd.ContactPersonLastName + "," + NewLine + NewLine);
+                    header += "Chère Madame " + rd.ContactPersonLastName + "," + newLine + newLine;
                     break;
                 default:
                     break;
             }
-            header += ("le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateResume)).ToShortDateString() + " j'ai trouvé votre offre d'emploi sous " + rd.Site + "." + NewLine + NewLine);
+            header += "le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateResume)).ToShortDateString() + " j'ai trouvé votre offre d'emploi sous " + rd.Site + "." + newLine + newLine;
             return header;
         }
 
         public string GenerateCLBody()
         {
-            string NewLine = Environment.NewLine;
+            string newLine = Environment.NewLine;
             string emptyBody = string.Empty;
             for (int i = 1; i < 6; i++)
             {
@@ -224,16 +223,16 @@ namespace ResumeManagerApp.Code.Mailers
                 {
                     emptyBody += "->";
                 }
-                emptyBody += NewLine;
+                emptyBody += newLine;
             }
-            emptyBody += ("->->->->->->VOTRE LETTRE DE MOTIVATION" + NewLine);
+            emptyBody += "->->->->->->VOTRE LETTRE DE MOTIVATION" + newLine;
             for (int i = 1; i < 6; i++)
             {
                 for (int j = 5; j >= i; j--)
                 {
                     emptyBody += "->";
                 }
-                emptyBody += NewLine;
+                emptyBody += newLine;
             }
             return emptyBody;
         }
@@ -241,11 +240,10 @@ namespace ResumeManagerApp.Code.Mailers
         public string GenerateCLFooter(ResumeDetails rd)
         {
             User user = App.User;
-            string NewLine = Environment.NewLine;
-            decimal salary;
-            salary = default;
+            string newLine = Environment.NewLine;
+            decimal salary = 0;
             bool isSalary = false;
-            string body = string.Empty;
+            string footer = string.Empty;
             if (!string.IsNullOrEmpty(rd.Salary))
             {
                 isSalary = decimal.TryParse(rd.Salary.Replace(CurrencySymbol, string.Empty), out salary);
@@ -257,26 +255,26 @@ namespace ResumeManagerApp.Code.Mailers
                     rd.DateStart = string.Empty;
                 }
             }
-            if ((isSalary) && (string.IsNullOrEmpty(rd.DateStart)))
+            if (isSalary && string.IsNullOrEmpty(rd.DateStart))
             {
-                body += ("Mon attente salariale est de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brut par an et une date de début est immédiate." + NewLine);
+                footer += "Mon attente salariale est de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brut par an et une date de début est immédiate." + newLine;
             }
-            if ((!isSalary) && (string.IsNullOrEmpty(rd.DateStart)))
+            if (!isSalary && string.IsNullOrEmpty(rd.DateStart))
             {
-                body += ("Ma date de début se fera immédiatement." + NewLine);
+                footer += "Ma date de début se fera immédiatement." + newLine;
             }
-            if ((!isSalary) && (!string.IsNullOrEmpty(rd.DateStart)))
+            if (!isSalary && !string.IsNullOrEmpty(rd.DateStart))
             {
-                body += ("Ma date de début est le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateStart)).ToShortDateString() + "." + NewLine);
+                footer += "Ma date de début est le " + Convert.ToDateTime(string.Format(new System.Globalization.CultureInfo("fr"), "{0:d}", rd.DateStart)).ToShortDateString() + "." + newLine;
             }
-            if ((isSalary) && (!string.IsNullOrEmpty(rd.DateStart)))
+            if (isSalary && !string.IsNullOrEmpty(rd.DateStart))
             {
-                body += ("Mon attente salariale est de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brut par an et je débuterai le " + rd.DateStart + "." + NewLine);
+                footer += "Mon attente salariale est de " + $"{Convert.ToInt32(salary):0,0}" + " " + CurrencySymbol + " brut par an et je débuterai le " + rd.DateStart + "." + newLine;
             }
-            body += ("Je me réjouis à une invitation à un entretien personnel." + NewLine + NewLine);
-            body += ("Bien à vous" + NewLine);
-            body += (user.FirstName + " " + user.LastName + NewLine);
-            return body;
+            footer += "Je me réjouis à une invitation à un entretien personnel." + newLine + newLine;
+            footer += "Bien à vous" + newLine;
+            footer += user.FirstName + " " + user.LastName + newLine;
+            return footer;
         }
     }
 }
