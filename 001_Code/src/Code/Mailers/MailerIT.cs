@@ -151,7 +151,7 @@ internal class MailerIT : Interfaces.IMailer
     {
         User user = App.User;
         string nl = Environment.NewLine;
-        var vcText = user.FirstName + " " + user.LastName + nl +
+        var vacancyCheckMail = user.FirstName + " " + user.LastName + nl +
             user.Street + " " + user.HouseNumber + nl +
             user.PostalCode + " " + user.City;
 
@@ -162,46 +162,46 @@ internal class MailerIT : Interfaces.IMailer
                 if (rd.StateId != (int)DB.DBEnums.EnumResumeState.nisam_primljen)
                 {
                     for (int i = 0; i < 3; i++)
-                        vcText += nl;
+                        vacancyCheckMail += nl;
 
-                    vcText += rd.FirmName + nl + GetContactPersonFullName(rd) + nl + GetFirmsFullAddress(rd);
+                    vacancyCheckMail += rd.FirmName + nl + GetContactPersonFullName(rd) + nl + GetFirmsFullAddress(rd);
 
                     for (int i = 0; i < 5; i++)
-                        vcText += nl;
+                        vacancyCheckMail += nl;
 
                     switch (rd.Salutation)
                     {
                         case null:
                         case "":
-                            vcText += "Gentili Signore e Signori," + nl + nl;
+                            vacancyCheckMail += "Gentili Signore e Signori," + nl + nl;
                             break;
                         case "Signor":
-                            vcText += "Gentilissimo Sig. " + rd.ContactPersonLastName + "," + nl + nl;
+                            vacancyCheckMail += "Gentilissimo Sig. " + rd.ContactPersonLastName + "," + nl + nl;
                             break;
                         case "Signora":
-                            vcText += "Gentilissima Sig.ra " + rd.ContactPersonLastName + "," + nl + nl;
+                            vacancyCheckMail += "Gentilissima Sig.ra " + rd.ContactPersonLastName + "," + nl + nl;
                             break;
                     }
 
-                    vcText += "il " +
+                    vacancyCheckMail += "il " +
                         Convert.ToDateTime(string.Format(new CultureInfo("it"), "{0:d}", rd.DateResume)).ToShortDateString() +
                         " ho presentato domanda per la posizione '" + rd.ResumeTitle + "' ";
 
                     if (!string.IsNullOrEmpty(rd.ReferenceNumber))
                     {
-                        vcText += "(numero di riferimento: " + rd.ReferenceNumber + ")";
+                        vacancyCheckMail += "(numero di riferimento: " + rd.ReferenceNumber + ")";
                     }
 
-                    vcText = vcText.TrimEnd() + "." + nl;
+                    vacancyCheckMail = vacancyCheckMail.TrimEnd() + "." + nl;
 
-                    vcText += "Vorrei informarmi sullo stato attuale della mia domanda." + nl + nl;
+                    vacancyCheckMail += "Vorrei informarmi sullo stato attuale della mia domanda." + nl + nl;
 
-                    vcText += "Grazie molto." + nl + nl;
+                    vacancyCheckMail += "Grazie molto." + nl + nl;
 
-                    vcText += "Cordialmente," + nl;
-                    vcText += user.FirstName + " " + user.LastName + nl;
+                    vacancyCheckMail += "Cordialmente," + nl;
+                    vacancyCheckMail += user.FirstName + " " + user.LastName + nl;
 
-                    SendMailResume(vcText, rd);
+                    SendMailResume(vacancyCheckMail, rd);
                 }
             }
             catch (Exception)
@@ -209,78 +209,78 @@ internal class MailerIT : Interfaces.IMailer
             }
         }
 
-        return vcText;
+        return vacancyCheckMail;
     }
 
     public string GenerateCLHeader(ResumeDetails rd)
     {
         User user = App.User;
         string nl = Environment.NewLine;
-        string fileContent = user.FirstName + " " + user.LastName + nl +
+        string header = user.FirstName + " " + user.LastName + nl +
             user.Street + " " + user.HouseNumber + nl +
             user.PostalCode + " " + user.City;
 
         for (int i = 0; i < 2; i++)
-            fileContent += nl;
+            header += nl;
 
         string contactPerson = GetContactPersonFullName(rd);
         contactPerson = string.IsNullOrEmpty(contactPerson) ? string.Empty : contactPerson + nl;
 
-        fileContent += rd.FirmName + nl +
+        header += rd.FirmName + nl +
             contactPerson + GetFirmsFullAddress(rd);
 
         for (int i = 0; i < 7; i++)
-            fileContent += nl;
+            header += nl;
 
-        fileContent += rd.ResumeTitle + " / " + rd.ReferenceNumber + nl + nl;
+        header += rd.ResumeTitle + " / " + rd.ReferenceNumber + nl + nl;
 
-        fileContent += nl;
+        header += nl;
 
         switch (rd.Salutation)
         {
             case null:
             case "":
-                fileContent += "Gentili Signore e Signori," + nl + nl;
+                header += "Gentili Signore e Signori," + nl + nl;
                 break;
             case "Signor":
-                fileContent += "Gentilissimo Sig. " + rd.ContactPersonLastName + "," + nl + nl;
+                header += "Gentilissimo Sig. " + rd.ContactPersonLastName + "," + nl + nl;
                 break;
             case "Signora":
-                fileContent += "Gentilissima Sig.ra " + rd.ContactPersonLastName + "," + nl + nl;
+                header += "Gentilissima Sig.ra " + rd.ContactPersonLastName + "," + nl + nl;
                 break;
         }
 
-        fileContent += "il " +
+        header += "il " +
             Convert.ToDateTime(string.Format(new CultureInfo("it"), "{0:d}", rd.DateResume)).ToShortDateString() +
             " ho trovato la Sua offerta di lavoro sotto " + rd.Site + "." + nl;
 
-        return fileContent;
+        return header;
     }
 
     public string GenerateCLBody()
     {
         string nl = Environment.NewLine;
-        string fileContent = string.Empty;
+        string body = string.Empty;
 
         for (int i = 1; i < 6; i++)
         {
             for (int j = 1; j <= i; j++)
-                fileContent += "->";
+                body += "->";
 
-            fileContent += nl;
+            body += nl;
         }
 
-        fileContent += "->->->->->->SCRIVERE A" + nl;
+        body += "->->->->->->SCRIVERE A" + nl;
 
         for (int i = 1; i < 6; i++)
         {
             for (int j = 5; j >= i; j--)
-                fileContent += "->";
+                body += "->";
 
-            fileContent += nl;
+            body += nl;
         }
 
-        return fileContent;
+        return body;
     }
 
     public string GenerateCLFooter(ResumeDetails rd)
@@ -289,7 +289,7 @@ internal class MailerIT : Interfaces.IMailer
         string nl = Environment.NewLine;
         decimal salary = 0;
         bool parsed = false;
-        string fileContent = string.Empty;
+        string footer = string.Empty;
 
         if (!string.IsNullOrEmpty(rd.Salary))
         {
@@ -306,32 +306,32 @@ internal class MailerIT : Interfaces.IMailer
 
         if (parsed && string.IsNullOrEmpty(rd.DateStart))
         {
-            fileContent += "La mia aspettativa di stipendio è di " + $"{Convert.ToInt32(salary):0,0}" +
+            footer += "La mia aspettativa di stipendio è di " + $"{Convert.ToInt32(salary):0,0}" +
             " " + CurrencySymbol + " lordi all'anno e la data di inizio è immediata." + nl;
         }
 
         if (!parsed && string.IsNullOrEmpty(rd.DateStart))
         {
-            fileContent += "La mia data di inizio è immediata." + nl;
+            footer += "La mia data di inizio è immediata." + nl;
         }
 
         if (!parsed && !string.IsNullOrEmpty(rd.DateStart))
         {
-            fileContent += "La mia data di inizio è il " + rd.DateStart + "." + nl;
+            footer += "La mia data di inizio è il " + rd.DateStart + "." + nl;
         }
 
         if (parsed && !string.IsNullOrEmpty(rd.DateStart))
         {
-            fileContent += "La mia aspettativa di stipendio è di " + $"{Convert.ToInt32(salary):0,0}" +
+            footer += "La mia aspettativa di stipendio è di " + $"{Convert.ToInt32(salary):0,0}" +
                 " " + CurrencySymbol + " lordi all'anno e la mia data di inizio è " + rd.DateStart + "." + nl;
         }
 
-        fileContent += "Ringraziandola anticipatamente per la considerazione e il tempo speso, " +
+        footer += "Ringraziandola anticipatamente per la considerazione e il tempo speso, " +
         "rimango a sua disposizione per un colloquio." + nl + nl;
 
-        fileContent += "Cordialmente," + nl;
-        fileContent += user.FirstName + " " + user.LastName + nl;
+        footer += "Cordialmente," + nl;
+        footer += user.FirstName + " " + user.LastName + nl;
 
-        return fileContent;
+        return footer;
     }
 }
