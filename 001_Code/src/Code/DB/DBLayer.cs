@@ -19,8 +19,7 @@ namespace ResumeManagerApp.Code.DB
         {
             get
             {
-                string dbFileCompletePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BewNetDB.db3");
-                return dbFileCompletePath;
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BewNetDB.db3");
             }
         }
 
@@ -418,18 +417,18 @@ namespace ResumeManagerApp.Code.DB
         /// </summary>
         public static void AddApplications()
         {
-            DateTime dApplication = DateTime.Now.Subtract(TimeSpan.FromDays(90));
+            DateTime applicationDate = DateTime.Now.Subtract(TimeSpan.FromDays(90));
 
             for (int i = 0; i < 2; i++)
             {
-                dApplication = dApplication.AddDays(7);
+                applicationDate = applicationDate.AddDays(7);
                 ResumeDetails resumeDetails = new()
                 {
                     ResumeTitle = UnitTestAddApplications.GetAppTitles(),
                     FirmName = UnitTestAddApplications.GetCompany(),
                     EMail = UnitTestAddApplications.GetEMail(),
-                    DateResume = dApplication.ToShortDateString(),
-                    DateStart = dApplication.AddDays(10).ToShortDateString()
+                    DateResume = applicationDate.ToShortDateString(),
+                    DateStart = applicationDate.AddDays(10).ToShortDateString()
                 };
 
                 InsertResumeDetailsTest(ref resumeDetails);

@@ -49,9 +49,9 @@ public class VMResumesExportPage : BaseViewModel
         {
             try
             {
-                string resumeDate = DateTime.Now.ToShortDateString();
-                resumeDate = resumeDate.Replace(@"/", "_");
-                Path = System.IO.Path.Combine(Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory, $@"{AppResource.ResumesTitle}_" + resumeDate + ".xlsx");
+                string exportDate = DateTime.Now.ToShortDateString();
+                exportDate = exportDate.Replace(@"/", "_");
+                Path = System.IO.Path.Combine(Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory, $@"{AppResource.ResumesTitle}_" + exportDate + ".xlsx");
 
                 using SpreadsheetDocument spreadsheetDocument = SpreadsheetDocument.Create(Path, SpreadsheetDocumentType.Workbook);
                 WorkbookPart workbookPart = spreadsheetDocument.AddWorkbookPart();
