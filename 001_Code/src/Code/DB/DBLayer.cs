@@ -19,8 +19,7 @@ namespace ResumeManagerApp.Code.DB
         {
             get
             {
-                string dbFileCompletePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BewNetDB.db3");
-                return dbFileCompletePath;
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BewNetDB.db3");
             }
         }
 
@@ -385,7 +384,7 @@ namespace ResumeManagerApp.Code.DB
                     }
 
                     command.Parameters.AddWithValue("@firm_id", firmId);
-                    command.Parameters.AddWithValue("@state_id", 10);
+                    command.Parameters.AddWithValue("@state_id", (int)DBEnums.EnumResumeState.poslan);
                     command.Parameters.AddWithValue("@cp_id", cpId);
                     command.Parameters.AddWithValue("@dateResume", DateTime.Parse(string.Format("{0:d}", resume.DateStart)).Subtract(TimeSpan.FromDays(21)));
                     command.Parameters.AddWithValue("@title", resume.Title ?? DBNull.Value.ToString());
@@ -418,19 +417,18 @@ namespace ResumeManagerApp.Code.DB
         /// </summary>
         public static void AddApplications()
         {
-            UnitTestAddApplications ua = new();
-            DateTime dApplication = DateTime.Now.Subtract(TimeSpan.FromDays(90));
+            DateTime applicationDate = DateTime.Now.Subtract(TimeSpan.FromDays(90));
 
             for (int i = 0; i < 2; i++)
             {
-                dApplication = dApplication.AddDays(7);
+                applicationDate = applicationDate.AddDays(7);
                 ResumeDetails resumeDetails = new()
                 {
                     ResumeTitle = UnitTestAddApplications.GetAppTitles(),
                     FirmName = UnitTestAddApplications.GetCompany(),
                     EMail = UnitTestAddApplications.GetEMail(),
-                    DateResume = dApplication.ToShortDateString(),
-                    DateStart = dApplication.AddDays(10).ToShortDateString()
+                    DateResume = applicationDate.ToShortDateString(),
+                    DateStart = applicationDate.AddDays(10).ToShortDateString()
                 };
 
                 InsertResumeDetailsTest(ref resumeDetails);

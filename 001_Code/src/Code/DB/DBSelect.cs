@@ -436,7 +436,6 @@ namespace ResumeManagerApp.Code.DB
             ObservableCollection<ResumeDetails> resumeDetailsList = [];
 
             string culture = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
-            string dateSeparatror = CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator;
             string filterDate = date.Year.ToString();
 
             SqliteConnection connection;
@@ -532,22 +531,22 @@ namespace ResumeManagerApp.Code.DB
 
         private static bool SelectResumeRemainderSent(ref ResumeDetails resumeDetails)
         {
-            bool flag = false;
+            bool isReminderDue = false;
 
             try
             {
                 // Reminder am Jobangebote Senden?
                 if (Convert.ToBoolean(App.UserSetting.CheckJobOfferOn))
                 {
-                    if (resumeDetails.StateId == 11) // 11 - Gesendet
+                    if (resumeDetails.StateId == (int)DBEnums.EnumResumeState.posjet_instituciji) // Gesendet
                     {
                         if (DateTime.TryParse(resumeDetails.DateResume, out _))
                         {
                             TimeSpan terminationTimeSpan = new TimeSpan(Convert.ToInt32(App.UserSetting.CheckJobOfferTerm), 0, 0, 0);
 
-                            bool flag2 = Convert.ToDateTime(resumeDetails.DateResume) + terminationTimeSpan <= DateTime.Now;
+                            bool isTermOver = Convert.ToDateTime(resumeDetails.DateResume) + terminationTimeSpan <= DateTime.Now;
 
-                            if (flag2)
+                            if (isTermOver)
                             {
                                 SqliteConnection connection;
                                 connection = null;
@@ -568,24 +567,24 @@ namespace ResumeManagerApp.Code.DB
                                     // Es wurde keine Mail versendet
                                     if (count == 0)
                                     {
-                                        flag = true;
+                                        isReminderDue = true;
                                     }
                                 }
                             }
                             else // Die Frist ist noch nicht abgelaufen
                             {
-                                flag = false;
+                                isReminderDue = false;
                             }
                         }
                     }
                     else // Bewerbung steht nicht auf gesendet
                     {
-                        flag = false;
+                        isReminderDue = false;
                     }
                 }
                 else // Einstellung ist deaktiviert
                 {
-                    flag = false;
+                    isReminderDue = false;
                 }
             }
             catch (SqliteException)
@@ -593,7 +592,7 @@ namespace ResumeManagerApp.Code.DB
                 // Error
             }
 
-            return flag;
+            return isReminderDue;
         }
 
         #endregion
@@ -1203,7 +1202,7 @@ namespace ResumeManagerApp.Code.DB
                             continue;
                         }
 
-                        if (rejectDate <= DateTime.Now && Convert.ToInt32(query["State_Id"]) == 11 && Convert.ToBoolean(App.UserSetting.ResumeTermOn))
+                        if (rejectDate <= DateTime.Now && Convert.ToInt32(query["State_Id"]) == (int)DBEnums.EnumResumeState.posjet_instituciji && Convert.ToBoolean(App.UserSetting.ResumeTermOn))
                         {
                             SqliteCommand command = new("UPDATE tbl_resumes SET State_Id = 8 WHERE Id = @resumeId", connection);
                             command.Parameters.AddWithValue("@resumeId", query["Id"]);
