@@ -30,7 +30,7 @@ public partial class App : Application
         // set language
         string language = CultureInfo.CurrentCulture.Name;
 
-        switch (language.Split('-').GetValue(0) as string)
+        switch (language.Split('-')[0])
         {
             case "de":
                 AppResource.Culture = new CultureInfo("de");
@@ -52,7 +52,7 @@ public partial class App : Application
                 break;
         }
 
-        switch (language.Split('-').GetValue(0) as string)
+        switch (language.Split('-')[0])
         {
             case "de":
                 AppResourceCv.Culture = new CultureInfo("de");
