@@ -24,7 +24,7 @@ public partial class ChangeResumePage : ContentPage
         PickerSalutation.ItemsSource = Functions.GetSalutations();
         PickerState.ItemsSource = ViewModel.States;
         PickerState.ItemDisplayBinding = new Binding("Name");
-        if (!string.IsNullOrEmpty(salutation) && ((List<string>)(object)PickerSalutation.ItemsSource).Contains(salutation))
+        if (!string.IsNullOrEmpty(salutation) && ((List<string>)PickerSalutation.ItemsSource).Contains(salutation))
         {
             PickerSalutation.SelectedItem = salutation;
         }
@@ -33,7 +33,6 @@ public partial class ChangeResumePage : ContentPage
             Command = new Command(() =>
             {
                 OnBackButtonPressed();
-                return;
             })
         });
         if (string.IsNullOrEmpty(ViewModel.Resume.Salary))
@@ -105,7 +104,6 @@ public partial class ChangeResumePage : ContentPage
             alert.WithOneButton(new Command(() =>
             {
                 alert.Popup.IsOpen = false;
-                return;
             }), null, Resx.AppResource.ChangeResumeAlertMessage, "OK");
         }
     }
@@ -159,8 +157,8 @@ public partial class ChangeResumePage : ContentPage
 
     private void BtnAddComment_Clicked(object sender, EventArgs e)
     {
-        VMFirmsListPage vMFirmsListPage = new VMFirmsListPage();
-        FirmsAmount firmsAmount = vMFirmsListPage.FirmsList.Where((FirmsAmount f) => f.FirmId == ViewModel.Resume.FirmId).FirstOrDefault();
+        VMFirmsListPage firmsListViewModel = new VMFirmsListPage();
+        FirmsAmount firmsAmount = firmsListViewModel.FirmsList.Where(f => f.FirmId == ViewModel.Resume.FirmId).FirstOrDefault();
         List<FirmApplication> firmApplications = firmsAmount.FirmApplications;
         firmsAmount.FirmComment = DBSelect<int>.SelectFirmComment(firmsAmount.FirmId);
         Navigation.PushAsync(new FirmsListDetailsPage(firmApplications, firmsAmount.FirmName, firmsAmount.FirmComment));
