@@ -91,22 +91,22 @@ public partial class StatesOptionView : ContentView
         switch (option)
         {
             case Enums.ResumeStatusOptions.ConfirmationOn:
-                OptionName = OptionName = states.Where(o => o.Id == 1).First().Name;
+                OptionName = states.Where(o => o.Id == (int)Enums.ResumeStatusOptions.ConfirmationOn).First().Name;
                 break;
             case Enums.ResumeStatusOptions.PhoneInterviewOn:
-                OptionName = OptionName = states.Where(o => o.Id == 2).First().Name;
+                OptionName = states.Where(o => o.Id == (int)Enums.ResumeStatusOptions.PhoneInterviewOn).First().Name;
                 break;
             case Enums.ResumeStatusOptions.InterviewOn:
-                OptionName = OptionName = states.Where(o => o.Id == 3).First().Name;
+                OptionName = states.Where(o => o.Id == (int)Enums.ResumeStatusOptions.InterviewOn).First().Name;
                 break;
             case Enums.ResumeStatusOptions.FirmResponseOn:
-                OptionName = OptionName = states.Where(o => o.Id == 4).First().Name;
+                OptionName = states.Where(o => o.Id == (int)Enums.ResumeStatusOptions.FirmResponseOn).First().Name;
                 break;
             case Enums.ResumeStatusOptions.InquiryOn:
-                OptionName = OptionName = states.Where(o => o.Id == 5).First().Name;
+                OptionName = states.Where(o => o.Id == (int)Enums.ResumeStatusOptions.InquiryOn).First().Name;
                 break;
             case Enums.ResumeStatusOptions.MyResponseOn:
-                OptionName = OptionName = states.Where(o => o.Id == 6).First().Name;
+                OptionName = states.Where(o => o.Id == (int)Enums.ResumeStatusOptions.MyResponseOn).First().Name;
                 break;
         }
     }
