@@ -84,7 +84,7 @@ public partial class SettingsPage : ContentPage
         if (Common.Functions.IsNumeric(value) && !value.Equals(EntryOld) && !IsEntryFocused)
         {
             UpdateSetting("ResumeTerm", value);
-            DB.DBUpdate<object>.UpdateResumeStateRejectAll(Convert.ToInt32(value), 9);
+            DB.DBUpdate<object>.UpdateResumeStateRejectAll(Convert.ToInt32(value), (int)DB.DBEnums.EnumResumeState.nisam_primljen);
         }
         else if (!Common.Functions.IsNumeric(value))
         {
