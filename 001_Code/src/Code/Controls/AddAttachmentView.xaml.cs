@@ -19,9 +19,9 @@ public partial class AddAttachmentView
 
     private void LoadDefaultResumeFile()
     {
-        var tmpCulture = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
+        var language = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
         var fileName = AppResource.ResumeGeneratorPage;
-        switch (tmpCulture)
+        switch (language)
         {
             case "en":
                 fileName = CultureInfo.CurrentUICulture.Name switch
@@ -47,9 +47,9 @@ public partial class AddAttachmentView
                 fileName = "Resume.pdf";
                 break;
         }
-        var PathAndfileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), fileName);
-        if (!File.Exists(PathAndfileName)) return;
-        FilePath = PathAndfileName;
+        var pathAndFileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), fileName);
+        if (!File.Exists(pathAndFileName)) return;
+        FilePath = pathAndFileName;
         LblFileName.Text = fileName;
         LblFileName.HorizontalTextAlignment = TextAlignment.Start;
         LblFileName.Padding = new Thickness(2);
