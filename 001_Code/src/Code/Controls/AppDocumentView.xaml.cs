@@ -21,7 +21,6 @@ public partial class AppDocumentView : ContentView
     public Document Document { get; set; } = new();
     public ICommand? AddCommand { get; private set; }
     public ICommand? DeleteCommand { get; private set; }
-    private delegate void ActionDocument();
     
     public AppDocumentView(Document doc)
     {
@@ -106,7 +105,7 @@ public partial class AppDocumentView : ContentView
     private void DeleteDoc()
     {
         Alert alert = new();
-        string fileDir = Functions.GetDocsDirectory() + Document.ResumeId.ToString() + "/" + Document.FileName;
+        string filePath = Functions.GetDocsDirectory() + Document.ResumeId.ToString() + "/" + Document.FileName;
         if (Document is not null)
         {
             alert.WithTwoButtons(
@@ -117,9 +116,9 @@ public partial class AppDocumentView : ContentView
 
                     DBDelete<object>.DeleteResumeDocument(Document);
 
-                    if (File.Exists(fileDir))
+                    if (File.Exists(filePath))
                     {
-                        File.Delete(fileDir);
+                        File.Delete(filePath);
                     }
                     
                     IsVisible = false;
@@ -162,17 +161,14 @@ public partial class AppDocumentView : ContentView
     
     private void InitCommands()
     {
-        ActionDocument actionDoc;
         AddCommand = new Command(() =>
         {
-            actionDoc = AddDoc;
-            actionDoc();
+            AddDoc();
         }, () => true);
 
         DeleteCommand = new Command(() =>
         {
-            actionDoc = DeleteDoc;
-            actionDoc();
+            DeleteDoc();
         }, () => true);
     }
 
