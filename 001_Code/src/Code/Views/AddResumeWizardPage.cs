@@ -16,7 +16,6 @@ namespace ResumeManagerApp.Code.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class AddResumeWizardPage : ContentPage
 {
-    public delegate void ActionResume(int frame);
     #region EnableBackButtonOverride 
     public Action CustomBackButtonAction { get; set; }
     public bool EnableBackButtonOverride
@@ -168,8 +167,7 @@ public partial class AddResumeWizardPage : ContentPage
         (
           execute: () =>
           {
-              ActionResume resume = MoveNext;
-              resume(FrameIndex);
+              MoveNext(FrameIndex);
           },
           canExecute: () =>
           {
