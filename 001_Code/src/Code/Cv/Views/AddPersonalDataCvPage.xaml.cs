@@ -22,7 +22,7 @@ namespace ResumeManagerApp.Code.Cv.Views
             InitializeComponent();
             InitCommand();
             RestoreCVFoto();
-			RestorePesonalData();
+			RestorePersonalData();
 			RestoreCVData();
 			AutoFillUserInfos();
             BindingContext = this;
@@ -314,7 +314,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 		/// <summary>
 		/// Reads the personal data from storage and adds them to view.
 		/// </summary>
-		public void RestorePesonalData()
+		public void RestorePersonalData()
         {
 			Android.Util.Log.WriteLine(Android.Util.LogPriority.Info, "AddPersonalDataPage.RestorePersonalData()", "Entering function...");
 
@@ -443,7 +443,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 
 			Json.SavePersonalData(personalData);
 
-			RestorePesonalData();
+			RestorePersonalData();
 		}
 
 		/// <summary>

@@ -95,7 +95,7 @@ public partial class EditPersonalDataEntryPopUp : Mopups.Pages.PopupPage
         (sv.Children[1] as Label).Text = entryEntryValueName.Text;
 
         Code.DataAccess.Json.SaveData(pdView, Code.DataAccess.Json.CV.PersonalData);
-        DataPage.RestorePesonalData();
+        DataPage.RestorePersonalData();
         Mopups.Services.MopupService.Instance.PopAllAsync(true);
     }
 }
