@@ -605,7 +605,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 
 			if(Settings != null)
             {
-				dfcControl.IsSignateVisible = Settings.IsSignatureAdded;
+				dfcControl.IsSignatureVisible = Settings.IsSignatureAdded;
             }
 
 			base.OnAppearing();
@@ -625,7 +625,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 				Settings.City = city;
 				Json.SaveUserSettings(Settings);
 
-				dfcControl.IsSignateVisible = Settings.IsSignatureAdded;
+				dfcControl.IsSignatureVisible = Settings.IsSignatureAdded;
 			}
 		}
 

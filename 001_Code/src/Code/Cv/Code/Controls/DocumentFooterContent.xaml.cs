@@ -15,14 +15,14 @@ namespace ResumeManagerApp.Code.Cv.Code.Controls;
 
 public partial class DocumentFooterContent : ContentView
 {
-  public static readonly BindableProperty IsSignateVisibleProperty =
-          BindableProperty.Create(nameof(IsSignateVisible), typeof(bool), typeof(DocumentFooterContent), true, BindingMode.TwoWay);
+  public static readonly BindableProperty IsSignatureVisibleProperty =
+          BindableProperty.Create(nameof(IsSignatureVisible), typeof(bool), typeof(DocumentFooterContent), true, BindingMode.TwoWay);
 
 
-  public bool IsSignateVisible
+  public bool IsSignatureVisible
   {
-    get => (bool)GetValue(IsSignateVisibleProperty);
-    set => SetValue(IsSignateVisibleProperty, value);
+    get => (bool)GetValue(IsSignatureVisibleProperty);
+    set => SetValue(IsSignatureVisibleProperty, value);
   }
 
 
