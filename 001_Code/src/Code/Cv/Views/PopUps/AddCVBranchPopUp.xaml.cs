@@ -132,7 +132,7 @@ namespace ResumeManagerApp.Code.Cv.Views.PopUps
             Json.SaveData(data, Json.CV.CVData);
             DataPage.RestoreCVData();
 
-            var resMopup = MopupService.Instance.PopAllAsync(true);
+            MopupService.Instance.PopAllAsync(true);
         }
         #endregion
     }
