@@ -8,7 +8,7 @@ using Document = ResumeManagerApp.Code.Models.Document;
 using ResumeManagerApp.Code.Common;
 using ResumeManagerApp.Code.DB;
 using ResumeManagerApp.Code.Resx;
-using Interface = ResumeManagerApp.Code.Interfaces.MessageAndroid;
+using ResumeManagerApp.Code.Interfaces;
 
 namespace ResumeManagerApp.Code.Views;
 
@@ -120,7 +120,7 @@ public partial class CoverLetterPage : ContentPage
 
         File.Copy(Path.Combine(Functions.GetDocsDirectory(), filePath), dest, true);
 
-        Interface.ShortAlert(AppResource.AddResumeWizardMessage);
+        MessageAndroid.ShortAlert(AppResource.AddResumeWizardMessage);
 
         await Shell.Current.GoToAsync($"PdfViewerPage?filePath={Uri.EscapeDataString(dest)}");
 
