@@ -49,17 +49,17 @@ public partial class AddJobAgentPage
 
     private static int GetNextId()
     {
-        var ctAgents = JobAgentRepository.GetJobAgents();
+        var jobAgents = JobAgentRepository.GetJobAgents();
 
         int newId;
 
-        if (ctAgents.Count == 0)
+        if (jobAgents.Count == 0)
         {
             newId = 1;
         }
         else
         {
-            newId = ctAgents.Max(x => x.Id) + 1;
+            newId = jobAgents.Max(x => x.Id) + 1;
         }
 
         return newId;
@@ -88,9 +88,7 @@ public partial class AddJobAgentPage
                 JobAgent.Url = $"https://{JobAgent.Url}";
             }
 
-            string uriName = JobAgent.Url;
-
-            Uri.TryCreate(uriName, new UriCreationOptions { DangerousDisablePathAndQueryCanonicalization = true },
+            Uri.TryCreate(JobAgent.Url, new UriCreationOptions { DangerousDisablePathAndQueryCanonicalization = true },
                 out Uri uri);
 
             if (uri != null)
