@@ -702,8 +702,8 @@ namespace ResumeManagerApp.Code.Cv.Views
 		/// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
 		private void TbItemSettingsCV_Clicked(object sender, EventArgs e)
         {
-			SettingsPageCv nextPopUp = new SettingsPageCv();
-			Navigation.PushAsync(nextPopUp);
+			SettingsPageCv settingsPage = new SettingsPageCv();
+			Navigation.PushAsync(settingsPage);
         }
 
     }
