@@ -52,7 +52,7 @@ public partial class EditPersonalDataEntryPopUp : Mopups.Pages.PopupPage
     void ButtonDelete_Clicked(object sender, EventArgs e)
     {
         StackLayout pdView = DataPage.FindByName<StackLayout>("stackContent");
-        int n = 0;
+        int index = 0;
         foreach (var item in pdView.Children)
         {
             if (item.GetType() == typeof(StackLayout))
@@ -62,10 +62,10 @@ public partial class EditPersonalDataEntryPopUp : Mopups.Pages.PopupPage
                     break;
                 }
             }
-            n++;
+            index++;
         }
 
-        pdView.Children.RemoveAt(n);
+        pdView.Children.RemoveAt(index);
 
         Code.DataAccess.Json.SaveData(pdView, Code.DataAccess.Json.CV.PersonalData);
         Mopups.Services.MopupService.Instance.PopAllAsync(true);
@@ -74,7 +74,7 @@ public partial class EditPersonalDataEntryPopUp : Mopups.Pages.PopupPage
     void ButtonEdit_Clicked(object sender, EventArgs e)
     {
         StackLayout pdView = DataPage.FindByName<StackLayout>("stackContent");
-        int n = 0;
+        int index = 0;
         foreach (StackLayout item in pdView.Children.Cast<StackLayout>())
         {
             if (item.GetType() == typeof(StackLayout))
@@ -86,13 +86,13 @@ public partial class EditPersonalDataEntryPopUp : Mopups.Pages.PopupPage
                         break;
                     }
                 }
-                n++;
+                index++;
             }
         }
 
-        var sv = (StackLayout)pdView.ElementAt(n);
-        (sv.Children[0] as Label).FormattedText.Spans[0].Text = entryEntryName.Text;
-        (sv.Children[1] as Label).Text = entryEntryValueName.Text;
+        var entryLayout = (StackLayout)pdView.ElementAt(index);
+        (entryLayout.Children[0] as Label).FormattedText.Spans[0].Text = entryEntryName.Text;
+        (entryLayout.Children[1] as Label).Text = entryEntryValueName.Text;
 
         Code.DataAccess.Json.SaveData(pdView, Code.DataAccess.Json.CV.PersonalData);
         DataPage.RestorePersonalData();
