@@ -22,7 +22,7 @@ namespace ResumeManagerApp.Code.Cv.Views
             InitializeComponent();
             InitCommand();
             RestoreCVFoto();
-			RestorePesonalData();
+			RestorePersonalData();
 			RestoreCVData();
 			AutoFillUserInfos();
             BindingContext = this;
@@ -314,7 +314,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 		/// <summary>
 		/// Reads the personal data from storage and adds them to view.
 		/// </summary>
-		public void RestorePesonalData()
+		public void RestorePersonalData()
         {
 			Android.Util.Log.WriteLine(Android.Util.LogPriority.Info, "AddPersonalDataPage.RestorePersonalData()", "Entering function...");
 
@@ -443,7 +443,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 
 			Json.SavePersonalData(personalData);
 
-			RestorePesonalData();
+			RestorePersonalData();
 		}
 
 		/// <summary>
@@ -605,7 +605,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 
 			if(Settings != null)
             {
-				dfcControl.IsSignateVisible = Settings.IsSignatureAdded;
+				dfcControl.IsSignatureVisible = Settings.IsSignatureAdded;
             }
 
 			base.OnAppearing();
@@ -625,7 +625,7 @@ namespace ResumeManagerApp.Code.Cv.Views
 				Settings.City = city;
 				Json.SaveUserSettings(Settings);
 
-				dfcControl.IsSignateVisible = Settings.IsSignatureAdded;
+				dfcControl.IsSignatureVisible = Settings.IsSignatureAdded;
 			}
 		}
 
@@ -702,8 +702,8 @@ namespace ResumeManagerApp.Code.Cv.Views
 		/// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
 		private void TbItemSettingsCV_Clicked(object sender, EventArgs e)
         {
-			SettingsPageCv nextPopUp = new SettingsPageCv();
-			Navigation.PushAsync(nextPopUp);
+			SettingsPageCv settingsPage = new SettingsPageCv();
+			Navigation.PushAsync(settingsPage);
         }
 
     }
