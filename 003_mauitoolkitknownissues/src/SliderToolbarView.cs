@@ -237,51 +237,51 @@ namespace Syncfusion.Maui.PdfViewer
             }
             if (IsThicknessToolbarVisible)
             {
-                ((SfSlider)slider).Interval = 1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0";
+                slider.Interval = 1;
+                slider.Tooltip.NumberFormat = "0";
                 if (pdfViewer.AnnotationMode == AnnotationMode.InkEraser)
                 {
-                    ((SfSlider)slider).Minimum = minimumEraserThickness;
-                    ((SfSlider)slider).Maximum = maximumEraserThickness;
+                    slider.Minimum = minimumEraserThickness;
+                    slider.Maximum = maximumEraserThickness;
                 }
                 else
                 {
-                    ((SfSlider)slider).Minimum = minimumThickness;
-                    ((SfSlider)slider).Maximum = maximumThickness;
+                    slider.Minimum = minimumThickness;
+                    slider.Maximum = maximumThickness;
                 }
-                ((SfSlider)slider).Value = borderWidth;
+                slider.Value = borderWidth;
             }
             else if (IsFillOpacityToolbarVisible || IsFreetextFillColorChanging)
             {
-                ((SfSlider)slider).Interval = 0.1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0.0";
-                ((SfSlider)slider).Minimum = minimumOpacity;
-                ((SfSlider)slider).Maximum = maximumOpacity;
-                ((SfSlider)slider).Value = fillColor;
+                slider.Interval = 0.1;
+                slider.Tooltip.NumberFormat = "0.0";
+                slider.Minimum = minimumOpacity;
+                slider.Maximum = maximumOpacity;
+                slider.Value = fillColor;
             }
             else if (IsStrokeOpacityToolbarVisible)
             {
-                ((SfSlider)slider).Interval = 0.1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0.0";
-                ((SfSlider)slider).Minimum = minimumOpacity;
-                ((SfSlider)slider).Maximum = maximumOpacity;
-                ((SfSlider)slider).Value = borderColor;
+                slider.Interval = 0.1;
+                slider.Tooltip.NumberFormat = "0.0";
+                slider.Minimum = minimumOpacity;
+                slider.Maximum = maximumOpacity;
+                slider.Value = borderColor;
             }
             else if (IsFreeTextFontColorPalatteVisible)
             {
-                ((SfSlider)slider).Interval = 0.1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0.0";
-                ((SfSlider)slider).Minimum = minimumOpacity;
-                ((SfSlider)slider).Maximum = maximumOpacity;
-                ((SfSlider)slider).Value = fontColor;
+                slider.Interval = 0.1;
+                slider.Tooltip.NumberFormat = "0.0";
+                slider.Minimum = minimumOpacity;
+                slider.Maximum = maximumOpacity;
+                slider.Value = fontColor;
             }
             else if (IsTextSizeToolbarVisible)
             {
-                ((SfSlider)slider).Interval = 1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0";
-                ((SfSlider)slider).Minimum = 2;
-                ((SfSlider)slider).Maximum = 16;
-                ((SfSlider)slider).Value = fontsize;
+                slider.Interval = 1;
+                slider.Tooltip.NumberFormat = "0";
+                slider.Minimum = 2;
+                slider.Maximum = 16;
+                slider.Value = fontsize;
             }
         }
 
@@ -341,7 +341,7 @@ namespace Syncfusion.Maui.PdfViewer
                     {
                         freeTextAnnotation.BorderWidth = thickness;
                     }
-                    ((SfSlider)slider).Value = thickness;
+                    slider.Value = thickness;
                 }
                 else
                 {
@@ -375,7 +375,7 @@ namespace Syncfusion.Maui.PdfViewer
                             pdfViewer.AnnotationSettings.FreeText.BorderWidth = thickness;
                             break;
                     }
-                    ((SfSlider)slider).Value = thickness;
+                    slider.Value = thickness;
                 }
             }
         }
