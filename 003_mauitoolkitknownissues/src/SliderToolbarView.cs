@@ -116,55 +116,55 @@ namespace Syncfusion.Maui.PdfViewer
         internal void SetSliderValues()
         {
             float fontsize = 12;
-            float borderColor = 0.1f;
+            float strokeOpacity = 0.1f;
             float borderWidth = 0.1f;
-            float fillColor = 0.1f;
-            float fontColor = 0.1f;
+            float fillOpacity = 0.1f;
+            float fontOpacity = 0.1f;
             if (pdfViewer.SelectedAnnotation != null)
             {
-                borderColor = pdfViewer.SelectedAnnotation.Opacity;
+                strokeOpacity = pdfViewer.SelectedAnnotation.Opacity;
                 if (pdfViewer.SelectedAnnotation is ShapeAnnotation sp)
                 {
                     borderWidth = sp.BorderWidth;
-                    borderColor = sp.Color.Alpha;
-                    fillColor = sp.FillColor.Alpha;
+                    strokeOpacity = sp.Color.Alpha;
+                    fillOpacity = sp.FillColor.Alpha;
                 }
                 else if (pdfViewer.SelectedAnnotation is InkAnnotation il)
                 {
-                    borderColor = il.Opacity;
+                    strokeOpacity = il.Opacity;
                     borderWidth = il.BorderWidth;
                 }
                 else if (pdfViewer.SelectedAnnotation is FreeTextAnnotation ft)
                 {
-                    borderColor = ft.BorderColor.Alpha;
+                    strokeOpacity = ft.BorderColor.Alpha;
                     borderWidth = ft.BorderWidth;
                     fontsize = (float)ft.FontSize;
-                    fillColor = ft.FillColor.Alpha;
-                    fontColor = ft.Color.Alpha;
+                    fillOpacity = ft.FillColor.Alpha;
+                    fontOpacity = ft.Color.Alpha;
                 }
                 else if (pdfViewer.SelectedAnnotation is UnderlineAnnotation ul)
                 {
-                    fillColor = ul.Opacity;
+                    fillOpacity = ul.Opacity;
                 }
                 else if (pdfViewer.SelectedAnnotation is StrikeOutAnnotation sk)
                 {
-                    fillColor = sk.Opacity;
+                    fillOpacity = sk.Opacity;
                 }
                 else if (pdfViewer.SelectedAnnotation is HighlightAnnotation hl)
                 {
-                    fillColor = hl.Opacity;
+                    fillOpacity = hl.Opacity;
                 }
                 else if (pdfViewer.SelectedAnnotation is SquigglyAnnotation sl)
                 {
-                    fillColor = sl.Opacity;
+                    fillOpacity = sl.Opacity;
                 }
                 else if (pdfViewer.SelectedAnnotation is StickyNoteAnnotation sn)
                 {
-                    fillColor = sn.Opacity;
+                    fillOpacity = sn.Opacity;
                 }
                 else if (pdfViewer.SelectedAnnotation is StampAnnotation sa)
                 {
-                    fillColor = sa.Opacity;
+                    fillOpacity = sa.Opacity;
                 }
             }
             else
@@ -173,65 +173,65 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     case AnnotationMode.Square:
                         borderWidth = pdfViewer.AnnotationSettings.Square.BorderWidth;
-                        borderColor = pdfViewer.AnnotationSettings.Square.Opacity;
-                        fillColor = pdfViewer.AnnotationSettings.Square.FillColor.Alpha;
+                        strokeOpacity = pdfViewer.AnnotationSettings.Square.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Square.FillColor.Alpha;
                         break;
                     case AnnotationMode.Circle:
                         borderWidth = pdfViewer.AnnotationSettings.Circle.BorderWidth;
-                        borderColor = pdfViewer.AnnotationSettings.Circle.Opacity;
-                        fillColor = pdfViewer.AnnotationSettings.Circle.FillColor.Alpha;
+                        strokeOpacity = pdfViewer.AnnotationSettings.Circle.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Circle.FillColor.Alpha;
                         break;
                     case AnnotationMode.Line:
                         borderWidth = pdfViewer.AnnotationSettings.Line.BorderWidth;
-                        borderColor = pdfViewer.AnnotationSettings.Line.Opacity;
-                        fillColor = pdfViewer.AnnotationSettings.Line.FillColor.Alpha;
+                        strokeOpacity = pdfViewer.AnnotationSettings.Line.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Line.FillColor.Alpha;
                         break;
                     case AnnotationMode.Polyline:
                         borderWidth=    pdfViewer.AnnotationSettings.Polyline.BorderWidth;
-                        borderColor=pdfViewer.AnnotationSettings.Polyline.Opacity;
-                        fillColor=pdfViewer.AnnotationSettings.Polyline.FillColor.Alpha;
+                        strokeOpacity=pdfViewer.AnnotationSettings.Polyline.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Polyline.FillColor.Alpha;
                         break;
                     case AnnotationMode.Polygon:
                         borderWidth = pdfViewer.AnnotationSettings.Polygon.BorderWidth;
-                        borderColor=pdfViewer.AnnotationSettings.Polygon.Opacity;
-                        fillColor=pdfViewer.AnnotationSettings.Polygon.FillColor.Alpha;
+                        strokeOpacity=pdfViewer.AnnotationSettings.Polygon.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Polygon.FillColor.Alpha;
                         break;
                     case AnnotationMode.Arrow:
                         borderWidth = pdfViewer.AnnotationSettings.Arrow.BorderWidth;
-                        borderColor=pdfViewer.AnnotationSettings.Arrow.Opacity;
-                        fillColor=pdfViewer.AnnotationSettings.Arrow.FillColor.Alpha;
+                        strokeOpacity=pdfViewer.AnnotationSettings.Arrow.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Arrow.FillColor.Alpha;
                         break;
                     case AnnotationMode.Ink:
                         borderWidth = pdfViewer.AnnotationSettings.Ink.BorderWidth;
-                        borderColor= pdfViewer.AnnotationSettings.Ink.Opacity;
+                        strokeOpacity= pdfViewer.AnnotationSettings.Ink.Opacity;
                         break;
                     case AnnotationMode.InkEraser:
                         borderWidth= pdfViewer.AnnotationSettings.InkEraser.Thickness;
                         break;
                     case AnnotationMode.Highlight:
-                        fillColor = pdfViewer.AnnotationSettings.Highlight.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Highlight.Opacity;
                         break;
                     case AnnotationMode.Underline:
-                        fillColor=pdfViewer.AnnotationSettings.Underline.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Underline.Opacity;
                         break;
                     case AnnotationMode.StrikeOut:
-                        fillColor=pdfViewer.AnnotationSettings.StrikeOut.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.StrikeOut.Opacity;
                         break;
                     case AnnotationMode.Squiggly:
-                        fillColor=pdfViewer.AnnotationSettings.Squiggly.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Squiggly.Opacity;
                         break;
                     case AnnotationMode.FreeText:
-                        fontColor=pdfViewer.AnnotationSettings.FreeText.Color.Alpha;
-                        fillColor=pdfViewer.AnnotationSettings.FreeText.FillColor.Alpha;
+                        fontOpacity=pdfViewer.AnnotationSettings.FreeText.Color.Alpha;
+                        fillOpacity=pdfViewer.AnnotationSettings.FreeText.FillColor.Alpha;
                         borderWidth=pdfViewer.AnnotationSettings.FreeText.BorderWidth;
                         fontsize=(float)pdfViewer.AnnotationSettings.FreeText.FontSize;
-                        borderColor=pdfViewer.AnnotationSettings.FreeText.BorderColor.Alpha;
+                        strokeOpacity=pdfViewer.AnnotationSettings.FreeText.BorderColor.Alpha;
                         break;
                     case AnnotationMode.StickyNote:
-                        fillColor=pdfViewer.AnnotationSettings.StickyNote.Color.Alpha;
+                        fillOpacity=pdfViewer.AnnotationSettings.StickyNote.Color.Alpha;
                         break;
                     case AnnotationMode.Stamp:
-                        fillColor = pdfViewer.AnnotationSettings.Stamp.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Stamp.Opacity;
                         break;
                 }
             }
@@ -257,7 +257,7 @@ namespace Syncfusion.Maui.PdfViewer
                 slider.Tooltip.NumberFormat = "0.0";
                 slider.Minimum = minimumOpacity;
                 slider.Maximum = maximumOpacity;
-                slider.Value = fillColor;
+                slider.Value = fillOpacity;
             }
             else if (IsStrokeOpacityToolbarVisible)
             {
@@ -265,7 +265,7 @@ namespace Syncfusion.Maui.PdfViewer
                 slider.Tooltip.NumberFormat = "0.0";
                 slider.Minimum = minimumOpacity;
                 slider.Maximum = maximumOpacity;
-                slider.Value = borderColor;
+                slider.Value = strokeOpacity;
             }
             else if (IsFreeTextFontColorPalatteVisible)
             {
@@ -273,7 +273,7 @@ namespace Syncfusion.Maui.PdfViewer
                 slider.Tooltip.NumberFormat = "0.0";
                 slider.Minimum = minimumOpacity;
                 slider.Maximum = maximumOpacity;
-                slider.Value = fontColor;
+                slider.Value = fontOpacity;
             }
             else if (IsTextSizeToolbarVisible)
             {
