@@ -464,9 +464,7 @@ namespace Syncfusion.Maui.PdfViewer
                                     {
                                         if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                         {
-                                            var color = freeTextAnnotation.FillColor;
-                                            Color fillColor = color.WithAlpha(opacityValue);
-                                            freeTextAnnotation.FillColor = fillColor;
+                                            freeTextAnnotation.FillColor = freeTextAnnotation.FillColor.WithAlpha(opacityValue);
                                             this.SelectedFillColorOpacity = opacityValue;
                                         }
                                     }
@@ -516,9 +514,7 @@ namespace Syncfusion.Maui.PdfViewer
                                     {
                                         if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                         {
-                                            var color = freeTextAnnotation.Color;
-                                            Color opacityColor = color.WithAlpha(opacityValue);
-                                            freeTextAnnotation.Color = opacityColor;
+                                            freeTextAnnotation.Color = freeTextAnnotation.Color.WithAlpha(opacityValue);
                                         }
                                     }
                                 }
@@ -569,9 +565,7 @@ namespace Syncfusion.Maui.PdfViewer
                                     {
                                         if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                         {
-                                            var color = freeTextAnnotation.BorderColor;
-                                            Color strokeColor = color.WithAlpha(opacityValue);
-                                            freeTextAnnotation.BorderColor = strokeColor;
+                                            freeTextAnnotation.BorderColor = freeTextAnnotation.BorderColor.WithAlpha(opacityValue);
                                             this.SelectedBorderColorOpacity = opacityValue;
                                         }
                                     }

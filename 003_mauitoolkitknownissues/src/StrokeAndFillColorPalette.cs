@@ -801,24 +801,18 @@ namespace Syncfusion.Maui.PdfViewer
 									{
 										if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 										{
-											Color color = annotation.FillColor;
-											Color newColor = color.WithAlpha(val);
-											annotation.FillColor = newColor;
+											annotation.FillColor = annotation.FillColor.WithAlpha(val);
 											this.SelectedFillColorOpacity = val;
 
 										}
 										else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 										{
-											Color color = square.FillColor;
-											Color newColor = color.WithAlpha(val);
-											square.FillColor = newColor;
+											square.FillColor = square.FillColor.WithAlpha(val);
 											this.SelectedFillColorOpacity = val;
 										}
 										else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 										{
-											Color color = polygon.FillColor;
-											Color newColor = color.WithAlpha(val);
-											polygon.FillColor = newColor;
+											polygon.FillColor = polygon.FillColor.WithAlpha(val);
 											this.SelectedFillColorOpacity = val;
 										}
 									}
@@ -882,23 +876,17 @@ namespace Syncfusion.Maui.PdfViewer
 									{
 										if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 										{
-											Color color = annotation.Color;
-											Color newColor = color.WithAlpha(val);
-											annotation.Color = newColor;
+											annotation.Color = annotation.Color.WithAlpha(val);
 											this.SelectedBorderColorOpacity = val;
 										}
 										else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 										{
-											Color color = square.Color;
-											Color newColor = color.WithAlpha(val);
-											square.Color = newColor;
+											square.Color = square.Color.WithAlpha(val);
 											this.SelectedBorderColorOpacity = val;
 										}
 										else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 										{
-											Color color = polygon.Color;
-											Color newColor = color.WithAlpha(val);
-											polygon.Color = newColor;
+											polygon.Color = polygon.Color.WithAlpha(val);
 											this.SelectedBorderColorOpacity = val;
 										}
 									}
