@@ -14,11 +14,11 @@ namespace Syncfusion.Maui.PdfViewer
         private SfTabView? sfTabView;
         private SfTabItem? Stroke, Font;
         private Grid fontGrid;
-        private ColorGrid? colorGrid2;
+        private ColorGrid? fontColorGrid;
         private Grid strokeGrid;
-        private ColorGrid? colorGrid;
+        private ColorGrid? strokeColorGrid;
         private Grid fillGrid;
-        private ColorGrid? colorGrid1;
+        private ColorGrid? fillColorGrid;
         private SfSlider? strokeOpacitySlider;
         private Border? colorPaletteBorder;
         private SfSlider? fillopacitySlider;
@@ -47,8 +47,8 @@ namespace Syncfusion.Maui.PdfViewer
                 }
             };
             this.fontGrid.Add(new BoxView { HeightRequest = 1, VerticalOptions = LayoutOptions.Start, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand }, 0, 0);
-            colorGrid2 = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-            this.fontGrid.Add(this.colorGrid2, 0, 1);
+            fontColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+            this.fontGrid.Add(this.fontColorGrid, 0, 1);
             this.fontGrid.Add(new BoxView { Margin = new Thickness(0, 10, 0, 0), HeightRequest = 1, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start }, 0, 2);
             this.fontGrid.Add(new Label { Text = CalvaRoResources.GetLocalizedString("Opacity"), TextColor = StrokeAndFillColorPaletteTextColor, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start, Margin = new Thickness(15, 24, 0, 0) }, 0, 3);
             this.fontGrid.Add(this.opacitySlider = new SfSlider { HorizontalOptions = LayoutOptions.Start, Minimum = 0.1, Maximum = 1.0 },0,4);
@@ -83,8 +83,8 @@ namespace Syncfusion.Maui.PdfViewer
 
             this.strokeGrid.Add(new BoxView { HeightRequest = 1, VerticalOptions = LayoutOptions.Start, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand }, 0, 0);
 
-            colorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-            this.strokeGrid.Add(this.colorGrid, 0, 1);
+            strokeColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+            this.strokeGrid.Add(this.strokeColorGrid, 0, 1);
 
             this.strokeGrid.Add(new BoxView { Margin = new Thickness(0, 10, 0, 8), HeightRequest = 1, VerticalOptions = LayoutOptions.Start, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand }, 0, 2);
 
@@ -158,8 +158,8 @@ namespace Syncfusion.Maui.PdfViewer
 
             this.fillGrid.Add(new BoxView { HeightRequest = 1, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start }, 0, 0);
 
-            colorGrid1 = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-            this.fillGrid.Add(this.colorGrid1, 0, 1);
+            fillColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+            this.fillGrid.Add(this.fillColorGrid, 0, 1);
 
             this.fillGrid.Add(new BoxView { Margin = new Thickness(0, 10, 0, 8), HeightRequest = 1, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start }, 0, 2);
 
@@ -300,41 +300,41 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 if (!this.IsVisible)
                 {
-                    if (this.colorGrid?.PreButton != null && this.colorGrid.SelectedColorButtonHighlight != null)
+                    if (this.strokeColorGrid?.PreButton != null && this.strokeColorGrid.SelectedColorButtonHighlight != null)
                     {
-                        this.colorGrid.PreButton.HeightRequest = 32;
-                        this.colorGrid.PreButton.WidthRequest = 32;
-                        this.colorGrid.PreButton.CornerRadius = 20;
-                        this.colorGrid.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
-                        if (this.colorGrid.SelectedColorButtonHighlight.Parent != null)
+                        this.strokeColorGrid.PreButton.HeightRequest = 32;
+                        this.strokeColorGrid.PreButton.WidthRequest = 32;
+                        this.strokeColorGrid.PreButton.CornerRadius = 20;
+                        this.strokeColorGrid.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
+                        if (this.strokeColorGrid.SelectedColorButtonHighlight.Parent != null)
                         {
-                            this.colorGrid.Children.Remove(this.colorGrid.SelectedColorButtonHighlight);
+                            this.strokeColorGrid.Children.Remove(this.strokeColorGrid.SelectedColorButtonHighlight);
                         }
-                        this.colorGrid.SelectedColorButtonHighlight = null;
+                        this.strokeColorGrid.SelectedColorButtonHighlight = null;
                     }
-                    if (this.colorGrid1?.PreButton != null && this.colorGrid1.SelectedColorButtonHighlight != null)
+                    if (this.fillColorGrid?.PreButton != null && this.fillColorGrid.SelectedColorButtonHighlight != null)
                     {
-                        this.colorGrid1.PreButton.HeightRequest = 32;
-                        this.colorGrid1.PreButton.WidthRequest = 32;
-                        this.colorGrid1.PreButton.CornerRadius = 20;
-                        this.colorGrid1.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
-                        if (this.colorGrid1.SelectedColorButtonHighlight.Parent != null)
+                        this.fillColorGrid.PreButton.HeightRequest = 32;
+                        this.fillColorGrid.PreButton.WidthRequest = 32;
+                        this.fillColorGrid.PreButton.CornerRadius = 20;
+                        this.fillColorGrid.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
+                        if (this.fillColorGrid.SelectedColorButtonHighlight.Parent != null)
                         {
-                            this.colorGrid1.Children.Remove(this.colorGrid1.SelectedColorButtonHighlight);
+                            this.fillColorGrid.Children.Remove(this.fillColorGrid.SelectedColorButtonHighlight);
                         }
-                        this.colorGrid1.SelectedColorButtonHighlight = null;
+                        this.fillColorGrid.SelectedColorButtonHighlight = null;
                     }
-                    if (this.colorGrid2?.PreButton != null && this.colorGrid2.SelectedColorButtonHighlight != null)
+                    if (this.fontColorGrid?.PreButton != null && this.fontColorGrid.SelectedColorButtonHighlight != null)
                     {
-                        this.colorGrid2.PreButton.HeightRequest = 32;
-                        this.colorGrid2.PreButton.WidthRequest = 32;
-                        this.colorGrid2.PreButton.CornerRadius = 20;
-                        this.colorGrid2.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
-                        if (this.colorGrid2.SelectedColorButtonHighlight.Parent != null)
+                        this.fontColorGrid.PreButton.HeightRequest = 32;
+                        this.fontColorGrid.PreButton.WidthRequest = 32;
+                        this.fontColorGrid.PreButton.CornerRadius = 20;
+                        this.fontColorGrid.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
+                        if (this.fontColorGrid.SelectedColorButtonHighlight.Parent != null)
                         {
-                            this.colorGrid2.Children.Remove(this.colorGrid2.SelectedColorButtonHighlight);
+                            this.fontColorGrid.Children.Remove(this.fontColorGrid.SelectedColorButtonHighlight);
                         }
-                        this.colorGrid2.SelectedColorButtonHighlight = null;
+                        this.fontColorGrid.SelectedColorButtonHighlight = null;
                     }
                     if ((this.pdfViewer != null) && (this.pdfViewer.FreeTextSecondaryAnnotationToolbarViewDesktop != null) && this.pdfViewer.FreeTextSecondaryAnnotationToolbarViewDesktop.ColorPickerButton != null)
                     {
@@ -705,24 +705,24 @@ namespace Syncfusion.Maui.PdfViewer
                                 {
                                     if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                     {
-                                        if(this.colorGrid1 != null)
-                                         this.ChooseColor(freeTextAnnotation.FillColor, this.colorGrid1);
+                                        if(this.fillColorGrid != null)
+                                         this.ChooseColor(freeTextAnnotation.FillColor, this.fillColorGrid);
                                     }
                                 }
                                 else if (Font != null && Font.IsSelected)
                                 {
                                     if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                     {
-                                        if (this.colorGrid2 != null)
-                                            this.ChooseColor(freeTextAnnotation.Color, this.colorGrid2);
+                                        if (this.fontColorGrid != null)
+                                            this.ChooseColor(freeTextAnnotation.Color, this.fontColorGrid);
                                     }
                                 }
                                 else if (Stroke != null && Stroke.IsSelected)
                                 {
                                     if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                     {
-                                        if (this.colorGrid != null)
-                                            this.ChooseColor(freeTextAnnotation.BorderColor, this.colorGrid);
+                                        if (this.strokeColorGrid != null)
+                                            this.ChooseColor(freeTextAnnotation.BorderColor, this.strokeColorGrid);
                                     }
                                 }
                             }
@@ -742,24 +742,24 @@ namespace Syncfusion.Maui.PdfViewer
                             {
                                 if (this.pdfViewer.AnnotationMode is AnnotationMode.FreeText)
                                 {
-                                    if (this.colorGrid1 != null)
-                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.FillColor, this.colorGrid1);
+                                    if (this.fillColorGrid != null)
+                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.FillColor, this.fillColorGrid);
                                 }
                             }
                             else if (Font != null && Font.IsSelected)
                             {
                                 if (this.pdfViewer.AnnotationMode is AnnotationMode.FreeText)
                                 {
-                                    if (this.colorGrid2 != null)
-                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.Color, this.colorGrid2);
+                                    if (this.fontColorGrid != null)
+                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.Color, this.fontColorGrid);
                                 }
                             }
                             else if (Stroke != null && Stroke.IsSelected)
                             {
                                 if (this.pdfViewer.AnnotationMode is AnnotationMode.FreeText)
                                 {
-                                    if (this.colorGrid != null)
-                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.BorderColor, this.colorGrid);
+                                    if (this.strokeColorGrid != null)
+                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.BorderColor, this.strokeColorGrid);
                                 }
                             }
                         }
@@ -834,13 +834,13 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void StrokeNoColor_Clicked(object? sender, EventArgs e)
         {
-            if (this.colorGrid?.PreButton != null)
+            if (this.strokeColorGrid?.PreButton != null)
             {
-                this.colorGrid.PreButton.HeightRequest = 32;
-                this.colorGrid.PreButton.WidthRequest = 32;
-                this.colorGrid.PreButton.CornerRadius = 20;
-                this.colorGrid.Children.Remove(this.colorGrid.SelectedColorButtonHighlight);
-                this.colorGrid.SelectedColorButtonHighlight = null;
+                this.strokeColorGrid.PreButton.HeightRequest = 32;
+                this.strokeColorGrid.PreButton.WidthRequest = 32;
+                this.strokeColorGrid.PreButton.CornerRadius = 20;
+                this.strokeColorGrid.Children.Remove(this.strokeColorGrid.SelectedColorButtonHighlight);
+                this.strokeColorGrid.SelectedColorButtonHighlight = null;
             }
 
             if (sender is Button button)
@@ -854,13 +854,13 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void FillNoColor_Clicked(object? sender, EventArgs e)
         {
-            if (this.colorGrid1?.PreButton != null)
+            if (this.fillColorGrid?.PreButton != null)
             {
-                this.colorGrid1.PreButton.HeightRequest = 32;
-                this.colorGrid1.PreButton.WidthRequest = 32;
-                this.colorGrid1.PreButton.CornerRadius = 20;
-                this.colorGrid1.Children.Remove(this.colorGrid1.SelectedColorButtonHighlight);
-                this.colorGrid1.SelectedColorButtonHighlight = null;
+                this.fillColorGrid.PreButton.HeightRequest = 32;
+                this.fillColorGrid.PreButton.WidthRequest = 32;
+                this.fillColorGrid.PreButton.CornerRadius = 20;
+                this.fillColorGrid.Children.Remove(this.fillColorGrid.SelectedColorButtonHighlight);
+                this.fillColorGrid.SelectedColorButtonHighlight = null;
             }
 
             if (sender is Button button)

@@ -138,7 +138,7 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <summary>
 		/// Color grid which has user defined color pairs
 		/// </summary>
-		private ColorGrid? colorGrid;
+		private ColorGrid? strokeColorGrid;
 
 		/// <summary>
 		/// Defines the fillGrid
@@ -148,7 +148,7 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <summary>
 		/// Color grid which has user defined color pairs
 		/// </summary>
-		private ColorGrid? colorGrid1;
+		private ColorGrid? fillColorGrid;
 
 		/// <summary>
 		/// Defines the strokeOpacitySlider
@@ -316,8 +316,8 @@ namespace Syncfusion.Maui.PdfViewer
 			strokeGrid.Add(boxview1, 0, 0);
 			if (this.pdfViewer != null)
 			{
-				this.colorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-				strokeGrid.Add(colorGrid, 0, 1);
+				this.strokeColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+				strokeGrid.Add(strokeColorGrid, 0, 1);
 			}
 			var boxview2 = new BoxView
 			{
@@ -446,8 +446,8 @@ namespace Syncfusion.Maui.PdfViewer
 			fillGrid.Add(fillboxview, 0, 0);
 			if (this.pdfViewer != null)
 			{
-				this.colorGrid1 = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-				fillGrid.Add(colorGrid1, 0, 1);
+				this.fillColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+				fillGrid.Add(fillColorGrid, 0, 1);
 			}
 			BoxView fillBoxview = new BoxView
 			{
@@ -611,31 +611,31 @@ namespace Syncfusion.Maui.PdfViewer
 			{
 				if (!this.IsVisible)
 				{
-					if (this.colorGrid?.PreButton != null && this.colorGrid.SelectedColorButtonHighlight != null)
+					if (this.strokeColorGrid?.PreButton != null && this.strokeColorGrid.SelectedColorButtonHighlight != null)
 					{
-						this.colorGrid.PreButton.HeightRequest = 32;
-						this.colorGrid.PreButton.WidthRequest = 32;
-						this.colorGrid.PreButton.CornerRadius = 20;
-						this.colorGrid.SelectedColorButtonHighlight.Stroke = Brush.Transparent;
-						if (this.colorGrid.SelectedColorButtonHighlight.Parent != null)
+						this.strokeColorGrid.PreButton.HeightRequest = 32;
+						this.strokeColorGrid.PreButton.WidthRequest = 32;
+						this.strokeColorGrid.PreButton.CornerRadius = 20;
+						this.strokeColorGrid.SelectedColorButtonHighlight.Stroke = Brush.Transparent;
+						if (this.strokeColorGrid.SelectedColorButtonHighlight.Parent != null)
 						{
-							this.colorGrid.Children.Remove(this.colorGrid.SelectedColorButtonHighlight);
+							this.strokeColorGrid.Children.Remove(this.strokeColorGrid.SelectedColorButtonHighlight);
 						}
 
-						this.colorGrid.SelectedColorButtonHighlight = null;
+						this.strokeColorGrid.SelectedColorButtonHighlight = null;
 					}
-					if (this.colorGrid1?.PreButton != null && this.colorGrid1.SelectedColorButtonHighlight != null)
+					if (this.fillColorGrid?.PreButton != null && this.fillColorGrid.SelectedColorButtonHighlight != null)
 					{
-						this.colorGrid1.PreButton.HeightRequest = 32;
-						this.colorGrid1.PreButton.WidthRequest = 32;
-						this.colorGrid1.PreButton.CornerRadius = 20;
-						this.colorGrid1.SelectedColorButtonHighlight.Stroke = Brush.Transparent;
-						if (this.colorGrid1.SelectedColorButtonHighlight.Parent != null)
+						this.fillColorGrid.PreButton.HeightRequest = 32;
+						this.fillColorGrid.PreButton.WidthRequest = 32;
+						this.fillColorGrid.PreButton.CornerRadius = 20;
+						this.fillColorGrid.SelectedColorButtonHighlight.Stroke = Brush.Transparent;
+						if (this.fillColorGrid.SelectedColorButtonHighlight.Parent != null)
 						{
-							this.colorGrid1.Children.Remove(this.colorGrid1.SelectedColorButtonHighlight);
+							this.fillColorGrid.Children.Remove(this.fillColorGrid.SelectedColorButtonHighlight);
 						}
 
-						this.colorGrid1.SelectedColorButtonHighlight = null;
+						this.fillColorGrid.SelectedColorButtonHighlight = null;
 					}
 					if (this.pdfViewer != null && this.pdfViewer.RectangleSecondaryAnnotationToolbarViewDesktop != null && this.pdfViewer.RectangleSecondaryAnnotationToolbarViewDesktop.ColorPickerButton != null)
 					{
@@ -1083,30 +1083,30 @@ namespace Syncfusion.Maui.PdfViewer
 								{
 									if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 									{
-										ChooseColor(annotation.FillColor, colorGrid1);
+										ChooseColor(annotation.FillColor, fillColorGrid);
 									}
 									else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 									{
-										ChooseColor(square.FillColor, colorGrid1);
+										ChooseColor(square.FillColor, fillColorGrid);
 									}
 									else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 									{
-										ChooseColor(polygon.FillColor, colorGrid1);
+										ChooseColor(polygon.FillColor, fillColorGrid);
 									}
 								}
 								else if (this.Stroke != null && this.Stroke.IsSelected)
 								{
 									if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 									{
-										ChooseColor(annotation.Color, colorGrid);
+										ChooseColor(annotation.Color, strokeColorGrid);
 									}
 									else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 									{
-										ChooseColor(square.Color, colorGrid);
+										ChooseColor(square.Color, strokeColorGrid);
 									}
 									else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 									{
-										ChooseColor(polygon.Color, colorGrid);
+										ChooseColor(polygon.Color, strokeColorGrid);
 									}
 								}
 							}
@@ -1128,16 +1128,16 @@ namespace Syncfusion.Maui.PdfViewer
 								switch (this.pdfViewer.AnnotationMode)
 								{
 									case AnnotationMode.Square:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Square.FillColor, colorGrid1);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Square.FillColor, fillColorGrid);
 										break;
 									case AnnotationMode.Circle:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Circle.FillColor, colorGrid1);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Circle.FillColor, fillColorGrid);
 										break;
 									case AnnotationMode.Polygon:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Polygon.FillColor, colorGrid1);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Polygon.FillColor, fillColorGrid);
 										break;
 									case AnnotationMode.FreeText:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.FillColor, colorGrid1);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.FillColor, fillColorGrid);
 										break;
 								}
 							}
@@ -1146,16 +1146,16 @@ namespace Syncfusion.Maui.PdfViewer
 								switch (this.pdfViewer.AnnotationMode)
 								{
 									case AnnotationMode.Square:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Square.Color, colorGrid);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Square.Color, strokeColorGrid);
 										break;
 									case AnnotationMode.Circle:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Circle.Color, colorGrid);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Circle.Color, strokeColorGrid);
 										break;
 									case AnnotationMode.Polygon:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Polygon.Color, colorGrid);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Polygon.Color, strokeColorGrid);
 										break;
 									case AnnotationMode.FreeText:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.BorderColor, colorGrid);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.BorderColor, strokeColorGrid);
 										break;
 								}
 							}
@@ -1248,13 +1248,13 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <param name="e">The e<see cref="EventArgs"/></param>
 		private void StrokeNoColor_Clicked(object sender, EventArgs e)
 		{
-			if (this.colorGrid?.PreButton != null)
+			if (this.strokeColorGrid?.PreButton != null)
 			{
-				this.colorGrid.PreButton.HeightRequest = 32;
-				this.colorGrid.PreButton.WidthRequest = 32;
-				this.colorGrid.PreButton.CornerRadius = 20;
-				this.colorGrid.Children.Remove(this.colorGrid.SelectedColorButtonHighlight);
-				this.colorGrid.SelectedColorButtonHighlight = null;
+				this.strokeColorGrid.PreButton.HeightRequest = 32;
+				this.strokeColorGrid.PreButton.WidthRequest = 32;
+				this.strokeColorGrid.PreButton.CornerRadius = 20;
+				this.strokeColorGrid.Children.Remove(this.strokeColorGrid.SelectedColorButtonHighlight);
+				this.strokeColorGrid.SelectedColorButtonHighlight = null;
 			}
 			if (sender is Button)
 			{
@@ -1272,13 +1272,13 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <param name="e">The e<see cref="EventArgs"/></param>
 		private void FillNoColor_Clicked(object sender, EventArgs e)
 		{
-			if (this.colorGrid1?.PreButton != null)
+			if (this.fillColorGrid?.PreButton != null)
 			{
-				this.colorGrid1.PreButton.HeightRequest = 32;
-				this.colorGrid1.PreButton.WidthRequest = 32;
-				this.colorGrid1.PreButton.CornerRadius = 20;
-				this.colorGrid1.Children.Remove(this.colorGrid1.SelectedColorButtonHighlight);
-				this.colorGrid1.SelectedColorButtonHighlight = null;
+				this.fillColorGrid.PreButton.HeightRequest = 32;
+				this.fillColorGrid.PreButton.WidthRequest = 32;
+				this.fillColorGrid.PreButton.CornerRadius = 20;
+				this.fillColorGrid.Children.Remove(this.fillColorGrid.SelectedColorButtonHighlight);
+				this.fillColorGrid.SelectedColorButtonHighlight = null;
 			}
 			if (sender is Button)
 			{
