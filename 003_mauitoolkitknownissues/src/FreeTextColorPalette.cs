@@ -88,7 +88,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             this.strokeGrid.Add(new BoxView { Margin = new Thickness(0, 10, 0, 8), HeightRequest = 1, VerticalOptions = LayoutOptions.Start, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand }, 0, 2);
 
-            Grid StrokedialogButton = new Grid();
+            Grid strokeNoColorGrid = new Grid();
             this.innerStrokeGrid = new Grid
             {
                 ColumnDefinitions =
@@ -117,9 +117,9 @@ namespace Syncfusion.Maui.PdfViewer
                 CornerRadius = 0
             };
             strokeNoColorButton.Clicked += StrokeNoColor_Clicked;
-            StrokedialogButton.Add(this.innerStrokeGrid);
-            StrokedialogButton.Add(strokeNoColorButton);
-            this.strokeGrid.Add(StrokedialogButton, 0, 3);
+            strokeNoColorGrid.Add(this.innerStrokeGrid);
+            strokeNoColorGrid.Add(strokeNoColorButton);
+            this.strokeGrid.Add(strokeNoColorGrid, 0, 3);
 
             this.strokeGrid.Add(new BoxView { HeightRequest = 1, Margin = new Thickness(0, 8, 0, 0), Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Center }, 0, 4);
 
@@ -163,7 +163,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             this.fillGrid.Add(new BoxView { Margin = new Thickness(0, 10, 0, 8), HeightRequest = 1, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start }, 0, 2);
 
-            Grid FilldialogButton = new Grid();
+            Grid fillNoColorGrid = new Grid();
             this.innerFillGrid = new Grid
             {
                 ColumnDefinitions =
@@ -184,17 +184,17 @@ namespace Syncfusion.Maui.PdfViewer
                 Margin = new Thickness(15, 0, 0, 0)
             }, 1, 0);
 
-            Button buttonFill = new Button
+            Button fillNoColorButton = new Button
             {
                 BackgroundColor = Microsoft.Maui.Graphics.Colors.Transparent,
                 BorderColor = Microsoft.Maui.Graphics.Colors.Transparent,
                 HeightRequest = 50,
                 CornerRadius = 0
             };
-            buttonFill.Clicked += FillNoColor_Clicked;
-            FilldialogButton.Add(this.innerFillGrid);
-            FilldialogButton.Add(buttonFill);
-            this.fillGrid.Add(FilldialogButton, 0, 3);
+            fillNoColorButton.Clicked += FillNoColor_Clicked;
+            fillNoColorGrid.Add(this.innerFillGrid);
+            fillNoColorGrid.Add(fillNoColorButton);
+            this.fillGrid.Add(fillNoColorGrid, 0, 3);
 
             this.fillGrid.Add(new BoxView { HeightRequest = 1, Margin = new Thickness(0, 8, 0, 0), Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Center }, 0, 4);
 

@@ -306,20 +306,20 @@ namespace Syncfusion.Maui.PdfViewer
 	},
 			};
 
-			var boxview1 = new BoxView
+			var strokeTopSeparator = new BoxView
 			{
 				HeightRequest = 1,
 				VerticalOptions = LayoutOptions.Start,
 				Color = StrokeAndFillColorPaletteLineColor,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 			};
-			strokeGrid.Add(boxview1, 0, 0);
+			strokeGrid.Add(strokeTopSeparator, 0, 0);
 			if (this.pdfViewer != null)
 			{
 				this.strokeColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
 				strokeGrid.Add(strokeColorGrid, 0, 1);
 			}
-			var boxview2 = new BoxView
+			var strokeColorsSeparator = new BoxView
 			{
 				Margin = new Thickness(0, 12, 0, 8),
 				HeightRequest = 1,
@@ -327,9 +327,9 @@ namespace Syncfusion.Maui.PdfViewer
 				Color = StrokeAndFillColorPaletteLineColor,
 				HorizontalOptions = LayoutOptions.FillAndExpand
 			};
-			strokeGrid.Add(boxview2, 0, 2);
+			strokeGrid.Add(strokeColorsSeparator, 0, 2);
 
-			var innerGrid = new Grid();
+			var strokeNoColorGrid = new Grid();
 
 			this.innerStrokeGrid = new Grid
 			{
@@ -371,20 +371,20 @@ namespace Syncfusion.Maui.PdfViewer
 				Margin = new Thickness(15, 0, 0, 0)
 			}, 1, 0);
 
-			Button strokebutton = new Button
+			Button strokeNoColorButton = new Button
 			{
 				BackgroundColor = Colors.Transparent,
 				BorderColor = Colors.Transparent,
 				HeightRequest = 50,
 				CornerRadius = 0
 			};
-			strokebutton.Clicked += StrokeNoColor_Clicked;
+			strokeNoColorButton.Clicked += StrokeNoColor_Clicked;
 
-			innerGrid.Children.Add(innerStrokeGrid);
-			innerGrid.Children.Add(strokebutton);
-			strokeGrid.Add(innerGrid, 0, 3);
+			strokeNoColorGrid.Children.Add(innerStrokeGrid);
+			strokeNoColorGrid.Children.Add(strokeNoColorButton);
+			strokeGrid.Add(strokeNoColorGrid, 0, 3);
 
-			BoxView boxview = new BoxView
+			BoxView strokeNoColorSeparator = new BoxView
 			{
 				Margin = new Thickness(0, 8, 0, 0),
 				HeightRequest = 1,
@@ -392,7 +392,7 @@ namespace Syncfusion.Maui.PdfViewer
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.Center
 			};
-			strokeGrid.Add(boxview, 0, 4);
+			strokeGrid.Add(strokeNoColorSeparator, 0, 4);
 			strokeGrid.Add(new Label
 			{
 				Text = CalvaRoResources.GetLocalizedString("Opacity"),
@@ -436,20 +436,20 @@ namespace Syncfusion.Maui.PdfViewer
 		new RowDefinition { Height = 40 },
 	},
 			};
-			BoxView fillboxview = new BoxView
+			BoxView fillTopSeparator = new BoxView
 			{
 				HeightRequest = 1,
 				Color = StrokeAndFillColorPaletteLineColor,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.Start,
 			};
-			fillGrid.Add(fillboxview, 0, 0);
+			fillGrid.Add(fillTopSeparator, 0, 0);
 			if (this.pdfViewer != null)
 			{
 				this.fillColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
 				fillGrid.Add(fillColorGrid, 0, 1);
 			}
-			BoxView fillBoxview = new BoxView
+			BoxView fillColorsSeparator = new BoxView
 			{
 				Margin = new Thickness(0, 12, 0, 8),
 				HeightRequest = 1,
@@ -457,8 +457,8 @@ namespace Syncfusion.Maui.PdfViewer
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.Start
 			};
-			fillGrid.Add(fillBoxview, 0, 2);
-			var innerGrid1 = new Grid();
+			fillGrid.Add(fillColorsSeparator, 0, 2);
+			var fillNoColorGrid = new Grid();
 			this.innerFillGrid = new Grid
 			{
 				ColumnDefinitions =
@@ -497,19 +497,19 @@ namespace Syncfusion.Maui.PdfViewer
 				VerticalOptions = LayoutOptions.Center,
 				Margin = new Thickness(15, 0, 0, 0)
 			}, 1, 0);
-			Button fillbutton = new Button
+			Button fillNoColorButton = new Button
 			{
 				BackgroundColor = Colors.Transparent,
 				BorderColor = Colors.Transparent,
 				HeightRequest = 50,
 				CornerRadius = 0
 			};
-			fillbutton.Clicked += FillNoColor_Clicked;
+			fillNoColorButton.Clicked += FillNoColor_Clicked;
 
-			innerGrid1.Children.Add(innerFillGrid);
-			innerGrid1.Children.Add(fillbutton);
-			fillGrid.Add(innerGrid1, 0, 3);
-			BoxView fillBoxview1 = new BoxView
+			fillNoColorGrid.Children.Add(innerFillGrid);
+			fillNoColorGrid.Children.Add(fillNoColorButton);
+			fillGrid.Add(fillNoColorGrid, 0, 3);
+			BoxView fillNoColorSeparator = new BoxView
 			{
 				Margin = new Thickness(0, 8, 0, 0),
 				HeightRequest = 1,
@@ -517,7 +517,7 @@ namespace Syncfusion.Maui.PdfViewer
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.Center
 			};
-			fillGrid.Add(fillBoxview1, 0, 4);
+			fillGrid.Add(fillNoColorSeparator, 0, 4);
 
 			fillGrid.Add(new Label
 			{
