@@ -21,7 +21,7 @@ namespace Syncfusion.Maui.PdfViewer
         private ColorGrid? fillColorGrid;
         private SfSlider? strokeOpacitySlider;
         private Border? colorPaletteBorder;
-        private SfSlider? fillopacitySlider;
+        private SfSlider? fillOpacitySlider;
         private Grid innerFillGrid;
         private SfTabItem? Fill;
         private Grid innerStrokeGrid;
@@ -200,22 +200,22 @@ namespace Syncfusion.Maui.PdfViewer
 
             this.fillGrid.Add(new Label { Text = CalvaRoResources.GetLocalizedString("Opacity"), TextColor = StrokeAndFillColorPaletteTextColor, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.End, Margin = new Thickness(15, 24, 0, 0) }, 0, 5);
 
-            this.fillGrid.Add(this.fillopacitySlider = new SfSlider { HorizontalOptions = LayoutOptions.Start, Minimum = 0, Maximum = 1 }, 0, 6);
-            this.fillopacitySlider.TrackStyle = new SliderTrackStyle
+            this.fillGrid.Add(this.fillOpacitySlider = new SfSlider { HorizontalOptions = LayoutOptions.Start, Minimum = 0, Maximum = 1 }, 0, 6);
+            this.fillOpacitySlider.TrackStyle = new SliderTrackStyle
             {
                 ActiveFill = this.StrokeAndFillColorPaletteSliderTrackStyleActiveFillColor,
                 InactiveFill = this.StrokeAndFillColorPaletteSliderTrackStyleInActiveFillColor
             };
-            this.fillopacitySlider.ThumbStyle = new SliderThumbStyle
+            this.fillOpacitySlider.ThumbStyle = new SliderThumbStyle
             {
                 Fill = this.StrokeAndFillColorPaletteSliderThumbStyleColor
             };
-            this.fillopacitySlider.ThumbOverlayStyle = new SliderThumbOverlayStyle
+            this.fillOpacitySlider.ThumbOverlayStyle = new SliderThumbOverlayStyle
             {
                 Fill = this.StrokeAndFillColorPaletteSliderThumbOverlayStyleColor,
                 Radius = 20
             };
-            this.fillopacitySlider.SetBinding(SfSlider.ValueProperty, new Microsoft.Maui.Controls.Binding(nameof(SelectedFillColorOpacity)));
+            this.fillOpacitySlider.SetBinding(SfSlider.ValueProperty, new Microsoft.Maui.Controls.Binding(nameof(SelectedFillColorOpacity)));
 
             this.colorPaletteBorder = new Border
             {
@@ -272,7 +272,7 @@ namespace Syncfusion.Maui.PdfViewer
             this.sfTabView.Items.Add(Stroke);
             this.sfTabView.Items.Add(Fill);
             this.FillColorShapes.Add(this.sfTabView);
-            this.fillopacitySlider.ValueChanged += FillOpacitySliderChanged;
+            this.fillOpacitySlider.ValueChanged += FillOpacitySliderChanged;
             this.strokeOpacitySlider.ValueChanged += StrokeOpacitySliderChanged;
             this.opacitySlider.ValueChanged += OpacitySliderChanged;
         }
@@ -875,8 +875,8 @@ namespace Syncfusion.Maui.PdfViewer
         private void FillOpacitySliderChanged(object? sender, EventArgs e)
         {
             float value = 0;
-            if (this.fillopacitySlider != null)
-                value = (float)this.fillopacitySlider.Value;
+            if (this.fillOpacitySlider != null)
+                value = (float)this.fillOpacitySlider.Value;
 
             if (this.BindingContext is FreeTextColorPalette viewModel)
             {

@@ -171,9 +171,9 @@ namespace Syncfusion.Maui.PdfViewer
 		private float selectedBorderColorOpacity = 1f;
 
 		/// <summary>
-		/// Defines the fillopacitySlider
+		/// Defines the fillOpacitySlider
 		/// </summary>
-		private SfSlider fillopacitySlider;
+		private SfSlider fillOpacitySlider;
 
 		/// <summary>
 		/// Defines the innerFillGrid
@@ -527,7 +527,7 @@ namespace Syncfusion.Maui.PdfViewer
 				VerticalOptions = LayoutOptions.End,
 				Margin = new Thickness(16, 16, 0, 0)
 			}, 0, 5);
-			fillGrid.Add(fillopacitySlider = new SfSlider()
+			fillGrid.Add(fillOpacitySlider = new SfSlider()
 			{
 				Minimum = 0d,
 				Maximum = 1d,
@@ -549,7 +549,7 @@ namespace Syncfusion.Maui.PdfViewer
 				}
 
 			}, 0, 6);
-			fillopacitySlider.SetBinding(SfSlider.ValueProperty, new Binding("SelectedFillColorOpacity"));
+			fillOpacitySlider.SetBinding(SfSlider.ValueProperty, new Binding("SelectedFillColorOpacity"));
 			this.colorPaletteBorder = new Border
 			{
 				BackgroundColor = StrokeAndFillColorPaletteBackgroundColor,
@@ -586,7 +586,7 @@ namespace Syncfusion.Maui.PdfViewer
 			sfTabView.Items.Add(Stroke);
 			sfTabView.Items.Add(Fill);
 			FillColorShapes.Add(sfTabView);
-			this.fillopacitySlider.ValueChangeEnd += FillOpacitySliderChanged;
+			this.fillOpacitySlider.ValueChangeEnd += FillOpacitySliderChanged;
 			this.strokeOpacitySlider.ValueChangeEnd += StrokeOpacitySliderChanged;
 		}
 
@@ -693,21 +693,21 @@ namespace Syncfusion.Maui.PdfViewer
 		/// </summary>
 		internal void SetBorderOpacitySliderValues()
 		{
-			float Opacity = 0.1f;
+			float opacity = 0.1f;
 			if (this.pdfViewer?.SelectedAnnotation != null)
 			{
-				Opacity = this.pdfViewer.SelectedAnnotation.Opacity;
+				opacity = this.pdfViewer.SelectedAnnotation.Opacity;
 				if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 				{
-					Opacity = annotation.Color.Alpha;
+					opacity = annotation.Color.Alpha;
 				}
 				else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 				{
-					Opacity = square.Color.Alpha;
+					opacity = square.Color.Alpha;
 				}
 				else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 				{
-					Opacity = polygon.Color.Alpha;
+					opacity = polygon.Color.Alpha;
 				}
 			}
 			else
@@ -715,13 +715,13 @@ namespace Syncfusion.Maui.PdfViewer
 				switch (this.pdfViewer?.AnnotationMode)
 				{
 					case AnnotationMode.Square:
-						Opacity = this.pdfViewer.AnnotationSettings.Square.Opacity;
+						opacity = this.pdfViewer.AnnotationSettings.Square.Opacity;
 						break;
 					case AnnotationMode.Circle:
-						Opacity = this.pdfViewer.AnnotationSettings.Circle.Opacity;
+						opacity = this.pdfViewer.AnnotationSettings.Circle.Opacity;
 						break;
 					case AnnotationMode.Polygon:
-						Opacity = this.pdfViewer.AnnotationSettings.Polygon.Opacity;
+						opacity = this.pdfViewer.AnnotationSettings.Polygon.Opacity;
 						break;
 				}
 			}
@@ -729,7 +729,7 @@ namespace Syncfusion.Maui.PdfViewer
 			{
 				if (this.Stroke != null && this.Stroke.IsSelected)
 				{
-					this.SelectedBorderColorOpacity = Opacity;
+					this.SelectedBorderColorOpacity = opacity;
 				}
 			}
 		}
@@ -738,21 +738,21 @@ namespace Syncfusion.Maui.PdfViewer
 		/// </summary>
 		internal void SetFillOpacitySliderValues()
 		{
-			float Opacity = 1f;
+			float opacity = 1f;
 			if (this.pdfViewer?.SelectedAnnotation != null)
 			{
-				Opacity = this.pdfViewer.SelectedAnnotation.FillColor.Alpha;
+				opacity = this.pdfViewer.SelectedAnnotation.FillColor.Alpha;
 				if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 				{
-					Opacity = annotation.FillColor.Alpha;
+					opacity = annotation.FillColor.Alpha;
 				}
 				else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 				{
-					Opacity = square.FillColor.Alpha;
+					opacity = square.FillColor.Alpha;
 				}
 				else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 				{
-					Opacity = polygon.FillColor.Alpha;
+					opacity = polygon.FillColor.Alpha;
 				}
 			}
 			else
@@ -760,13 +760,13 @@ namespace Syncfusion.Maui.PdfViewer
 				switch (this.pdfViewer?.AnnotationMode)
 				{
 					case AnnotationMode.Square:
-						Opacity = this.pdfViewer.AnnotationSettings.Square.FillColor.Alpha;
+						opacity = this.pdfViewer.AnnotationSettings.Square.FillColor.Alpha;
 						break;
 					case AnnotationMode.Circle:
-						Opacity = this.pdfViewer.AnnotationSettings.Circle.FillColor.Alpha;
+						opacity = this.pdfViewer.AnnotationSettings.Circle.FillColor.Alpha;
 						break;
 					case AnnotationMode.Polygon:
-						Opacity = this.pdfViewer.AnnotationSettings.Polygon.FillColor.Alpha;
+						opacity = this.pdfViewer.AnnotationSettings.Polygon.FillColor.Alpha;
 						break;
 				}
 			}
@@ -774,7 +774,7 @@ namespace Syncfusion.Maui.PdfViewer
 			{
 				if (this.Fill != null && this.Fill.IsSelected)
 				{
-					this.SelectedFillColorOpacity = Opacity;
+					this.SelectedFillColorOpacity = opacity;
 				}
 			}
 		}
@@ -1296,12 +1296,12 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <param name="e">The e<see cref="EventArgs"/></param>
 		private void FillOpacitySliderChanged(object? sender, EventArgs e)
 		{
-			float Opacity = 0f;
-			if (this.fillopacitySlider != null)
-				Opacity = (float)this.fillopacitySlider.Value;
+			float opacity = 0f;
+			if (this.fillOpacitySlider != null)
+				opacity = (float)this.fillOpacitySlider.Value;
 			if (this.BindingContext is StrokeAndFillColorPalette paletteview)
 			{
-				paletteview.FillOpacityCommand.Execute(Opacity);
+				paletteview.FillOpacityCommand.Execute(opacity);
 			}
 		}
 
@@ -1312,12 +1312,12 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <param name="e">The e<see cref="EventArgs"/></param>
 		private void StrokeOpacitySliderChanged(object? sender, EventArgs e)
 		{
-			float Opacity = 0f;
+			float opacity = 0f;
 			if (this.strokeOpacitySlider != null)
-				Opacity = (float)this.strokeOpacitySlider.Value;
+				opacity = (float)this.strokeOpacitySlider.Value;
 			if (this.BindingContext is StrokeAndFillColorPalette paletteview)
 			{
-				paletteview.OpacityCommand.Execute(Opacity);
+				paletteview.OpacityCommand.Execute(opacity);
 			}
 		}
 
