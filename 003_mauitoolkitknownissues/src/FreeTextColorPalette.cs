@@ -232,8 +232,8 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     Offset = new Point(-1, 0),
                     Brush = Color.FromRgba("#000000"),
-                    Radius = (float)8,
-                    Opacity = (float)0.5,
+                    Radius = 8,
+                    Opacity = 0.5f,
                 },
                 WidthRequest = 315,
                 HeightRequest = 352,

@@ -233,7 +233,7 @@ namespace Syncfusion.Maui.PdfViewer
                 FontSize = 24,
                 HorizontalOptions = LayoutOptions.End,
                 VerticalOptions = LayoutOptions.End,
-                CornerRadius = DeviceInfo.Platform == DevicePlatform.iOS ? (int)28 : 100,
+                CornerRadius = DeviceInfo.Platform == DevicePlatform.iOS ? 28 : 100,
             };
 
             this.createStampButton.Clicked += this.Button_Clicked;
