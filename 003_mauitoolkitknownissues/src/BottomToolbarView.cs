@@ -328,8 +328,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             var screenshotStream = await screenshot.OpenReadAsync();
 
-            var streamFromScreenshot = screenshotStream;
-            stampImage.Source = ImageSource.FromStream(() => streamFromScreenshot);
+            stampImage.Source = ImageSource.FromStream(() => screenshotStream);
             stampImage.HeightRequest = 50;
             stampImage.Aspect = Aspect.AspectFit;
             stampImage.Margin = new Thickness(5);
@@ -342,7 +341,7 @@ namespace Syncfusion.Maui.PdfViewer
                 BorderHeight = 36,
                 BorderColor = customStampLabel.TextColor,
                 BorderWidth = e?.StampView?.Width,
-                StampImageStream = streamFromScreenshot
+                StampImageStream = screenshotStream
             };
 
             this.pdfViewer.StampViewDialogMobile?.StampsData?.CustomStampItems.Add(this.pdfViewer.CreatedCustomStamp);

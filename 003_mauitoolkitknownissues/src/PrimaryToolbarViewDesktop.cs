@@ -337,8 +337,7 @@ namespace Syncfusion.Maui.PdfViewer
                     CommonStates.States.Add(Normal);
                     CommonStates.States.Add(Disabled);
 
-                    var label = leadingToolbarItemView;
-                    VisualStateManager.SetVisualStateGroups(label, new VisualStateGroupList() { CommonStates });
+                    VisualStateManager.SetVisualStateGroups(leadingToolbarItemView, new VisualStateGroupList() { CommonStates });
                 }
                 else if (item.Value.Equals("PageCount"))
                 {
@@ -380,8 +379,7 @@ namespace Syncfusion.Maui.PdfViewer
                     CommonStates.States.Add(Normal);
                     CommonStates.States.Add(Disabled);
 
-                    var label = leadingToolbarItemView;
-                    VisualStateManager.SetVisualStateGroups(label, new VisualStateGroupList() { CommonStates });
+                    VisualStateManager.SetVisualStateGroups(leadingToolbarItemView, new VisualStateGroupList() { CommonStates });
                 }
                 else if (item.Key.Equals(previousPageText))
                 {
@@ -568,8 +566,7 @@ namespace Syncfusion.Maui.PdfViewer
             CommonStates.States.Add(Focused);
             CommonStates.States.Add(Disabled);
 
-            var entry = pageEntryEditorLayout;
-            VisualStateManager.SetVisualStateGroups(entry, new VisualStateGroupList() { CommonStates });
+            VisualStateManager.SetVisualStateGroups(pageEntryEditorLayout, new VisualStateGroupList() { CommonStates });
             pageEntry = new CustomizedEntry()
             {
                 WidthRequest = 58,

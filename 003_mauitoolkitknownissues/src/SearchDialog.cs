@@ -766,7 +766,7 @@ namespace Syncfusion.Maui.PdfViewer
 
         internal Style CreateButtonIconStyle()
         {            
-            var buttonIconStyle = new Style(typeof(MaterialIconButton))
+            return new Style(typeof(MaterialIconButton))
             {
                 Setters =
                 {
@@ -798,8 +798,6 @@ namespace Syncfusion.Maui.PdfViewer
                     }
                 }
             };
-
-            return buttonIconStyle; 
         }
 
         #endregion
