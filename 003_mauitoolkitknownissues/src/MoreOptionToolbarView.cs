@@ -64,7 +64,7 @@ namespace Syncfusion.Maui.PdfViewer
             this.ScrollableToolbar.LongPressed += MoreOption_LongPressed;
         }
 
-        private void Toolbar_Tapped(object? sender, global::Syncfusion.Maui.Core.Internals.ToolbarTappedEventArgs e)
+        private void Toolbar_Tapped(object? sender, ToolbarTappedEventArgs e)
         {
             string? name = e.NewToolbarItem?.Name;
             if (name == null)
@@ -100,7 +100,7 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 iconView.BackgroundColor = Colors.Transparent;
             }
-            this.iconView = e?.ToolbarItem?.View == null ? null : e?.ToolbarItem?.View;
+            this.iconView = e?.ToolbarItem?.View;
             if (iconView != null && e?.PointerAction == PointerActions.Pressed)
             {
                 iconView.BackgroundColor = pdfViewer!.MobileToolbarIconIsPressedColor;

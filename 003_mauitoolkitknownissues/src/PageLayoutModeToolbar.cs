@@ -34,8 +34,8 @@ namespace Syncfusion.Maui.PdfViewer
             ToolbarItems.Add("PageByPage", (ToolbarMaterialFontName.SinglePage, pageByPageText));
             this.AddItems(ToolbarItems);
             this.ScrollableToolbar.Background = Colors.Transparent;
-            this.ScrollableToolbar.Tapped += new EventHandler<Core.Internals.ToolbarTappedEventArgs>(ScrollableToolbar_Tapped!);
-            this.ScrollableToolbar.Touch += new EventHandler<Core.Internals.ToolbarTouchEventArgs>(ScrollableToolbar_Touch);
+            this.ScrollableToolbar.Tapped += ScrollableToolbar_Tapped;
+            this.ScrollableToolbar.Touch += ScrollableToolbar_Touch;
         }
 
         #endregion
@@ -48,7 +48,7 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 iconView.BackgroundColor = Colors.Transparent;
             }
-            this.iconView = e?.ToolbarItem?.View == null ? null : e?.ToolbarItem?.View;
+            this.iconView = e?.ToolbarItem?.View;
             if (iconView != null && e != null && e.PointerAction == PointerActions.Pressed && pdfViewer != null)
             {
                 iconView.BackgroundColor = pdfViewer.PageLayoutModeSelectionColor;
@@ -84,7 +84,7 @@ namespace Syncfusion.Maui.PdfViewer
                 if (Item.Key == "ContinuousPage")
                 {
                     selectedToolbarItem = pdfViewerToolbarItem;
-                    iconView = pdfViewerToolbarItem.View is Border ? pdfViewerToolbarItem.View as Border : null;
+                    iconView = pdfViewerToolbarItem.View as Border;
                     if (iconView != null && pdfViewer != null)
                     {
                         iconView.BackgroundColor = pdfViewer.MobileToolbarIconIsPressedColor;

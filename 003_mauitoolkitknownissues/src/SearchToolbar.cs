@@ -396,7 +396,7 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void GoToNextMatch()
         {
-            (SearchResult)?.GoToNextMatch();
+            SearchResult?.GoToNextMatch();
             ToastMessage();
             if (SearchResult != null && (SearchResult.CurrentMatchIndex + 1) == SearchResult.TotalMatchesCount)
             {
@@ -406,7 +406,7 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void GoToPreviousMatch()
         {
-            (SearchResult)?.GoToPreviousMatch();
+            SearchResult?.GoToPreviousMatch();
             ToastMessage();
             if (SearchResult != null && SearchResult.CurrentMatchIndex == 0)
             {
