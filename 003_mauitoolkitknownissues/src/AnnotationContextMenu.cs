@@ -76,8 +76,8 @@ namespace Syncfusion.Maui.PdfViewer
                 this.ColumnDefinitions.Add(new ColumnDefinition());
             }
 
-            int row1 = 0;
-            int column1 = 0;
+            int frameRow = 0;
+            int frameColumn = 0;
 
             // Create a circle frame for each color
 
@@ -85,12 +85,12 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 foreach (Color color in colors)
                 {
-                    this.Add(this.CircleFrame = new Frame { CornerRadius = 20, HeightRequest = 32, WidthRequest = 32, BorderColor = Colors.Transparent, BackgroundColor = color, Padding = 2 }, column1, row1);
-                    column1++;
-                    if (column1 == 8)
+                    this.Add(this.CircleFrame = new Frame { CornerRadius = 20, HeightRequest = 32, WidthRequest = 32, BorderColor = Colors.Transparent, BackgroundColor = color, Padding = 2 }, frameColumn, frameRow);
+                    frameColumn++;
+                    if (frameColumn == 8)
                     {
-                        column1 = 0;
-                        row1++;
+                        frameColumn = 0;
+                        frameRow++;
                     }
 
                     TapGestureRecognizer tapGesture = new TapGestureRecognizer();
@@ -133,19 +133,19 @@ namespace Syncfusion.Maui.PdfViewer
 
                 Grid.SetColumn(this.SelectedColorButtonHighlight, column);
                 Grid.SetRow(this.SelectedColorButtonHighlight, row);
-                if (this.BindingContext is ColorPalette viewModel)
+                if (this.BindingContext is ColorPalette colorPalette)
                 {
-                    viewModel.ColorCommand.Execute(button.BackgroundColor);
+                    colorPalette.ColorCommand.Execute(button.BackgroundColor);
                 }
 
-                if (this.BindingContext is StrokeAndFillColorPalette viewModel1)
+                if (this.BindingContext is StrokeAndFillColorPalette strokeAndFillColorPalette)
                 {
-                    viewModel1.ColorCommand.Execute(button.BackgroundColor);
+                    strokeAndFillColorPalette.ColorCommand.Execute(button.BackgroundColor);
                 }
 
-                if (this.BindingContext is FreeTextColorPalette viewModel2)
+                if (this.BindingContext is FreeTextColorPalette freeTextColorPalette)
                 {
-                    viewModel2.ColorCommand.Execute(button.BackgroundColor);
+                    freeTextColorPalette.ColorCommand.Execute(button.BackgroundColor);
                 }
             }
 
