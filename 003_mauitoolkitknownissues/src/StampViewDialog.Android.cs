@@ -126,14 +126,14 @@ namespace Syncfusion.Maui.PdfViewer
             this.StandardStampListView.ItemTemplate = new DataTemplate(() =>
             {
 
-                var signatureBorder = new Border
+                var stampBorder = new Border
                 {
                     StrokeThickness = 2,
                 };
-                signatureBorder.SetBinding(Border.StrokeProperty, "BorderColor");
-                signatureBorder.SetBinding(Border.HeightRequestProperty, "BorderHeight");
-                signatureBorder.SetBinding(Border.WidthRequestProperty, "BorderWidth");
-                signatureBorder.SetBinding(Border.BackgroundProperty, "BorderBackground");
+                stampBorder.SetBinding(Border.StrokeProperty, "BorderColor");
+                stampBorder.SetBinding(Border.HeightRequestProperty, "BorderHeight");
+                stampBorder.SetBinding(Border.WidthRequestProperty, "BorderWidth");
+                stampBorder.SetBinding(Border.BackgroundProperty, "BorderBackground");
                 var label = new Label()
                 {
                     CharacterSpacing = 0.1,
@@ -144,7 +144,7 @@ namespace Syncfusion.Maui.PdfViewer
                 };
                 label.SetBinding(Label.TextProperty, "LabelText");
                 label.SetBinding(Label.TextColorProperty, "LabelTextColor");
-                signatureBorder.Content = label;
+                stampBorder.Content = label;
                 this.StandardStampListView.SelectionBackground = StampListViewSelectedItemBackgroundColor;
                 var viewcell = new ViewCell();
                 var stackLayout = new StackLayout
@@ -152,21 +152,21 @@ namespace Syncfusion.Maui.PdfViewer
                     HorizontalOptions = LayoutOptions.Start,
                     Padding = new Thickness(19, 4, 19, 0),
                     Spacing = 0,
-                    Children = { signatureBorder }
+                    Children = { stampBorder }
                 };
                 viewcell.View = stackLayout;
                 return viewcell;
             });
             standardTabItem.Content = this.StandardStampListView;
             standardTabItem.Style = tabItemStyle;
-            SfTabItem customeTabItem = new SfTabItem
+            SfTabItem customTabItem = new SfTabItem
             {
                 Header = this.customStampText,
             };
-            customeTabItem.Style = tabItemStyle;
+            customTabItem.Style = tabItemStyle;
             TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
-            tapGestureRecognizer.Tapped += this.TapGestureRecognizer_Tapped;
-            customeTabItem.GestureRecognizers.Add(tapGestureRecognizer);
+            tapGestureRecognizer.Tapped += this.CustomTabItem_Tapped;
+            customTabItem.GestureRecognizers.Add(tapGestureRecognizer);
             Grid grid = new Grid()
             {
                 Padding = new Thickness(0, 4, 0, 0)
@@ -185,16 +185,16 @@ namespace Syncfusion.Maui.PdfViewer
             };
             this.CustomStampListView.ItemTemplate = new DataTemplate(() =>
             {
-                var signatureInnerBorder = new Border
+                var stampInnerBorder = new Border
                 {
                     StrokeThickness = 2,
                     HorizontalOptions = LayoutOptions.Start,
                     Margin = new Thickness(0, 4, 0, 4),
                 };
-                signatureInnerBorder.SetBinding(Border.StrokeProperty, "BorderColor");
-                signatureInnerBorder.SetBinding(Border.HeightRequestProperty, "BorderHeight");
-                signatureInnerBorder.SetBinding(Border.WidthRequestProperty, "BorderWidth");
-                signatureInnerBorder.SetBinding(Border.BackgroundProperty, "BorderBackground");
+                stampInnerBorder.SetBinding(Border.StrokeProperty, "BorderColor");
+                stampInnerBorder.SetBinding(Border.HeightRequestProperty, "BorderHeight");
+                stampInnerBorder.SetBinding(Border.WidthRequestProperty, "BorderWidth");
+                stampInnerBorder.SetBinding(Border.BackgroundProperty, "BorderBackground");
                 var label = new Label()
                 {
                     CharacterSpacing = 0.1,
@@ -205,19 +205,19 @@ namespace Syncfusion.Maui.PdfViewer
                 };
                 label.SetBinding(Label.TextProperty, "LabelText");
                 label.SetBinding(Label.TextColorProperty, "LabelTextColor");
-                signatureInnerBorder.Content = label;
-                var signatureBorder = new Border
+                stampInnerBorder.Content = label;
+                var stampBorder = new Border
                 {
                     HorizontalOptions = LayoutOptions.Start,
                     Stroke = Colors.Transparent,
                     StrokeThickness = 0,
                     Padding = new Thickness(15, 4, 15, 4),
-                    Content = signatureInnerBorder
+                    Content = stampInnerBorder
                 };
-                signatureBorder.SetBinding(Border.StrokeProperty, "SelectionBorderColor");
-                signatureBorder.SetBinding(Border.StrokeThicknessProperty, "SelectionStrokeWidth");
+                stampBorder.SetBinding(Border.StrokeProperty, "SelectionBorderColor");
+                stampBorder.SetBinding(Border.StrokeThicknessProperty, "SelectionStrokeWidth");
                 var viewcell = new ViewCell();
-                viewcell.View = signatureBorder;
+                viewcell.View = stampBorder;
                 return viewcell;
             });
 
@@ -236,16 +236,16 @@ namespace Syncfusion.Maui.PdfViewer
                 CornerRadius = DeviceInfo.Platform == DevicePlatform.iOS ? 28 : 100,
             };
 
-            this.createStampButton.Clicked += this.Button_Clicked;
+            this.createStampButton.Clicked += this.CreateStampButton_Clicked;
             grid.Children.Add(this.CustomStampListView);
             grid.Children.Add(this.createStampButton);
-            customeTabItem.Content = grid;
+            customTabItem.Content = grid;
             this.tabView.Items.Add(standardTabItem);
-            this.tabView.Items.Add(customeTabItem);
+            this.tabView.Items.Add(customTabItem);
             this.AddContent(this.tabView, this);
         }
 
-        private void TapGestureRecognizer_Tapped(object? sender, TappedEventArgs e)
+        private void CustomTabItem_Tapped(object? sender, TappedEventArgs e)
         {
             if (this.EditableStamp != null && this.createStampButton != null)
             {
@@ -280,7 +280,7 @@ namespace Syncfusion.Maui.PdfViewer
             }
         }
 
-        private void Button_Clicked(object? sender, EventArgs e)
+        private void CreateStampButton_Clicked(object? sender, EventArgs e)
         {
             if (this.EditableStamp != null && this.createStampButton != null)
             {
