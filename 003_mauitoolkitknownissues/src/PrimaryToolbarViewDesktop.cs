@@ -310,34 +310,34 @@ namespace Syncfusion.Maui.PdfViewer
                         VerticalTextAlignment = TextAlignment.Center,
                         Text = "/"
                     };
-                    var CommonStates = new VisualStateGroup
+                    var commonStates = new VisualStateGroup
                     {
                         Name = "CommonStates",
                     };
 
-                    var Normal = new VisualState
+                    var normalState = new VisualState
                     {
                         Name = "Normal",
                     };
-                    Normal.Setters.Add(new Setter
+                    normalState.Setters.Add(new Setter
                     {
                         Property = Microsoft.Maui.Controls.View.OpacityProperty,
                         Value = 1
                     });
 
-                    var Disabled = new VisualState
+                    var disabledState = new VisualState
                     {
                         Name = "Disabled",
                     };
-                    Disabled.Setters.Add(new Setter
+                    disabledState.Setters.Add(new Setter
                     {
                         Property = Microsoft.Maui.Controls.View.OpacityProperty,
                         Value = 0.5
                     });
-                    CommonStates.States.Add(Normal);
-                    CommonStates.States.Add(Disabled);
+                    commonStates.States.Add(normalState);
+                    commonStates.States.Add(disabledState);
 
-                    VisualStateManager.SetVisualStateGroups(leadingToolbarItemView, new VisualStateGroupList() { CommonStates });
+                    VisualStateManager.SetVisualStateGroups(leadingToolbarItemView, new VisualStateGroupList() { commonStates });
                 }
                 else if (item.Value.Equals("PageCount"))
                 {
@@ -352,34 +352,34 @@ namespace Syncfusion.Maui.PdfViewer
                         VerticalTextAlignment = TextAlignment.Center
                     };
                     leadingToolbarItemView.SetBinding(Microsoft.Maui.Controls.Label.TextProperty, new Binding("PageCount", source: pdfViewer));
-                    var CommonStates = new VisualStateGroup
+                    var commonStates = new VisualStateGroup
                     {
                         Name = "CommonStates",
                     };
 
-                    var Normal = new VisualState
+                    var normalState = new VisualState
                     {
                         Name = "Normal",
                     };
-                    Normal.Setters.Add(new Setter
+                    normalState.Setters.Add(new Setter
                     {
                         Property = Microsoft.Maui.Controls.View.OpacityProperty,
                         Value = 1
                     });
 
-                    var Disabled = new VisualState
+                    var disabledState = new VisualState
                     {
                         Name = "Disabled",
                     };
-                    Disabled.Setters.Add(new Setter
+                    disabledState.Setters.Add(new Setter
                     {
                         Property = Microsoft.Maui.Controls.View.OpacityProperty,
                         Value = 0.5
                     });
-                    CommonStates.States.Add(Normal);
-                    CommonStates.States.Add(Disabled);
+                    commonStates.States.Add(normalState);
+                    commonStates.States.Add(disabledState);
 
-                    VisualStateManager.SetVisualStateGroups(leadingToolbarItemView, new VisualStateGroupList() { CommonStates });
+                    VisualStateManager.SetVisualStateGroups(leadingToolbarItemView, new VisualStateGroupList() { commonStates });
                 }
                 else if (item.Key.Equals(previousPageText))
                 {
@@ -470,23 +470,23 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (pdfViewer != null && pdfViewer.SearchDialog != null && pdfViewer.SearchDialog.IsVisible)
             {
-                var ScrollView = ScrollableToolbar?.TrailingItems?.FirstOrDefault(i => i.Name == searchText)?.View;
-                if (ScrollView != null)
+                var searchIcon = ScrollableToolbar?.TrailingItems?.FirstOrDefault(i => i.Name == searchText)?.View;
+                if (searchIcon != null)
                 {
-                    if (ScrollView.X > 0 && ScrollView.Width > 0)
+                    if (searchIcon.X > 0 && searchIcon.Width > 0)
                     {
-                        pdfViewer.SearchDialog.Margin = new Thickness(ScrollView.X + ScrollView.Width - ToolbarConstants.SearchDialogWidth, ToolbarConstants.TopToolbarDesktopHeight, 0, 0);
+                        pdfViewer.SearchDialog.Margin = new Thickness(searchIcon.X + searchIcon.Width - ToolbarConstants.SearchDialogWidth, ToolbarConstants.TopToolbarDesktopHeight, 0, 0);
                     }
                 }
             }
             if (pdfViewer != null && pdfViewer.ViewModeOptionsDesktop != null && pdfViewer.ViewModeOptionsDesktop.IsVisible)
             {
-                var ScrollView = ScrollableToolbar?.TrailingItems?.FirstOrDefault(i => i.Name == pageLayoutModeText)?.View;
-                if (ScrollView != null)
+                var pageLayoutModeIcon = ScrollableToolbar?.TrailingItems?.FirstOrDefault(i => i.Name == pageLayoutModeText)?.View;
+                if (pageLayoutModeIcon != null)
                 {
-                    if (ScrollView.X > 0 && ScrollView.Width > 0)
+                    if (pageLayoutModeIcon.X > 0 && pageLayoutModeIcon.Width > 0)
                     {
-                        pdfViewer.ViewModeOptionsDesktop.Margin = new Thickness(ScrollView.X + ScrollView.Width - 205, ToolbarConstants.TopToolbarDesktopHeight, 0, 0);
+                        pdfViewer.ViewModeOptionsDesktop.Margin = new Thickness(pageLayoutModeIcon.X + pageLayoutModeIcon.Width - 205, ToolbarConstants.TopToolbarDesktopHeight, 0, 0);
                     }
                 }
             }
@@ -522,51 +522,51 @@ namespace Syncfusion.Maui.PdfViewer
                 InputViewPadding = new Thickness(0, 0, 5, 0),
                 ContainerType = ContainerType.Filled,
             };
-            var CommonStates = new VisualStateGroup
+            var commonStates = new VisualStateGroup
             {
                 Name = "CommonStates",
             };
 
-            var Normal = new VisualState
+            var normalState = new VisualState
             {
                 Name = "Normal",
             };
             if (pdfViewer != null)
-                Normal.Setters.Add(new Setter
+                normalState.Setters.Add(new Setter
                 {
                     Property = SfTextInputLayout.StrokeProperty,
                     Value = pdfViewer.PrimaryToolbarViewDesktopEntryViewTextColor
                 });
-            Normal.Setters.Add(new Setter
+            normalState.Setters.Add(new Setter
             {
                 Property = Microsoft.Maui.Controls.View.OpacityProperty,
                 Value = 1
             });
-            var Focused = new VisualState
+            var focusedState = new VisualState
             {
                 Name = "Focused",
             };
             if (pdfViewer != null)
-                Focused.Setters.Add(new Setter
+                focusedState.Setters.Add(new Setter
                 {
                     Property = SfTextInputLayout.StrokeProperty,
                     Value = pdfViewer.PrimaryToolbarViewDesktopEntryViewFocusedColor
                 });
 
-            var Disabled = new VisualState
+            var disabledState = new VisualState
             {
                 Name = "Disabled",
             };
-            Disabled.Setters.Add(new Setter
+            disabledState.Setters.Add(new Setter
             {
                 Property = Microsoft.Maui.Controls.View.OpacityProperty,
                 Value = 0.5
             });
-            CommonStates.States.Add(Normal);
-            CommonStates.States.Add(Focused);
-            CommonStates.States.Add(Disabled);
+            commonStates.States.Add(normalState);
+            commonStates.States.Add(focusedState);
+            commonStates.States.Add(disabledState);
 
-            VisualStateManager.SetVisualStateGroups(pageEntryEditorLayout, new VisualStateGroupList() { CommonStates });
+            VisualStateManager.SetVisualStateGroups(pageEntryEditorLayout, new VisualStateGroupList() { commonStates });
             pageEntry = new CustomizedEntry()
             {
                 WidthRequest = 58,
