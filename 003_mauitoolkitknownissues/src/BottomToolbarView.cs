@@ -60,10 +60,10 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Method to add bottom toolbar items.
         /// </summary>
-        /// <param name="ToolbarIconsItems">ToolbarIconsItems</param>
-        internal void AddItems(Dictionary<string, string> ToolbarIconsItems)
+        /// <param name="toolbarIconsItems">toolbarIconsItems</param>
+        internal void AddItems(Dictionary<string, string> toolbarIconsItems)
         {
-            foreach (KeyValuePair<string, string> item in ToolbarIconsItems)
+            foreach (KeyValuePair<string, string> item in toolbarIconsItems)
             {
                 ToolbarButtonIcon toolbarButtonIcon = new ToolbarButtonIcon(item.Value, null, null);
                 toolbarButtonIcon.Margin = Microsoft.Maui.Devices.DeviceInfo.Current.Idiom == Microsoft.Maui.Devices.DeviceIdiom.Tablet ?

@@ -25,11 +25,11 @@ namespace Syncfusion.Maui.PdfViewer
             this.Name = "MoreOptionToolbar";
             this.ScrollableToolbar.Orientation = ToolbarOrientation.Horizontal;
             this.ScrollableToolbar.LeadingItems = new System.Collections.ObjectModel.ObservableCollection<Syncfusion.Maui.Core.Internals.SfToolbarItem>();
-            Dictionary<string, (string, string)> ToolbarItems = new Dictionary<string, (string, string)>();
+            Dictionary<string, (string, string)> toolbarItems = new Dictionary<string, (string, string)>();
             this.Items = new(this, pdfviewer);
-            ToolbarItems.Add("Outline", (ToolbarMaterialFontName.Bookmark, outlineText));
-            ToolbarItems.Add("Print", (ToolbarMaterialFontName.Print, printText));
-            this.AddItems(ToolbarItems);
+            toolbarItems.Add("Outline", (ToolbarMaterialFontName.Bookmark, outlineText));
+            toolbarItems.Add("Print", (ToolbarMaterialFontName.Print, printText));
+            this.AddItems(toolbarItems);
             this.ScrollableToolbar.Background = Colors.Transparent;
         }
 
@@ -40,12 +40,12 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Add icon items to the bottom Toolbar.
         /// </summary>
-        /// <param name="ToolbarIconsItems"></param>
-        internal void AddItems(Dictionary<string, (string, string)> ToolbarIconsItems)
+        /// <param name="toolbarIconsItems"></param>
+        internal void AddItems(Dictionary<string, (string, string)> toolbarIconsItems)
         {
-            foreach (KeyValuePair<string, (string, string)> Item in ToolbarIconsItems)
+            foreach (KeyValuePair<string, (string, string)> item in toolbarIconsItems)
             {
-                var toolbarItem = new ToolbarButtonIcon(Item.Value.Item1, Item.Value.Item2, true);
+                var toolbarItem = new ToolbarButtonIcon(item.Value.Item1, item.Value.Item2, true);
                 if (this.pdfViewer != null && this.pdfViewer.FlowDirection == FlowDirection.RightToLeft)
                 {
                     if (toolbarItem.IconLabel != null)
@@ -55,9 +55,9 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     toolbarItem.Margin = new Thickness(0);
                 }
-                this.ScrollableToolbar.LeadingItems?.Add(new Core.Internals.SfToolbarItem() { View = toolbarItem, Name = Item.Key });
-                ToolbarItem item = new ToolbarItem(toolbarItem, Item.Key);
-                this.Items?.AddExistingItem(item);
+                this.ScrollableToolbar.LeadingItems?.Add(new Core.Internals.SfToolbarItem() { View = toolbarItem, Name = item.Key });
+                ToolbarItem moreOptionToolbarItem = new ToolbarItem(toolbarItem, item.Key);
+                this.Items?.AddExistingItem(moreOptionToolbarItem);
             }
             this.ScrollableToolbar.Tapped += Toolbar_Tapped;
             this.ScrollableToolbar.Touch += MoreOption_Touch;

@@ -29,10 +29,10 @@ namespace Syncfusion.Maui.PdfViewer
             this.Name = "PageSettingsToolbar";
             this.ScrollableToolbar.Orientation = ToolbarOrientation.Horizontal;
             this.ScrollableToolbar.LeadingItems = new System.Collections.ObjectModel.ObservableCollection<Syncfusion.Maui.Core.Internals.SfToolbarItem>();
-            Dictionary<string, (string, string)> ToolbarItems = new Dictionary<string, (string, string)>();
-            ToolbarItems.Add("ContinuousPage", (ToolbarMaterialFontName.ContinuousPage, continuousPageText));
-            ToolbarItems.Add("PageByPage", (ToolbarMaterialFontName.SinglePage, pageByPageText));
-            this.AddItems(ToolbarItems);
+            Dictionary<string, (string, string)> toolbarItems = new Dictionary<string, (string, string)>();
+            toolbarItems.Add("ContinuousPage", (ToolbarMaterialFontName.ContinuousPage, continuousPageText));
+            toolbarItems.Add("PageByPage", (ToolbarMaterialFontName.SinglePage, pageByPageText));
+            this.AddItems(toolbarItems);
             this.ScrollableToolbar.Background = Colors.Transparent;
             this.ScrollableToolbar.Tapped += ScrollableToolbar_Tapped;
             this.ScrollableToolbar.Touch += ScrollableToolbar_Touch;
@@ -64,12 +64,12 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Add icon items to the bottom Toolbar.
         /// </summary>
-        /// <param name="ToolbarIconsItems"></param>
-        internal void AddItems(Dictionary<string, (string, string)> ToolbarIconsItems)
+        /// <param name="toolbarIconsItems"></param>
+        internal void AddItems(Dictionary<string, (string, string)> toolbarIconsItems)
         {
-            foreach (KeyValuePair<string, (string, string)> Item in ToolbarIconsItems)
+            foreach (KeyValuePair<string, (string, string)> item in toolbarIconsItems)
             {
-                var toolbarItem = new ToolbarButtonIcon(Item.Value.Item1, Item.Value.Item2, true);
+                var toolbarItem = new ToolbarButtonIcon(item.Value.Item1, item.Value.Item2, true);
                 if (pdfViewer != null && pdfViewer.FlowDirection == FlowDirection.RightToLeft)
                 {
                     if (toolbarItem.IconLabel != null)
@@ -79,9 +79,9 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     toolbarItem.Margin = new Thickness(0);
                 }
-                this.ScrollableToolbar.LeadingItems?.Add(new Core.Internals.SfToolbarItem() { View = toolbarItem, Name = Item.Key });
-                pdfViewerToolbarItem = new ToolbarItem(toolbarItem, Item.Key);
-                if (Item.Key == "ContinuousPage")
+                this.ScrollableToolbar.LeadingItems?.Add(new Core.Internals.SfToolbarItem() { View = toolbarItem, Name = item.Key });
+                pdfViewerToolbarItem = new ToolbarItem(toolbarItem, item.Key);
+                if (item.Key == "ContinuousPage")
                 {
                     selectedToolbarItem = pdfViewerToolbarItem;
                     iconView = pdfViewerToolbarItem.View as Border;

@@ -259,12 +259,12 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// For adding items to the SfToolbar item.
         /// </summary>
-        /// <param name="ToolbarIconsItems">The items in which the toolbar items should be returned.</param>
+        /// <param name="toolbarIconsItems">The items in which the toolbar items should be returned.</param>
         /// <param name="isLeadingItems">specifies whether the toolbar item needs to add in leading or not.</param>
         /// <param name="isTrailing">specifies whether the toolbar item needs to add in trailing or not.</param>
-        internal void AddItems(Dictionary<string, string> ToolbarIconsItems, bool isLeadingItems = false, bool isTrailing = false)
+        internal void AddItems(Dictionary<string, string> toolbarIconsItems, bool isLeadingItems = false, bool isTrailing = false)
         {
-            foreach (KeyValuePair<string, string> item in ToolbarIconsItems)
+            foreach (KeyValuePair<string, string> item in toolbarIconsItems)
             {
                 if (pdfViewer == null)
                 {

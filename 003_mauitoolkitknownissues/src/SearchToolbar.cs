@@ -281,9 +281,9 @@ namespace Syncfusion.Maui.PdfViewer
 
         #region Methods
 
-        internal void AddItems(Dictionary<string, (string, Color?)> ToolbarIconsItems, bool isLeadingItems)
+        internal void AddItems(Dictionary<string, (string, Color?)> toolbarIconsItems, bool isLeadingItems)
         {
-            foreach (var item in ToolbarIconsItems)
+            foreach (var item in toolbarIconsItems)
             {
                 
                 View toolbarItemView;
