@@ -332,14 +332,14 @@ namespace Syncfusion.Maui.PdfViewer
                 MaxZoomFactor = MaxZoomFactor,
             };
 
-            var carrouselBinding = new Binding(nameof(SfInteractiveScrollViewExt.ScrollY), source: scrollView);
-            SetBinding(VerticalOffsetProperty, carrouselBinding);
+            var scrollYBinding = new Binding(nameof(SfInteractiveScrollViewExt.ScrollY), source: scrollView);
+            SetBinding(VerticalOffsetProperty, scrollYBinding);
 
-            var carrouselBinding1 = new Binding(nameof(SfInteractiveScrollViewExt.ScrollX), source: scrollView);
-            SetBinding(HorizontalOffsetProperty, carrouselBinding1);
+            var scrollXBinding = new Binding(nameof(SfInteractiveScrollViewExt.ScrollX), source: scrollView);
+            SetBinding(HorizontalOffsetProperty, scrollXBinding);
 
-            var binding = new Binding(nameof(BackgroundColor), source: this);
-            scrollView.SetBinding(BackgroundColorProperty, binding);
+            var backgroundColorBinding = new Binding(nameof(BackgroundColor), source: this);
+            scrollView.SetBinding(BackgroundColorProperty, backgroundColorBinding);
 
             AbsoluteLayout.SetLayoutBounds(scrollView, new Rect
             {
