@@ -100,8 +100,8 @@ namespace Syncfusion.Maui.PdfViewer
                 TextColor = this.MatchcaseLabelTextColor,
             };
 
-            this.WidthRequest = 155;
-            this.HeightRequest = 56;
+            this.WidthRequest = ToolbarConstants.MatchCaseMenuWidth;
+            this.HeightRequest = ToolbarConstants.MatchCaseMenuHeight;
             this.Background = MatchcaseToolbarBackgroundColor;
             this.Orientation = StackOrientation.Horizontal;
             this.Children.Add(checkBox);

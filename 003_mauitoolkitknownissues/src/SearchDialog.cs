@@ -90,7 +90,7 @@ namespace Syncfusion.Maui.PdfViewer
             InitializeComponent();
             Resources.Add(CreateButtonIconStyle());
 
-            WidthRequest = 437;
+            WidthRequest = ToolbarConstants.SearchDialogWidth;
             Content = searchDialogBorder;
 
             if (closeButton != null)
@@ -415,7 +415,7 @@ namespace Syncfusion.Maui.PdfViewer
                     Opacity = 0.3f
                 },
                 HeightRequest = 188,
-                WidthRequest = 437,
+                WidthRequest = ToolbarConstants.SearchDialogWidth,
                 Content = searchGrid
             };
         }
