@@ -25,10 +25,10 @@ namespace Syncfusion.Maui.PdfViewer
         private ActivityIndicator searchBusyIndicator;
         private Label searchStatusLabel;
 
-        private string NoMatchesFoundText = CalvaRoResources.GetLocalizedString("NoMatchesWereFoundToastMessage") ?? "No matches were found.";
-        private string NoMoreMatchesFoundText = CalvaRoResources.GetLocalizedString("NoMoreMatchesWereFoundToastMessage") ?? "No more matches were found.";
+        private string noMatchesFoundText = CalvaRoResources.GetLocalizedString("NoMatchesWereFoundToastMessage") ?? "No matches were found.";
+        private string noMoreMatchesFoundText = CalvaRoResources.GetLocalizedString("NoMoreMatchesWereFoundToastMessage") ?? "No more matches were found.";
 
-        private TextSearchResult? SearchResult;           
+        private TextSearchResult? searchResult;           
         private MaterialIconButton previousSearchButton;
 
         internal event EventHandler? NoMatchesFound;
@@ -43,7 +43,7 @@ namespace Syncfusion.Maui.PdfViewer
             private set;
         }
 
-        internal string? currentSearchText { get; private set; }
+        internal string? CurrentSearchText { get; private set; }
 
         internal CalvaRo SearchHelper { get; set; }
 
@@ -72,7 +72,7 @@ namespace Syncfusion.Maui.PdfViewer
                 if (isMatchCase != value)
                 {
                     isMatchCase = value;
-                    currentSearchText = "";
+                    CurrentSearchText = "";
 
                     if (TextEntry != null)
                         SearchText(TextEntry.Text);
@@ -101,11 +101,11 @@ namespace Syncfusion.Maui.PdfViewer
             ClearTextCommand = new Command(ClearText);
             GoToPreviousMatchCommand = new Command(GoToPreviousMatch, () =>
             {
-                return SearchResult != null && SearchResult.TotalMatchesCount > 1;
+                return searchResult != null && searchResult.TotalMatchesCount > 1;
             });
             GoToNextMatchCommand = new Command(GoToNextMatch, () =>
             {
-                return SearchResult != null && SearchResult.TotalMatchesCount > 1;
+                return searchResult != null && searchResult.TotalMatchesCount > 1;
             });
              
             if (searchButton != null)
@@ -455,10 +455,10 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (SystemServicesHelper.IsScreenReaderOn())
             {
-			    if (SearchResult != null && (SearchResult.CurrentMatchIndex == 0 || SearchResult.CurrentMatchIndex == SearchResult.TotalMatchesCount - 1))
-                    SemanticScreenReader.Default?.Announce(NoMoreMatchesFoundText);
+			    if (searchResult != null && (searchResult.CurrentMatchIndex == 0 || searchResult.CurrentMatchIndex == searchResult.TotalMatchesCount - 1))
+                    SemanticScreenReader.Default?.Announce(noMoreMatchesFoundText);
                 else
-                    SemanticScreenReader.Default?.Announce(NoMatchesFoundText);
+                    SemanticScreenReader.Default?.Announce(noMatchesFoundText);
                 await Task.Delay(1000);
             }
 
@@ -470,17 +470,17 @@ namespace Syncfusion.Maui.PdfViewer
 
                     if (errorTextLabel != null)
                     {
-                        if (SearchResult != null && SearchResult.TotalMatchesCount != 0)
-                            errorTextLabel.Text = NoMoreMatchesFoundText;
+                        if (searchResult != null && searchResult.TotalMatchesCount != 0)
+                            errorTextLabel.Text = noMoreMatchesFoundText;
                         else
                         {
-                            errorTextLabel.Text = NoMatchesFoundText;
+                            errorTextLabel.Text = noMatchesFoundText;
                         }
                         errorTextLabel.IsVisible = true;
                     }
 
                     // Avoid hiding search status when we are on the first or last instance
-                    if (SearchResult == null || (SearchResult.CurrentMatchIndex != 0 && SearchResult.CurrentMatchIndex != SearchResult.TotalMatchesCount - 1))
+                    if (searchResult == null || (searchResult.CurrentMatchIndex != 0 && searchResult.CurrentMatchIndex != searchResult.TotalMatchesCount - 1))
                         HideStatus();
                 }
 
@@ -519,10 +519,10 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (!String.IsNullOrEmpty(text))
             {
-                if (currentSearchText != text)
+                if (CurrentSearchText != text)
                 {
                     Search(text);
-                    currentSearchText = text;
+                    CurrentSearchText = text;
                 }
                 else
                     GoToNextMatch();
@@ -535,10 +535,10 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 errorTextLabel.IsVisible = false;
             }
-            SearchResult?.GoToNextMatch();
+            searchResult?.GoToNextMatch();
             UpdateStatus();
 
-            if (SearchResult != null && SearchResult.CurrentMatchIndex == SearchResult.TotalMatchesCount - 1)
+            if (searchResult != null && searchResult.CurrentMatchIndex == searchResult.TotalMatchesCount - 1)
                 NotifyNoMatchesFound();
         }
 
@@ -548,23 +548,23 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 errorTextLabel.IsVisible = false;
             }
-            SearchResult?.GoToPreviousMatch();
+            searchResult?.GoToPreviousMatch();
             UpdateStatus();
 
-            if (SearchResult != null && SearchResult.CurrentMatchIndex == 0)
+            if (searchResult != null && searchResult.CurrentMatchIndex == 0)
                 NotifyNoMatchesFound();
         }
 
         private void UpdateStatus()
         {
-            if (SearchResult != null)
+            if (searchResult != null)
             {
                 int currentMatch = 0;
 
-                if (SearchResult.TotalMatchesCount > 0)
-                    currentMatch = SearchResult.CurrentMatchIndex + 1;
+                if (searchResult.TotalMatchesCount > 0)
+                    currentMatch = searchResult.CurrentMatchIndex + 1;
 
-                int totalMatches = SearchResult.TotalMatchesCount;
+                int totalMatches = searchResult.TotalMatchesCount;
 
                 this.Dispatcher.Dispatch(() =>
                 {
@@ -627,7 +627,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             if (e.TotalPagesSearched == 1)
             {
-                SearchResult = e.SearchResult;               
+                searchResult = e.SearchResult;               
             }
 
             if (SearchHelper != null && e.TotalPagesSearched == SearchHelper.PageCount)
@@ -724,13 +724,13 @@ namespace Syncfusion.Maui.PdfViewer
             if (SearchHelper != null)
                 SearchHelper.TextSearchProgress -= SearchHelperTextSearchProgress;
 
-            SearchResult?.Clear();
+            searchResult?.Clear();
 
             RefreshNavigation();
 
             ClearStatus();
 
-            currentSearchText = "";
+            CurrentSearchText = "";
 
             if (errorTextLabel != null)
             {

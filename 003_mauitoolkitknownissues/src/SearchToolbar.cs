@@ -25,9 +25,9 @@ namespace Syncfusion.Maui.PdfViewer
 
         private bool _isMoreOptionsVisible = false;
 
-        private ActivityIndicator? SearchBusyIndicator;
+        private ActivityIndicator? searchBusyIndicator;
 
-        private TextSearchResult? SearchResult;
+        private TextSearchResult? searchResult;
 
         private bool isTextEntered = false;
 
@@ -221,7 +221,7 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 pdfViewer.DeselectAnnotation(pdfViewer.SelectedAnnotation);
                 pdfViewer.AnnotationMode = AnnotationMode.None;
-                SearchResult?.Clear();
+                searchResult?.Clear();
                 searchEntry.Text = string.Empty;
                 currentSearchText = "";
                 searchEntry.HideKeyboard();
@@ -312,10 +312,10 @@ namespace Syncfusion.Maui.PdfViewer
                 }
                 else if(item.Value.Item1.Equals("SearchBusyIndicator"))
                 {
-                    SearchBusyIndicator = new ActivityIndicator() { IsRunning = true, Color = pdfViewer.MobileSearchBusyIndicatorColor };
-                    SearchBusyIndicator.WidthRequest = 20;
-                    SearchBusyIndicator.HeightRequest = 20;
-                    toolbarItemView = SearchBusyIndicator;
+                    searchBusyIndicator = new ActivityIndicator() { IsRunning = true, Color = pdfViewer.MobileSearchBusyIndicatorColor };
+                    searchBusyIndicator.WidthRequest = 20;
+                    searchBusyIndicator.HeightRequest = 20;
+                    toolbarItemView = searchBusyIndicator;
                 }
                 else
                 {
@@ -396,9 +396,9 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void GoToNextMatch()
         {
-            SearchResult?.GoToNextMatch();
+            searchResult?.GoToNextMatch();
             ToastMessage();
-            if (SearchResult != null && (SearchResult.CurrentMatchIndex + 1) == SearchResult.TotalMatchesCount)
+            if (searchResult != null && (searchResult.CurrentMatchIndex + 1) == searchResult.TotalMatchesCount)
             {
                 this.pdfViewer?.ShowToast(CalvaRoResources.GetLocalizedString("NoMoreMatchesWereFoundToastMessage"), Microsoft.Maui.Controls.LayoutOptions.End);
             }
@@ -406,9 +406,9 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void GoToPreviousMatch()
         {
-            SearchResult?.GoToPreviousMatch();
+            searchResult?.GoToPreviousMatch();
             ToastMessage();
-            if (SearchResult != null && SearchResult.CurrentMatchIndex == 0)
+            if (searchResult != null && searchResult.CurrentMatchIndex == 0)
             {
                 this.pdfViewer?.ShowToast(CalvaRoResources.GetLocalizedString("NoMoreMatchesWereFoundToastMessage"), Microsoft.Maui.Controls.LayoutOptions.End);
             }
@@ -439,9 +439,9 @@ namespace Syncfusion.Maui.PdfViewer
             var matchesCount = e.SearchResult.TotalMatchesCount;
             if (e.TotalPagesSearched == 1)
             {
-                SearchResult = e.SearchResult;
+                searchResult = e.SearchResult;
             }
-            if (SearchResult?.TotalMatchesCount >= 1)
+            if (searchResult?.TotalMatchesCount >= 1)
             {
                 DispatcherUtils.Dispatch(this.ScrollableToolbar, () =>
                 {
@@ -475,25 +475,25 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void ToastMessage()
         {
-            if (this.SearchResult?.TotalMatchesCount > 0)
-                this.pdfViewer?.ShowToast((this.SearchResult.CurrentMatchIndex + 1) + " / " + this.SearchResult?.TotalMatchesCount, Microsoft.Maui.Controls.LayoutOptions.End);
+            if (this.searchResult?.TotalMatchesCount > 0)
+                this.pdfViewer?.ShowToast((this.searchResult.CurrentMatchIndex + 1) + " / " + this.searchResult?.TotalMatchesCount, Microsoft.Maui.Controls.LayoutOptions.End);
         }
 
         private void ShowBusyIndicator()
         {
-            if (SearchBusyIndicator != null)
+            if (searchBusyIndicator != null)
             {
-                SearchBusyIndicator.IsVisible = true;
-                SearchBusyIndicator.IsRunning = true;
+                searchBusyIndicator.IsVisible = true;
+                searchBusyIndicator.IsRunning = true;
             }
         }
 
         private void HideBusyIndicator()
         {
-            if (SearchBusyIndicator != null)
+            if (searchBusyIndicator != null)
             {
-                SearchBusyIndicator.IsRunning = false;
-                SearchBusyIndicator.IsVisible = false;
+                searchBusyIndicator.IsRunning = false;
+                searchBusyIndicator.IsVisible = false;
             }
         }
 
