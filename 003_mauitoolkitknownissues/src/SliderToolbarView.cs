@@ -123,48 +123,48 @@ namespace Syncfusion.Maui.PdfViewer
             if (pdfViewer.SelectedAnnotation != null)
             {
                 strokeOpacity = pdfViewer.SelectedAnnotation.Opacity;
-                if (pdfViewer.SelectedAnnotation is ShapeAnnotation sp)
+                if (pdfViewer.SelectedAnnotation is ShapeAnnotation shapeAnnotation)
                 {
-                    borderWidth = sp.BorderWidth;
-                    strokeOpacity = sp.Color.Alpha;
-                    fillOpacity = sp.FillColor.Alpha;
+                    borderWidth = shapeAnnotation.BorderWidth;
+                    strokeOpacity = shapeAnnotation.Color.Alpha;
+                    fillOpacity = shapeAnnotation.FillColor.Alpha;
                 }
-                else if (pdfViewer.SelectedAnnotation is InkAnnotation il)
+                else if (pdfViewer.SelectedAnnotation is InkAnnotation inkAnnotation)
                 {
-                    strokeOpacity = il.Opacity;
-                    borderWidth = il.BorderWidth;
+                    strokeOpacity = inkAnnotation.Opacity;
+                    borderWidth = inkAnnotation.BorderWidth;
                 }
-                else if (pdfViewer.SelectedAnnotation is FreeTextAnnotation ft)
+                else if (pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                 {
-                    strokeOpacity = ft.BorderColor.Alpha;
-                    borderWidth = ft.BorderWidth;
-                    fontsize = (float)ft.FontSize;
-                    fillOpacity = ft.FillColor.Alpha;
-                    fontOpacity = ft.Color.Alpha;
+                    strokeOpacity = freeTextAnnotation.BorderColor.Alpha;
+                    borderWidth = freeTextAnnotation.BorderWidth;
+                    fontsize = (float)freeTextAnnotation.FontSize;
+                    fillOpacity = freeTextAnnotation.FillColor.Alpha;
+                    fontOpacity = freeTextAnnotation.Color.Alpha;
                 }
-                else if (pdfViewer.SelectedAnnotation is UnderlineAnnotation ul)
+                else if (pdfViewer.SelectedAnnotation is UnderlineAnnotation underlineAnnotation)
                 {
-                    fillOpacity = ul.Opacity;
+                    fillOpacity = underlineAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is StrikeOutAnnotation sk)
+                else if (pdfViewer.SelectedAnnotation is StrikeOutAnnotation strikeOutAnnotation)
                 {
-                    fillOpacity = sk.Opacity;
+                    fillOpacity = strikeOutAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is HighlightAnnotation hl)
+                else if (pdfViewer.SelectedAnnotation is HighlightAnnotation highlightAnnotation)
                 {
-                    fillOpacity = hl.Opacity;
+                    fillOpacity = highlightAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is SquigglyAnnotation sl)
+                else if (pdfViewer.SelectedAnnotation is SquigglyAnnotation squigglyAnnotation)
                 {
-                    fillOpacity = sl.Opacity;
+                    fillOpacity = squigglyAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is StickyNoteAnnotation sn)
+                else if (pdfViewer.SelectedAnnotation is StickyNoteAnnotation stickyNoteAnnotation)
                 {
-                    fillOpacity = sn.Opacity;
+                    fillOpacity = stickyNoteAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is StampAnnotation sa)
+                else if (pdfViewer.SelectedAnnotation is StampAnnotation stampAnnotation)
                 {
-                    fillOpacity = sa.Opacity;
+                    fillOpacity = stampAnnotation.Opacity;
                 }
             }
             else
