@@ -138,7 +138,7 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     strokeOpacity = freeTextAnnotation.BorderColor.Alpha;
                     borderWidth = freeTextAnnotation.BorderWidth;
-                    fontsize = (float)freeTextAnnotation.FontSize;
+                    fontsize = freeTextAnnotation.FontSize;
                     fillOpacity = freeTextAnnotation.FillColor.Alpha;
                     fontOpacity = freeTextAnnotation.Color.Alpha;
                 }
@@ -224,7 +224,7 @@ namespace Syncfusion.Maui.PdfViewer
                         fontOpacity=pdfViewer.AnnotationSettings.FreeText.Color.Alpha;
                         fillOpacity=pdfViewer.AnnotationSettings.FreeText.FillColor.Alpha;
                         borderWidth=pdfViewer.AnnotationSettings.FreeText.BorderWidth;
-                        fontsize=(float)pdfViewer.AnnotationSettings.FreeText.FontSize;
+                        fontsize=pdfViewer.AnnotationSettings.FreeText.FontSize;
                         strokeOpacity=pdfViewer.AnnotationSettings.FreeText.BorderColor.Alpha;
                         break;
                     case AnnotationMode.StickyNote:
