@@ -271,20 +271,20 @@ namespace Syncfusion.Maui.PdfViewer
                     return;
                 }
 
-                View? leadingToolbarItemView;
+                View? toolbarItemView;
 
                 if (item.Value.Equals("Separator"))
                 {
-                    leadingToolbarItemView = new SeparatorView(true);
-                    var separatorView = leadingToolbarItemView as SeparatorView;
+                    toolbarItemView = new SeparatorView(true);
+                    var separatorView = toolbarItemView as SeparatorView;
                     if (separatorView != null)
                         separatorView.Color = pdfViewer.PrimaryToolbarViewDesktopSeparatorColor;
-                    leadingToolbarItemView.Margin = new Thickness(0, 16, 0, 16);
+                    toolbarItemView.Margin = new Thickness(0, 16, 0, 16);
                 }
                 else if (item.Key.Equals(zoomModeText))
                 {
-                    leadingToolbarItemView = new ToolbarIconWithDropdownforZoomPercentage(item.Value);
-                    var zoomView = leadingToolbarItemView as ToolbarIconWithDropdownforZoomPercentage;
+                    toolbarItemView = new ToolbarIconWithDropdownforZoomPercentage(item.Value);
+                    var zoomView = toolbarItemView as ToolbarIconWithDropdownforZoomPercentage;
                     if (zoomView != null)
                     {
                         ZoomFactorPercentageConverter zoomPercentage = new ZoomFactorPercentageConverter();
@@ -295,11 +295,11 @@ namespace Syncfusion.Maui.PdfViewer
                 }
                 else if (item.Value.Equals("PageEntry"))
                 {
-                    leadingToolbarItemView = PageEntryLayout();
+                    toolbarItemView = PageEntryLayout();
                 }
                 else if (item.Value.Equals("PageCountSeparator"))
                 {
-                    leadingToolbarItemView = new Microsoft.Maui.Controls.Label
+                    toolbarItemView = new Microsoft.Maui.Controls.Label
                     {
                         Margin = new Thickness(4, 16, 4, 16),
                         TextColor = pdfViewer.ToolbarDesktopTextColor,
@@ -337,11 +337,11 @@ namespace Syncfusion.Maui.PdfViewer
                     commonStates.States.Add(normalState);
                     commonStates.States.Add(disabledState);
 
-                    VisualStateManager.SetVisualStateGroups(leadingToolbarItemView, new VisualStateGroupList() { commonStates });
+                    VisualStateManager.SetVisualStateGroups(toolbarItemView, new VisualStateGroupList() { commonStates });
                 }
                 else if (item.Value.Equals("PageCount"))
                 {
-                    leadingToolbarItemView = new Microsoft.Maui.Controls.Label
+                    toolbarItemView = new Microsoft.Maui.Controls.Label
                     {
                         Margin = new Thickness(0, 16, 16, 16),
                         TextColor = pdfViewer.ToolbarDesktopTextColor,
@@ -351,7 +351,7 @@ namespace Syncfusion.Maui.PdfViewer
                         VerticalOptions = LayoutOptions.Center,
                         VerticalTextAlignment = TextAlignment.Center
                     };
-                    leadingToolbarItemView.SetBinding(Microsoft.Maui.Controls.Label.TextProperty, new Binding("PageCount", source: pdfViewer));
+                    toolbarItemView.SetBinding(Microsoft.Maui.Controls.Label.TextProperty, new Binding("PageCount", source: pdfViewer));
                     var commonStates = new VisualStateGroup
                     {
                         Name = "CommonStates",
@@ -379,83 +379,83 @@ namespace Syncfusion.Maui.PdfViewer
                     commonStates.States.Add(normalState);
                     commonStates.States.Add(disabledState);
 
-                    VisualStateManager.SetVisualStateGroups(leadingToolbarItemView, new VisualStateGroupList() { commonStates });
+                    VisualStateManager.SetVisualStateGroups(toolbarItemView, new VisualStateGroupList() { commonStates });
                 }
                 else if (item.Key.Equals(previousPageText))
                 {
-                    leadingToolbarItemView = new ToolbarButtonIcon(item.Value);
-                    PreviousPage = leadingToolbarItemView;
-                    leadingToolbarItemView.Margin = new Thickness(140, 8, 4, 8);
+                    toolbarItemView = new ToolbarButtonIcon(item.Value);
+                    PreviousPage = toolbarItemView;
+                    toolbarItemView.Margin = new Thickness(140, 8, 4, 8);
                 }
                 else if (item.Key.Equals(nextPageText))
                 {
-                    leadingToolbarItemView = new ToolbarButtonIcon(item.Value);
-                    NextPage = leadingToolbarItemView;
-                    leadingToolbarItemView.Margin = new Thickness(4, 8, 4, 8);
+                    toolbarItemView = new ToolbarButtonIcon(item.Value);
+                    NextPage = toolbarItemView;
+                    toolbarItemView.Margin = new Thickness(4, 8, 4, 8);
                 }
                 else
                 {
-                    leadingToolbarItemView = new ToolbarButtonIcon(item.Value);
-                    leadingToolbarItemView.Margin = new Thickness(4, 8, 4, 8);
+                    toolbarItemView = new ToolbarButtonIcon(item.Value);
+                    toolbarItemView.Margin = new Thickness(4, 8, 4, 8);
                 }
 
                 if (ScrollableToolbar != null)
                 {
                     if (isLeadingItems)
                     {
-                        ScrollableToolbar.LeadingItems?.Add(new SfToolbarItem { View = leadingToolbarItemView, Name = item.Key });
+                        ScrollableToolbar.LeadingItems?.Add(new SfToolbarItem { View = toolbarItemView, Name = item.Key });
                         if (item.Key.Equals(undoText))
                         {
-                            leadingToolbarItemView.IsVisible = false;
+                            toolbarItemView.IsVisible = false;
                             UndoView = (ScrollableToolbar?.LeadingItems != null) ? ScrollableToolbar.LeadingItems[ScrollableToolbar.LeadingItems.Count - 1] : null;
                         }
 
                         if (item.Key.Equals(redoText))
                         {
-                            leadingToolbarItemView.IsVisible = false;
+                            toolbarItemView.IsVisible = false;
                             RedoView = (ScrollableToolbar?.LeadingItems != null) ? ScrollableToolbar.LeadingItems[ScrollableToolbar.LeadingItems.Count - 1] : null;
                         }
 
                         if (item.Key.Equals("FileSeparator"))
                         {
-                            leadingToolbarItemView.IsVisible = false;
+                            toolbarItemView.IsVisible = false;
                         }
                     }
                     else if (isTrailing)
                     {
                         if (item.Key.Equals(searchText))
                         {
-                            Search = leadingToolbarItemView;
+                            Search = toolbarItemView;
                         }
 
                         if (item.Key.Equals(pageLayoutModeText))
                         {
-                            PageViewMode = leadingToolbarItemView;
+                            PageViewMode = toolbarItemView;
                         }
 
                         if (item.Key.Equals(outlineText))
                         {
-                            Bookmark = leadingToolbarItemView;
+                            Bookmark = toolbarItemView;
                         }
 
                         if (item.Key.Equals(printText))
                         {
-                            Print = leadingToolbarItemView;
+                            Print = toolbarItemView;
                         }
-                        leadingToolbarItemView.PropertyChanged += Icon_PropertyChanged;
-                        ScrollableToolbar.TrailingItems?.Add(new SfToolbarItem { View = leadingToolbarItemView, Name = item.Key });
+                        toolbarItemView.PropertyChanged += Icon_PropertyChanged;
+                        ScrollableToolbar.TrailingItems?.Add(new SfToolbarItem { View = toolbarItemView, Name = item.Key });
 
                     }
                     else
                     {
                         if (item.Key.Equals(annotationsText))
                         {
-                            AnnotationIcon = leadingToolbarItemView;
+                            AnnotationIcon = toolbarItemView;
                         }
 
-                        ScrollableToolbar.Items?.Add(new SfToolbarItem { View = leadingToolbarItemView, Name = item.Key });
+                        ScrollableToolbar.Items?.Add(new SfToolbarItem { View = toolbarItemView, Name = item.Key });
                     }
-                    ToolbarItem toolbarItem = new ToolbarItem(leadingToolbarItemView, item.Key);
+                    ToolbarItem toolbarItem = new ToolbarItem(toolbarItemView, item.Key);
                     Items?.AddExistingItem(toolbarItem);
                 }
             }
