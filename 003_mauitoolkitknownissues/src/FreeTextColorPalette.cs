@@ -14,14 +14,14 @@ namespace Syncfusion.Maui.PdfViewer
         private SfTabView? sfTabView;
         private SfTabItem? Stroke, Font;
         private Grid fontGrid;
-        private ColorGrid? colorGrid2;
+        private ColorGrid? fontColorGrid;
         private Grid strokeGrid;
-        private ColorGrid? colorGrid;
+        private ColorGrid? strokeColorGrid;
         private Grid fillGrid;
-        private ColorGrid? colorGrid1;
+        private ColorGrid? fillColorGrid;
         private SfSlider? strokeOpacitySlider;
         private Border? colorPaletteBorder;
-        private SfSlider? fillopacitySlider;
+        private SfSlider? fillOpacitySlider;
         private Grid innerFillGrid;
         private SfTabItem? Fill;
         private Grid innerStrokeGrid;
@@ -47,8 +47,8 @@ namespace Syncfusion.Maui.PdfViewer
                 }
             };
             this.fontGrid.Add(new BoxView { HeightRequest = 1, VerticalOptions = LayoutOptions.Start, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand }, 0, 0);
-            colorGrid2 = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-            this.fontGrid.Add(this.colorGrid2, 0, 1);
+            fontColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+            this.fontGrid.Add(this.fontColorGrid, 0, 1);
             this.fontGrid.Add(new BoxView { Margin = new Thickness(0, 10, 0, 0), HeightRequest = 1, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start }, 0, 2);
             this.fontGrid.Add(new Label { Text = CalvaRoResources.GetLocalizedString("Opacity"), TextColor = StrokeAndFillColorPaletteTextColor, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start, Margin = new Thickness(15, 24, 0, 0) }, 0, 3);
             this.fontGrid.Add(this.opacitySlider = new SfSlider { HorizontalOptions = LayoutOptions.Start, Minimum = 0.1, Maximum = 1.0 },0,4);
@@ -83,12 +83,12 @@ namespace Syncfusion.Maui.PdfViewer
 
             this.strokeGrid.Add(new BoxView { HeightRequest = 1, VerticalOptions = LayoutOptions.Start, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand }, 0, 0);
 
-            colorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-            this.strokeGrid.Add(this.colorGrid, 0, 1);
+            strokeColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+            this.strokeGrid.Add(this.strokeColorGrid, 0, 1);
 
             this.strokeGrid.Add(new BoxView { Margin = new Thickness(0, 10, 0, 8), HeightRequest = 1, VerticalOptions = LayoutOptions.Start, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand }, 0, 2);
 
-            Grid StrokedialogButton = new Grid();
+            Grid strokeNoColorGrid = new Grid();
             this.innerStrokeGrid = new Grid
             {
                 ColumnDefinitions =
@@ -117,9 +117,9 @@ namespace Syncfusion.Maui.PdfViewer
                 CornerRadius = 0
             };
             strokeNoColorButton.Clicked += StrokeNoColor_Clicked;
-            StrokedialogButton.Add(this.innerStrokeGrid);
-            StrokedialogButton.Add(strokeNoColorButton);
-            this.strokeGrid.Add(StrokedialogButton, 0, 3);
+            strokeNoColorGrid.Add(this.innerStrokeGrid);
+            strokeNoColorGrid.Add(strokeNoColorButton);
+            this.strokeGrid.Add(strokeNoColorGrid, 0, 3);
 
             this.strokeGrid.Add(new BoxView { HeightRequest = 1, Margin = new Thickness(0, 8, 0, 0), Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Center }, 0, 4);
 
@@ -158,12 +158,12 @@ namespace Syncfusion.Maui.PdfViewer
 
             this.fillGrid.Add(new BoxView { HeightRequest = 1, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start }, 0, 0);
 
-            colorGrid1 = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-            this.fillGrid.Add(this.colorGrid1, 0, 1);
+            fillColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+            this.fillGrid.Add(this.fillColorGrid, 0, 1);
 
             this.fillGrid.Add(new BoxView { Margin = new Thickness(0, 10, 0, 8), HeightRequest = 1, Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start }, 0, 2);
 
-            Grid FilldialogButton = new Grid();
+            Grid fillNoColorGrid = new Grid();
             this.innerFillGrid = new Grid
             {
                 ColumnDefinitions =
@@ -184,38 +184,38 @@ namespace Syncfusion.Maui.PdfViewer
                 Margin = new Thickness(15, 0, 0, 0)
             }, 1, 0);
 
-            Button buttonFill = new Button
+            Button fillNoColorButton = new Button
             {
                 BackgroundColor = Microsoft.Maui.Graphics.Colors.Transparent,
                 BorderColor = Microsoft.Maui.Graphics.Colors.Transparent,
                 HeightRequest = 50,
                 CornerRadius = 0
             };
-            buttonFill.Clicked += FillNoColor_Clicked;
-            FilldialogButton.Add(this.innerFillGrid);
-            FilldialogButton.Add(buttonFill);
-            this.fillGrid.Add(FilldialogButton, 0, 3);
+            fillNoColorButton.Clicked += FillNoColor_Clicked;
+            fillNoColorGrid.Add(this.innerFillGrid);
+            fillNoColorGrid.Add(fillNoColorButton);
+            this.fillGrid.Add(fillNoColorGrid, 0, 3);
 
             this.fillGrid.Add(new BoxView { HeightRequest = 1, Margin = new Thickness(0, 8, 0, 0), Color = StrokeAndFillColorPaletteLineColor, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Center }, 0, 4);
 
             this.fillGrid.Add(new Label { Text = CalvaRoResources.GetLocalizedString("Opacity"), TextColor = StrokeAndFillColorPaletteTextColor, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.End, Margin = new Thickness(15, 24, 0, 0) }, 0, 5);
 
-            this.fillGrid.Add(this.fillopacitySlider = new SfSlider { HorizontalOptions = LayoutOptions.Start, Minimum = 0, Maximum = 1 }, 0, 6);
-            this.fillopacitySlider.TrackStyle = new SliderTrackStyle
+            this.fillGrid.Add(this.fillOpacitySlider = new SfSlider { HorizontalOptions = LayoutOptions.Start, Minimum = 0, Maximum = 1 }, 0, 6);
+            this.fillOpacitySlider.TrackStyle = new SliderTrackStyle
             {
                 ActiveFill = this.StrokeAndFillColorPaletteSliderTrackStyleActiveFillColor,
                 InactiveFill = this.StrokeAndFillColorPaletteSliderTrackStyleInActiveFillColor
             };
-            this.fillopacitySlider.ThumbStyle = new SliderThumbStyle
+            this.fillOpacitySlider.ThumbStyle = new SliderThumbStyle
             {
                 Fill = this.StrokeAndFillColorPaletteSliderThumbStyleColor
             };
-            this.fillopacitySlider.ThumbOverlayStyle = new SliderThumbOverlayStyle
+            this.fillOpacitySlider.ThumbOverlayStyle = new SliderThumbOverlayStyle
             {
                 Fill = this.StrokeAndFillColorPaletteSliderThumbOverlayStyleColor,
                 Radius = 20
             };
-            this.fillopacitySlider.SetBinding(SfSlider.ValueProperty, new Microsoft.Maui.Controls.Binding(nameof(SelectedFillColorOpacity)));
+            this.fillOpacitySlider.SetBinding(SfSlider.ValueProperty, new Microsoft.Maui.Controls.Binding(nameof(SelectedFillColorOpacity)));
 
             this.colorPaletteBorder = new Border
             {
@@ -232,8 +232,8 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     Offset = new Point(-1, 0),
                     Brush = Color.FromRgba("#000000"),
-                    Radius = (float)8,
-                    Opacity = (float)0.5,
+                    Radius = 8,
+                    Opacity = 0.5f,
                 },
                 WidthRequest = 315,
                 HeightRequest = 352,
@@ -272,7 +272,7 @@ namespace Syncfusion.Maui.PdfViewer
             this.sfTabView.Items.Add(Stroke);
             this.sfTabView.Items.Add(Fill);
             this.FillColorShapes.Add(this.sfTabView);
-            this.fillopacitySlider.ValueChanged += FillOpacitySliderChanged;
+            this.fillOpacitySlider.ValueChanged += FillOpacitySliderChanged;
             this.strokeOpacitySlider.ValueChanged += StrokeOpacitySliderChanged;
             this.opacitySlider.ValueChanged += OpacitySliderChanged;
         }
@@ -300,41 +300,41 @@ namespace Syncfusion.Maui.PdfViewer
             {
                 if (!this.IsVisible)
                 {
-                    if (this.colorGrid?.PreButton != null && this.colorGrid.SelectedColorButtonHighlight != null)
+                    if (this.strokeColorGrid?.PreButton != null && this.strokeColorGrid.SelectedColorButtonHighlight != null)
                     {
-                        this.colorGrid.PreButton.HeightRequest = 32;
-                        this.colorGrid.PreButton.WidthRequest = 32;
-                        this.colorGrid.PreButton.CornerRadius = 20;
-                        this.colorGrid.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
-                        if (this.colorGrid.SelectedColorButtonHighlight.Parent != null)
+                        this.strokeColorGrid.PreButton.HeightRequest = 32;
+                        this.strokeColorGrid.PreButton.WidthRequest = 32;
+                        this.strokeColorGrid.PreButton.CornerRadius = 20;
+                        this.strokeColorGrid.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
+                        if (this.strokeColorGrid.SelectedColorButtonHighlight.Parent != null)
                         {
-                            this.colorGrid.Children.Remove(this.colorGrid.SelectedColorButtonHighlight);
+                            this.strokeColorGrid.Children.Remove(this.strokeColorGrid.SelectedColorButtonHighlight);
                         }
-                        this.colorGrid.SelectedColorButtonHighlight = null;
+                        this.strokeColorGrid.SelectedColorButtonHighlight = null;
                     }
-                    if (this.colorGrid1?.PreButton != null && this.colorGrid1.SelectedColorButtonHighlight != null)
+                    if (this.fillColorGrid?.PreButton != null && this.fillColorGrid.SelectedColorButtonHighlight != null)
                     {
-                        this.colorGrid1.PreButton.HeightRequest = 32;
-                        this.colorGrid1.PreButton.WidthRequest = 32;
-                        this.colorGrid1.PreButton.CornerRadius = 20;
-                        this.colorGrid1.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
-                        if (this.colorGrid1.SelectedColorButtonHighlight.Parent != null)
+                        this.fillColorGrid.PreButton.HeightRequest = 32;
+                        this.fillColorGrid.PreButton.WidthRequest = 32;
+                        this.fillColorGrid.PreButton.CornerRadius = 20;
+                        this.fillColorGrid.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
+                        if (this.fillColorGrid.SelectedColorButtonHighlight.Parent != null)
                         {
-                            this.colorGrid1.Children.Remove(this.colorGrid1.SelectedColorButtonHighlight);
+                            this.fillColorGrid.Children.Remove(this.fillColorGrid.SelectedColorButtonHighlight);
                         }
-                        this.colorGrid1.SelectedColorButtonHighlight = null;
+                        this.fillColorGrid.SelectedColorButtonHighlight = null;
                     }
-                    if (this.colorGrid2?.PreButton != null && this.colorGrid2.SelectedColorButtonHighlight != null)
+                    if (this.fontColorGrid?.PreButton != null && this.fontColorGrid.SelectedColorButtonHighlight != null)
                     {
-                        this.colorGrid2.PreButton.HeightRequest = 32;
-                        this.colorGrid2.PreButton.WidthRequest = 32;
-                        this.colorGrid2.PreButton.CornerRadius = 20;
-                        this.colorGrid2.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
-                        if (this.colorGrid2.SelectedColorButtonHighlight.Parent != null)
+                        this.fontColorGrid.PreButton.HeightRequest = 32;
+                        this.fontColorGrid.PreButton.WidthRequest = 32;
+                        this.fontColorGrid.PreButton.CornerRadius = 20;
+                        this.fontColorGrid.SelectedColorButtonHighlight.Stroke = Microsoft.Maui.Controls.Brush.Transparent;
+                        if (this.fontColorGrid.SelectedColorButtonHighlight.Parent != null)
                         {
-                            this.colorGrid2.Children.Remove(this.colorGrid2.SelectedColorButtonHighlight);
+                            this.fontColorGrid.Children.Remove(this.fontColorGrid.SelectedColorButtonHighlight);
                         }
-                        this.colorGrid2.SelectedColorButtonHighlight = null;
+                        this.fontColorGrid.SelectedColorButtonHighlight = null;
                     }
                     if ((this.pdfViewer != null) && (this.pdfViewer.FreeTextSecondaryAnnotationToolbarViewDesktop != null) && this.pdfViewer.FreeTextSecondaryAnnotationToolbarViewDesktop.ColorPickerButton != null)
                     {
@@ -464,9 +464,7 @@ namespace Syncfusion.Maui.PdfViewer
                                     {
                                         if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                         {
-                                            var color = freeTextAnnotation.FillColor;
-                                            Color fillColor = color.WithAlpha(opacityValue);
-                                            freeTextAnnotation.FillColor = fillColor;
+                                            freeTextAnnotation.FillColor = freeTextAnnotation.FillColor.WithAlpha(opacityValue);
                                             this.SelectedFillColorOpacity = opacityValue;
                                         }
                                     }
@@ -516,9 +514,7 @@ namespace Syncfusion.Maui.PdfViewer
                                     {
                                         if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                         {
-                                            var color = freeTextAnnotation.Color;
-                                            Color opacityColor = color.WithAlpha(opacityValue);
-                                            freeTextAnnotation.Color = opacityColor;
+                                            freeTextAnnotation.Color = freeTextAnnotation.Color.WithAlpha(opacityValue);
                                         }
                                     }
                                 }
@@ -569,9 +565,7 @@ namespace Syncfusion.Maui.PdfViewer
                                     {
                                         if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                         {
-                                            var color = freeTextAnnotation.BorderColor;
-                                            Color strokeColor = color.WithAlpha(opacityValue);
-                                            freeTextAnnotation.BorderColor = strokeColor;
+                                            freeTextAnnotation.BorderColor = freeTextAnnotation.BorderColor.WithAlpha(opacityValue);
                                             this.SelectedBorderColorOpacity = opacityValue;
                                         }
                                     }
@@ -711,24 +705,24 @@ namespace Syncfusion.Maui.PdfViewer
                                 {
                                     if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                     {
-                                        if(this.colorGrid1 != null)
-                                         this.ChooseColor(freeTextAnnotation.FillColor, this.colorGrid1);
+                                        if(this.fillColorGrid != null)
+                                         this.ChooseColor(freeTextAnnotation.FillColor, this.fillColorGrid);
                                     }
                                 }
                                 else if (Font != null && Font.IsSelected)
                                 {
                                     if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                     {
-                                        if (this.colorGrid2 != null)
-                                            this.ChooseColor(freeTextAnnotation.Color, this.colorGrid2);
+                                        if (this.fontColorGrid != null)
+                                            this.ChooseColor(freeTextAnnotation.Color, this.fontColorGrid);
                                     }
                                 }
                                 else if (Stroke != null && Stroke.IsSelected)
                                 {
                                     if (this.pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                                     {
-                                        if (this.colorGrid != null)
-                                            this.ChooseColor(freeTextAnnotation.BorderColor, this.colorGrid);
+                                        if (this.strokeColorGrid != null)
+                                            this.ChooseColor(freeTextAnnotation.BorderColor, this.strokeColorGrid);
                                     }
                                 }
                             }
@@ -748,24 +742,24 @@ namespace Syncfusion.Maui.PdfViewer
                             {
                                 if (this.pdfViewer.AnnotationMode is AnnotationMode.FreeText)
                                 {
-                                    if (this.colorGrid1 != null)
-                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.FillColor, this.colorGrid1);
+                                    if (this.fillColorGrid != null)
+                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.FillColor, this.fillColorGrid);
                                 }
                             }
                             else if (Font != null && Font.IsSelected)
                             {
                                 if (this.pdfViewer.AnnotationMode is AnnotationMode.FreeText)
                                 {
-                                    if (this.colorGrid2 != null)
-                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.Color, this.colorGrid2);
+                                    if (this.fontColorGrid != null)
+                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.Color, this.fontColorGrid);
                                 }
                             }
                             else if (Stroke != null && Stroke.IsSelected)
                             {
                                 if (this.pdfViewer.AnnotationMode is AnnotationMode.FreeText)
                                 {
-                                    if (this.colorGrid != null)
-                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.BorderColor, this.colorGrid);
+                                    if (this.strokeColorGrid != null)
+                                        this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.BorderColor, this.strokeColorGrid);
                                 }
                             }
                         }
@@ -840,13 +834,13 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void StrokeNoColor_Clicked(object? sender, EventArgs e)
         {
-            if (this.colorGrid?.PreButton != null)
+            if (this.strokeColorGrid?.PreButton != null)
             {
-                this.colorGrid.PreButton.HeightRequest = 32;
-                this.colorGrid.PreButton.WidthRequest = 32;
-                this.colorGrid.PreButton.CornerRadius = 20;
-                this.colorGrid.Children.Remove(this.colorGrid.SelectedColorButtonHighlight);
-                this.colorGrid.SelectedColorButtonHighlight = null;
+                this.strokeColorGrid.PreButton.HeightRequest = 32;
+                this.strokeColorGrid.PreButton.WidthRequest = 32;
+                this.strokeColorGrid.PreButton.CornerRadius = 20;
+                this.strokeColorGrid.Children.Remove(this.strokeColorGrid.SelectedColorButtonHighlight);
+                this.strokeColorGrid.SelectedColorButtonHighlight = null;
             }
 
             if (sender is Button button)
@@ -860,13 +854,13 @@ namespace Syncfusion.Maui.PdfViewer
 
         private void FillNoColor_Clicked(object? sender, EventArgs e)
         {
-            if (this.colorGrid1?.PreButton != null)
+            if (this.fillColorGrid?.PreButton != null)
             {
-                this.colorGrid1.PreButton.HeightRequest = 32;
-                this.colorGrid1.PreButton.WidthRequest = 32;
-                this.colorGrid1.PreButton.CornerRadius = 20;
-                this.colorGrid1.Children.Remove(this.colorGrid1.SelectedColorButtonHighlight);
-                this.colorGrid1.SelectedColorButtonHighlight = null;
+                this.fillColorGrid.PreButton.HeightRequest = 32;
+                this.fillColorGrid.PreButton.WidthRequest = 32;
+                this.fillColorGrid.PreButton.CornerRadius = 20;
+                this.fillColorGrid.Children.Remove(this.fillColorGrid.SelectedColorButtonHighlight);
+                this.fillColorGrid.SelectedColorButtonHighlight = null;
             }
 
             if (sender is Button button)
@@ -881,8 +875,8 @@ namespace Syncfusion.Maui.PdfViewer
         private void FillOpacitySliderChanged(object? sender, EventArgs e)
         {
             float value = 0;
-            if (this.fillopacitySlider != null)
-                value = (float)this.fillopacitySlider.Value;
+            if (this.fillOpacitySlider != null)
+                value = (float)this.fillOpacitySlider.Value;
 
             if (this.BindingContext is FreeTextColorPalette viewModel)
             {

@@ -60,10 +60,10 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// Method to add bottom toolbar items.
         /// </summary>
-        /// <param name="ToolbarIconsItems">ToolbarIconsItems</param>
-        internal void AddItems(Dictionary<string, string> ToolbarIconsItems)
+        /// <param name="toolbarIconsItems">toolbarIconsItems</param>
+        internal void AddItems(Dictionary<string, string> toolbarIconsItems)
         {
-            foreach (KeyValuePair<string, string> item in ToolbarIconsItems)
+            foreach (KeyValuePair<string, string> item in toolbarIconsItems)
             {
                 ToolbarButtonIcon toolbarButtonIcon = new ToolbarButtonIcon(item.Value, null, null);
                 toolbarButtonIcon.Margin = Microsoft.Maui.Devices.DeviceInfo.Current.Idiom == Microsoft.Maui.Devices.DeviceIdiom.Tablet ?
@@ -328,8 +328,7 @@ namespace Syncfusion.Maui.PdfViewer
 
             var screenshotStream = await screenshot.OpenReadAsync();
 
-            var streamFromScreenshot = screenshotStream;
-            stampImage.Source = ImageSource.FromStream(() => streamFromScreenshot);
+            stampImage.Source = ImageSource.FromStream(() => screenshotStream);
             stampImage.HeightRequest = 50;
             stampImage.Aspect = Aspect.AspectFit;
             stampImage.Margin = new Thickness(5);
@@ -342,7 +341,7 @@ namespace Syncfusion.Maui.PdfViewer
                 BorderHeight = 36,
                 BorderColor = customStampLabel.TextColor,
                 BorderWidth = e?.StampView?.Width,
-                StampImageStream = streamFromScreenshot
+                StampImageStream = screenshotStream
             };
 
             this.pdfViewer.StampViewDialogMobile?.StampsData?.CustomStampItems.Add(this.pdfViewer.CreatedCustomStamp);

@@ -259,32 +259,32 @@ namespace Syncfusion.Maui.PdfViewer
         /// <summary>
         /// For adding items to the SfToolbar item.
         /// </summary>
-        /// <param name="ToolbarIconsItems">The items in which the toolbar items should be returned.</param>
+        /// <param name="toolbarIconsItems">The items in which the toolbar items should be returned.</param>
         /// <param name="isLeadingItems">specifies whether the toolbar item needs to add in leading or not.</param>
         /// <param name="isTrailing">specifies whether the toolbar item needs to add in trailing or not.</param>
-        internal void AddItems(Dictionary<string, string> ToolbarIconsItems, bool isLeadingItems = false, bool isTrailing = false)
+        internal void AddItems(Dictionary<string, string> toolbarIconsItems, bool isLeadingItems = false, bool isTrailing = false)
         {
-            foreach (KeyValuePair<string, string> item in ToolbarIconsItems)
+            foreach (KeyValuePair<string, string> item in toolbarIconsItems)
             {
                 if (pdfViewer == null)
                 {
                     return;
                 }
 
-                View? leadingToolbarItemView;
+                View? toolbarItemView;
 
                 if (item.Value.Equals("Separator"))
                 {
-                    leadingToolbarItemView = new SeparatorView(true);
-                    var separatorView = leadingToolbarItemView as SeparatorView;
+                    toolbarItemView = new SeparatorView(true);
+                    var separatorView = toolbarItemView as SeparatorView;
                     if (separatorView != null)
                         separatorView.Color = pdfViewer.PrimaryToolbarViewDesktopSeparatorColor;
-                    leadingToolbarItemView.Margin = new Thickness(0, 16, 0, 16);
+                    toolbarItemView.Margin = new Thickness(0, 16, 0, 16);
                 }
                 else if (item.Key.Equals(zoomModeText))
                 {
-                    leadingToolbarItemView = new ToolbarIconWithDropdownforZoomPercentage(item.Value);
-                    var zoomView = leadingToolbarItemView as ToolbarIconWithDropdownforZoomPercentage;
+                    toolbarItemView = new ToolbarIconWithDropdownforZoomPercentage(item.Value);
+                    var zoomView = toolbarItemView as ToolbarIconWithDropdownforZoomPercentage;
                     if (zoomView != null)
                     {
                         ZoomFactorPercentageConverter zoomPercentage = new ZoomFactorPercentageConverter();
@@ -295,11 +295,11 @@ namespace Syncfusion.Maui.PdfViewer
                 }
                 else if (item.Value.Equals("PageEntry"))
                 {
-                    leadingToolbarItemView = PageEntryLayout();
+                    toolbarItemView = PageEntryLayout();
                 }
                 else if (item.Value.Equals("PageCountSeparator"))
                 {
-                    leadingToolbarItemView = new Microsoft.Maui.Controls.Label
+                    toolbarItemView = new Microsoft.Maui.Controls.Label
                     {
                         Margin = new Thickness(4, 16, 4, 16),
                         TextColor = pdfViewer.ToolbarDesktopTextColor,
@@ -310,39 +310,38 @@ namespace Syncfusion.Maui.PdfViewer
                         VerticalTextAlignment = TextAlignment.Center,
                         Text = "/"
                     };
-                    var CommonStates = new VisualStateGroup
+                    var commonStates = new VisualStateGroup
                     {
                         Name = "CommonStates",
                     };
 
-                    var Normal = new VisualState
+                    var normalState = new VisualState
                     {
                         Name = "Normal",
                     };
-                    Normal.Setters.Add(new Setter
+                    normalState.Setters.Add(new Setter
                     {
                         Property = Microsoft.Maui.Controls.View.OpacityProperty,
                         Value = 1
                     });
 
-                    var Disabled = new VisualState
+                    var disabledState = new VisualState
                     {
                         Name = "Disabled",
                     };
-                    Disabled.Setters.Add(new Setter
+                    disabledState.Setters.Add(new Setter
                     {
                         Property = Microsoft.Maui.Controls.View.OpacityProperty,
                         Value = 0.5
                     });
-                    CommonStates.States.Add(Normal);
-                    CommonStates.States.Add(Disabled);
+                    commonStates.States.Add(normalState);
+                    commonStates.States.Add(disabledState);
 
-                    var label = leadingToolbarItemView;
-                    VisualStateManager.SetVisualStateGroups(label, new VisualStateGroupList() { CommonStates });
+                    VisualStateManager.SetVisualStateGroups(toolbarItemView, new VisualStateGroupList() { commonStates });
                 }
                 else if (item.Value.Equals("PageCount"))
                 {
-                    leadingToolbarItemView = new Microsoft.Maui.Controls.Label
+                    toolbarItemView = new Microsoft.Maui.Controls.Label
                     {
                         Margin = new Thickness(0, 16, 16, 16),
                         TextColor = pdfViewer.ToolbarDesktopTextColor,
@@ -352,112 +351,111 @@ namespace Syncfusion.Maui.PdfViewer
                         VerticalOptions = LayoutOptions.Center,
                         VerticalTextAlignment = TextAlignment.Center
                     };
-                    leadingToolbarItemView.SetBinding(Microsoft.Maui.Controls.Label.TextProperty, new Binding("PageCount", source: pdfViewer));
-                    var CommonStates = new VisualStateGroup
+                    toolbarItemView.SetBinding(Microsoft.Maui.Controls.Label.TextProperty, new Binding("PageCount", source: pdfViewer));
+                    var commonStates = new VisualStateGroup
                     {
                         Name = "CommonStates",
                     };
 
-                    var Normal = new VisualState
+                    var normalState = new VisualState
                     {
                         Name = "Normal",
                     };
-                    Normal.Setters.Add(new Setter
+                    normalState.Setters.Add(new Setter
                     {
                         Property = Microsoft.Maui.Controls.View.OpacityProperty,
                         Value = 1
                     });
 
-                    var Disabled = new VisualState
+                    var disabledState = new VisualState
                     {
                         Name = "Disabled",
                     };
-                    Disabled.Setters.Add(new Setter
+                    disabledState.Setters.Add(new Setter
                     {
                         Property = Microsoft.Maui.Controls.View.OpacityProperty,
                         Value = 0.5
                     });
-                    CommonStates.States.Add(Normal);
-                    CommonStates.States.Add(Disabled);
+                    commonStates.States.Add(normalState);
+                    commonStates.States.Add(disabledState);
 
-                    var label = leadingToolbarItemView;
-                    VisualStateManager.SetVisualStateGroups(label, new VisualStateGroupList() { CommonStates });
+                    VisualStateManager.SetVisualStateGroups(toolbarItemView, new VisualStateGroupList() { commonStates });
                 }
                 else if (item.Key.Equals(previousPageText))
                 {
-                    leadingToolbarItemView = new ToolbarButtonIcon(item.Value);
-                    PreviousPage = leadingToolbarItemView;
-                    leadingToolbarItemView.Margin = new Thickness(140, 8, 4, 8);
+                    toolbarItemView = new ToolbarButtonIcon(item.Value);
+                    PreviousPage = toolbarItemView;
+                    toolbarItemView.Margin = new Thickness(140, 8, 4, 8);
                 }
                 else if (item.Key.Equals(nextPageText))
                 {
-                    leadingToolbarItemView = new ToolbarButtonIcon(item.Value);
-                    NextPage = leadingToolbarItemView;
-                    leadingToolbarItemView.Margin = new Thickness(4, 8, 4, 8);
+                    toolbarItemView = new ToolbarButtonIcon(item.Value);
+                    NextPage = toolbarItemView;
+                    toolbarItemView.Margin = new Thickness(4, 8, 4, 8);
                 }
                 else
                 {
-                    leadingToolbarItemView = new ToolbarButtonIcon(item.Value);
-                    leadingToolbarItemView.Margin = new Thickness(4, 8, 4, 8);
+                    toolbarItemView = new ToolbarButtonIcon(item.Value);
+                    toolbarItemView.Margin = new Thickness(4, 8, 4, 8);
                 }
 
                 if (ScrollableToolbar != null)
                 {
                     if (isLeadingItems)
                     {
-                        ScrollableToolbar.LeadingItems?.Add(new SfToolbarItem { View = leadingToolbarItemView, Name = item.Key });
+                        ScrollableToolbar.LeadingItems?.Add(new SfToolbarItem { View = toolbarItemView, Name = item.Key });
                         if (item.Key.Equals(undoText))
                         {
-                            leadingToolbarItemView.IsVisible = false;
+                            toolbarItemView.IsVisible = false;
                             UndoView = (ScrollableToolbar?.LeadingItems != null) ? ScrollableToolbar.LeadingItems[ScrollableToolbar.LeadingItems.Count - 1] : null;
                         }
 
                         if (item.Key.Equals(redoText))
                         {
-                            leadingToolbarItemView.IsVisible = false;
+                            toolbarItemView.IsVisible = false;
                             RedoView = (ScrollableToolbar?.LeadingItems != null) ? ScrollableToolbar.LeadingItems[ScrollableToolbar.LeadingItems.Count - 1] : null;
                         }
 
                         if (item.Key.Equals("FileSeparator"))
                         {
-                            leadingToolbarItemView.IsVisible = false;
+                            toolbarItemView.IsVisible = false;
                         }
                     }
                     else if (isTrailing)
                     {
                         if (item.Key.Equals(searchText))
                         {
-                            Search = leadingToolbarItemView;
+                            Search = toolbarItemView;
                         }
 
                         if (item.Key.Equals(pageLayoutModeText))
                         {
-                            PageViewMode = leadingToolbarItemView;
+                            PageViewMode = toolbarItemView;
                         }
 
                         if (item.Key.Equals(outlineText))
                         {
-                            Bookmark = leadingToolbarItemView;
+                            Bookmark = toolbarItemView;
                         }
 
                         if (item.Key.Equals(printText))
                         {
-                            Print = leadingToolbarItemView;
+                            Print = toolbarItemView;
                         }
-                        leadingToolbarItemView.PropertyChanged += Icon_PropertyChanged;
-                        ScrollableToolbar.TrailingItems?.Add(new SfToolbarItem { View = leadingToolbarItemView, Name = item.Key });
+                        toolbarItemView.PropertyChanged += Icon_PropertyChanged;
+                        ScrollableToolbar.TrailingItems?.Add(new SfToolbarItem { View = toolbarItemView, Name = item.Key });
 
                     }
                     else
                     {
                         if (item.Key.Equals(annotationsText))
                         {
-                            AnnotationIcon = leadingToolbarItemView;
+                            AnnotationIcon = toolbarItemView;
                         }
 
-                        ScrollableToolbar.Items?.Add(new SfToolbarItem { View = leadingToolbarItemView, Name = item.Key });
+                        ScrollableToolbar.Items?.Add(new SfToolbarItem { View = toolbarItemView, Name = item.Key });
                     }
-                    ToolbarItem toolbarItem = new ToolbarItem(leadingToolbarItemView, item.Key);
+                    ToolbarItem toolbarItem = new ToolbarItem(toolbarItemView, item.Key);
                     Items?.AddExistingItem(toolbarItem);
                 }
             }
@@ -472,23 +470,23 @@ namespace Syncfusion.Maui.PdfViewer
         {
             if (pdfViewer != null && pdfViewer.SearchDialog != null && pdfViewer.SearchDialog.IsVisible)
             {
-                var ScrollView = ScrollableToolbar?.TrailingItems?.FirstOrDefault(i => i.Name == searchText)?.View;
-                if (ScrollView != null)
+                var searchIcon = ScrollableToolbar?.TrailingItems?.FirstOrDefault(i => i.Name == searchText)?.View;
+                if (searchIcon != null)
                 {
-                    if (ScrollView.X > 0 && ScrollView.Width > 0)
+                    if (searchIcon.X > 0 && searchIcon.Width > 0)
                     {
-                        pdfViewer.SearchDialog.Margin = new Thickness(ScrollView.X + ScrollView.Width - ToolbarConstants.SearchDialogWidth, ToolbarConstants.TopToolbarDesktopHeight, 0, 0);
+                        pdfViewer.SearchDialog.Margin = new Thickness(searchIcon.X + searchIcon.Width - ToolbarConstants.SearchDialogWidth, ToolbarConstants.TopToolbarDesktopHeight, 0, 0);
                     }
                 }
             }
             if (pdfViewer != null && pdfViewer.ViewModeOptionsDesktop != null && pdfViewer.ViewModeOptionsDesktop.IsVisible)
             {
-                var ScrollView = ScrollableToolbar?.TrailingItems?.FirstOrDefault(i => i.Name == pageLayoutModeText)?.View;
-                if (ScrollView != null)
+                var pageLayoutModeIcon = ScrollableToolbar?.TrailingItems?.FirstOrDefault(i => i.Name == pageLayoutModeText)?.View;
+                if (pageLayoutModeIcon != null)
                 {
-                    if (ScrollView.X > 0 && ScrollView.Width > 0)
+                    if (pageLayoutModeIcon.X > 0 && pageLayoutModeIcon.Width > 0)
                     {
-                        pdfViewer.ViewModeOptionsDesktop.Margin = new Thickness(ScrollView.X + ScrollView.Width - 205, ToolbarConstants.TopToolbarDesktopHeight, 0, 0);
+                        pdfViewer.ViewModeOptionsDesktop.Margin = new Thickness(pageLayoutModeIcon.X + pageLayoutModeIcon.Width - 205, ToolbarConstants.TopToolbarDesktopHeight, 0, 0);
                     }
                 }
             }
@@ -524,52 +522,51 @@ namespace Syncfusion.Maui.PdfViewer
                 InputViewPadding = new Thickness(0, 0, 5, 0),
                 ContainerType = ContainerType.Filled,
             };
-            var CommonStates = new VisualStateGroup
+            var commonStates = new VisualStateGroup
             {
                 Name = "CommonStates",
             };
 
-            var Normal = new VisualState
+            var normalState = new VisualState
             {
                 Name = "Normal",
             };
             if (pdfViewer != null)
-                Normal.Setters.Add(new Setter
+                normalState.Setters.Add(new Setter
                 {
                     Property = SfTextInputLayout.StrokeProperty,
                     Value = pdfViewer.PrimaryToolbarViewDesktopEntryViewTextColor
                 });
-            Normal.Setters.Add(new Setter
+            normalState.Setters.Add(new Setter
             {
                 Property = Microsoft.Maui.Controls.View.OpacityProperty,
                 Value = 1
             });
-            var Focused = new VisualState
+            var focusedState = new VisualState
             {
                 Name = "Focused",
             };
             if (pdfViewer != null)
-                Focused.Setters.Add(new Setter
+                focusedState.Setters.Add(new Setter
                 {
                     Property = SfTextInputLayout.StrokeProperty,
                     Value = pdfViewer.PrimaryToolbarViewDesktopEntryViewFocusedColor
                 });
 
-            var Disabled = new VisualState
+            var disabledState = new VisualState
             {
                 Name = "Disabled",
             };
-            Disabled.Setters.Add(new Setter
+            disabledState.Setters.Add(new Setter
             {
                 Property = Microsoft.Maui.Controls.View.OpacityProperty,
                 Value = 0.5
             });
-            CommonStates.States.Add(Normal);
-            CommonStates.States.Add(Focused);
-            CommonStates.States.Add(Disabled);
+            commonStates.States.Add(normalState);
+            commonStates.States.Add(focusedState);
+            commonStates.States.Add(disabledState);
 
-            var entry = pageEntryEditorLayout;
-            VisualStateManager.SetVisualStateGroups(entry, new VisualStateGroupList() { CommonStates });
+            VisualStateManager.SetVisualStateGroups(pageEntryEditorLayout, new VisualStateGroupList() { commonStates });
             pageEntry = new CustomizedEntry()
             {
                 WidthRequest = 58,

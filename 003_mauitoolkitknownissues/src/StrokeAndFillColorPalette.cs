@@ -138,7 +138,7 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <summary>
 		/// Color grid which has user defined color pairs
 		/// </summary>
-		private ColorGrid? colorGrid;
+		private ColorGrid? strokeColorGrid;
 
 		/// <summary>
 		/// Defines the fillGrid
@@ -148,7 +148,7 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <summary>
 		/// Color grid which has user defined color pairs
 		/// </summary>
-		private ColorGrid? colorGrid1;
+		private ColorGrid? fillColorGrid;
 
 		/// <summary>
 		/// Defines the strokeOpacitySlider
@@ -171,9 +171,9 @@ namespace Syncfusion.Maui.PdfViewer
 		private float selectedBorderColorOpacity = 1f;
 
 		/// <summary>
-		/// Defines the fillopacitySlider
+		/// Defines the fillOpacitySlider
 		/// </summary>
-		private SfSlider fillopacitySlider;
+		private SfSlider fillOpacitySlider;
 
 		/// <summary>
 		/// Defines the innerFillGrid
@@ -306,20 +306,20 @@ namespace Syncfusion.Maui.PdfViewer
 	},
 			};
 
-			var boxview1 = new BoxView
+			var strokeTopSeparator = new BoxView
 			{
 				HeightRequest = 1,
 				VerticalOptions = LayoutOptions.Start,
 				Color = StrokeAndFillColorPaletteLineColor,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 			};
-			strokeGrid.Add(boxview1, 0, 0);
+			strokeGrid.Add(strokeTopSeparator, 0, 0);
 			if (this.pdfViewer != null)
 			{
-				this.colorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-				strokeGrid.Add(colorGrid, 0, 1);
+				this.strokeColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+				strokeGrid.Add(strokeColorGrid, 0, 1);
 			}
-			var boxview2 = new BoxView
+			var strokeColorsSeparator = new BoxView
 			{
 				Margin = new Thickness(0, 12, 0, 8),
 				HeightRequest = 1,
@@ -327,9 +327,9 @@ namespace Syncfusion.Maui.PdfViewer
 				Color = StrokeAndFillColorPaletteLineColor,
 				HorizontalOptions = LayoutOptions.FillAndExpand
 			};
-			strokeGrid.Add(boxview2, 0, 2);
+			strokeGrid.Add(strokeColorsSeparator, 0, 2);
 
-			var innerGrid = new Grid();
+			var strokeNoColorGrid = new Grid();
 
 			this.innerStrokeGrid = new Grid
 			{
@@ -371,20 +371,20 @@ namespace Syncfusion.Maui.PdfViewer
 				Margin = new Thickness(15, 0, 0, 0)
 			}, 1, 0);
 
-			Button strokebutton = new Button
+			Button strokeNoColorButton = new Button
 			{
 				BackgroundColor = Colors.Transparent,
 				BorderColor = Colors.Transparent,
 				HeightRequest = 50,
 				CornerRadius = 0
 			};
-			strokebutton.Clicked += StrokeNoColor_Clicked;
+			strokeNoColorButton.Clicked += StrokeNoColor_Clicked;
 
-			innerGrid.Children.Add(innerStrokeGrid);
-			innerGrid.Children.Add(strokebutton);
-			strokeGrid.Add(innerGrid, 0, 3);
+			strokeNoColorGrid.Children.Add(innerStrokeGrid);
+			strokeNoColorGrid.Children.Add(strokeNoColorButton);
+			strokeGrid.Add(strokeNoColorGrid, 0, 3);
 
-			BoxView boxview = new BoxView
+			BoxView strokeNoColorSeparator = new BoxView
 			{
 				Margin = new Thickness(0, 8, 0, 0),
 				HeightRequest = 1,
@@ -392,7 +392,7 @@ namespace Syncfusion.Maui.PdfViewer
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.Center
 			};
-			strokeGrid.Add(boxview, 0, 4);
+			strokeGrid.Add(strokeNoColorSeparator, 0, 4);
 			strokeGrid.Add(new Label
 			{
 				Text = CalvaRoResources.GetLocalizedString("Opacity"),
@@ -436,20 +436,20 @@ namespace Syncfusion.Maui.PdfViewer
 		new RowDefinition { Height = 40 },
 	},
 			};
-			BoxView fillboxview = new BoxView
+			BoxView fillTopSeparator = new BoxView
 			{
 				HeightRequest = 1,
 				Color = StrokeAndFillColorPaletteLineColor,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.Start,
 			};
-			fillGrid.Add(fillboxview, 0, 0);
+			fillGrid.Add(fillTopSeparator, 0, 0);
 			if (this.pdfViewer != null)
 			{
-				this.colorGrid1 = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
-				fillGrid.Add(colorGrid1, 0, 1);
+				this.fillColorGrid = new ColorGrid(pdfViewer) { Margin = new Thickness(0, 10, 0, 0) };
+				fillGrid.Add(fillColorGrid, 0, 1);
 			}
-			BoxView fillBoxview = new BoxView
+			BoxView fillColorsSeparator = new BoxView
 			{
 				Margin = new Thickness(0, 12, 0, 8),
 				HeightRequest = 1,
@@ -457,8 +457,8 @@ namespace Syncfusion.Maui.PdfViewer
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.Start
 			};
-			fillGrid.Add(fillBoxview, 0, 2);
-			var innerGrid1 = new Grid();
+			fillGrid.Add(fillColorsSeparator, 0, 2);
+			var fillNoColorGrid = new Grid();
 			this.innerFillGrid = new Grid
 			{
 				ColumnDefinitions =
@@ -497,19 +497,19 @@ namespace Syncfusion.Maui.PdfViewer
 				VerticalOptions = LayoutOptions.Center,
 				Margin = new Thickness(15, 0, 0, 0)
 			}, 1, 0);
-			Button fillbutton = new Button
+			Button fillNoColorButton = new Button
 			{
 				BackgroundColor = Colors.Transparent,
 				BorderColor = Colors.Transparent,
 				HeightRequest = 50,
 				CornerRadius = 0
 			};
-			fillbutton.Clicked += FillNoColor_Clicked;
+			fillNoColorButton.Clicked += FillNoColor_Clicked;
 
-			innerGrid1.Children.Add(innerFillGrid);
-			innerGrid1.Children.Add(fillbutton);
-			fillGrid.Add(innerGrid1, 0, 3);
-			BoxView fillBoxview1 = new BoxView
+			fillNoColorGrid.Children.Add(innerFillGrid);
+			fillNoColorGrid.Children.Add(fillNoColorButton);
+			fillGrid.Add(fillNoColorGrid, 0, 3);
+			BoxView fillNoColorSeparator = new BoxView
 			{
 				Margin = new Thickness(0, 8, 0, 0),
 				HeightRequest = 1,
@@ -517,7 +517,7 @@ namespace Syncfusion.Maui.PdfViewer
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.Center
 			};
-			fillGrid.Add(fillBoxview1, 0, 4);
+			fillGrid.Add(fillNoColorSeparator, 0, 4);
 
 			fillGrid.Add(new Label
 			{
@@ -527,7 +527,7 @@ namespace Syncfusion.Maui.PdfViewer
 				VerticalOptions = LayoutOptions.End,
 				Margin = new Thickness(16, 16, 0, 0)
 			}, 0, 5);
-			fillGrid.Add(fillopacitySlider = new SfSlider()
+			fillGrid.Add(fillOpacitySlider = new SfSlider()
 			{
 				Minimum = 0d,
 				Maximum = 1d,
@@ -549,7 +549,7 @@ namespace Syncfusion.Maui.PdfViewer
 				}
 
 			}, 0, 6);
-			fillopacitySlider.SetBinding(SfSlider.ValueProperty, new Binding("SelectedFillColorOpacity"));
+			fillOpacitySlider.SetBinding(SfSlider.ValueProperty, new Binding("SelectedFillColorOpacity"));
 			this.colorPaletteBorder = new Border
 			{
 				BackgroundColor = StrokeAndFillColorPaletteBackgroundColor,
@@ -586,7 +586,7 @@ namespace Syncfusion.Maui.PdfViewer
 			sfTabView.Items.Add(Stroke);
 			sfTabView.Items.Add(Fill);
 			FillColorShapes.Add(sfTabView);
-			this.fillopacitySlider.ValueChangeEnd += FillOpacitySliderChanged;
+			this.fillOpacitySlider.ValueChangeEnd += FillOpacitySliderChanged;
 			this.strokeOpacitySlider.ValueChangeEnd += StrokeOpacitySliderChanged;
 		}
 
@@ -611,31 +611,31 @@ namespace Syncfusion.Maui.PdfViewer
 			{
 				if (!this.IsVisible)
 				{
-					if (this.colorGrid?.PreButton != null && this.colorGrid.SelectedColorButtonHighlight != null)
+					if (this.strokeColorGrid?.PreButton != null && this.strokeColorGrid.SelectedColorButtonHighlight != null)
 					{
-						this.colorGrid.PreButton.HeightRequest = 32;
-						this.colorGrid.PreButton.WidthRequest = 32;
-						this.colorGrid.PreButton.CornerRadius = 20;
-						this.colorGrid.SelectedColorButtonHighlight.Stroke = Brush.Transparent;
-						if (this.colorGrid.SelectedColorButtonHighlight.Parent != null)
+						this.strokeColorGrid.PreButton.HeightRequest = 32;
+						this.strokeColorGrid.PreButton.WidthRequest = 32;
+						this.strokeColorGrid.PreButton.CornerRadius = 20;
+						this.strokeColorGrid.SelectedColorButtonHighlight.Stroke = Brush.Transparent;
+						if (this.strokeColorGrid.SelectedColorButtonHighlight.Parent != null)
 						{
-							this.colorGrid.Children.Remove(this.colorGrid.SelectedColorButtonHighlight);
+							this.strokeColorGrid.Children.Remove(this.strokeColorGrid.SelectedColorButtonHighlight);
 						}
 
-						this.colorGrid.SelectedColorButtonHighlight = null;
+						this.strokeColorGrid.SelectedColorButtonHighlight = null;
 					}
-					if (this.colorGrid1?.PreButton != null && this.colorGrid1.SelectedColorButtonHighlight != null)
+					if (this.fillColorGrid?.PreButton != null && this.fillColorGrid.SelectedColorButtonHighlight != null)
 					{
-						this.colorGrid1.PreButton.HeightRequest = 32;
-						this.colorGrid1.PreButton.WidthRequest = 32;
-						this.colorGrid1.PreButton.CornerRadius = 20;
-						this.colorGrid1.SelectedColorButtonHighlight.Stroke = Brush.Transparent;
-						if (this.colorGrid1.SelectedColorButtonHighlight.Parent != null)
+						this.fillColorGrid.PreButton.HeightRequest = 32;
+						this.fillColorGrid.PreButton.WidthRequest = 32;
+						this.fillColorGrid.PreButton.CornerRadius = 20;
+						this.fillColorGrid.SelectedColorButtonHighlight.Stroke = Brush.Transparent;
+						if (this.fillColorGrid.SelectedColorButtonHighlight.Parent != null)
 						{
-							this.colorGrid1.Children.Remove(this.colorGrid1.SelectedColorButtonHighlight);
+							this.fillColorGrid.Children.Remove(this.fillColorGrid.SelectedColorButtonHighlight);
 						}
 
-						this.colorGrid1.SelectedColorButtonHighlight = null;
+						this.fillColorGrid.SelectedColorButtonHighlight = null;
 					}
 					if (this.pdfViewer != null && this.pdfViewer.RectangleSecondaryAnnotationToolbarViewDesktop != null && this.pdfViewer.RectangleSecondaryAnnotationToolbarViewDesktop.ColorPickerButton != null)
 					{
@@ -693,21 +693,21 @@ namespace Syncfusion.Maui.PdfViewer
 		/// </summary>
 		internal void SetBorderOpacitySliderValues()
 		{
-			float Opacity = 0.1f;
+			float opacity = 0.1f;
 			if (this.pdfViewer?.SelectedAnnotation != null)
 			{
-				Opacity = this.pdfViewer.SelectedAnnotation.Opacity;
+				opacity = this.pdfViewer.SelectedAnnotation.Opacity;
 				if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 				{
-					Opacity = annotation.Color.Alpha;
+					opacity = annotation.Color.Alpha;
 				}
 				else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 				{
-					Opacity = square.Color.Alpha;
+					opacity = square.Color.Alpha;
 				}
 				else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 				{
-					Opacity = polygon.Color.Alpha;
+					opacity = polygon.Color.Alpha;
 				}
 			}
 			else
@@ -715,13 +715,13 @@ namespace Syncfusion.Maui.PdfViewer
 				switch (this.pdfViewer?.AnnotationMode)
 				{
 					case AnnotationMode.Square:
-						Opacity = this.pdfViewer.AnnotationSettings.Square.Opacity;
+						opacity = this.pdfViewer.AnnotationSettings.Square.Opacity;
 						break;
 					case AnnotationMode.Circle:
-						Opacity = this.pdfViewer.AnnotationSettings.Circle.Opacity;
+						opacity = this.pdfViewer.AnnotationSettings.Circle.Opacity;
 						break;
 					case AnnotationMode.Polygon:
-						Opacity = this.pdfViewer.AnnotationSettings.Polygon.Opacity;
+						opacity = this.pdfViewer.AnnotationSettings.Polygon.Opacity;
 						break;
 				}
 			}
@@ -729,7 +729,7 @@ namespace Syncfusion.Maui.PdfViewer
 			{
 				if (this.Stroke != null && this.Stroke.IsSelected)
 				{
-					this.SelectedBorderColorOpacity = Opacity;
+					this.SelectedBorderColorOpacity = opacity;
 				}
 			}
 		}
@@ -738,21 +738,21 @@ namespace Syncfusion.Maui.PdfViewer
 		/// </summary>
 		internal void SetFillOpacitySliderValues()
 		{
-			float Opacity = 1f;
+			float opacity = 1f;
 			if (this.pdfViewer?.SelectedAnnotation != null)
 			{
-				Opacity = this.pdfViewer.SelectedAnnotation.FillColor.Alpha;
+				opacity = this.pdfViewer.SelectedAnnotation.FillColor.Alpha;
 				if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 				{
-					Opacity = annotation.FillColor.Alpha;
+					opacity = annotation.FillColor.Alpha;
 				}
 				else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 				{
-					Opacity = square.FillColor.Alpha;
+					opacity = square.FillColor.Alpha;
 				}
 				else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 				{
-					Opacity = polygon.FillColor.Alpha;
+					opacity = polygon.FillColor.Alpha;
 				}
 			}
 			else
@@ -760,13 +760,13 @@ namespace Syncfusion.Maui.PdfViewer
 				switch (this.pdfViewer?.AnnotationMode)
 				{
 					case AnnotationMode.Square:
-						Opacity = this.pdfViewer.AnnotationSettings.Square.FillColor.Alpha;
+						opacity = this.pdfViewer.AnnotationSettings.Square.FillColor.Alpha;
 						break;
 					case AnnotationMode.Circle:
-						Opacity = this.pdfViewer.AnnotationSettings.Circle.FillColor.Alpha;
+						opacity = this.pdfViewer.AnnotationSettings.Circle.FillColor.Alpha;
 						break;
 					case AnnotationMode.Polygon:
-						Opacity = this.pdfViewer.AnnotationSettings.Polygon.FillColor.Alpha;
+						opacity = this.pdfViewer.AnnotationSettings.Polygon.FillColor.Alpha;
 						break;
 				}
 			}
@@ -774,7 +774,7 @@ namespace Syncfusion.Maui.PdfViewer
 			{
 				if (this.Fill != null && this.Fill.IsSelected)
 				{
-					this.SelectedFillColorOpacity = Opacity;
+					this.SelectedFillColorOpacity = opacity;
 				}
 			}
 		}
@@ -801,24 +801,18 @@ namespace Syncfusion.Maui.PdfViewer
 									{
 										if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 										{
-											Color color = annotation.FillColor;
-											Color newColor = color.WithAlpha(val);
-											annotation.FillColor = newColor;
+											annotation.FillColor = annotation.FillColor.WithAlpha(val);
 											this.SelectedFillColorOpacity = val;
 
 										}
 										else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 										{
-											Color color = square.FillColor;
-											Color newColor = color.WithAlpha(val);
-											square.FillColor = newColor;
+											square.FillColor = square.FillColor.WithAlpha(val);
 											this.SelectedFillColorOpacity = val;
 										}
 										else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 										{
-											Color color = polygon.FillColor;
-											Color newColor = color.WithAlpha(val);
-											polygon.FillColor = newColor;
+											polygon.FillColor = polygon.FillColor.WithAlpha(val);
 											this.SelectedFillColorOpacity = val;
 										}
 									}
@@ -882,23 +876,17 @@ namespace Syncfusion.Maui.PdfViewer
 									{
 										if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 										{
-											Color color = annotation.Color;
-											Color newColor = color.WithAlpha(val);
-											annotation.Color = newColor;
+											annotation.Color = annotation.Color.WithAlpha(val);
 											this.SelectedBorderColorOpacity = val;
 										}
 										else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 										{
-											Color color = square.Color;
-											Color newColor = color.WithAlpha(val);
-											square.Color = newColor;
+											square.Color = square.Color.WithAlpha(val);
 											this.SelectedBorderColorOpacity = val;
 										}
 										else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 										{
-											Color color = polygon.Color;
-											Color newColor = color.WithAlpha(val);
-											polygon.Color = newColor;
+											polygon.Color = polygon.Color.WithAlpha(val);
 											this.SelectedBorderColorOpacity = val;
 										}
 									}
@@ -1095,30 +1083,30 @@ namespace Syncfusion.Maui.PdfViewer
 								{
 									if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 									{
-										ChooseColor(annotation.FillColor, colorGrid1);
+										ChooseColor(annotation.FillColor, fillColorGrid);
 									}
 									else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 									{
-										ChooseColor(square.FillColor, colorGrid1);
+										ChooseColor(square.FillColor, fillColorGrid);
 									}
 									else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 									{
-										ChooseColor(polygon.FillColor, colorGrid1);
+										ChooseColor(polygon.FillColor, fillColorGrid);
 									}
 								}
 								else if (this.Stroke != null && this.Stroke.IsSelected)
 								{
 									if (this.pdfViewer.SelectedAnnotation is CircleAnnotation annotation)
 									{
-										ChooseColor(annotation.Color, colorGrid);
+										ChooseColor(annotation.Color, strokeColorGrid);
 									}
 									else if (this.pdfViewer.SelectedAnnotation is SquareAnnotation square)
 									{
-										ChooseColor(square.Color, colorGrid);
+										ChooseColor(square.Color, strokeColorGrid);
 									}
 									else if (this.pdfViewer.SelectedAnnotation is PolygonAnnotation polygon)
 									{
-										ChooseColor(polygon.Color, colorGrid);
+										ChooseColor(polygon.Color, strokeColorGrid);
 									}
 								}
 							}
@@ -1140,16 +1128,16 @@ namespace Syncfusion.Maui.PdfViewer
 								switch (this.pdfViewer.AnnotationMode)
 								{
 									case AnnotationMode.Square:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Square.FillColor, colorGrid1);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Square.FillColor, fillColorGrid);
 										break;
 									case AnnotationMode.Circle:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Circle.FillColor, colorGrid1);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Circle.FillColor, fillColorGrid);
 										break;
 									case AnnotationMode.Polygon:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Polygon.FillColor, colorGrid1);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Polygon.FillColor, fillColorGrid);
 										break;
 									case AnnotationMode.FreeText:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.FillColor, colorGrid1);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.FillColor, fillColorGrid);
 										break;
 								}
 							}
@@ -1158,16 +1146,16 @@ namespace Syncfusion.Maui.PdfViewer
 								switch (this.pdfViewer.AnnotationMode)
 								{
 									case AnnotationMode.Square:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Square.Color, colorGrid);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Square.Color, strokeColorGrid);
 										break;
 									case AnnotationMode.Circle:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Circle.Color, colorGrid);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Circle.Color, strokeColorGrid);
 										break;
 									case AnnotationMode.Polygon:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.Polygon.Color, colorGrid);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.Polygon.Color, strokeColorGrid);
 										break;
 									case AnnotationMode.FreeText:
-										this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.BorderColor, colorGrid);
+										this.ChooseColor(this.pdfViewer.AnnotationSettings.FreeText.BorderColor, strokeColorGrid);
 										break;
 								}
 							}
@@ -1260,13 +1248,13 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <param name="e">The e<see cref="EventArgs"/></param>
 		private void StrokeNoColor_Clicked(object sender, EventArgs e)
 		{
-			if (this.colorGrid?.PreButton != null)
+			if (this.strokeColorGrid?.PreButton != null)
 			{
-				this.colorGrid.PreButton.HeightRequest = 32;
-				this.colorGrid.PreButton.WidthRequest = 32;
-				this.colorGrid.PreButton.CornerRadius = 20;
-				this.colorGrid.Children.Remove(this.colorGrid.SelectedColorButtonHighlight);
-				this.colorGrid.SelectedColorButtonHighlight = null;
+				this.strokeColorGrid.PreButton.HeightRequest = 32;
+				this.strokeColorGrid.PreButton.WidthRequest = 32;
+				this.strokeColorGrid.PreButton.CornerRadius = 20;
+				this.strokeColorGrid.Children.Remove(this.strokeColorGrid.SelectedColorButtonHighlight);
+				this.strokeColorGrid.SelectedColorButtonHighlight = null;
 			}
 			if (sender is Button)
 			{
@@ -1284,13 +1272,13 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <param name="e">The e<see cref="EventArgs"/></param>
 		private void FillNoColor_Clicked(object sender, EventArgs e)
 		{
-			if (this.colorGrid1?.PreButton != null)
+			if (this.fillColorGrid?.PreButton != null)
 			{
-				this.colorGrid1.PreButton.HeightRequest = 32;
-				this.colorGrid1.PreButton.WidthRequest = 32;
-				this.colorGrid1.PreButton.CornerRadius = 20;
-				this.colorGrid1.Children.Remove(this.colorGrid1.SelectedColorButtonHighlight);
-				this.colorGrid1.SelectedColorButtonHighlight = null;
+				this.fillColorGrid.PreButton.HeightRequest = 32;
+				this.fillColorGrid.PreButton.WidthRequest = 32;
+				this.fillColorGrid.PreButton.CornerRadius = 20;
+				this.fillColorGrid.Children.Remove(this.fillColorGrid.SelectedColorButtonHighlight);
+				this.fillColorGrid.SelectedColorButtonHighlight = null;
 			}
 			if (sender is Button)
 			{
@@ -1308,12 +1296,12 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <param name="e">The e<see cref="EventArgs"/></param>
 		private void FillOpacitySliderChanged(object? sender, EventArgs e)
 		{
-			float Opacity = 0f;
-			if (this.fillopacitySlider != null)
-				Opacity = (float)this.fillopacitySlider.Value;
+			float opacity = 0f;
+			if (this.fillOpacitySlider != null)
+				opacity = (float)this.fillOpacitySlider.Value;
 			if (this.BindingContext is StrokeAndFillColorPalette paletteview)
 			{
-				paletteview.FillOpacityCommand.Execute(Opacity);
+				paletteview.FillOpacityCommand.Execute(opacity);
 			}
 		}
 
@@ -1324,12 +1312,12 @@ namespace Syncfusion.Maui.PdfViewer
 		/// <param name="e">The e<see cref="EventArgs"/></param>
 		private void StrokeOpacitySliderChanged(object? sender, EventArgs e)
 		{
-			float Opacity = 0f;
+			float opacity = 0f;
 			if (this.strokeOpacitySlider != null)
-				Opacity = (float)this.strokeOpacitySlider.Value;
+				opacity = (float)this.strokeOpacitySlider.Value;
 			if (this.BindingContext is StrokeAndFillColorPalette paletteview)
 			{
-				paletteview.OpacityCommand.Execute(Opacity);
+				paletteview.OpacityCommand.Execute(opacity);
 			}
 		}
 

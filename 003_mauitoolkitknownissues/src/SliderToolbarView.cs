@@ -116,55 +116,55 @@ namespace Syncfusion.Maui.PdfViewer
         internal void SetSliderValues()
         {
             float fontsize = 12;
-            float borderColor = 0.1f;
+            float strokeOpacity = 0.1f;
             float borderWidth = 0.1f;
-            float fillColor = 0.1f;
-            float fontColor = 0.1f;
+            float fillOpacity = 0.1f;
+            float fontOpacity = 0.1f;
             if (pdfViewer.SelectedAnnotation != null)
             {
-                borderColor = pdfViewer.SelectedAnnotation.Opacity;
-                if (pdfViewer.SelectedAnnotation is ShapeAnnotation sp)
+                strokeOpacity = pdfViewer.SelectedAnnotation.Opacity;
+                if (pdfViewer.SelectedAnnotation is ShapeAnnotation shapeAnnotation)
                 {
-                    borderWidth = sp.BorderWidth;
-                    borderColor = sp.Color.Alpha;
-                    fillColor = sp.FillColor.Alpha;
+                    borderWidth = shapeAnnotation.BorderWidth;
+                    strokeOpacity = shapeAnnotation.Color.Alpha;
+                    fillOpacity = shapeAnnotation.FillColor.Alpha;
                 }
-                else if (pdfViewer.SelectedAnnotation is InkAnnotation il)
+                else if (pdfViewer.SelectedAnnotation is InkAnnotation inkAnnotation)
                 {
-                    borderColor = il.Opacity;
-                    borderWidth = il.BorderWidth;
+                    strokeOpacity = inkAnnotation.Opacity;
+                    borderWidth = inkAnnotation.BorderWidth;
                 }
-                else if (pdfViewer.SelectedAnnotation is FreeTextAnnotation ft)
+                else if (pdfViewer.SelectedAnnotation is FreeTextAnnotation freeTextAnnotation)
                 {
-                    borderColor = ft.BorderColor.Alpha;
-                    borderWidth = ft.BorderWidth;
-                    fontsize = (float)ft.FontSize;
-                    fillColor = ft.FillColor.Alpha;
-                    fontColor = ft.Color.Alpha;
+                    strokeOpacity = freeTextAnnotation.BorderColor.Alpha;
+                    borderWidth = freeTextAnnotation.BorderWidth;
+                    fontsize = freeTextAnnotation.FontSize;
+                    fillOpacity = freeTextAnnotation.FillColor.Alpha;
+                    fontOpacity = freeTextAnnotation.Color.Alpha;
                 }
-                else if (pdfViewer.SelectedAnnotation is UnderlineAnnotation ul)
+                else if (pdfViewer.SelectedAnnotation is UnderlineAnnotation underlineAnnotation)
                 {
-                    fillColor = ul.Opacity;
+                    fillOpacity = underlineAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is StrikeOutAnnotation sk)
+                else if (pdfViewer.SelectedAnnotation is StrikeOutAnnotation strikeOutAnnotation)
                 {
-                    fillColor = sk.Opacity;
+                    fillOpacity = strikeOutAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is HighlightAnnotation hl)
+                else if (pdfViewer.SelectedAnnotation is HighlightAnnotation highlightAnnotation)
                 {
-                    fillColor = hl.Opacity;
+                    fillOpacity = highlightAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is SquigglyAnnotation sl)
+                else if (pdfViewer.SelectedAnnotation is SquigglyAnnotation squigglyAnnotation)
                 {
-                    fillColor = sl.Opacity;
+                    fillOpacity = squigglyAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is StickyNoteAnnotation sn)
+                else if (pdfViewer.SelectedAnnotation is StickyNoteAnnotation stickyNoteAnnotation)
                 {
-                    fillColor = sn.Opacity;
+                    fillOpacity = stickyNoteAnnotation.Opacity;
                 }
-                else if (pdfViewer.SelectedAnnotation is StampAnnotation sa)
+                else if (pdfViewer.SelectedAnnotation is StampAnnotation stampAnnotation)
                 {
-                    fillColor = sa.Opacity;
+                    fillOpacity = stampAnnotation.Opacity;
                 }
             }
             else
@@ -173,115 +173,115 @@ namespace Syncfusion.Maui.PdfViewer
                 {
                     case AnnotationMode.Square:
                         borderWidth = pdfViewer.AnnotationSettings.Square.BorderWidth;
-                        borderColor = pdfViewer.AnnotationSettings.Square.Opacity;
-                        fillColor = pdfViewer.AnnotationSettings.Square.FillColor.Alpha;
+                        strokeOpacity = pdfViewer.AnnotationSettings.Square.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Square.FillColor.Alpha;
                         break;
                     case AnnotationMode.Circle:
                         borderWidth = pdfViewer.AnnotationSettings.Circle.BorderWidth;
-                        borderColor = pdfViewer.AnnotationSettings.Circle.Opacity;
-                        fillColor = pdfViewer.AnnotationSettings.Circle.FillColor.Alpha;
+                        strokeOpacity = pdfViewer.AnnotationSettings.Circle.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Circle.FillColor.Alpha;
                         break;
                     case AnnotationMode.Line:
                         borderWidth = pdfViewer.AnnotationSettings.Line.BorderWidth;
-                        borderColor = pdfViewer.AnnotationSettings.Line.Opacity;
-                        fillColor = pdfViewer.AnnotationSettings.Line.FillColor.Alpha;
+                        strokeOpacity = pdfViewer.AnnotationSettings.Line.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Line.FillColor.Alpha;
                         break;
                     case AnnotationMode.Polyline:
                         borderWidth=    pdfViewer.AnnotationSettings.Polyline.BorderWidth;
-                        borderColor=pdfViewer.AnnotationSettings.Polyline.Opacity;
-                        fillColor=pdfViewer.AnnotationSettings.Polyline.FillColor.Alpha;
+                        strokeOpacity=pdfViewer.AnnotationSettings.Polyline.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Polyline.FillColor.Alpha;
                         break;
                     case AnnotationMode.Polygon:
                         borderWidth = pdfViewer.AnnotationSettings.Polygon.BorderWidth;
-                        borderColor=pdfViewer.AnnotationSettings.Polygon.Opacity;
-                        fillColor=pdfViewer.AnnotationSettings.Polygon.FillColor.Alpha;
+                        strokeOpacity=pdfViewer.AnnotationSettings.Polygon.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Polygon.FillColor.Alpha;
                         break;
                     case AnnotationMode.Arrow:
                         borderWidth = pdfViewer.AnnotationSettings.Arrow.BorderWidth;
-                        borderColor=pdfViewer.AnnotationSettings.Arrow.Opacity;
-                        fillColor=pdfViewer.AnnotationSettings.Arrow.FillColor.Alpha;
+                        strokeOpacity=pdfViewer.AnnotationSettings.Arrow.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Arrow.FillColor.Alpha;
                         break;
                     case AnnotationMode.Ink:
                         borderWidth = pdfViewer.AnnotationSettings.Ink.BorderWidth;
-                        borderColor= pdfViewer.AnnotationSettings.Ink.Opacity;
+                        strokeOpacity= pdfViewer.AnnotationSettings.Ink.Opacity;
                         break;
                     case AnnotationMode.InkEraser:
                         borderWidth= pdfViewer.AnnotationSettings.InkEraser.Thickness;
                         break;
                     case AnnotationMode.Highlight:
-                        fillColor = pdfViewer.AnnotationSettings.Highlight.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Highlight.Opacity;
                         break;
                     case AnnotationMode.Underline:
-                        fillColor=pdfViewer.AnnotationSettings.Underline.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Underline.Opacity;
                         break;
                     case AnnotationMode.StrikeOut:
-                        fillColor=pdfViewer.AnnotationSettings.StrikeOut.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.StrikeOut.Opacity;
                         break;
                     case AnnotationMode.Squiggly:
-                        fillColor=pdfViewer.AnnotationSettings.Squiggly.Opacity;
+                        fillOpacity=pdfViewer.AnnotationSettings.Squiggly.Opacity;
                         break;
                     case AnnotationMode.FreeText:
-                        fontColor=pdfViewer.AnnotationSettings.FreeText.Color.Alpha;
-                        fillColor=pdfViewer.AnnotationSettings.FreeText.FillColor.Alpha;
+                        fontOpacity=pdfViewer.AnnotationSettings.FreeText.Color.Alpha;
+                        fillOpacity=pdfViewer.AnnotationSettings.FreeText.FillColor.Alpha;
                         borderWidth=pdfViewer.AnnotationSettings.FreeText.BorderWidth;
-                        fontsize=(float)pdfViewer.AnnotationSettings.FreeText.FontSize;
-                        borderColor=pdfViewer.AnnotationSettings.FreeText.BorderColor.Alpha;
+                        fontsize=pdfViewer.AnnotationSettings.FreeText.FontSize;
+                        strokeOpacity=pdfViewer.AnnotationSettings.FreeText.BorderColor.Alpha;
                         break;
                     case AnnotationMode.StickyNote:
-                        fillColor=pdfViewer.AnnotationSettings.StickyNote.Color.Alpha;
+                        fillOpacity=pdfViewer.AnnotationSettings.StickyNote.Color.Alpha;
                         break;
                     case AnnotationMode.Stamp:
-                        fillColor = pdfViewer.AnnotationSettings.Stamp.Opacity;
+                        fillOpacity = pdfViewer.AnnotationSettings.Stamp.Opacity;
                         break;
                 }
             }
             if (IsThicknessToolbarVisible)
             {
-                ((SfSlider)slider).Interval = 1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0";
+                slider.Interval = 1;
+                slider.Tooltip.NumberFormat = "0";
                 if (pdfViewer.AnnotationMode == AnnotationMode.InkEraser)
                 {
-                    ((SfSlider)slider).Minimum = minimumEraserThickness;
-                    ((SfSlider)slider).Maximum = maximumEraserThickness;
+                    slider.Minimum = minimumEraserThickness;
+                    slider.Maximum = maximumEraserThickness;
                 }
                 else
                 {
-                    ((SfSlider)slider).Minimum = minimumThickness;
-                    ((SfSlider)slider).Maximum = maximumThickness;
+                    slider.Minimum = minimumThickness;
+                    slider.Maximum = maximumThickness;
                 }
-                ((SfSlider)slider).Value = borderWidth;
+                slider.Value = borderWidth;
             }
             else if (IsFillOpacityToolbarVisible || IsFreetextFillColorChanging)
             {
-                ((SfSlider)slider).Interval = 0.1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0.0";
-                ((SfSlider)slider).Minimum = minimumOpacity;
-                ((SfSlider)slider).Maximum = maximumOpacity;
-                ((SfSlider)slider).Value = fillColor;
+                slider.Interval = 0.1;
+                slider.Tooltip.NumberFormat = "0.0";
+                slider.Minimum = minimumOpacity;
+                slider.Maximum = maximumOpacity;
+                slider.Value = fillOpacity;
             }
             else if (IsStrokeOpacityToolbarVisible)
             {
-                ((SfSlider)slider).Interval = 0.1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0.0";
-                ((SfSlider)slider).Minimum = minimumOpacity;
-                ((SfSlider)slider).Maximum = maximumOpacity;
-                ((SfSlider)slider).Value = borderColor;
+                slider.Interval = 0.1;
+                slider.Tooltip.NumberFormat = "0.0";
+                slider.Minimum = minimumOpacity;
+                slider.Maximum = maximumOpacity;
+                slider.Value = strokeOpacity;
             }
             else if (IsFreeTextFontColorPalatteVisible)
             {
-                ((SfSlider)slider).Interval = 0.1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0.0";
-                ((SfSlider)slider).Minimum = minimumOpacity;
-                ((SfSlider)slider).Maximum = maximumOpacity;
-                ((SfSlider)slider).Value = fontColor;
+                slider.Interval = 0.1;
+                slider.Tooltip.NumberFormat = "0.0";
+                slider.Minimum = minimumOpacity;
+                slider.Maximum = maximumOpacity;
+                slider.Value = fontOpacity;
             }
             else if (IsTextSizeToolbarVisible)
             {
-                ((SfSlider)slider).Interval = 1;
-                ((SfSlider)slider).Tooltip.NumberFormat = "0";
-                ((SfSlider)slider).Minimum = 2;
-                ((SfSlider)slider).Maximum = 16;
-                ((SfSlider)slider).Value = fontsize;
+                slider.Interval = 1;
+                slider.Tooltip.NumberFormat = "0";
+                slider.Minimum = 2;
+                slider.Maximum = 16;
+                slider.Value = fontsize;
             }
         }
 
@@ -341,7 +341,7 @@ namespace Syncfusion.Maui.PdfViewer
                     {
                         freeTextAnnotation.BorderWidth = thickness;
                     }
-                    ((SfSlider)slider).Value = thickness;
+                    slider.Value = thickness;
                 }
                 else
                 {
@@ -375,7 +375,7 @@ namespace Syncfusion.Maui.PdfViewer
                             pdfViewer.AnnotationSettings.FreeText.BorderWidth = thickness;
                             break;
                     }
-                    ((SfSlider)slider).Value = thickness;
+                    slider.Value = thickness;
                 }
             }
         }
